@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnitTest;
+
+public enum CapsuleType : int
+{
+    Invalid = 0,
+    Claw,
+    Boost,
+    Resource,
+    MysteryReward,
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class DebugOffset : MonoBehaviour {
+    [SerializeField]
+    private Vector3 m_offset = MathHelper.VECTOR3_ZERO;
+    private void Awake() {
+        if (Debug.isDebugBuild) {
+            Transform a = base.transform;
+            a.localPosition += m_offset;
+        }
+    }
+}

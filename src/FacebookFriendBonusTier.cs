@@ -1,0 +1,7 @@
+public enum FacebookFriendBonusTier : int
+{
+    Zero = 0,
+    One,
+    Two,
+    Three,
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FlyoffBinBoost : FlyoffBinPrize
+{
+  public BoostType BoostType { get; set; }
+}

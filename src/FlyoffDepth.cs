@@ -1,0 +1,6 @@
+public enum FlyoffDepth : int
+{
+    World = 0,
+    Screens,
+    Popups
+}

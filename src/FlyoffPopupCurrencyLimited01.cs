@@ -1,0 +1,3 @@
+public class FlyoffPopupCurrencyLimited01 : FlyoffPlayerResource
+{
+}

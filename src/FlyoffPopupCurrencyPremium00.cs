@@ -1,0 +1,3 @@
+public class FlyoffPopupCurrencyPremium00 : FlyoffPlayerResource
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IPlayerState
+{
+    int getHp();
+}

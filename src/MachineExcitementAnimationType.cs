@@ -1,0 +1,8 @@
+public enum MachineExcitementAnimationType : int
+{
+    Invalid = 0,
+    ExcitementBuildUp,
+    CelebrationStarting,
+    CelebrationEnding,
+    Celebration,
+};

@@ -1,0 +1,14 @@
+using System;
+
+[Serializable]
+public abstract class RewardLevelUnlock : RewardBase
+{
+    protected RewardLevelUnlock()
+    {
+    }
+
+    public abstract int UnlockLevel
+    {
+        get;
+    }
+}

@@ -1,0 +1,10 @@
+public enum SaveKeyType : int
+{
+    Other = 0,
+    BitArray,
+    Vector3,
+    Transform,
+    Position,
+    Rotation,
+    Scale,
+};

@@ -1,0 +1,7 @@
+public enum ShopDisplay : int
+{
+    Boosts = 0,
+    CurrencyLimited,
+    CurrencyPremium,
+    Main
+};

@@ -1,0 +1,9 @@
+public enum SpawnSource : int
+{
+    Normal = 0,
+    ClawBonus,
+    PrizeLineProc,
+    MissionAction,
+    MissionAssistance,
+    Tutorial
+}

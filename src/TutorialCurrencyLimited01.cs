@@ -1,0 +1,67 @@
+using System;
+using UnityEngine;
+
+public class TutorialCurrencyLimited01 : TutorialBase
+{
+   public TutorialCurrencyLimited01()
+   {
+   }
+   
+   private static void on_application_resume_listner(bool new_session)
+   {
+      TutorialCurrencyLimited01.unsubscribe_and_show();
+   }
+   
+   private static void on_claw_state_change_listener(ClawState state)
+   {
+      if(state == default(ClawState))
+      {
+         TutorialCurrencyLimited01.unsubscribe_and_show();
+      }
+   }
+   
+   protected override void on_dismiss_start()
+   {
+      base.on_dismiss_start();
+      MonoBehaviourSingleton<TutorialManager>.Instance.reset_tutorial<TutorialScreenMachine01>();
+      GameHelper.wait_to_call(UIManager.HUDTop, new Action(UIManager.HUDTop.on_back_click), 0f, false);
+   }
+   
+   private static void on_hud_bottom_show_listener()
+   {
+      TutorialCurrencyLimited01.unsubscribe_and_show();
+   }
+   
+   private static void on_popup_dismiss_listener(PopupBase popup)
+   {
+      TutorialCurrencyLimited01.unsubscribe_and_show();
+   }
+   
+   private static void on_rope_above_bin_listener(bool above_bin)
+   {
+      if(!above_bin)
+      {
+         TutorialCurrencyLimited01.unsubscribe_and_show();
+      }
+   }
+   
+   private static void on_rope_state_change_listener(RopeState state)
+   {
+      if(state == default(RopeState))
+      {
+         TutorialCurrencyLimited01.unsubscribe_and_show();
+      }
+   }
+   
+   protected override void position_interaction()
+   {
+   }
+   
+   public static void register()
+   {
+   }
+   
+   private static void unsubscribe_and_show()
+   {
+   }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class WeightedObject : IWeightedObject
+{
+  public WeightedObject(int weight)
+  {
+    Weight = weight;
+  }
+
+  public int Weight { get; set; }
+}
