@@ -1,0 +1,53 @@
+// The start: plays the engine's host part. It registers the scenes, loads the first one, runs the frame loop and reads
+// the device's input lines from standard input: `frames N`, `click PATH`, `key NAME`, `quit`.
+using System;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		Scenes.register();
+		string first = args.Length > 0 ? args[0] : Scenes.LOADING;
+		if (!Engine.has_scene(first)) { Console.Error.WriteLine("No scene named " + first); return 2; }
+		Engine.load_scene(first);
+
+		string line;
+		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			string[] parts = line.Trim().Split(new[] { ' ' }, 2);
+			string arg = parts.Length > 1 ? parts[1].Trim() : "";
+			switch (parts[0])
+			{
+				case "": break;
+				case "frames": Engine.run(int.Parse(arg)); break;
+				case "click": Device.click(arg); break;
+				case "key": Device.key(arg); break;
+				case "quit": Application.Quit(); break;
+				default: Console.Error.WriteLine("Unknown input: " + line); break;
+			}
+		}
+		Application.Quit();
+		return 0;
+	}
+}
+
+// The device: a tap is NGUI's OnClick sent to the object at that path, as the UI camera sends it; a key is pressed for
+// one frame.
+public static class Device
+{
+	public static bool click(string path)
+	{
+		GameObject target = GameObject.Find(path);
+		if (target == null) { Debug.LogWarning("click: nothing at " + path); return false; }
+		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		return true;
+	}
+
+	public static void key(string name)
+	{
+		KeyCode code;
+		if (Enum.TryParse(name, true, out code)) { Input.press_key(code); Engine.run(2); }
+		else Debug.LogWarning("key: no key named " + name);
+	}
+}
