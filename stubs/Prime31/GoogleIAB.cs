@@ -1,0 +1,66 @@
+// Stand-in for Prime31's Google Play billing plugin (GoogleIAB, GoogleIABManager, GooglePurchase, GoogleSkuInfo).
+// Nothing can be bought here: billing is supported, the store lists no products and holds no purchases, and every
+// purchase ends, on a later frame, in purchaseFailedEvent.
+using System;
+using System.Collections.Generic;
+
+public class GooglePurchase
+{
+	public string orderId;
+	public string packageName;
+	public string productId;
+	public long purchaseTime;
+	public string purchaseToken;
+	public string originalJson;
+}
+
+public class GoogleSkuInfo
+{
+	public string productId;
+	public string price;
+	public long priceAmountMicros;
+	public string priceCurrencyCode;
+}
+
+public class GoogleIABManager : Prime31.AbstractManager
+{
+	public static event Action billingSupportedEvent;
+	public static event Action<string> billingNotSupportedEvent;
+	public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
+	public static event Action<string> queryInventoryFailedEvent;
+	public static event Action<GooglePurchase> purchaseSucceededEvent;
+	public static event Action<string> purchaseFailedEvent;
+	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
+	public static event Action<string> consumePurchaseFailedEvent;
+
+	internal static void billing_supported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
+
+	internal static void query_inventory_succeeded() { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(new List<GooglePurchase>(), new List<GoogleSkuInfo>()); }
+
+	internal static void purchase_failed(string error) { if (purchaseFailedEvent != null) purchaseFailedEvent(error); }
+
+	internal static void consume_purchase_failed(string error) { if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(error); }
+}
+
+public static class GoogleIAB
+{
+	public static void init(string public_key)
+	{
+		SdkCallbacks.post(GoogleIABManager.billing_supported);
+	}
+
+	public static void queryInventory(string[] skus)
+	{
+		SdkCallbacks.post(GoogleIABManager.query_inventory_succeeded);
+	}
+
+	public static void purchaseProduct(string sku)
+	{
+		SdkCallbacks.post(() => GoogleIABManager.purchase_failed("Purchase of " + sku + " cancelled: no store here takes payment"));
+	}
+
+	public static void consumeProduct(string sku)
+	{
+		SdkCallbacks.post(() => GoogleIABManager.consume_purchase_failed("No purchase of " + sku + " to consume"));
+	}
+}
