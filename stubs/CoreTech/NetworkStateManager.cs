@@ -8,19 +8,25 @@ public class NetworkStateManager : MonoBehaviour
 
 	private static NetworkStateManager s_instance;
 	private static Action<bool> s_connected_event;
-	private static bool s_connected;
 
+	private bool m_connected;
 	private float m_next_poll_time;
 
 	/// The state found by the last poll (false before the first one).
-	public static bool isConnected { get { ensure(); return s_connected; } }
+	public static bool isConnected { get { return ensure().m_connected; } }
 
 	/// Raised when the state changes, the first time when a connection is first found.
 	public static event Action<bool> OnConnectedEvent { add { ensure(); s_connected_event += value; } remove { s_connected_event -= value; } }
 
-	internal static void ensure()
+	internal static NetworkStateManager ensure()
 	{
-		SdkCallbacks.ensure(ref s_instance, "NetworkStateManager");
+		return SdkCallbacks.ensure(ref s_instance, "NetworkStateManager");
+	}
+
+	/// The framework comes up: no connection known, no login date yet.
+	private void Awake()
+	{
+		NetworkTime.reset();
 	}
 
 	private void Update()
@@ -29,8 +35,8 @@ public class NetworkStateManager : MonoBehaviour
 		m_next_poll_time = Time.realtimeSinceStartup + POLL_SECONDS;
 
 		bool connected = Application.internetReachability != NetworkReachability.NotReachable;
-		if (connected == s_connected) return;
-		s_connected = connected;
+		if (connected == m_connected) return;
+		m_connected = connected;
 		if (s_connected_event != null) s_connected_event(connected);
 		if (connected) NetworkTime.on_connected();
 	}

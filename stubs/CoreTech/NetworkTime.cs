@@ -7,7 +7,7 @@ public static class NetworkTime
 	private static DateTime s_login_date;
 	private static float s_login_realtime;
 
-	/// Raised once, when the login date is set.
+	/// Raised when the login date is set.
 	public static event Action<DateTime> OnLoginDateSetEvent;
 
 	public static bool IsLoginDateSet { get { NetworkStateManager.ensure(); return s_login_date != default(DateTime); } }
@@ -20,6 +20,11 @@ public static class NetworkTime
 			if (!IsLoginDateSet) return DateTime.UtcNow;
 			return s_login_date.AddSeconds(Time.realtimeSinceStartup - s_login_realtime);
 		}
+	}
+
+	internal static void reset()
+	{
+		s_login_date = default(DateTime);
 	}
 
 	/// With no time server, the login date is the device's UTC clock when the connection is found.
