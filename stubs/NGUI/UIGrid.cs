@@ -12,7 +12,7 @@ public class UIGrid : MonoBehaviour
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 	public bool hideInactive = true;
-	public OnReposition onReposition;
+	[System.NonSerialized] public OnReposition onReposition;
 
 	protected virtual void Start() { Reposition(); }
 

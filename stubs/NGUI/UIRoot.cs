@@ -19,21 +19,18 @@ public class UIAnchor : MonoBehaviour
 {
 	public enum Side { BottomLeft, Left, TopLeft, Top, TopRight, Right, BottomRight, Bottom, Center }
 
-	public Camera uiCamera = null;
 	public Side side = Side.Center;
-	public Vector2 relativeOffset = Vector2.zero;
 
 	protected virtual void Update()
 	{
-		Camera cam = uiCamera != null ? uiCamera : UICamera.mainCamera;
+		Camera cam = UICamera.mainCamera;
 		if (cam == null) return;
 		float x = 0.5f, y = 0.5f;
 		if (side == Side.BottomLeft || side == Side.Left || side == Side.TopLeft) x = 0f;
 		else if (side == Side.BottomRight || side == Side.Right || side == Side.TopRight) x = 1f;
 		if (side == Side.BottomLeft || side == Side.Bottom || side == Side.BottomRight) y = 0f;
 		else if (side == Side.TopLeft || side == Side.Top || side == Side.TopRight) y = 1f;
-		Vector3 v = new Vector3(x + relativeOffset.x, y + relativeOffset.y, 0f);
-		v = cam.ViewportToWorldPoint(v);
+		Vector3 v = cam.ViewportToWorldPoint(new Vector3(x, y, 0f));
 		Vector3 pos = transform.position;
 		v.z = pos.z;
 		transform.position = v;

@@ -50,7 +50,7 @@ public class SpringPanel : MonoBehaviour
 
 	public Vector3 target = Vector3.zero;
 	public float strength = 10f;
-	public OnFinished onFinished;
+	[System.NonSerialized] public OnFinished onFinished;
 
 	protected virtual void Update()
 	{
@@ -103,8 +103,8 @@ public class UICenterOnChild : MonoBehaviour
 	public delegate void OnCenterCallback(GameObject centeredObject);
 
 	public float springStrength = 8f;
-	public SpringPanel.OnFinished onFinished;
-	public OnCenterCallback onCenter;
+	[System.NonSerialized] public SpringPanel.OnFinished onFinished;
+	[System.NonSerialized] public OnCenterCallback onCenter;
 
 	GameObject mCenteredObject;
 

@@ -10,7 +10,6 @@ public class UIToggle : MonoBehaviour
 	public static UIToggle current;
 
 	public int group = 0;
-	public UIWidget activeSprite;
 	public bool optionCanBeNone = false;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
@@ -28,7 +27,6 @@ public class UIToggle : MonoBehaviour
 					if (other != this && other.group == group && other.m_is_active) other.value = false;
 			}
 			m_is_active = value;
-			if (activeSprite != null) activeSprite.alpha = value ? 1f : 0f;
 			UIToggle previous = current;
 			current = this;
 			try { EventDelegate.Execute(onChange); }
