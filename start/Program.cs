@@ -32,7 +32,7 @@ public static class Program
 	}
 }
 
-// The device: a tap is NGUI's OnClick sent to the object at that path, as the UI camera sends it; a key is pressed for
+// The device: a tap on the object at that path goes through the UI camera (press, release, OnClick); a key is pressed for
 // one frame.
 public static class Device
 {
@@ -40,7 +40,7 @@ public static class Device
 	{
 		GameObject target = GameObject.Find(path);
 		if (target == null) { Debug.LogWarning("click: nothing at " + path); return false; }
-		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		UICamera.Tap(target);
 		return true;
 	}
 
