@@ -1,0 +1,23 @@
+public enum ObjectiveType
+{
+	Loot,
+	AnyLoot,
+	AnyPrize,
+	AnyLootFromPrizeLine,
+	AnyLootWithAnyBoost,
+	AnyCapsule,
+	AnyCapsuleResource,
+	AnyCapsuleBoost,
+	Resource,
+	BoostLimit,
+	PlayerLevel,
+	MachineUnlock,
+	MachineComplete,
+	PrizeLineBonusLevel,
+	AnyPrizeLineBonusLevel,
+	PrizeWheelSpins,
+	SellAnyPrize,
+	LootTag,
+	AnyClaw,
+	ClawProc,
+}
