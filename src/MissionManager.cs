@@ -92,6 +92,12 @@ public class MissionManager : MonoBehaviourSingletonVersioned<MissionManager>
 		fill_slots();
 	}
 
+	private void on_connected_listener(bool connected)
+	{
+		if (connected)
+			fill_slots();
+	}
+
 	private void on_level_increased_listener(int level)
 	{
 		fill_slots();
@@ -119,6 +125,7 @@ public class MissionManager : MonoBehaviourSingletonVersioned<MissionManager>
 		Mission.on_mission_rewards_consumed_event += on_mission_rewards_consumed_listener;
 		RewardLevelUnlockMissionSlot.on_mission_slot_unlocked_event += fill_slots;
 		Player.on_level_increased_event += on_level_increased_listener;
+		NetworkStateManager.OnConnectedEvent += on_connected_listener;
 	}
 
 	public override void save()
