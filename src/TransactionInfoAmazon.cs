@@ -1,0 +1,4 @@
+// A purchase through Amazon billing.
+public class TransactionInfoAmazon : TransactionInfo
+{
+}

@@ -1,0 +1,6 @@
+public enum TransactionResult
+{
+	Ongoing,
+	Successful,
+	Failed,
+}
