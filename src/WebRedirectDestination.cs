@@ -1,0 +1,7 @@
+// What the player left the game for.
+public enum WebRedirectDestination
+{
+	Beldarex,
+	OfferWall,
+	VideoProvider,
+}
