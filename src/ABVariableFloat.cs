@@ -1,0 +1,7 @@
+public class ABVariableFloat : ABVariable<float>
+{
+	public ABVariableFloat(string key, float default_value)
+		: base(key, default_value)
+	{
+	}
+}
