@@ -1,0 +1,13 @@
+public enum AcquisitionType
+{
+	ClawGrab = 0,
+	Touch,
+	BoostMagnetClaw,
+	PowerTornado,
+	PowerExplosion,
+	PowerLightning,
+	PowerRandomAcquisition,
+	PrizeWheel,
+	MissionReward,
+	MysteryReward,
+}

@@ -1,0 +1,12 @@
+public enum MachineType
+{
+	Invalid = -1,
+	None = 0,
+	Lobby,
+	Arcade,
+	Boardwalk,
+	DeepSea,
+	LostRuins,
+	FantasyLand,
+	StarryNile,
+}

@@ -1,0 +1,13 @@
+public enum PrizeLineBonusType
+{
+	RegenAmount = 0,
+	RegenTotalTime,
+	AcquisitionResourceLimited,
+	AcquisitionResourcePrimary,
+	AcquisitionRewardXp,
+	BoostDurationResourceMultiplier,
+	BoostDurationMagnetClaw,
+	BoostDurationFastRope,
+	ImprovedClawFind,
+	SpawnRandomRarePrize,
+}
