@@ -144,7 +144,7 @@ public class ClawLogic : MonoBehaviour
         m_animation[m_close_clip.name].weight = MathHelper.INT_ONE;
         m_animation[m_close_clip.name].speed = MathHelper.INT_ZERO;
         m_animation[m_close_clip.name].time = m_min_open_time;
-        global::GripDetector.on_object_exited_event += on_object_exited_listener;
+        GripDetector.on_object_exited_event += on_object_exited_listener;
         Rope.on_rope_state_change_event += on_rope_state_change_listener;
         MachineManager.on_machine_set_event += on_machine_set_listener;
         Main.on_world_pause_event += on_world_pause_listener;
@@ -317,7 +317,7 @@ public class ClawLogic : MonoBehaviour
     }
     private void OnDestroy()
     {
-        global::GripDetector.on_object_exited_event -= on_object_exited_listener;
+        GripDetector.on_object_exited_event -= on_object_exited_listener;
         Rope.on_rope_state_change_event -= on_rope_state_change_listener;
         MachineManager.on_machine_set_event -= on_machine_set_listener;
         Main.on_world_pause_event -= on_world_pause_listener;

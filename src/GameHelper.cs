@@ -304,7 +304,7 @@ public static class GameHelper {
     /// <param name="layer_mask"></param>
     /// <param name="camera"></param>
     /// <returns></returns>
-    public static GameObject get_object_from_screen_position(Vector2 screen_position, int layer_mask, Camera camera) {
+    public static GameObject get_object_from_screen_position(Vector2 screen_position, int layer_mask, Camera camera = null) {
         // Falls back to the main camera when no camera is given.
         if (camera == null) {
             camera = Camera.main;

@@ -56,7 +56,7 @@ public static class GameHelperPC2
 		/// <summary>
 		/// Get an approximate list of objects, in case some do not respond
 		/// </summary>
-		public static List <WorldObject> get_busy_world_objects(bool include_claw_collisions) {
+		public static List <WorldObject> get_busy_world_objects(bool include_claw_collisions = true) {
 
 			List <WorldObject> objs = new List <WorldObject>();
 

@@ -60,7 +60,7 @@ public class LevelRewardManager : MonoBehaviourSingleton<LevelRewardManager>
 	{
 		foreach (Machine machine in MachineManager.Instance.Machines)
 		{
-			if (machine.MachineType != MachineManager.Type.Practice)
+			if (machine.MachineType != MachineType.Lobby)
 			{
 				m_unlock_rewards.Add(new RewardLevelUnlockMachine(machine));
 			}

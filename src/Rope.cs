@@ -828,23 +828,3 @@ public class Rope : MonoBehaviourSingleton<Rope>
 
 
 }
-
-
-
-
-public enum RopeState
-{
-    Idle,             //waits until claw qeues it to do something
-    Lowering,         //lowers the rope based on init rope lower speed
-    WaitingAtBottom,  //waits for the claw to try and grab something
-    Raising,          //raises the rope back to its origin point
-    WaitingAtTop,     //waits at the top after the claw checked for a claw
-    Wiggling,
-    ReturningToBin,   //goes to the bins horizontal position while still above the bin
-    ResolvingMovement, //goes to the center of the bin
-    WaitingAtBin,     //waits above the bin to drop the claw
-    Moving,         //used when the user manually moves the claw
-    Exiting,
-    Entering,
-    CenteringOnObject
-}

@@ -13,4 +13,6 @@ public enum RopeState : int
     WaitingAtBin,
     Wiggling,
     CenteringOnObject,
+    Floor = Idle,       // resting at the top, ready to move
+    Retracted = Idle,   // raised back to the top without a catch
 };

@@ -44,8 +44,8 @@ public class SlotPrizeWheel : MonoBehaviour, IUtilityObject
 			m_slot_type = theme.SlotType;
 			m_utility   = theme.Utility;
 			m_color     = theme.Color;
-			// A Nothing slot gets a ResourceID built from null, so no widget ID is carried over.
-			m_widget_id = new ResourceID((m_slot_type == PrizeWheelSlotType.Nothing) ? null : theme.WidgetID);
+			// An Invalid slot gets a ResourceID built from null, so no widget ID is carried over.
+			m_widget_id = new ResourceID((m_slot_type == PrizeWheelSlotType.Invalid) ? null : theme.WidgetID);
 		}
 	}
 
@@ -128,7 +128,7 @@ public class SlotPrizeWheel : MonoBehaviour, IUtilityObject
 	{
 		get
 		{
-			if(m_type != PrizeWheelSlotType.Nothing && m_type != PrizeWheelSlotType.None)
+			if(m_type != PrizeWheelSlotType.Invalid)
 			{
 				// The ID is the first child's name with "Widget" removed, e.g. a child named
 				// "CoinsWidget" gives "Coins".

@@ -144,7 +144,7 @@ public class UIManager : MonoBehaviourSingleton<UIManager> {
 			if (HUDTop.InputDisabled == false) {
 				MonoBehaviourSingleton<ScreenManager>.Instance.navigate_backwards();
 			}
-		} else if (HUDTop.InputDisabled == false && MonoBehaviourSingleton<Rope>.Instance.State == Rope.RopeState.Idle && ClawManager.Current.State == ClawState.Idle) {
+		} else if (HUDTop.InputDisabled == false && MonoBehaviourSingleton<Rope>.Instance.State == RopeState.Idle && ClawManager.Current.State == ClawState.Idle) {
 			// Last resort, go back to the Lobby.
 			MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMachines>().show();
 		}

@@ -42,8 +42,8 @@ public class WorldObjectFactory : MonoBehaviourSingleton<WorldObjectFactory>
                 // Acquisition position relies on acquisition type.
                 // Touch: Send loot to origin position.
                 // Other: Target the object that was grabbed with the claw.
-                Vector3 acquisition_screen_position = (world_object.AcquisitionType == LootBase.AcquisitionType.Touch) ? (Vector3)GameHelperPC2.screen_position(MachineManager.CurrentLogic.FlyoffOrigin, MathHelper.VECTOR3_ZERO) : (Vector3)world_object.ScreenPosition;
-                Vector3? acquisition_world_position = (world_object.AcquisitionType == LootBase.AcquisitionType.Touch) ? MachineManager.CurrentLogic.FlyoffOrigin.position : world_object.Position;
+                Vector3 acquisition_screen_position = (world_object.AcquisitionType == AcquisitionType.Touch) ? (Vector3)GameHelperPC2.screen_position(MachineManager.CurrentLogic.FlyoffOrigin, MathHelper.VECTOR3_ZERO) : (Vector3)world_object.ScreenPosition;
+                Vector3? acquisition_world_position = (world_object.AcquisitionType == AcquisitionType.Touch) ? MachineManager.CurrentLogic.FlyoffOrigin.position : world_object.Position;
                 world_object.LootReference.on_acquisition(world_object.AcquisitionType, acquisition_screen_position, acquisition_world_position, world_object.GrabsElapsed);
             }
 
@@ -478,9 +478,11 @@ public class WorldObjectFactory : MonoBehaviourSingleton<WorldObjectFactory>
         SaveSystem.set_int(get_spawned_object_count_save_key(type), spawned_object_count);
     }
 
-    public WorldObject spawn(LootBase loot, SpawnSource source, bool process_queue)
+    public WorldObject spawn(LootBase loot, SpawnSource source = SpawnSource.Normal, bool process_queue = true, bool mark_to_save = false)
     {
-        return spawn_world_object(loot, source, process_queue);
+        WorldObject world_object = spawn_world_object(loot, source, process_queue);
+        if(world_object != null && mark_to_save) save();
+        return world_object;
     }
 
     /// <summary>
@@ -490,7 +492,7 @@ public class WorldObjectFactory : MonoBehaviourSingleton<WorldObjectFactory>
     /// <param name="process_queue">Determines if the item is immediately spawned, or queued for spawning.</param>
     /// <typeparam name="T">The type of loot to spawn.</typeparam>
     /// <returns>Returns the LootBase reference of the spawned object.</returns>
-    public LootBase spawn_random<T>(SpawnSource source, bool process_queue) where T : LootBase
+    public LootBase spawn_random<T>(SpawnSource source, bool process_queue = true) where T : LootBase
     {
         LootBase loot = m_spawn_logic.request_random_loot<T>();
 
@@ -507,7 +509,7 @@ public class WorldObjectFactory : MonoBehaviourSingleton<WorldObjectFactory>
     /// </summary>
     /// <param name="source">The reason behind the spawning.</param>
     /// <param name="process_queue">Determines if the item is immediately spawned, or queued for spawning.</param>
-    public void spawn_random(SpawnSource source, bool process_queue)
+    public void spawn_random(SpawnSource source, bool process_queue = true)
     {
         LootBase loot = m_spawn_logic.request_random_loot();
 
