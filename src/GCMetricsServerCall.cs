@@ -48,7 +48,7 @@ public class GCMetricsServerCall : GCServerCall
     private const string PACKET_ID_KEY     = "packet_id";
     private const string ADVERTISER_ID_KEY = "advertiser_id";
 
-    public GCMetricsServerCall(long packet_id) : base(string.Empty)
+    public GCMetricsServerCall(long packet_id) : base(string.Empty, null, null)
     {
         PacketID = packet_id;
     }

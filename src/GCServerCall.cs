@@ -223,7 +223,7 @@ public abstract class GCServerCall
         }
 
         // check and make sure the status code was a successful one
-        if (response.StatusCode >= System.Net.HttpStatusCode.NotFound) // pretty much If the status was a 404 or greater then something went wrong on the web service side, e.g. 500
+        if (response.StatusCode >= HttpCallResponse.HttpStatus.NotFound) // pretty much If the status was a 404 or greater then something went wrong on the web service side, e.g. 500
         {
             response.ErrorStr = "Server returned a failed status code of:" + response.StatusCode;
             server_call_failed(response, int.MinValue);

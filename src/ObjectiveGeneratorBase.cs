@@ -24,7 +24,7 @@ public abstract class ObjectiveGeneratorBase : IUtilityObject {
 	}
 
 	private string get_cooldown_counter_save_key() {
-		return "ObjectiveGenerator[" + this.UniqueID + "]::LastComplete";
+		return "ObjectiveGenerator[" + this.UniqueID + "]::CooldownCounter";
 	}
 
 	private string get_last_complete_date_save_key() {

@@ -32,7 +32,7 @@ public class PlayerResource : MonoBehaviour {
 	{
 		if (delta != 0) {
 			try {
-				Amount = Mathf.Max(0, Amount + delta);
+				Amount = Mathf.Max(0, checked(Amount + delta));
 				if (on_resource_changed_event != null) {
 					on_resource_changed_event(m_type, Amount, delta, source);
 				}
