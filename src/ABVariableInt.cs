@@ -1,7 +1,0 @@
-public class ABVariableInt : ABVariable<int>
-{
-	public ABVariableInt(string key, int default_value)
-		: base(key, default_value)
-	{
-	}
-}
