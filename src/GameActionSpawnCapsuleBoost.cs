@@ -6,7 +6,7 @@ public class GameActionSpawnCapsuleBoost : GameActionBase, IMissionSource
 {
     [SerializeField] private BoostType          m_boost_type = BoostType.Invalid;
     
-    private SpawnSource m_spawn_source = SpawnSource.Invalid;
+    private SpawnSource m_spawn_source = SpawnSource.Normal;
 
     void IMissionSource.apply_mission_source_type()
     {

@@ -6,7 +6,7 @@ public class GameActionSpawnCapsuleResource : GameActionBase, IMissionSource
 {
     [SerializeField] private PlayerResourceType         m_resource_type             = PlayerResourceType.Invalid;
 
-    private SpawnSource m_spawn_source = SpawnSource.Invalid;
+    private SpawnSource m_spawn_source = SpawnSource.Normal;
 
     void IMissionSource.apply_mission_source_type()
     {

@@ -6,7 +6,7 @@ public class GameActionSpawnLoot : GameActionBase, IMissionSource
 {
     [SerializeField] private string                     m_loot_id;
 
-    private SpawnSource m_spawn_source = SpawnSource.Invalid;
+    private SpawnSource m_spawn_source = SpawnSource.Normal;
 
     void IMissionSource.apply_mission_source_type()
     {

@@ -25,7 +25,7 @@ public class RewardLevelUnlockCapsule : RewardLevelUnlock
     {
         get
         {
-            return (!(this.m_capsule_lock != null)) ? CapsuleType.Normal : this.m_capsule_lock.CapsuleType;
+            return (!(this.m_capsule_lock != null)) ? CapsuleType.Invalid : this.m_capsule_lock.CapsuleType;
         }
     }
 
