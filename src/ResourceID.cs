@@ -2,28 +2,26 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Names a loadable resource; ResourceRecords turns the ID into its Resources path.
+/// Names a loadable resource by number; ResourceRecords turns the ID into its Resources path.
 /// </summary>
 [Serializable]
 public class ResourceID
 {
-	[SerializeField] private string m_id;
+	[SerializeField] private int m_id;
 
-	public string ID { get { return m_id; } set { m_id = value; } }
+	public int ID { get { return m_id; } set { m_id = value; } }
 
 	public ResourceID() { }
 
 	public ResourceID(ResourceID other)
 	{
-		m_id = (other != null) ? other.m_id : null;
+		m_id = (other != null) ? other.m_id : 0;
 	}
 
-	public ResourceID(string id)
+	public ResourceID(int id)
 	{
 		m_id = id;
 	}
 
-	public bool IsValid { get { return !string.IsNullOrEmpty(m_id); } }
-
-	public override string ToString() { return m_id ?? string.Empty; }
+	public override string ToString() { return m_id.ToString(); }
 }

@@ -1,13 +1,14 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Maps resource IDs to their paths under Resources. An ID that was never recorded is its own path.
+/// Maps resource IDs to their paths under Resources. ID 0 names no resource.
 /// </summary>
 public class ResourceRecords
 {
 	private static ResourceRecords s_instance;
 
-	private Dictionary<string, string> m_paths = new Dictionary<string, string>();
+	private Dictionary<int, string> m_paths = new Dictionary<int, string>();
+	private Dictionary<string, int> m_ids = new Dictionary<string, int>();
 
 	public static ResourceRecords Instance
 	{
@@ -21,18 +22,28 @@ public class ResourceRecords
 		}
 	}
 
-	public void set_path(string id, string path)
+	/// <summary>
+	/// The ID recorded for the path, recording it under the next free ID when it is new.
+	/// </summary>
+	public ResourceID get_id(string path)
 	{
-		m_paths[id] = path;
+		int id;
+		if (!m_ids.TryGetValue(path, out id))
+		{
+			id = m_paths.Count + 1;
+			m_paths[id] = path;
+			m_ids[path] = id;
+		}
+		return new ResourceID(id);
 	}
 
 	public string get_path(ResourceID resource_id)
 	{
-		if (resource_id == null || string.IsNullOrEmpty(resource_id.ID))
+		string path;
+		if (resource_id == null || !m_paths.TryGetValue(resource_id.ID, out path))
 		{
 			return null;
 		}
-		string path;
-		return m_paths.TryGetValue(resource_id.ID, out path) ? path : resource_id.ID;
+		return path;
 	}
 }
