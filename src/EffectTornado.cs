@@ -168,7 +168,7 @@ public class EffectTornado : MonoBehaviour
     public void save(string save_key_prefix)
     {
         SaveSystem.set_float(save_key_prefix + TIME_REMAINING_SAVE_KEY, m_time_remaining);
-        SaveSystem.set_position(save_key_prefix + POSITION_SAVE_KEY, m_transform);
+        SaveSystem.set_position(save_key_prefix + POSITION_SAVE_KEY, m_transform.position);
     }
 
     public void start_tornado_effect(GameObject tornando_prefab, List<Transform> waypoints, float duration)

@@ -12,7 +12,7 @@ public abstract class LootCapsule : LootBase
 	/// </summary>
 	public virtual bool IsValid
 	{
-		get { return MachineType != MachineType.Invalid && ResourceID != null && !string.IsNullOrEmpty(ResourceID.ID); }
+		get { return MachineType != MachineType.Invalid && ResourceID != null && ResourceID.ID != 0; }
 	}
 
 	public bool IsUnlocked

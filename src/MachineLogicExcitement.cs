@@ -215,7 +215,7 @@ public class MachineLogicExcitement : MachineLogic
 		MonoBehaviourSingleton<SoundManager>.Instance.duck_music();
 		MonoBehaviourSingleton<SoundManager>.Instance.play_sound(SoundType.MachineExcitementBuildUp);
 
-		m_audio_source_build_up = MonoBehaviourSingleton<SoundManager>.Instance.get_audio_source(SoundType.MachineExcitementBuildUp, using_handle : false);
+		m_audio_source_build_up = MonoBehaviourSingleton<SoundManager>.Instance.get_audio_source(SoundType.MachineExcitementBuildUp, looping : false);
 		if (m_audio_source_build_up != null)
 		{
 			m_audio_source_build_up.volume = 0f;

@@ -75,7 +75,7 @@ public class WorldObjectSaveData
         data.Manager = SaveSystem.get_enum<ManagerType>(get_world_object_manager_save_key(save_key_base));
         data.ID = SaveSystem.get_string(get_world_object_id_save_key(save_key_base));
         data.Position = SaveSystem.get_position(save_key_base);
-        data.Rotation = SaveSystem.get_rotation(save_key_base);
+        data.Rotation = SaveSystem.get_rotation(save_key_base).eulerAngles;
         data.Velocity = SaveSystem.get_vector3(get_velocity_save_key(save_key_base));
         data.GrabsElapsed = SaveSystem.get_int(get_grabs_elapsed_save_key(save_key_base));
 
@@ -89,7 +89,7 @@ public class WorldObjectSaveData
             SaveSystem.set_enum<ManagerType>(get_world_object_manager_save_key(save_key_base), data.Manager);
             SaveSystem.set_string(get_world_object_id_save_key(save_key_base), data.ID);
             SaveSystem.set_position(save_key_base, data.Position);
-            SaveSystem.set_rotation(save_key_base, data.Rotation);
+            SaveSystem.set_rotation(save_key_base, Quaternion.Euler(data.Rotation));
             SaveSystem.set_vector3(get_velocity_save_key(save_key_base), data.Velocity);
             SaveSystem.set_int(get_grabs_elapsed_save_key(save_key_base), data.GrabsElapsed);
         }
