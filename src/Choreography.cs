@@ -137,7 +137,7 @@ public class Choreography : MonoBehaviour
     //--------------------------------------------------------------------------
     // CLASS METHODS
 
-    public float calculate_duration(Options options)
+    public float calculate_duration(Options options = default(Options))
     {
         // Sums the delay, show tweens, land tweens and bezier time; path tweens are not added
         // since they start with the bezier, and sub-choreographies are not counted. For example a

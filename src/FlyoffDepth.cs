@@ -2,5 +2,6 @@ public enum FlyoffDepth : int
 {
     World = 0,
     Screens,
-    Popups
+    Popups,
+    TOP = Popups
 }

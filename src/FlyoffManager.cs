@@ -97,7 +97,7 @@ public class FlyoffManager : MonoBehaviourSingleton<FlyoffManager>
         return m_active_flyoffs_resource.TryGetValue(resource_type, out active_flyoffs) && active_flyoffs.Count > 0;
     }
     
-    public bool is_any_active(List<Type> exclusions)
+    public bool is_any_active(List<Type> exclusions = null)
     {
         foreach (KeyValuePair<Type, List<FlyoffBase>> entry in m_active_flyoffs)
         {
@@ -269,7 +269,7 @@ public class FlyoffManager : MonoBehaviourSingleton<FlyoffManager>
         return get_flyoff_duration<T>(flyoff_count);
     }
 
-    public float show_popup_resource_flyoffs(MonoBehaviour requestor, PlayerResourceType resource_type, int amount, float delay, UnityEngine.Transform start, int variant = 0)
+    public float show_popup_resource_flyoffs(MonoBehaviour requestor, PlayerResourceType resource_type, int amount, float delay, UnityEngine.Transform origin, int variant = 0, int min_digits_to_display = 1)
     {
         // disable the HUD top
         UIBase ui = (requestor is UIBase) ? (requestor as UIBase) : NGUITools.FindInParents<UIBase>(requestor.transform);
@@ -278,20 +278,20 @@ public class FlyoffManager : MonoBehaviourSingleton<FlyoffManager>
         float duration = 0;
         if (resource_type == PlayerResourceType.CurrencyLimited)
         {
-            duration = show_resource_flyoffs<FlyoffPopupCurrencyLimited00>(amount, 0f, start, true);
+            duration = show_resource_flyoffs<FlyoffPopupCurrencyLimited00>(amount, 0f, origin, true, min_count: min_digits_to_display);
         }
         else if (resource_type == PlayerResourceType.CurrencyPrimary)
         {
-            duration = show_resource_flyoffs<FlyoffPopupCurrencyPrimary00>(amount, 0f, start, true);
+            duration = show_resource_flyoffs<FlyoffPopupCurrencyPrimary00>(amount, 0f, origin, true, min_count: min_digits_to_display);
         }
         else if (resource_type == PlayerResourceType.CurrencyPremium)
         {
-            if (variant == 0) duration = show_resource_flyoffs<FlyoffPopupCurrencyPremium00>(amount, 0f, start, true);
-            else if (variant == 1) duration = show_resource_flyoffs<FlyoffPopupCurrencyPremium01>(amount, 0f, start, true);
+            if (variant == 0) duration = show_resource_flyoffs<FlyoffPopupCurrencyPremium00>(amount, 0f, origin, true, min_count: min_digits_to_display);
+            else if (variant == 1) duration = show_resource_flyoffs<FlyoffPopupCurrencyPremium01>(amount, 0f, origin, true, min_count: min_digits_to_display);
         }
         else if (resource_type == PlayerResourceType.XP)
         {
-            duration = show_resource_flyoffs<FlyoffPopupXP>(amount, 0f, start, true);
+            duration = show_resource_flyoffs<FlyoffPopupXP>(amount, 0f, origin, true, min_count: min_digits_to_display);
         }
 
         // enable the HUD top
@@ -300,7 +300,7 @@ public class FlyoffManager : MonoBehaviourSingleton<FlyoffManager>
         return duration;
     }
 
-    public float show_resource_flyoffs<T>(int amount, float delay, object start, bool pull_widget = false) where T:FlyoffPlayerResource
+    public float show_resource_flyoffs<T>(int amount, float delay, object start, bool pull_widget = false, bool show_text = true, int min_count = 1) where T:FlyoffPlayerResource
     {
         if (!m_flyoff_to_player_resource.ContainsKey(typeof(T)))
         {
@@ -329,13 +329,16 @@ public class FlyoffManager : MonoBehaviourSingleton<FlyoffManager>
         }
 
         // total number of coins
-        int flyoff_count            = Mathf.Max(1, Mathf.Min(get_flyoff_count(amount), m_total_resource_max - num_active_flyoffs()));
+        int flyoff_count            = Mathf.Max(min_count, Mathf.Min(get_flyoff_count(amount), m_total_resource_max - num_active_flyoffs()));
 
         // total duration of the flyoffs
         float show_duration         = get_flyoff_duration<T>(flyoff_count);
 
         // show the text
-        show_flyoff<FlyoffTextUp>(get_resource_text_options<T>(widget, amount, show_duration + delay));
+        if (show_text)
+            show_flyoff<FlyoffTextUp>(get_resource_text_options<T>(widget, amount, show_duration + delay));
+        if (flyoff_count == 0)
+            GameHelper.wait_to_call(this, widget.unpause, show_duration + delay);
 
         // show the coins    
         for (int i = 0; i < flyoff_count; i++)

@@ -529,7 +529,7 @@ public class HUDBottom : UIBase
 	public void on_shop_click()																							// Called when m_button_shop clicked.
 	{
 		CytarenSdk.Instance.ShowInterstitial ();//[自动插入插屏广告]商店
-		ScreenManager.Instance.get<ScreenShop>().show( ( m_display_shop_currency_low.gameObject.activeSelf == true && StarterPack.Instance.is_active() == false ) ? ShopDisplay.Bonus : ShopDisplay.Cash );	// Show screen.
+		ScreenManager.Instance.get<ScreenShop>().show( ( m_display_shop_currency_low.gameObject.activeSelf == true && StarterPack.Instance.is_active() == false ) ? ShopDisplay.CurrencyLimited : ShopDisplay.Main );	// Show screen.
 		NGUITools.SetActive( m_display_shop_currency_low, false );															// Hide alert highlight display.
 		UIHelper.reset_tweens( m_tweens_shop_alert_currency_limited );														// Refresh display.
 		if( HUDBottom.on_button_shop_clicked_event != null ) HUDBottom.on_button_shop_clicked_event();						// Notify observers.

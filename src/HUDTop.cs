@@ -154,7 +154,7 @@ public class HUDTop : UIBase
 			RewardResourceBin reward_xp = null;
 
 			float delay = 0f;
-			float claw_flyoff_delay = (loot_event_data.loot is LootCapsuleClaw) ? MonoBehaviourSingleton<FlyoffManager>.Instance.get_flyoff_duration<FlyoffBinClaw>(FlyoffBinClaw.STATE_START) : 0f;
+			float claw_flyoff_delay = (loot_event_data.loot is LootCapsuleClaw) ? MonoBehaviourSingleton<FlyoffManager>.Instance.get_flyoff_duration<FlyoffBinClaw>() : 0f;
 
 			foreach (RewardResourceBin resource_reward in resource_rewards)
 			{

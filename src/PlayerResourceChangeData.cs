@@ -34,6 +34,11 @@ public class PlayerResourceChangeData
 		ChangeAmount = change_amount;
 	}
 
+	public string build_string(int sign = 0)
+	{
+		return StringDefinitions.build_string(this, sign);
+	}
+
 	public string get_change_amount_save_key(string save_key)
 	{
 		return save_key + "::Amount";

@@ -31,7 +31,7 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 	/// interfere with any pause or animations that might
 	/// be going on
 	/// </summary>
-	public void dismiss_all(System.Action on_complete)
+	public void dismiss_all(System.Action on_complete = null)
 	{
 		StartCoroutine(dismiss_all_coroutine(on_complete));
 	}

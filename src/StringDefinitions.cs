@@ -471,7 +471,7 @@ public static class StringDefinitions
 		return Mathf.FloorToInt(percent * 100).ToString("00") + "%\nFREE!";
 	}
 
-	public static string build_plurality(PlayerResourceType resource_type, int quantity)
+	public static string build_plurality(PlayerResourceType resource_type, int quantity = 2)
 	{
 		bool plural = Mathf.Abs(quantity) != 1;
 

@@ -187,7 +187,7 @@ public static class UIHelper
         return max_seconds;
     }
 
-    public static UITweener play_tweens(UITweener[] tweens, bool forward, bool reset)
+    public static UITweener play_tweens(UITweener[] tweens, bool forward = true, bool reset = true)
     {
         if (tweens == null || tweens.Length == 0) return null;
 

@@ -11,6 +11,7 @@ public partial class WidgetDebug : MonoBehaviour
 		public FunctionMenu(Action populate, float auto_refresh_interval = 0.0f, bool can_click_repeat = false)
 		{
 			Populate = populate;
+			Name = populate.Method.Name;
 			FunctionDictionary = new Dictionary<string, Action>();
 			AutoRefreshInterval = auto_refresh_interval;
 			CanClickRepeat = can_click_repeat;
@@ -1077,27 +1078,27 @@ public partial class WidgetDebug : MonoBehaviour
 		FunctionMenu menu = new FunctionMenu(on_spawn_menu, 0.0f, true);
 		menu.insert_into_menu("Random", () =>
 		{
-			MonoBehaviourSingleton<WorldObjectFactory>.Instance.spawn_random(SpawnSource.Normal);
+			MonoBehaviourSingleton<WorldObjectFactory>.Instance.spawn_random(SpawnSource.Normal, true);
 		});
 		menu.insert_into_menu("Prize", () =>
 		{
-			MonoBehaviourSingleton<WorldObjectFactory>.Instance.spawn_random<LootPrize>(SpawnSource.Normal);
+			MonoBehaviourSingleton<WorldObjectFactory>.Instance.spawn_random<LootPrize>(SpawnSource.Normal, true);
 		});
 		menu.insert_into_menu("Capsule", () =>
 		{
-			MonoBehaviourSingleton<WorldObjectFactory>.Instance.spawn_random<LootCapsule>(SpawnSource.Normal);
+			MonoBehaviourSingleton<WorldObjectFactory>.Instance.spawn_random<LootCapsule>(SpawnSource.Normal, true);
 		});
 		menu.insert_into_menu("Boost Capsule", () =>
 		{
-			MonoBehaviourSingleton<WorldObjectFactory>.Instance.spawn_random<LootCapsuleBoost>(SpawnSource.Normal);
+			MonoBehaviourSingleton<WorldObjectFactory>.Instance.spawn_random<LootCapsuleBoost>(SpawnSource.Normal, true);
 		});
 		menu.insert_into_menu("Claw Capsule", () =>
 		{
-			MonoBehaviourSingleton<WorldObjectFactory>.Instance.spawn_random<LootCapsuleClaw>(SpawnSource.Normal);
+			MonoBehaviourSingleton<WorldObjectFactory>.Instance.spawn_random<LootCapsuleClaw>(SpawnSource.Normal, true);
 		});
 		menu.insert_into_menu("Resource Capsule", () =>
 		{
-			MonoBehaviourSingleton<WorldObjectFactory>.Instance.spawn_random<LootCapsuleResource>(SpawnSource.Normal);
+			MonoBehaviourSingleton<WorldObjectFactory>.Instance.spawn_random<LootCapsuleResource>(SpawnSource.Normal, true);
 		});
 		open_sub_menu(menu);
 	}
@@ -1571,6 +1572,23 @@ public partial class WidgetDebug : MonoBehaviour
 				repeater.ClickRate = m_repeater_click_rate;
 				repeater.Delay = m_repeater_delay;
 			}
+		}
+	}
+	#endregion
+
+	#region SetCurrentMenu
+	// The list shows one page of NUM_ITEMS entries from m_function_index, below the way back.
+	private void set_current_menu(FunctionMenu menu)
+	{
+		m_current_menu = menu;
+		if (m_menu_stack.Count > 1)
+		{
+			menu.insert_into_menu(BACK_SELECTION, go_back_a_menu);
+		}
+		m_popup_list.items = menu.FunctionDictionary.Keys.Where(x => x != BACK_SELECTION).Skip(m_function_index).Take(NUM_ITEMS).ToList();
+		if (menu.FunctionDictionary.ContainsKey(BACK_SELECTION))
+		{
+			m_popup_list.items.Insert(0, BACK_SELECTION);
 		}
 	}
 	#endregion

@@ -67,7 +67,7 @@ public class WidgetIcon2D : MonoBehaviour
     /// <summary>
     /// Call from C# or in the UI inspector.
     /// </summary>
-    public void change_sprite(string sprite_name, UIAtlas atlas)
+    public void change_sprite(string sprite_name, UIAtlas atlas = null)
     {
         if(string.IsNullOrEmpty(sprite_name) || !validate())
             return;
