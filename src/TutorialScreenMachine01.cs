@@ -50,9 +50,21 @@ public class TutorialScreenMachine01 : TutorialBase
 
     public static void register()
     {
+        if (!MonoBehaviourSingleton<TutorialManager>.Instance.has_completed_tutorial<TutorialScreenMachine01>())
+        {
+            PopupBase.on_popup_dismiss_event += on_popup_dismiss_listener;
+            ScreenBase.on_screen_show_event += on_screen_show_listener;
+        }
     }
 
+    // Shown in the lobby while the free coins are ready to collect.
     private static void unsubscribe_and_show()
     {
+        if (MonoBehaviourSingleton<ScreenManager>.Instance.is_active<ScreenMachines>() && PlayerResourceCurrencyLimited.Instance.CanCollect && !TutorialBase.is_ui_busy(false))
+        {
+            PopupBase.on_popup_dismiss_event -= on_popup_dismiss_listener;
+            ScreenBase.on_screen_show_event -= on_screen_show_listener;
+            MonoBehaviourSingleton<TutorialManager>.Instance.show_tutorial<TutorialScreenMachine01>();
+        }
     }
 }

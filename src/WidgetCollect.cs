@@ -23,7 +23,10 @@ public class WidgetCollect : MonoBehaviour {
     [SerializeField]
     private UILabel m_label_timer;
     
-    private void Awake(){}
+    private void Awake(){
+        Main.on_login_event += new Action(this.on_login_listener);
+        NetworkStateManager.OnConnectedEvent += new Action<bool>(this.on_network_connected_listener);
+    }
     public void collect() {
         if(PlayerResourceCurrencyLimited.Instance.collect())
             MonoBehaviourSingleton<FlyoffManager>.Instance.show_resource_flyoffs<FlyoffScreenCurrencyLimited>(PlayerResourceCurrencyLimited.Instance.CollectAmount, 0f, this.transform, true);
