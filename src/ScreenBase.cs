@@ -16,21 +16,14 @@ public abstract class ScreenBase : UIBase
 		}
 	}
 
-	// A popup shown over this screen holds its input until the popup is dismissed.
+	// Hooks for popups shown over the screens. The base listens to popup shows; a screen that
+	// needs the dismissals subscribes its own listener, so each one runs once.
 	protected virtual void on_popup_dismiss_listener(PopupBase popup)
 	{
-		if (popup != null)
-		{
-			enable_input(popup);
-		}
 	}
 
 	protected virtual void on_popup_show_listener(PopupBase popup)
 	{
-		if (popup != null && IsShowing)
-		{
-			disable_input(popup);
-		}
 	}
 
 	protected override void on_show_complete()
@@ -52,6 +45,5 @@ public abstract class ScreenBase : UIBase
 		base.setup_listeners();
 
 		PopupBase.on_popup_show_event += on_popup_show_listener;
-		PopupBase.on_popup_dismiss_event += on_popup_dismiss_listener;
 	}
 }
