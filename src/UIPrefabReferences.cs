@@ -369,6 +369,7 @@ public class UIPrefabReferences : MonoBehaviourSingleton<UIPrefabReferences>
       string resource_name = path.Substring(path.LastIndexOf('/') + 1);
       if (!name.Equals(resource_name))
       {
+        Debug.LogError(string.Format("UIPrefabReferences: {0} points at the prefab {1}", name, path));
       }
     }
   }
