@@ -542,7 +542,7 @@ public class HUDBottom : UIBase
 		foreach( Boost boost in m_shop_pending_boost_flyoffs )															// Iterate all pending flyoffs.
 		{
 			WidgetBoost widget = get_widget_boost( boost );																// Fetch widget.
-			m_flyoff_origin_grab.CopyLocalsFrom( m_button_shop.transform );												// Update choreography origin.
+			m_flyoff_origin_grab.set_locals( m_button_shop.transform );												// Update choreography origin.
 			
 			BezierPath.Options flyoff_options = new BezierPath.Options { end = widget.TransformIcon };					// Setup dynamic parameters.
 			Choreography.Options options = new Choreography.Options { widget_id = boost.WidgetID, bezier_options = flyoff_options };

@@ -4,7 +4,7 @@ using System.Linq;
 
 using UnityEngine;
 
-using InputHandlerMessage = InputHandler.InputHandlerMessage;
+using InputHandlerMessage = InputEventData;
 
 /**
  * Displays claws for viewing, upgrading, and activating.

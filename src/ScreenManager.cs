@@ -4,7 +4,7 @@ using System.Linq;
 
 using UnityEngine;
 
-using InputHandlerMessage = InputHandler.InputHandlerMessage;
+using InputHandlerMessage = InputEventData;
 
 public class ScreenManager : MonoBehaviourSingleton<ScreenManager>
 {
