@@ -139,7 +139,7 @@ public partial class WidgetDebug : MonoBehaviour
 	{
 		FunctionMenu menu = new FunctionMenu(on_ad_manager_menu, 1.0f);
 		menu.insert_into_menu("Interstitials Not Available", () => { });
-		menu.insert_into_menu("Force Show Interstitial", () => { });
+		menu.insert_into_menu("Force Show Interstitial", () => { MonoBehaviourSingleton<AdManager>.Instance.debug_force_show_interstitial(); });
 		open_sub_menu(menu);
 	}
 
@@ -179,7 +179,7 @@ public partial class WidgetDebug : MonoBehaviour
 			{
 				boost.activate(BoostActivationType.Shop);
 			});
-			menu.insert_into_menu("Reset", () => { });
+			menu.insert_into_menu("Reset", () => { boost.debug_deactivate(); });
 		}
 		else
 		{
@@ -195,7 +195,7 @@ public partial class WidgetDebug : MonoBehaviour
 	{
 		FunctionMenu menu = new FunctionMenu(on_boosts_menu, 1.0f);
 		menu.insert_into_menu("Next Offer Query: " + StringDefinitions.build_timer(MonoBehaviourSingleton<BoostManager>.Instance.TimeUntilOffer));
-		menu.insert_into_menu("Clear All", () => { MonoBehaviourSingleton<BoostManager>.Instance.Boosts.ForEach((Boost x) => { }); });
+		menu.insert_into_menu("Clear All", () => { MonoBehaviourSingleton<BoostManager>.Instance.Boosts.ForEach((Boost x) => { x.debug_deactivate(); }); });
 		List<Boost> boosts = MonoBehaviourSingleton<BoostManager>.Instance.Boosts;
 		for (int i = 0; i < boosts.Count; i++)
 		{
@@ -352,7 +352,7 @@ public partial class WidgetDebug : MonoBehaviour
 		menu.insert_into_menu("Automate...", on_claw_automation_menu);
 		menu.insert_into_menu("Cheats...", on_claw_cheats_menu);
 		menu.insert_into_menu("Claw Inventory...", on_claw_inventory_menu);
-		menu.insert_into_menu("Sell Inventory", () => { });
+		menu.insert_into_menu("Sell Inventory", () => { MonoBehaviourSingleton<ClawInventory>.Instance.debug_sell_inventory(); });
 		menu.insert_into_menu("Add New Claw", () =>
 		{
 			MonoBehaviourSingleton<CapsuleManager>.Instance.get_current_capsules<LootCapsuleClaw>()[0].on_acquisition(AcquisitionType.ClawGrab);
@@ -391,12 +391,12 @@ public partial class WidgetDebug : MonoBehaviour
 	private void on_collect_menu()
 	{
 		FunctionMenu menu = new FunctionMenu(on_collect_menu, 0.0f, true);
-		menu.insert_into_menu("Random", () => { });
-		menu.insert_into_menu("Prize", () => { });
-		menu.insert_into_menu("Capsule", () => { });
-		menu.insert_into_menu("Boost Capsule", () => { });
-		menu.insert_into_menu("Claw Capsule", () => { });
-		menu.insert_into_menu("Resource Capsule", () => { });
+		menu.insert_into_menu("Random", () => { MonoBehaviourSingleton<WorldObjectFactory>.Instance.debug_collect_random_spawned_object(); });
+		menu.insert_into_menu("Prize", () => { MonoBehaviourSingleton<WorldObjectFactory>.Instance.debug_collect_random_spawned_object<LootPrize>(); });
+		menu.insert_into_menu("Capsule", () => { MonoBehaviourSingleton<WorldObjectFactory>.Instance.debug_collect_random_spawned_object<LootCapsule>(); });
+		menu.insert_into_menu("Boost Capsule", () => { MonoBehaviourSingleton<WorldObjectFactory>.Instance.debug_collect_random_spawned_object<LootCapsuleBoost>(); });
+		menu.insert_into_menu("Claw Capsule", () => { MonoBehaviourSingleton<WorldObjectFactory>.Instance.debug_collect_random_spawned_object<LootCapsuleClaw>(); });
+		menu.insert_into_menu("Resource Capsule", () => { MonoBehaviourSingleton<WorldObjectFactory>.Instance.debug_collect_random_spawned_object<LootCapsuleResource>(); });
 		open_sub_menu(menu);
 	}
 
@@ -405,10 +405,10 @@ public partial class WidgetDebug : MonoBehaviour
 		FunctionMenu menu = new FunctionMenu(on_currency_limited_collection_menu, 1.0f);
 		menu.insert_into_menu("Time Left: " + StringDefinitions.build_timer(PlayerResourceCurrencyLimited.Instance.TimeRemaining));
 		menu.insert_into_menu("Maturity Time: " + StringDefinitions.build_timer(PlayerResourceCurrencyLimited.Instance.MaturityTimeSpan));
-		menu.insert_into_menu("5 Min Remaining", () => { });
-		menu.insert_into_menu("1 Min Remaining", () => { });
-		menu.insert_into_menu("30 sec Remaining", () => { });
-		menu.insert_into_menu("10 sec Remaining", () => { });
+		menu.insert_into_menu("5 Min Remaining", () => { PlayerResourceCurrencyLimited.Instance.debug_set_time_remaining(300); });
+		menu.insert_into_menu("1 Min Remaining", () => { PlayerResourceCurrencyLimited.Instance.debug_set_time_remaining(60); });
+		menu.insert_into_menu("30 sec Remaining", () => { PlayerResourceCurrencyLimited.Instance.debug_set_time_remaining(30); });
+		menu.insert_into_menu("10 sec Remaining", () => { PlayerResourceCurrencyLimited.Instance.debug_set_time_remaining(10); });
 		open_sub_menu(menu);
 	}
 
@@ -751,11 +751,11 @@ public partial class WidgetDebug : MonoBehaviour
 		FunctionMenu menu = new FunctionMenu(on_prize_line_menu);
 		menu.insert_into_menu("Reset", () =>
 		{
-			MonoBehaviourSingleton<PrizeLineManager>.Instance.PrizeLines.ForEach((PrizeLine x) => { });
+			MonoBehaviourSingleton<PrizeLineManager>.Instance.PrizeLines.ForEach((PrizeLine x) => { x.debug_set_level(0); });
 		});
 		menu.insert_into_menu("Max", () =>
 		{
-			MonoBehaviourSingleton<PrizeLineManager>.Instance.PrizeLines.ForEach((PrizeLine x) => { });
+			MonoBehaviourSingleton<PrizeLineManager>.Instance.PrizeLines.ForEach((PrizeLine x) => { x.debug_set_level(int.MaxValue); });
 		});
 		menu.insert_into_menu("Specific...", on_specific_prize_line_menu);
 		menu.insert_into_menu("Increase...", () =>
@@ -772,7 +772,7 @@ public partial class WidgetDebug : MonoBehaviour
 	private void on_prize_lines_menu()
 	{
 		FunctionMenu menu = new FunctionMenu(on_prize_lines_menu);
-		menu.insert_into_menu("Unveil Prizes", () => { });
+		menu.insert_into_menu("Unveil Prizes", () => { MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenPrizeLines>().debug_unveil_prizes(); });
 		open_sub_menu(menu);
 	}
 
@@ -786,9 +786,9 @@ public partial class WidgetDebug : MonoBehaviour
 		FunctionMenu menu = new FunctionMenu(on_prize_wheel_menu);
 		ScreenPrizeWheel screen = MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenPrizeWheel>();
 		menu.insert_into_menu(string.Format("Index: {0} ({1})", m_prize_wheel_index, screen.get_slot_type(m_prize_wheel_index)));
-		menu.insert_into_menu("Spin", () => { });
-		menu.insert_into_menu("Spin Next", () => { });
-		menu.insert_into_menu("Spin Previous", () => { });
+		menu.insert_into_menu("Spin", () => { screen.debug_spin(m_prize_wheel_index); });
+		menu.insert_into_menu("Spin Next", () => { screen.debug_spin(change_prize_wheel_index(1)); });
+		menu.insert_into_menu("Spin Previous", () => { screen.debug_spin(change_prize_wheel_index(-1)); });
 		menu.insert_into_menu("Index++", () =>
 		{
 			change_prize_wheel_index(1);
@@ -978,15 +978,15 @@ public partial class WidgetDebug : MonoBehaviour
 		if (IAPHelper.IsSaleActive)
 		{
 			menu.insert_into_menu("Remaining: " + StringDefinitions.build_timer(SaleCurrencyPremiumBase.TimeRemainingSeconds), () => { });
-			menu.insert_into_menu("End in 5:00", () => { });
-			menu.insert_into_menu("End in 1:00", () => { });
-			menu.insert_into_menu("End now", () => { });
+			menu.insert_into_menu("End in 5:00", () => { SaleCurrencyPremiumBase.debug_end_early(300f); });
+			menu.insert_into_menu("End in 1:00", () => { SaleCurrencyPremiumBase.debug_end_early(60f); });
+			menu.insert_into_menu("End now", () => { SaleCurrencyPremiumBase.debug_end_early(0f); });
 		}
 		else
 		{
 			menu.insert_into_menu("Grabs Remaining: " + (SaleCurrencyPremiumBase.SaleActivationGrabCount - Statistics.NumGrabAttempts).ToString());
 			menu.insert_into_menu(string.Format("Gems Count: {0}/{1}", MonoBehaviourSingleton<PlayerResourceManager>.Instance.get_amount(PlayerResourceType.CurrencyPremium), ABVariables.SALE_ACTIVATION_CURRENCY_PREMIUM.Value));
-			menu.insert_into_menu("Apply Conditions", () => { });
+			menu.insert_into_menu("Apply Conditions", () => { SaleCurrencyPremiumBase.debug_apply_conditions(); });
 		}
 
 		menu.insert_into_menu("Process Sales", () =>
@@ -1153,8 +1153,8 @@ public partial class WidgetDebug : MonoBehaviour
 			on_specific_prize_line_selected_menu(prize_line);
 		});
 
-		menu.insert_into_menu("Increase Tier (" + prize_line.Level + ")", () => { });
-		menu.insert_into_menu("Decrease Tier (" + prize_line.Level + ")", () => { });
+		menu.insert_into_menu("Increase Tier (" + prize_line.Level + ")", () => { prize_line.debug_set_level(prize_line.Level + 1); });
+		menu.insert_into_menu("Decrease Tier (" + prize_line.Level + ")", () => { prize_line.debug_set_level(prize_line.Level - 1); });
 		open_sub_menu(menu);
 	}
 
@@ -1205,9 +1205,9 @@ public partial class WidgetDebug : MonoBehaviour
 				end.ToLongTimeString());
 			TimeSpan time_remaining = end - NetworkTime.ProjectedDate;
 			menu.insert_into_menu("Remaining: " + StringDefinitions.build_timer((float)time_remaining.TotalSeconds), () => { });
-			menu.insert_into_menu("End in 5:00", () => { });
-			menu.insert_into_menu("End in 1:00", () => { });
-			menu.insert_into_menu("End now", () => { });
+			menu.insert_into_menu("End in 5:00", () => { StarterPack.Instance.debug_end_early(300f); });
+			menu.insert_into_menu("End in 1:00", () => { StarterPack.Instance.debug_end_early(60f); });
+			menu.insert_into_menu("End now", () => { StarterPack.Instance.debug_end_early(0f); });
 		}
 		else
 		{
@@ -1224,7 +1224,7 @@ public partial class WidgetDebug : MonoBehaviour
 				menu.insert_into_menu("Grabs Required: " + StarterPack.Instance.GrabsRequired);
 			}
 
-			menu.insert_into_menu("Start now", () => { });
+			menu.insert_into_menu("Start now", () => { StarterPack.Instance.debug_start_early(); });
 		}
 		open_sub_menu(menu);
 	}
@@ -1261,7 +1261,7 @@ public partial class WidgetDebug : MonoBehaviour
 		menu.insert_into_menu("Mission...", on_mission_menu);
 		menu.insert_into_menu("IAP...", on_iap_menu);
 		menu.insert_into_menu("Info...", on_info_menu);
-		menu.insert_into_menu("Save", () => { });
+		menu.insert_into_menu("Save", () => { MonoBehaviourSingleton<Main>.Instance.debug_save(); });
 		menu.insert_into_menu("Delete Data & Quit", () =>
 		{
 			new GameObject().AddComponent<DebugDataWipe>();
@@ -1338,8 +1338,8 @@ public partial class WidgetDebug : MonoBehaviour
 				show_popup<PopupRateUs>();
 			});
 		}
-		menu.insert_into_menu("Complete All Tutorials", () => { });
-		menu.insert_into_menu("Reset All Tutorials", () => { });
+		menu.insert_into_menu("Complete All Tutorials", () => { MonoBehaviourSingleton<TutorialManager>.Instance.debug_toggle_all_tutorials(true, true); MonoBehaviourSingleton<TutorialManager>.Instance.debug_toggle_all_tutorials(true, false); });
+		menu.insert_into_menu("Reset All Tutorials", () => { MonoBehaviourSingleton<TutorialManager>.Instance.debug_toggle_all_tutorials(false, true); MonoBehaviourSingleton<TutorialManager>.Instance.debug_toggle_all_tutorials(false, false); });
 		menu.insert_into_menu("Change Debug Anchor", change_anchor);
 		open_sub_menu(menu);
 	}
