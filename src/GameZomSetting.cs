@@ -4,7 +4,7 @@
  * the first launch time, restores the persisted counters, and chooses either the saved PlayerPrefs
  * strings or the bundled text resources as the source for the pack and the player configuration.
  * Purchase, reward, equip and mission methods change playerConfiguration and userPack in memory
- * and usually call save, which writes only the mission counter and flushes PlayerPrefs. checkTime
+ * and usually call save, which writes them back to PlayerPrefs with the mission counter. checkTime
  * runs the day-boundary checks for the spinner, the special offer, the ad counter and daily tasks.
  * mainWeapon and secondWeapon keep the two equipped weapons distinct by swapping them when needed.
  */
@@ -211,6 +211,7 @@ public class GameZomSetting  {
             datastring = userPackDatastring.text;
             Debug.Log("Read userPackString from file:" + datastring);
         }
+        userPack = XmlConfiguration.Read<UserPack>(datastring);
         Debug.Log("userPack:" + userPack.pack.Length);
 
         if (PlayerPrefs.HasKey(PlayerConfigurationKey))
@@ -231,6 +232,16 @@ public class GameZomSetting  {
             Debug.Log("Read playerConfigurationString from file:" + playerConfigurationStr);
 	        PlayerPrefs.SetString(PlayerConfigurationKey, playerConfigurationStr);
         }
+        playerConfiguration = XmlConfiguration.Read<PlayerConfiguration>(playerConfigurationStr);
+        weaponConfiguration = XmlConfiguration.ReadResource<WeaponConfiguration>(RES_TEXT_WEAPON);
+        staticMissionContent = XmlConfiguration.ReadResource<StaticMissionContent>(RES_TEXT_ZOMBIE_MISSION);
+        weapons = XmlConfiguration.ReadResource<UserWeapon[]>(RES_TEXT_ZOMBIE_WEAPON);
+        wordManager = new WordManager(RES_TEXT_WORD_CN);
+        dailyTaskController = DailyTaskController.load();
+        if (playerConfiguration.missionPrecess == null)
+            playerConfiguration.missionPrecess = new bool[staticMissionContent.missions.Length];
+        _mainWeapon = weaponWithId(playerConfiguration.leftWeapon.itemId);
+        _secondWeapon = weaponWithId(playerConfiguration.rightWeapon.itemId);
     }
 
     /// <summary>
@@ -984,12 +995,15 @@ public class GameZomSetting  {
 	}
 
     /// <summary>
-    /// Writes only the mission counter and flushes PlayerPrefs. No other field of this class is
-    /// written here.
+    /// Writes the mission counter, the player configuration, the pack (with the weapons' ammo)
+    /// and the daily tasks, and flushes PlayerPrefs.
     /// </summary>
     public void save()
     {
         PlayerPrefs.SetInt(TAG_MISSION_COMPLETE_CNT, completeMissionThisSession);
+        PlayerPrefs.SetString(PlayerConfigurationKey, XmlConfiguration.Write(playerConfiguration));
+        PlayerPrefs.SetString(UserPackKey, XmlConfiguration.Write(userPack));
+        dailyTaskController.save();
         PlayerPrefs.Save();
     }
 
