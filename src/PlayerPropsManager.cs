@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using UserPack;
+using static UserPack;
 
 public class PlayerPropsManager : MonoBehaviour,IPlayerState,IZombieEnvironment {
 	private const float THROW_ZOMBIE_TARGET_START_DISTANCE = 8.0f;

@@ -1,0 +1,41 @@
+/*
+ * The daily tasks popup: lists each task's progress and collects a completed task's reward.
+ */
+using UnityEngine;
+
+public class DailyTaskViewController : MonoBehaviour
+{
+	public GameEntry gameEntry;
+	public UILabel[] taskLabels;
+
+	public void updateData()
+	{
+		DailyTaskController.Task[] tasks = GameZomSetting.GetInstance().dailyTaskController.tasks;
+		if (taskLabels == null)
+		{
+			return;
+		}
+		for (int i = 0; i < taskLabels.Length && i < tasks.Length; i++)
+		{
+			if (taskLabels[i] != null)
+			{
+				taskLabels[i].text = tasks[i].type + " " + Mathf.Min(tasks[i].count, tasks[i].target) + "/" + tasks[i].target;
+			}
+		}
+	}
+
+	public void OnCollect(int index)
+	{
+		DailyTaskController controller = GameZomSetting.GetInstance().dailyTaskController;
+		if (index >= 0 && index < controller.tasks.Length && controller.collect(controller.tasks[index]))
+		{
+			updateData();
+			gameEntry.updateData();
+		}
+	}
+
+	public void OnClose()
+	{
+		Destroy(gameObject);
+	}
+}
