@@ -1,5 +1,6 @@
 /*
- * Client for a line-based TCP server on the local machine. The field initializer opens the
+ * Client for a line-based TCP server on this machine (host from the SBNET_HOST setting, else
+ * localhost). Nothing constructs it. The field initializer opens the
  * connection, and the constructor wraps its stream in a reader and a writer. It then starts a
  * background thread that logs every line received and sends one greeting line.
  */
@@ -16,7 +17,7 @@ public class SBNetController
     /// <summary>
     /// 反向连接器
     /// </summary>
-    private TcpClient client = new TcpClient("127.0.0.1",8907);
+    private TcpClient client = new TcpClient(Environment.GetEnvironmentVariable("SBNET_HOST") ?? "localhost", 8907);
     private byte[] readBuffer = new byte[READ_BUFFER_SIZE];
     private StreamReader reader;
     private StreamWriter writer;

@@ -1,8 +1,9 @@
 /*
  * Reads and writes the zombie mode's configuration classes as XML text: the PlayerPrefs strings
- * kept by GameZomSetting and the TextAsset resources it names.
+ * kept by GameZomSetting (written on one line) and the TextAsset resources it names.
  */
 using System.IO;
+using System.Xml;
 using System.Xml.Serialization;
 using UnityEngine;
 
@@ -31,10 +32,11 @@ public static class XmlConfiguration
 	public static string Write<T>(T data)
 	{
 		XmlSerializer serializer = new XmlSerializer(typeof(T));
-		using (StringWriter writer = new StringWriter())
+		StringWriter text = new StringWriter();
+		using (XmlWriter writer = XmlWriter.Create(text, new XmlWriterSettings { Indent = false }))
 		{
 			serializer.Serialize(writer, data);
-			return writer.ToString();
 		}
+		return text.ToString();
 	}
 }
