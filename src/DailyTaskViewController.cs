@@ -5,7 +5,8 @@ using UnityEngine;
 
 public class DailyTaskViewController : MonoBehaviour
 {
-	public GameEntry gameEntry;
+	// Set by the opener.
+	[System.NonSerialized] public GameEntry gameEntry;
 	public UILabel[] taskLabels;
 
 	public void updateData()

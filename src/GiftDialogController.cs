@@ -9,7 +9,8 @@ public class GiftDialogController : MonoBehaviour
 {
 	private static int s_dialog_type;
 
-	public GameEntry curGameEntry;
+	// Set by the opener.
+	[System.NonSerialized] public GameEntry curGameEntry;
 
 	public static void SetDialogType(int type)
 	{

@@ -6,8 +6,9 @@ using UnityEngine;
 
 public class LevelupController : MonoBehaviour
 {
-	public LevelupAwardConfiguration.LevelupAward award;
-	public GameObject scoreControllerGameObject;
+	// Set by the opener.
+	[System.NonSerialized] public LevelupAwardConfiguration.LevelupAward award;
+	[System.NonSerialized] public GameObject scoreControllerGameObject;
 	public UILabel goldLabel;
 	public UILabel cashLabel;
 	public UILabel itemLabel;

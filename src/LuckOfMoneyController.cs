@@ -6,8 +6,9 @@ using UnityEngine;
 
 public class LuckOfMoneyController : MonoBehaviour
 {
-	public GameObject pushNotificationObject;
-	public Resource resource;
+	// Set by the opener.
+	[System.NonSerialized] public GameObject pushNotificationObject;
+	[System.NonSerialized] public Resource resource;
 	public UILabel goldLabel;
 	public UILabel cashLabel;
 

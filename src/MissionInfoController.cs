@@ -7,8 +7,9 @@ using UnityEngine;
 
 public class MissionInfoController : MonoBehaviour
 {
-	public StaticMissionContent.Mission mission;
-	public GameEntry curCurGameEntry;
+	// Set by the opener.
+	[System.NonSerialized] public StaticMissionContent.Mission mission;
+	[System.NonSerialized] public GameEntry curCurGameEntry;
 	public UILabel missionTypeLabel;
 
 	public void UpdateUI()

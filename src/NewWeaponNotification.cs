@@ -6,7 +6,8 @@ using UnityEngine;
 
 public class NewWeaponNotification : MonoBehaviour
 {
-	public GameEntry gameEntry;
+	// Set by the opener.
+	[System.NonSerialized] public GameEntry gameEntry;
 	public UILabel weaponNameLabel;
 
 	private UserWeapon m_weapon;

@@ -8,8 +8,9 @@ public class OnlineRewardsViewController : MonoBehaviour
 {
 	public const int COUNTDOWN_SECONDS = 600;
 
-	public TopBarLogic topBarLogic;
-	public GameEntry gameEntry;
+	// Set by the opener.
+	[System.NonSerialized] public TopBarLogic topBarLogic;
+	[System.NonSerialized] public GameEntry gameEntry;
 	public GameObject collectButton;
 	public UILabel restTimeLabel;
 	public Resource reward = new Resource(0, 100);
