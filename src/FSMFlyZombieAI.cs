@@ -5,6 +5,7 @@
  * reports kills and cash, and starts a dissolve.
  */
 using UnityEngine;
+using UnityEngine.AI;
 
 public class FSMFlyZombieAI : FSMZombieAI {
 	/// <summary>
@@ -142,7 +143,7 @@ public class FSMFlyZombieAI : FSMZombieAI {
 		storyGameObject.SendMessage ("addKills", exp);
 		// Cash is gold scaled by the story controller's rate; for example, gold 10 at rate 2 sends
 		// 20.
-		storyGameObject.SendMessage ("addCash", gold * iStoryController.goldRate ());
+		storyGameObject.SendMessage ("addCash", (int)(gold * iStoryController.goldRate ()));
 
 		foreach (Renderer render in mRenderers) {
 			render.material.shader = shaderDissolve;

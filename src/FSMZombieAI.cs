@@ -8,6 +8,7 @@
  * Update falls back to idle when there is no target and ticks the machine every frame.
  */
 using UnityEngine;
+using UnityEngine.AI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -557,7 +558,7 @@ public class FSMZombieAI : MonoBehaviour
 		if (storyGameObject != null)
         {
 			storyGameObject.SendMessage("addKills", exp);
-			storyGameObject.SendMessage("addCash", gold * iStoryController.goldRate() );
+			storyGameObject.SendMessage("addCash", (int)(gold * iStoryController.goldRate()) );
 		}
 
 		if (agent != null)

@@ -1,5 +1,28 @@
 using UnityEngine;
 
+// Names the animation clips of one animated object (a weapon or the camera); a name this object lacks is empty.
+public class ObjectAnimName
+{
+    public virtual string GetEmpty() { return string.Empty; }
+    public virtual string GetRifleSprinting() { return string.Empty; }
+    public virtual string GetPistolSprinting() { return string.Empty; }
+    public virtual string GetFire() { return string.Empty; }
+    public virtual string GetReLoad() { return string.Empty; }
+    public virtual string GetReady() { return string.Empty; }
+    public virtual string GetMeleeSwingLeft() { return string.Empty; }
+    public virtual string GetMeleeSwingRight() { return string.Empty; }
+    public virtual string GetSONE() { return string.Empty; }
+    public virtual string GetSTWO() { return string.Empty; }
+    public virtual string GetReloadSingle() { return string.Empty; }
+    public virtual string GetSwitch() { return string.Empty; }
+    public virtual string GetReloadMPFive() { return string.Empty; }
+    public virtual string GetLand() { return string.Empty; }
+    public virtual string GetReloadPistol() { return string.Empty; }
+    public virtual string GetReloadAKFourSev() { return string.Empty; }
+    public virtual string GetBoom() { return string.Empty; }
+    public virtual string GetDie() { return string.Empty; }
+}
+
 public class AKAnimName : ObjectAnimName
 {
     public override string GetEmpty()

@@ -26,5 +26,6 @@ public class SnipUIItemSlot : MonoBehaviour
 
     public void updateData()
     {
+		itemEable = item != null;
 	}
 }

@@ -54,7 +54,7 @@ public class ZombieAttackLeftRightState : ZombieAttackState
             else if (UnityEngine.Time.time - startTime > doneAnimTime * 0.5f && !isAttackDone)
             {
                 isAttackDone = true;
-                parentState.zombieAI.attackTarget(attackName.Equals("attack1") ? FSMZombieAI.AttackDirection.ATTACK_LEFT : FSMZombieAI.AttackDirection.ATTACK_RIGHT);
+                parentState.zombieAI.attackTarget(attackName.Equals("attack1") ? FSMZombieAI.AttackDirection.left : FSMZombieAI.AttackDirection.right);
             }
         }
 
