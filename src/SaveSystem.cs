@@ -15,34 +15,14 @@ public static class SaveSystem
 	private static Dictionary<string, string> s_strings = new Dictionary<string, string>();
 	private static bool s_loaded = false;
 
-	// Raises the finished event on the frame after the load, once the scene's listeners are set up.
-	private class LoadNotifier : MonoBehaviour
-	{
-		public bool Success;
-
-		private void Start()
-		{
-			if (on_load_game_state_finished_event != null) {
-				on_load_game_state_finished_event(Success);
-			}
-
-			Destroy(gameObject);
-		}
-	}
-
 	private static void ensure_loaded()
 	{
 		if (!s_loaded) {
-			load_game_state(DEFAULT_SAVE_FILE, true);
+			load_game_state(DEFAULT_SAVE_FILE);
 		}
 	}
 
 	public static void load_game_state(string file)
-	{
-		load_game_state(file, false);
-	}
-
-	private static void load_game_state(string file, bool notify_next_frame)
 	{
 		s_loaded = true;
 
@@ -56,9 +36,7 @@ public static class SaveSystem
 
 		bool success = SaveStateExporter.load_game_state_from_file(file, s_ints, s_floats, s_strings);
 
-		if (notify_next_frame) {
-			new GameObject("SaveSystemLoadNotifier").AddComponent<LoadNotifier>().Success = success;
-		} else if (on_load_game_state_finished_event != null) {
+		if (on_load_game_state_finished_event != null) {
 			on_load_game_state_finished_event(success);
 		}
 	}
