@@ -16,15 +16,11 @@ public class Machine : MonoBehaviour, IScrollViewData
 	public MachineType MachineType { get { return m_machine_type; } set { m_machine_type = value; } }
 	public string DisplayName { get { return m_display_name; } set { m_display_name = value; } }
 	public string IconName { get { return m_icon_name; } set { m_icon_name = value; } }
+	public string ObjectName { get { return name; } }
+	public int SortWeight { get { return m_unlock_level; } }
 	public int UnlockLevel { get { return m_unlock_level; } set { m_unlock_level = value; } }
 	public PlayerResourceChangeData GrabAttemptCost { get { return m_grab_attempt_cost; } set { m_grab_attempt_cost = value; } }
 	public ResourceID MachineLogicID { get { return m_machine_logic_id; } set { m_machine_logic_id = value; } }
-	public string ObjectName { get { return name; } }
-
-	/// <summary>
-	/// Machines list in the order they unlock.
-	/// </summary>
-	public int SortWeight { get { return m_unlock_level; } }
 
 	/// <summary>
 	/// A machine is open once the player has reached its unlock level.
