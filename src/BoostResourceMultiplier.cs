@@ -26,7 +26,10 @@ public class BoostResourceMultiplier : Boost
 
     private void add_effect_material(WorldObject world_object)
     {
-        
+        if (world_object != null && world_object.LootReference is LootCapsuleResource)
+        {
+            world_object.add_material(m_effect_material);
+        }
     }
 
     private void remove_effect_material()
@@ -82,7 +85,7 @@ public class BoostResourceMultiplier : Boost
 
         do
         {
-            while (m_effect_coroutine_active)
+            while (m_effect_coroutine_active && IsActive)
             {
                 for (int i = 0; i < m_float_interpolations.Length - 1; i++)
                 {
