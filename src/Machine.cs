@@ -12,6 +12,7 @@ public class Machine : MonoBehaviour, IScrollViewData
 	[SerializeField] private PlayerResourceChangeData m_grab_attempt_cost = new PlayerResourceChangeData(PlayerResourceType.CurrencyLimited, 1);
 	[SerializeField] private ResourceID m_machine_logic_id = new ResourceID();
 	[SerializeField] private LootPrizeRarity m_rare_rarity = LootPrizeRarity.Four;
+	[SerializeField] private WorldObjectSaveData[] m_default_world_objects = new WorldObjectSaveData[0];
 
 	public MachineType MachineType { get { return m_machine_type; } set { m_machine_type = value; } }
 	public string DisplayName { get { return m_display_name; } set { m_display_name = value; } }
@@ -44,15 +45,16 @@ public class Machine : MonoBehaviour, IScrollViewData
 		return "Machine[" + type.ToString() + "]::";
 	}
 
+	public WorldObjectSaveData[] DefaultWorldObjects { get { return m_default_world_objects; } set { m_default_world_objects = value; } }
+
 	/// <summary>
-	/// Writes the save values a machine needs before its first visit.
+	/// Before a machine's first visit, saves its starting world objects so that the factory loads them.
 	/// </summary>
 	public void check_default_save_data()
 	{
-		string key = get_save_key_base(m_machine_type) + "SpawnedWorldObjectCount";
-		if (!SaveSystem.has_key(key))
+		if (!SaveSystem.has_key(get_save_key_base(m_machine_type) + "SpawnedWorldObjectCount"))
 		{
-			SaveSystem.set_int(key, 0);
+			MonoBehaviourSingleton<WorldObjectFactory>.Instance.save_spawned_objects(m_machine_type, m_default_world_objects ?? new WorldObjectSaveData[0]);
 		}
 	}
 
