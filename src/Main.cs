@@ -312,6 +312,9 @@ public class Main : MonoBehaviourSingleton<Main> {
 		SessionManager.OnApplicationPauseEvent += this.on_application_pause_listener;
         SessionManager.OnApplicationQuitEvent += this.on_application_quit_listener;
 		SessionManager.OnApplicationResumeEvent += this.on_application_resume_listener;
+		NetworkStateManager.OnConnectedEvent += this.on_connected_listener;
+		NetworkTime.OnLoginDateSetEvent += this.on_date_set_listener;
+		GooglePlayGamesProxy.on_social_authenticated_event += this.on_gpgp_social_authenticated_listener;
 
 		LootBase.on_loot_acquired_event += this.on_loot_acquired_listener;
 		Mission.on_mission_complete_event += this.on_mission_complete_listener;
