@@ -56,6 +56,7 @@ public class LootCapsuleMysteryReward : LootCapsule
 		{
 			m_rewards.Add(generator.generate(Difficulty));
 		}
-		raise_acquired(acquisition_type, new List<RewardBase>(m_rewards), screen_position, world_position, grabs_elapsed);
+		// Nothing is granted yet: the popup grants the reward when the player asks for it.
+		raise_acquired(acquisition_type, new List<RewardBase>(), screen_position, world_position, grabs_elapsed);
 	}
 }
