@@ -7,6 +7,7 @@ public class MachineLogic : MonoBehaviour
 {
 	[SerializeField] private Transform m_rope_limit_near_lower_left;
 	[SerializeField] private Transform m_rope_limit_far_upper_right;
+	[SerializeField] private Transform m_rope_limit_bin;
 	[SerializeField] private Transform m_acquisition_bin_center;
 	[SerializeField] private SpawnArea m_spawn_area;
 	[SerializeField] private Transform m_flyoff_origin;
@@ -22,14 +23,26 @@ public class MachineLogic : MonoBehaviour
 	public Vector3 RopeLimitFarUpperRightPosition { get { return (m_rope_limit_far_upper_right != null) ? m_rope_limit_far_upper_right.position : transform.position; } }
 
 	/// <summary>
-	/// The bin's corner of the rope limits (near, left) on the XZ plane.
+	/// Where the rope stands above the bin on the XZ plane: its own marker, else the bin's center held inside the rope limits.
 	/// </summary>
-	public Vector2 RopeLimitBinXZ { get { return new Vector2(RopeLimitNearLowerLeftPosition.x, RopeLimitNearLowerLeftPosition.z); } }
+	public Vector2 RopeLimitBinXZ
+	{
+		get
+		{
+			if (m_rope_limit_bin != null)
+			{
+				return new Vector2(m_rope_limit_bin.position.x, m_rope_limit_bin.position.z);
+			}
+			Vector2 bin = AcquisitionBinCenterXZ;
+			return new Vector2(Mathf.Clamp(bin.x, RopeLimitNearLowerLeftPosition.x, RopeLimitFarUpperRightPosition.x),
+			                   Mathf.Clamp(bin.y, RopeLimitNearLowerLeftPosition.z, RopeLimitFarUpperRightPosition.z));
+		}
+	}
 
 	/// <summary>
-	/// The corner opposite the bin's side (near, right) on the XZ plane.
+	/// The far right corner of the rope limits on the XZ plane.
 	/// </summary>
-	public Vector2 RopeLimitFarRightXZ { get { return new Vector2(RopeLimitFarUpperRightPosition.x, RopeLimitNearLowerLeftPosition.z); } }
+	public Vector2 RopeLimitFarRightXZ { get { return new Vector2(RopeLimitFarUpperRightPosition.x, RopeLimitFarUpperRightPosition.z); } }
 
 	public Vector2 AcquisitionBinCenterXZ
 	{
@@ -44,7 +57,7 @@ public class MachineLogic : MonoBehaviour
 				Vector3 origin = m_spawn_area.transform.position;
 				return new Vector2(origin.x, origin.z) + m_spawn_area.BinArea.CenterPosition;
 			}
-			return RopeLimitBinXZ;
+			return new Vector2(RopeLimitNearLowerLeftPosition.x, RopeLimitNearLowerLeftPosition.z);
 		}
 	}
 
