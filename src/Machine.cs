@@ -21,6 +21,12 @@ public class Machine : MonoBehaviour, IScrollViewData
 	public int UnlockLevel { get { return m_unlock_level; } set { m_unlock_level = value; } }
 	public PlayerResourceChangeData GrabAttemptCost { get { return m_grab_attempt_cost; } set { m_grab_attempt_cost = value; } }
 	public ResourceID MachineLogicID { get { return m_machine_logic_id; } set { m_machine_logic_id = value; } }
+	public string ObjectName { get { return name; } }
+
+	/// <summary>
+	/// Machines list in the order they unlock.
+	/// </summary>
+	public int SortWeight { get { return m_unlock_level; } }
 
 	/// <summary>
 	/// A machine is open once the player has reached its unlock level.
