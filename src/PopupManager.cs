@@ -354,6 +354,8 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 		SessionManager.OnApplicationResumeEvent += on_application_resume_listener;
 		StarterPack.on_starter_pack_initialized_event += on_starter_pack_initialized_listener;
 		SaveSystem.on_load_game_state_started_event += on_load_game_state_started_event;
+		Main.on_login_event += on_login_listener;
+		AdSystem.OnIncentivizedFailedEvent += on_incentivized_display_failed_listener;
 	}
 	#endregion
 	private void toggle_faded_background(bool visible)
