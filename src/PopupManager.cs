@@ -120,6 +120,7 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 	#region listeners
 	private void on_all_current_prize_lines_complete_listener()
 	{
+		PopupMachineComplete.Pending = true;
 	}
 	private void on_application_resume_listener(bool is_new_session_on_return)
 	{
@@ -194,6 +195,8 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 	{
 		if (!IAPHelper.IsSaleActive)
 			SaveSystem.set_bool(POPUP_SALE_CURRENCY_PREMIUM_VIEWED_SAVE_KEY, false);
+		else if (!SaveSystem.get_bool(POPUP_SALE_CURRENCY_PREMIUM_VIEWED_SAVE_KEY, false))
+			PopupSaleCurrencyPremium.Pending = true;
 		show_pending_popups();
 	}
 	private void on_login_reward_listener(LoginRewardSlot slot)
