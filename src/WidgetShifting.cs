@@ -51,6 +51,7 @@ public class WidgetShifting : MonoBehaviour
 
 		StopAllCoroutines();
 		IsShifting = false;
+		NGUITools.SetActive(gameObject, true);
 
 		if (from == Position.Immediate || (from == to && delay <= 0f))
 		{
@@ -58,7 +59,6 @@ public class WidgetShifting : MonoBehaviour
 			return 0f;
 		}
 
-		NGUITools.SetActive(gameObject, true);
 		transform.localPosition = get_position(from);
 		StartCoroutine(shift_coroutine(end, delay));
 
