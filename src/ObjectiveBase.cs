@@ -4,7 +4,7 @@ using UnityEngine;
 [Serializable]
 public abstract class ObjectiveBase
 {
-	public static Action<ObjectiveBase> on_objective_progress_change_event = check_completed;
+	public static Action<ObjectiveBase> on_objective_progress_change_event;
 
 	public event Action<bool> on_objective_completed_event;
 
@@ -30,6 +30,7 @@ public abstract class ObjectiveBase
 	protected ObjectiveBase(string save_key)
 	{
 		load(save_key);
+		on_objective_progress_change_event += on_objective_progress_change_listener;
 	}
 
 	protected ObjectiveBase(ObjectiveType type, string objective_generator_id, PlayerResourceChangeData base_skip_cost)
@@ -37,6 +38,7 @@ public abstract class ObjectiveBase
 		Type = type;
 		UniqueObjectiveGeneratorID = objective_generator_id;
 		BaseSkipCost = base_skip_cost ?? new PlayerResourceChangeData(PlayerResourceType.CurrencyPremium, 0);
+		on_objective_progress_change_event += on_objective_progress_change_listener;
 	}
 
 	public static string get_objective_type_save_key(string save_key)
@@ -59,17 +61,19 @@ public abstract class ObjectiveBase
 		return save_key + "SkipCost";
 	}
 
-	private static void check_completed(ObjectiveBase objective)
+	private void on_objective_progress_change_listener(ObjectiveBase objective)
 	{
-		if (objective != null)
-			objective.check_completed();
+		if (objective == this)
+			check_completed();
 	}
 
-	protected void check_completed()
+	// Tells the mission once, when the progress first reaches 1.
+	private void check_completed()
 	{
 		if (!m_completed && Progress >= 1f)
 		{
 			m_completed = true;
+			on_objective_progress_change_event -= on_objective_progress_change_listener;
 			if (on_objective_completed_event != null)
 				on_objective_completed_event(IsSkipping);
 		}
