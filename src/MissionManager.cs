@@ -76,9 +76,11 @@ public class MissionManager : MonoBehaviourSingletonVersioned<MissionManager>
 		for (int i = 0; i < m_slots.Count; i++)
 		{
 			string save_key = get_slot_save_key(i);
-			m_slots[i].Viewed = SaveSystem.get_bool(save_key + "Viewed", false);
 			if (m_slots[i].Mission == null && SaveSystem.get_bool(save_key + "HasMission", false))
+			{
 				m_slots[i].Mission = new Mission(save_key);
+				m_slots[i].Viewed = SaveSystem.get_bool(save_key + "Viewed", false);
+			}
 		}
 
 		if (!m_generators_loaded)
