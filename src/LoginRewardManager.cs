@@ -79,6 +79,7 @@ public class LoginRewardManager : MonoBehaviourSingletonVersioned<LoginRewardMan
 		LastCheckInDate = check_in_date;
 		LoginRewardSlot slot = LoginRewardSlots[next_index];
 		slot.IsComplete = true;
+		save_slots();
 		slot.Reward.activate();
 
 		if (on_login_reward_event != null)
@@ -96,11 +97,18 @@ public class LoginRewardManager : MonoBehaviourSingletonVersioned<LoginRewardMan
 	public void reset_slots()
 	{
 		LoginRewardSlots.ForEach(x => x.IsComplete = false);
+		save_slots();
 	}
 
 	public override void save()
 	{
 		base.save();
+		save_slots();
+	}
+
+	// Slot states are written at once, like the check-in date, so that a reload keeps them.
+	private void save_slots()
+	{
 		for (int i = 0; i < LoginRewardSlots.Count; i++)
 			SaveSystem.set_bool(get_slot_save_key(i), LoginRewardSlots[i].IsComplete);
 	}
