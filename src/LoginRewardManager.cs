@@ -12,10 +12,10 @@ public class LoginRewardManager : MonoBehaviourSingletonVersioned<LoginRewardMan
 
 	[SerializeField] private PlayerResourceChangeData[] m_rewards =
 	{
-		new PlayerResourceChangeData(PlayerResourceType.CurrencyPrimary, 100),
-		new PlayerResourceChangeData(PlayerResourceType.CurrencyPrimary, 200),
-		new PlayerResourceChangeData(PlayerResourceType.CurrencyPrimary, 300),
-		new PlayerResourceChangeData(PlayerResourceType.CurrencyPrimary, 400),
+		new PlayerResourceChangeData(PlayerResourceType.CurrencyLimited, 100),
+		new PlayerResourceChangeData(PlayerResourceType.CurrencyLimited, 200),
+		new PlayerResourceChangeData(PlayerResourceType.CurrencyLimited, 300),
+		new PlayerResourceChangeData(PlayerResourceType.CurrencyLimited, 400),
 		new PlayerResourceChangeData(PlayerResourceType.CurrencyPremium, 5),
 	};
 
