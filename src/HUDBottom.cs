@@ -529,7 +529,7 @@ public class HUDBottom : UIBase
 	public void on_shop_click()																							// Called when m_button_shop clicked.
 	{
 		CytarenSdk.Instance.ShowInterstitial ();//[自动插入插屏广告]商店
-		ScreenManager.Instance.get<ScreenShop>().show( ( m_display_shop_currency_low.gameObject.activeSelf == true && StarterPack.Instance.is_active() == false ) ? ShopDisplay.Bonus : ShopDisplay.Cash );	// Show screen.
+		ScreenManager.Instance.get<ScreenShop>().show( ( m_display_shop_currency_low.gameObject.activeSelf == true && StarterPack.Instance.is_active() == false ) ? ShopDisplay.CurrencyLimited : ShopDisplay.Main );	// Show screen.
 		NGUITools.SetActive( m_display_shop_currency_low, false );															// Hide alert highlight display.
 		UIHelper.reset_tweens( m_tweens_shop_alert_currency_limited );														// Refresh display.
 		if( HUDBottom.on_button_shop_clicked_event != null ) HUDBottom.on_button_shop_clicked_event();						// Notify observers.
@@ -542,7 +542,7 @@ public class HUDBottom : UIBase
 		foreach( Boost boost in m_shop_pending_boost_flyoffs )															// Iterate all pending flyoffs.
 		{
 			WidgetBoost widget = get_widget_boost( boost );																// Fetch widget.
-			m_flyoff_origin_grab.CopyLocalsFrom( m_button_shop.transform );												// Update choreography origin.
+			m_flyoff_origin_grab.set_locals( m_button_shop.transform );												// Update choreography origin.
 			
 			BezierPath.Options flyoff_options = new BezierPath.Options { end = widget.TransformIcon };					// Setup dynamic parameters.
 			Choreography.Options options = new Choreography.Options { widget_id = boost.WidgetID, bezier_options = flyoff_options };
