@@ -31,7 +31,7 @@ public class ObjectAnimNameMgr
 	// A model's clip is named either exactly as asked or with a "[number]" prefix before the name.
 	public static string GetActualAnimName(Animation animation, string animName)
 	{
-		if (animation == null || animName == null || animation[animName] != null)
+		if (animation == null || animName == null || animation.GetClip(animName) != null)
 			return animName;
 		foreach (AnimationState state in animation)
 		{
