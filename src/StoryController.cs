@@ -2,9 +2,10 @@ using UnityEngine;
 using System.Collections;
 
 // Runs a story mission scene (the "StoryController" object): it hands the mission chosen in the lobby
-// (LevelController.nextMission) to the scene's story, answers the zombies' questions (is the story over, gold
-// rate, headshots) and ends the mission: on a win it completes the mission, on a loss (the player died) it
-// counts the death; either way it keeps the kills, saves and goes back to the lobby after overDelay seconds.
+// (LevelController.nextMission) to the scene's story, names the player as the zombies' enemy, answers the zombies'
+// questions (is the story over, gold rate, headshots) and ends the mission: on a win it completes the mission, on a
+// loss (the player died) it counts the death; either way it keeps the kills, saves and goes back to the lobby after
+// overDelay seconds.
 public class StoryController : MonoBehaviour, IStoryController
 {
 	public GameObject storyObject;
@@ -44,6 +45,8 @@ public class StoryController : MonoBehaviour, IStoryController
 			snipUIManager = FindObjectOfType<SnipUIManager>();
 		if (playerPropsManager == null)
 			playerPropsManager = FindObjectOfType<PlayerPropsManager>();
+		if (playerPropsManager != null && string.IsNullOrEmpty(playerPropsManager.enemyTag))
+			playerPropsManager.enemyTag = "Player";
 	}
 
 	public void addHeadShot(int gold)
@@ -75,23 +78,20 @@ public class StoryController : MonoBehaviour, IStoryController
 		GameZomSetting setting = GameZomSetting.GetInstance();
 		setting.playerConfiguration.killZombieCount += reward.kills;
 		setting.playerConfiguration.shootHeadCount += reward.headshots;
-		if (reward.isSuccess)
-		{
-			if (m_mission != null)
-				setting.completeMission(m_mission);
-			if (snipUIManager != null)
-				snipUIManager.ShowSuccessSignObject();
-		}
-		else
-		{
-			setting.playerConfiguration.deaths++;
-			if (snipUIManager != null)
-				snipUIManager.ShowFailedSignObject();
-		}
 		setting.playerConfiguration.experience += reward.exp;
+		if (reward.isSuccess && m_mission != null)
+			setting.completeMission(m_mission);
+		if (!reward.isSuccess)
+			setting.playerConfiguration.deaths++;
 		setting.save();
 		LevelController.GetInstance().transmitObject = reward;
 		StartCoroutine(back_to_lobby());
+		if (snipUIManager == null)
+			return;
+		if (reward.isSuccess)
+			snipUIManager.ShowSuccessSignObject();
+		else
+			snipUIManager.ShowFailedSignObject();
 	}
 
 	private IEnumerator back_to_lobby()
