@@ -58,10 +58,10 @@ public class FSMFlyZombieAI : FSMZombieAI {
 			iZombieEnvironment.updateZombieTargetHandle += OnUpdateZombieTarget;
 		
 			enemyTag = iZombieEnvironment.enemyTag;
-			iStoryController = GameObject.Find ("StoryController").GetComponent<StoryController> ();
-			// When a player object is found, the story controller's current story object replaces
-			// the one taken from the endless controller.
-			storyGameObject = iStoryController.currentStoryGameObject;
+			iStoryController = GameObject.Find ("StoryController") != null ? GameObject.Find ("StoryController").GetComponent<StoryController> () : (IStoryController)objPlayer.GetComponent<EndlessSniperController> ();
+			// A story controller's current story object, when there is one, replaces the one taken
+			// from the endless controller.
+			if (iStoryController.currentStoryGameObject != null) storyGameObject = iStoryController.currentStoryGameObject;
 		}
 
 		int level = GameZomSetting.GetInstance ().playerConfiguration.GetLevel ();
