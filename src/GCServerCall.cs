@@ -34,7 +34,7 @@ public abstract class GCServerCall
 
     protected Hashtable m_server_params = new Hashtable();
     protected Hashtable m_server_data = new Hashtable();
-    protected string m_base_server_url = "http://dataportal.example/";
+    protected string m_base_server_url = Environment.GetEnvironmentVariable("GAME_DATA_PORTAL_URL");
     public string BaseUrl
     {
         get
@@ -153,6 +153,9 @@ public abstract class GCServerCall
         // add the key of our keys
         m_server_params[KEY_KEY] = ours;
         string uri = m_base_server_url + "?" + build_query_params();
+        request.UrlStr = uri;
+        request.m_call_succeeded = server_call_succeeded;
+        request.m_call_failed = response => server_call_failed(response);
 
         // pass it along
         return request.Connect();

@@ -1,12 +1,16 @@
-// Stand-in for the studio framework's CryptoUtilities: MD5 digests, MD5-crypt signing and RC4.
+// Stand-in for the studio framework's CryptoUtilities: MD5 digests, crypt signing and RC4.
 using System;
+using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
 
 public static class CryptoUtilities
 {
-	private const string CRYPT_MAGIC = "$1$";
-	private const string ITOA64 = "./0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz";
+	private const string SALT_CHARS = "./0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz";
+	private static readonly object s_crypt_lock = new object();
+
+	[DllImport("libcrypt.so.1", EntryPoint = "crypt")]
+	private static extern IntPtr crypt(string key, string salt);
 
 	/// Lower-case hex MD5 of the UTF-8 text.
 	public static string gc_md5(string text)
@@ -15,93 +19,22 @@ public static class CryptoUtilities
 		return Convert.ToHexString(hash).ToLowerInvariant();
 	}
 
-	/// A fresh MD5-crypt salt, "$1$" and eight salt characters.
+	/// A fresh salt for the traditional (DES) crypt: two salt characters.
 	public static string generate_crypt_salt()
 	{
-		StringBuilder sb = new StringBuilder(CRYPT_MAGIC);
-		for (int i = 0; i < 8; i++)
-		{
-			sb.Append(ITOA64[RandomNumberGenerator.GetInt32(ITOA64.Length)]);
-		}
-		return sb.ToString();
+		return new string(new[] { SALT_CHARS[RandomNumberGenerator.GetInt32(64)], SALT_CHARS[RandomNumberGenerator.GetInt32(64)] });
 	}
 
-	/// MD5-crypt of the keys (sorted, joined) under the salt; the salt may be a whole earlier result, so
-	/// gc_hash_crypt(result, keys) == result checks a signature.
+	/// The traditional 13-character crypt, under the salt's first two characters, of the MD5 of the keys
+	/// (sorted, joined); the salt may be a whole earlier result, so gc_hash_crypt(result, keys) == result checks a signature.
 	public static string gc_hash_crypt(string salt, string[] keys)
 	{
 		string[] sorted = (string[])keys.Clone();
 		Array.Sort(sorted, StringComparer.Ordinal);
-		return md5_crypt(string.Concat(sorted), salt);
-	}
-
-	private static string md5_crypt(string password, string salt)
-	{
-		if (salt.StartsWith(CRYPT_MAGIC, StringComparison.Ordinal))
+		lock (s_crypt_lock)
 		{
-			salt = salt.Substring(CRYPT_MAGIC.Length);
+			return Marshal.PtrToStringAnsi(crypt(gc_md5(string.Concat(sorted)), salt.Length > 2 ? salt.Substring(0, 2) : salt));
 		}
-		int end = salt.IndexOf('$');
-		if (end >= 0) salt = salt.Substring(0, end);
-		if (salt.Length > 8) salt = salt.Substring(0, 8);
-
-		byte[] pw = Encoding.UTF8.GetBytes(password);
-		byte[] sl = Encoding.ASCII.GetBytes(salt);
-		byte[] magic = Encoding.ASCII.GetBytes(CRYPT_MAGIC);
-
-		byte[] alt = MD5.HashData(concat(pw, sl, pw));
-		var ctx = new System.Collections.Generic.List<byte>();
-		ctx.AddRange(pw); ctx.AddRange(magic); ctx.AddRange(sl);
-		for (int left = pw.Length; left > 0; left -= 16)
-		{
-			ctx.AddRange(new ArraySegment<byte>(alt, 0, Math.Min(16, left)));
-		}
-		for (int i = pw.Length; i != 0; i >>= 1)
-		{
-			ctx.Add((i & 1) != 0 ? (byte)0 : (pw.Length > 0 ? pw[0] : (byte)0));
-		}
-		byte[] final = MD5.HashData(ctx.ToArray());
-
-		for (int i = 0; i < 1000; i++)
-		{
-			byte[] a = (i & 1) != 0 ? pw : final;
-			byte[] b = (i % 3) != 0 ? sl : Array.Empty<byte>();
-			byte[] c = (i % 7) != 0 ? pw : Array.Empty<byte>();
-			byte[] d = (i & 1) != 0 ? final : pw;
-			final = MD5.HashData(concat(a, b, c, d));
-		}
-
-		StringBuilder sb = new StringBuilder(CRYPT_MAGIC).Append(salt).Append('$');
-		int[][] groups = { new[] { 0, 6, 12 }, new[] { 1, 7, 13 }, new[] { 2, 8, 14 }, new[] { 3, 9, 15 }, new[] { 4, 10, 5 } };
-		foreach (int[] g in groups)
-		{
-			to64(sb, (final[g[0]] << 16) | (final[g[1]] << 8) | final[g[2]], 4);
-		}
-		to64(sb, final[11], 2);
-		return sb.ToString();
-	}
-
-	private static void to64(StringBuilder sb, int value, int count)
-	{
-		while (count-- > 0)
-		{
-			sb.Append(ITOA64[value & 0x3f]);
-			value >>= 6;
-		}
-	}
-
-	private static byte[] concat(params byte[][] parts)
-	{
-		int length = 0;
-		foreach (byte[] p in parts) length += p.Length;
-		byte[] result = new byte[length];
-		int offset = 0;
-		foreach (byte[] p in parts)
-		{
-			Buffer.BlockCopy(p, 0, result, offset, p.Length);
-			offset += p.Length;
-		}
-		return result;
 	}
 
 	/// RC4 of the UTF-8 text under the key, as base64.
