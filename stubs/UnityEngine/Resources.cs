@@ -77,6 +77,11 @@ namespace UnityEngine
 			if (s_component_types == null)
 			{
 				s_component_types = new Dictionary<string, Type>();
+				// The game's assembly beside the program may not be loaded yet.
+				var loaded = new HashSet<string>(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetName().Name));
+				foreach (string dll in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+					if (!loaded.Contains(Path.GetFileNameWithoutExtension(dll)))
+						try { System.Reflection.Assembly.LoadFrom(dll); } catch (Exception) { }
 				foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
 				{
 					Type[] types;
