@@ -548,7 +548,9 @@ namespace UnityEngine
 		public WrapMode wrapMode { get; set; }
 		public AnimationBlendMode blendMode { get; set; }
 		public float length { get { return clip != null ? clip.length : 1f; } }
-		public float time { get { return enabled ? (Time.time - m_started_at) * speed : 0f; } set { m_started_at = Time.time - value / (speed == 0f ? 1f : speed); } }
+		internal float m_held_time;
+		// A state at speed 0 holds the time it was set to, as Unity's does (the claw scrubs its close clip this way).
+		public float time { get { return !enabled ? 0f : speed == 0f ? m_held_time : (Time.time - m_started_at) * speed; } set { m_held_time = value; m_started_at = Time.time - value / (speed == 0f ? 1f : speed); } }
 		public float normalizedTime { get { return time / length; } set { time = value * length; } }
 		public float normalizedSpeed { get { return speed / length; } set { speed = value * length; } }
 		public void AddMixingTransform(Transform t) { }

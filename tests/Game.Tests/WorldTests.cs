@@ -12,6 +12,12 @@ public class WorldTests : GameTest
 	// test's objects so that the next test does not reach them.
 	public override void Dispose()
 	{
+		drop_listeners();
+		base.Dispose();
+	}
+
+	static void drop_listeners()
+	{
 		foreach (Type type in typeof(Player).Assembly.GetTypes())
 		{
 			if (type.ContainsGenericParameters) continue;
@@ -25,7 +31,6 @@ public class WorldTests : GameTest
 				field.SetValue(null, handlers);
 			}
 		}
-		base.Dispose();
 	}
 
 	static T add<T>(string name, Component parent, params (string field, object value)[] fields) where T : Component
@@ -375,5 +380,99 @@ public class WorldTests : GameTest
 			SaveSystem.on_load_game_state_started_event -= on_started;
 			SaveSystem.on_load_game_state_finished_event -= on_finished;
 		}
+	}
+
+	[Fact]
+	public void grab_slips_open_on_the_lift_only_when_the_forced_failure_roll_fails_it()
+	{
+		// Level 3 fails 3.5% of grabs, times the prize's difficulty of 100: always. Level 1 never fails.
+		Assert.True(slips_on_the_lift(3, false));
+		Assert.False(slips_on_the_lift(1, false));
+		Assert.False(slips_on_the_lift(3, true));
+	}
+
+	// One grab of a prize under the claw in a fresh world: lowers the rope onto the floor, closes, lifts to the top.
+	// True when the claw opened on the way up.
+	bool slips_on_the_lift(int level, bool skip_failure_check)
+	{
+		drop_listeners();
+		Engine.reset();
+		LayerMask.set_layer_name(8, "WorldObject");
+		LayerMask.set_layer_name(9, "MachineBoundaryFloor");
+		Rope rope = null;
+		ClawLogic claw = null;
+		ClawGripDetector detector = null;
+		Animation animation = null;
+		RopeHaltTrigger halt = null;
+		SphereCollider prize = null, floor = null;
+		Engine.build(() =>
+		{
+			build_player();
+			build_machines();
+			add<SoundManager>("SoundManager", null);
+			ClawManager claws = add<ClawManager>("ClawManager", null);
+			BoostManager boosts = add<BoostManager>("BoostManager", null, ("m_offers", new List<BoostOffer>()), ("m_expires_until_step", 1), ("m_max_active_boosts", 3));
+			add<Boost>("FastRope", boosts, ("m_type", BoostType.FastRope), ("m_inactive_value", 1f));
+			add<Boost>("MagnetClaw", boosts, ("m_type", BoostType.MagnetClaw), ("m_inactive_value", 1f));
+			rope = add<Rope>("Rope", null, ("m_vertical_speed", 2f), ("m_min_raise_percent", 0.01f), ("m_minimum_drop_distance", 2f));
+			add<CharacterJoint>("Joint", rope);
+			halt = add<RopeHaltTrigger>("HaltTrigger", rope, ("m_target_layer_name", "MachineBoundaryFloor"));
+
+			claw = add<ClawLogic>("Claw", claws, ("m_close_speed", 1f), ("m_max_close", 1f), ("m_slip_speed", 1f), ("m_slip_open_min", 0.5f),
+				("m_arm_colliders", new List<Collider>()), ("m_assist_colliders", new List<Collider>()));
+			claw.gameObject.AddComponent<Rigidbody>();
+			animation = claw.gameObject.AddComponent<Animation>();
+			Scenes.set(claw, "m_animation", animation);
+			claw.transform.position = new Vector3(0f, 3f, 0f);
+			detector = add<ClawGripDetector>("GripDetector", claw);
+			detector.gameObject.AddComponent<SphereCollider>().radius = 0.5f;
+			Scenes.set(claw, "m_grip_detector", detector);
+			Scenes.set(claws, "m_current_claw", claw);
+
+			LootPrize bear = add<LootPrize>("Bear", add<PrizeManager>("PrizeManager", null), ("m_difficulty", 100f), ("m_bonus_level_thresholds", new[] { 2 }));
+			WorldObject world_object = add<WorldObject>("BearObject", null);
+			world_object.gameObject.layer = 8;
+			world_object.transform.position = claw.transform.position;
+			prize = world_object.gameObject.AddComponent<SphereCollider>();
+			world_object.gameObject.AddComponent<Rigidbody>();
+			world_object.gameObject.AddComponent<MeshRenderer>();
+			world_object.LootReference = bear;
+			floor = new GameObject("Floor").AddComponent<SphereCollider>();
+			floor.gameObject.layer = 9;
+		});
+		setup_player();
+		PlayerResourceManager.Instance.add_amount(PlayerResourceType.XP, Player.Instance.get_total_xp_requirement(level), PlayerResourceSource.Invalid);
+		BoostManager.Instance.on_setup();
+		rope.on_world_setup();
+		claw.on_world_setup();
+		// The machine's logic: rope limits from (0, 0, 0) to (4, 5, 4), the bin just outside the near left corner.
+		MachineManager.Instance.set_current_machine(MachineType.Arcade);
+		MachineLogic logic = MachineManager.CurrentLogic;
+		foreach (var (field, position) in new[] { ("m_rope_limit_near_lower_left", Vector3.zero), ("m_rope_limit_far_upper_right", new Vector3(4f, 5f, 4f)), ("m_acquisition_bin_center", new Vector3(-1f, 0f, -1f)) })
+		{
+			Transform marker = new GameObject(field).transform;
+			marker.SetParent(logic.transform, false);
+			marker.position = position;
+			Scenes.set(logic, field, marker);
+		}
+		MachineManager.Instance.set_current_machine(MachineType.Arcade);
+		Engine.run(2);
+
+		detector.SendMessage("OnTriggerEnter", prize);
+		claw.DisableNextForcedFailureCheck = skip_failure_check;
+		Assert.True(rope.lower());
+		Engine.run(15);
+		halt.SendMessage("OnTriggerEnter", floor);
+		AnimationState close = animation[claw.CloseClipName];
+		float lowest_on_lift = float.MaxValue;
+		for (int frame = 0; frame < 300 && rope.State != RopeState.Wiggling; frame++)
+		{
+			Engine.run(1);
+			if (claw.State == ClawState.WaitingForRaise) lowest_on_lift = Mathf.Min(lowest_on_lift, close.time);
+		}
+		Assert.Equal(RopeState.Wiggling, rope.State);
+		Assert.False(claw.DisableNextForcedFailureCheck);
+		Assert.True(lowest_on_lift >= 0.5f);
+		return lowest_on_lift < 1f;
 	}
 }
