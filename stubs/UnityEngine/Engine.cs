@@ -71,6 +71,9 @@ namespace UnityEngine
 
 		public static void reset()
 		{
+			// Objects go as at the end of a run: OnDisable and OnDestroy, so the game's listeners unsubscribe.
+			foreach (GameObject go in s_objects.Where(g => g.transform.parent == null).ToList())
+				try { destroy_now(go); } catch (Exception e) { Debug.LogException(e); }
 			foreach (GameObject go in s_objects.ToList()) go.m_destroyed = true;
 			foreach (MonoBehaviour b in s_behaviours) b.m_destroyed = true;
 			s_objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_destroy_queue.Clear(); s_scheduled.Clear(); s_invokes.Clear();
