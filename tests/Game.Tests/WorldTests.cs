@@ -10,29 +10,6 @@ public class WorldTests : GameTest
 {
 	// The managers' on_setup listeners stay on static events (the game never leaves its scene); drop those of this
 	// test's objects so that the next test does not reach them.
-	public override void Dispose()
-	{
-		drop_listeners();
-		base.Dispose();
-	}
-
-	static void drop_listeners()
-	{
-		foreach (Type type in typeof(Player).Assembly.GetTypes())
-		{
-			if (type.ContainsGenericParameters) continue;
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-			{
-				if (field.IsInitOnly || !typeof(Delegate).IsAssignableFrom(field.FieldType)) continue;
-				Delegate handlers = (Delegate)field.GetValue(null);
-				if (handlers == null) continue;
-				foreach (Delegate handler in handlers.GetInvocationList())
-					if (handler.Target is UnityEngine.Object) handlers = Delegate.Remove(handlers, handler);
-				field.SetValue(null, handlers);
-			}
-		}
-	}
-
 	static T add<T>(string name, Component parent, params (string field, object value)[] fields) where T : Component
 	{
 		GameObject go = new GameObject(name);
