@@ -427,14 +427,16 @@ public class SoundManager : MonoBehaviourSingleton<SoundManager>
             yield return new WaitForSeconds(delay);
         }
 
-        if (sound_item.DelayBetweenPlays <= 0.0f || Time.time - sound_item.LastPlayTime >= sound_item.DelayBetweenPlays)
+        AudioClip clip = null;
+
+        if ((sound_item.DelayBetweenPlays <= 0.0f || Time.time - sound_item.LastPlayTime >= sound_item.DelayBetweenPlays) && (clip = sound_item.AudioClip) != null)
         {
             Dictionary<AudioSource, SoundItemBase> sources = (looping == true) ? m_audio_sources_looping : m_audio_sources_standard;
             AudioSource available_source = get_next_available_audio_source(sources);
 
             sources[available_source] = sound_item;
             available_source.loop = looping;
-            available_source.clip = sound_item.AudioClip;
+            available_source.clip = clip;
             available_source.volume = sound_item.Volume;
 
             if (!sound_item.PauseWithWorld || !Main.IsWorldPaused)
@@ -449,7 +451,7 @@ public class SoundManager : MonoBehaviourSingleton<SoundManager>
     {
         SoundItemBase sound_item = get_sound(sound_type);
 
-        if (sound_item != null && sound_item.AudioClip != null)
+        if (sound_item != null)
         {
             StartCoroutine(play_sound_coroutine(sound_item, looping, delay));
         }
