@@ -391,6 +391,7 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 		// depending on the requested destination, attempt to redirect
 		switch (destination)
 		{
+		case WebRedirectDestination.Beldarex:
 		case WebRedirectDestination.OfferWall:
 			if (!AdSystem.is_ad_system_is_busy())
 				StartCoroutine(prep_for_web_redirect(show_beldarex));
