@@ -102,6 +102,7 @@ public static class IAPHelper
 	public static void process_sales()
 	{
 		IAPManagerInstance.process_sales();
+		IsSaleActive = SaleCurrencyPremiumBase.TimeRemainingSeconds > 0;
 	}
 	
 	public static void restore_transactions()

@@ -61,6 +61,8 @@ public class IAPManager : MonoBehaviour, IEnumerable, IEnumerable<IAPOffer> {
 
 	private List<IAPOffer> m_offers = new List<IAPOffer>();
 
+	private IIAPPlatform m_platform;
+
     private static IAPManager s_instance = null;
 
 	// ========================
@@ -127,6 +129,21 @@ public class IAPManager : MonoBehaviour, IEnumerable, IEnumerable<IAPOffer> {
 	public void initialize() {
 		if (!m_is_manager_initialized) {
 			m_is_manager_initialized = true;
+			m_platform = CoreTech.Platforms.IsAmazon ? (IIAPPlatform)new IAPPlatformAmazon() : new IAPPlatformGoogle();
+			m_platform.on_initialized_event += on_initialized_internal;
+			m_platform.on_purchase_complete_event += on_purchase_successful_internal;
+			m_platform.on_purchase_failed_event += on_purchase_failed_internal;
+			m_platform.on_purchase_initiated_event += on_purchase_initiated_internal;
+			m_platform.init();
+		}
+	}
+
+	// Hands the offer to the store; the outcome comes back through the purchase events.
+	public void make_purchase(IAPOffer offer) {
+		if (m_platform == null || offer == null) {
+			on_purchase_failed_internal("The store is not available");
+		} else {
+			m_platform.make_purchase(offer, null);
 		}
 	}
 
@@ -150,6 +167,8 @@ public class IAPManager : MonoBehaviour, IEnumerable, IEnumerable<IAPOffer> {
 
 	private void on_purchase_successful_internal(IAPOffer offer) {
 
+		offer.unlock();
+
 		// Log transaction.
 		m_has_made_purchase_this_session = true;
 		set_made_purchase_ever_true_receiver();
@@ -166,10 +185,15 @@ public class IAPManager : MonoBehaviour, IEnumerable, IEnumerable<IAPOffer> {
 		}
 	}
 
+	// Starts or ends the sales attached to the store.
 	public void process_sales() {
+		SendMessage("process_sale_receiver", SendMessageOptions.DontRequireReceiver);
 	}
 
 	public void restore_transactions() {
+		if (m_platform != null) {
+			m_platform.restore_transactions();
+		}
 	}
 
 	// Send message.
@@ -181,7 +205,7 @@ public class IAPManager : MonoBehaviour, IEnumerable, IEnumerable<IAPOffer> {
 
 	public bool Initialized {
 		get {
-			var i = false;
+			var i = m_platform != null && m_platform.Initialized;
 			return i;
 		}
 	}
@@ -240,7 +264,7 @@ public class IAPManager : MonoBehaviour, IEnumerable, IEnumerable<IAPOffer> {
 	public bool PurchaseInProgress {
 		get {
 
-			return false;
+			return m_platform != null && m_platform.OngoingTransaction != null;
 		}
 	}
 

@@ -43,7 +43,9 @@ public sealed class IAPOffer : MonoBehaviour {
 
 	public Dictionary<string, int> get_consumable_info() {
 		var dict = new Dictionary<string, int>();
-
+		foreach (var action in m_offer_actions) {
+			dict[action.get_attribute_name()] = action.get_num_consumables();
+		}
 		return dict;
 	}
 
@@ -89,6 +91,10 @@ public sealed class IAPOffer : MonoBehaviour {
 	}
 
 	public void unlock() {
+		foreach (var action in m_offer_actions) {
+			action.unlock_from_purchase();
+		}
+		invoke_purchase_successful_event();
 	}
 
 	public void unlock_entitlements() {

@@ -1,5 +1,6 @@
 using UnityEngine;
 
+[IAPOfferActionName("CurrencyLimited")]
 public class IAPOfferActionCurrencyLimited : IAPOfferActionConsumable
 {
 	[UnityEngine.SerializeField]
@@ -38,5 +39,6 @@ public class IAPOfferActionCurrencyLimited : IAPOfferActionConsumable
 
 	public override void unlock_from_purchase()
 	{
+		MonoBehaviourSingleton<PlayerResourceManager>.Instance.add_amount(PlayerResourceType.CurrencyLimited, get_num_consumables(), PlayerResourceSource.IAP);
 	}
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 
+[IAPOfferActionName("CurrencyPremium")]
 public class IAPOfferActionCurrencyPremium : IAPOfferActionConsumable
 {
 	[UnityEngine.SerializeField]

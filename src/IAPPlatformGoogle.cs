@@ -138,7 +138,6 @@ public class IAPPlatformGoogle : IAPPlatformImpl<TransactionInfoGoogle>
     if (m_unconsumed_pending_transactions.Count > 0 &&
       m_unconsumed_pending_transactions[0] == m_active_transaction)
     {
-      m_unconsumed_pending_transactions[0].Offer.unlock();
       m_unconsumed_pending_transactions.RemoveAt(0);
     }
 

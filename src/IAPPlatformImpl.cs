@@ -182,7 +182,7 @@ public abstract class IAPPlatformImpl<T> : IIAPPlatform where T : TransactionInf
   public virtual void restore_transactions() { }
 
   /// <summary>
-  /// Receipt validation hook for a transaction; it currently performs no validation
+  /// Asks the server whether the receipt is genuine; the answer goes to validation_action_completed
   /// </summary>
   /// <param name="receipt">Receipt given from the store</param>
   /// <param name="sku">Sku purchased</param>
@@ -194,6 +194,9 @@ public abstract class IAPPlatformImpl<T> : IIAPPlatform where T : TransactionInf
     TransactionInfo transaction_info,
     IAPReceiptValidator.Platforms platform)
   {
+    var validator = new IAPReceiptValidator(receipt, sku, transaction_info, platform);
+    validator.m_call_finished = validation_action_completed;
+    validator.validate();
   }
 
   /// <summary>

@@ -13,6 +13,7 @@ public abstract class ProductIAP :
 
 	public override void finalize_purchase()
 	{
+		IAPManager.Instance.make_purchase(this.Offer);
 	}
 
 	public float get_percent_free()

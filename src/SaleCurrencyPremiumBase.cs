@@ -147,6 +147,12 @@ public abstract class SaleCurrencyPremiumBase : MonoBehaviour
         return nextGrabRequirementBase;
     }
 
+    // Sent by the IAPManager that carries this sale.
+    private void process_sale_receiver()
+    {
+        if (should_activate()) activate_internal(); else deactivate_internal();
+    }
+
     public bool should_activate()
     {
         return are_sale_conditions_met();

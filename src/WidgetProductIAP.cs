@@ -73,8 +73,18 @@ public class WidgetProductIAP : WidgetProductBase
 		{
 			IAPHelper.on_purchase_successful_event -= on_purchase_successful_listener;
 			IAPHelper.on_purchase_successful_event += on_purchase_successful_listener;
+			IAPHelper.on_purchase_failed_event -= on_purchase_failed_listener;
+			IAPHelper.on_purchase_failed_event += on_purchase_failed_listener;
 			purchase();
 		}
+	}
+
+	private void on_purchase_failed_listener(string reason)
+	{
+		IAPHelper.on_purchase_failed_event -= on_purchase_failed_listener;
+		IAPHelper.on_purchase_successful_event -= on_purchase_successful_listener;
+		bool english = LocalizationText.Instance.CurLanguage == LocalizationText.GameLanguage.Language_EN;
+		MonoBehaviourSingleton<PopupManager>.Instance.get<PopupGenericMessage>().show(english ? "Purchase Failed" : "购买失败", reason);
 	}
 
 	private void on_purchase_successful_listener(IAPOffer offer)
@@ -82,6 +92,7 @@ public class WidgetProductIAP : WidgetProductBase
 		if (offer == Product.Offer)
 		{
 			IAPHelper.on_purchase_successful_event -= on_purchase_successful_listener;
+			IAPHelper.on_purchase_failed_event -= on_purchase_failed_listener;
 
 			if (gameObject.activeInHierarchy)
 			{
