@@ -120,6 +120,7 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 	#region listeners
 	private void on_all_current_prize_lines_complete_listener()
 	{
+		PopupMachineComplete.Pending = true;
 	}
 	private void on_application_resume_listener(bool is_new_session_on_return)
 	{
@@ -194,6 +195,8 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 	{
 		if (!IAPHelper.IsSaleActive)
 			SaveSystem.set_bool(POPUP_SALE_CURRENCY_PREMIUM_VIEWED_SAVE_KEY, false);
+		else if (!SaveSystem.get_bool(POPUP_SALE_CURRENCY_PREMIUM_VIEWED_SAVE_KEY, false))
+			PopupSaleCurrencyPremium.Pending = true;
 		show_pending_popups();
 	}
 	private void on_login_reward_listener(LoginRewardSlot slot)
@@ -354,6 +357,10 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 		SessionManager.OnApplicationResumeEvent += on_application_resume_listener;
 		StarterPack.on_starter_pack_initialized_event += on_starter_pack_initialized_listener;
 		SaveSystem.on_load_game_state_started_event += on_load_game_state_started_event;
+		Main.on_login_event += on_login_listener;
+		AdSystem.OnIncentivizedFailedEvent += on_incentivized_display_failed_listener;
+		AdSystem.OnIncentivizedRewardFailedEvent += on_incentivized_reward_failed_listener;
+		AdSystem.OnIncentivizedRewardGrantedEvent += on_incentivized_reward_granted_listener;
 	}
 	#endregion
 	private void toggle_faded_background(bool visible)
@@ -386,6 +393,7 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 		// depending on the requested destination, attempt to redirect
 		switch (destination)
 		{
+		case WebRedirectDestination.Beldarex:
 		case WebRedirectDestination.OfferWall:
 			if (!AdSystem.is_ad_system_is_busy())
 				StartCoroutine(prep_for_web_redirect(show_beldarex));

@@ -113,6 +113,14 @@ public class SocialManager : MonoBehaviourSingleton<SocialManager>
 
     public void on_setup()
     {
+        GCFacebookManager.on_app_invite_completed_event += on_app_invite_completed_listener;
+        GCFacebookManager.on_app_invite_failed_event += on_app_invite_failed_listener;
+        GCFacebookManager.on_friends_loaded_event += on_friends_loaded_listener;
+        GCFacebookManager.on_login_complete_event += on_login_complete_listener;
+        GCFacebookManager.on_feed_post_failed_event += on_post_to_feed_failed_listener;
+        GCFacebookManager.on_feed_post_successful_event += on_post_to_feed_successful_listener;
+        Main.on_date_changed_event += on_date_changed_listener;
+        Achievements.on_setup();
     }
 
     public void post_to_feed(string picture_name, string post_name, string description, FeedPostType type)
