@@ -13,15 +13,20 @@ using UnityEngine;
 public class AdSystem : MonoBehaviour {
   public const string AD_SYSTEM_MANAGER_NAME = "AdSystem";
 
-  public static event Action OnBannerClickedEvent { add {} remove {} }
-  public static event Action OnBannerLoadedEvent { add {} remove {} }
-  public static event Action<string> OnIncentivizedDismissedEvent { add {} remove {} }
-  public static event Action<string> OnIncentivizedDisplayedEvent { add {} remove {} }
-  public static event Action<string> OnIncentivizedFailedEvent { add {} remove {} }
-  public static event Action OnInterstitialDismissedEvent { add {} remove {} }
-  public static event Action OnInterstitialDisplayedEvent { add {} remove {} }
-  public static event Action OnInterstitialFailedEvent { add {} remove {} }
-  public static event Action OnInterstitialQuitCancelledEvent { add {} remove {} }
+  public static event Action OnBannerClickedEvent;
+  public static event Action OnBannerLoadedEvent;
+  public static event Action<string> OnIncentivizedDismissedEvent;
+  public static event Action<string> OnIncentivizedDisplayedEvent;
+  public static event Action<string> OnIncentivizedFailedEvent;
+  public static event Action OnInterstitialDismissedEvent;
+  public static event Action OnInterstitialDisplayedEvent;
+  public static event Action OnInterstitialFailedEvent;
+  public static event Action OnInterstitialQuitCancelledEvent;
+
+  public delegate void IncentivizedRewardFailedHandler (ref RewardFailedInfo info);
+  public delegate void IncentivizedRewardGrantedHandler (ref RewardGrantedInfo info);
+  public static event IncentivizedRewardFailedHandler OnIncentivizedRewardFailedEvent;
+  public static event IncentivizedRewardGrantedHandler OnIncentivizedRewardGrantedEvent;
 
   private float m_ad_system_busy_timeout = 4f;
 
@@ -35,12 +40,16 @@ public class AdSystem : MonoBehaviour {
 
   private static AdSystem s_instance;
 
+  private AdSystemProfile m_profile;
+
   private IEnumerator ad_system_busy_waiter () {
-    yield return (null);
+    m_ad_system_busy = true;
+    yield return new WaitForSeconds(m_ad_system_busy_timeout);
+    m_ad_system_busy = false;
   }
 
   public static bool ad_system_is_busy () {
-    return (false);
+    return (AdSystem.Instance.m_ad_system_busy);
   }
 
   private void Awake () {}
@@ -82,7 +91,43 @@ public class AdSystem : MonoBehaviour {
   public static void quit_game () {
   }
 
+  /// <summary>
+  /// Reads the named mediation profile (a text asset of that name) and starts the SDKs it names.
+  /// </summary>
   public static bool request_profile (string profile_name) {
+    TextAsset profile_json = Resources.Load(profile_name) as TextAsset;
+    AdSystem ad_system = AdSystem.Instance;
+    ad_system.m_profile = profile_json == null ? null : AdSystemProfileParserJSON.parse(profile_json.text);
+    if (ad_system.m_profile == null || AdSystemConfig.Instance == null) {
+      return (false);
+    }
+    foreach (AdWrapperBase sdk in AdSystemConfig.AdSDKs) {
+      if (ad_system.m_profile.is_provider_active(sdk.get_identity())) {
+        sdk.initialize(AD_SYSTEM_MANAGER_NAME);
+      }
+    }
+    return (true);
+  }
+
+  // Hands the placement to the providers its mediation lists, best priority first; false when none takes it.
+  private bool show (string placement_alias, AdMediation.ServiceType type) {
+    AdMediation mediation = m_profile == null ? null : m_profile.get_mediation(placement_alias, type);
+    for (AdProvider provider = mediation == null ? null : mediation.get_first_provider(); provider != null; provider = mediation.get_next_provider()) {
+      foreach (AdWrapperBase sdk in AdSystemConfig.AdSDKs) {
+        if (sdk.get_identity() == provider.m_provider && (type == AdMediation.ServiceType.Incentivized ? sdk is IIncentivized : sdk is IInterstitial)) {
+          if (type == AdMediation.ServiceType.Incentivized) {
+            ((IIncentivized)sdk).show(provider.m_placement_id);
+          } else {
+            ((IInterstitial)sdk).show(provider.m_placement_id);
+          }
+          if (mediation.m_limiter != null) {
+            mediation.m_limiter.shown(type == AdMediation.ServiceType.Incentivized ? m_profile.m_limiter_incentivized : m_profile.m_limiter_interstitial);
+          }
+          StartCoroutine(ad_system_busy_waiter());
+          return (true);
+        }
+      }
+    }
     return (false);
   }
 
@@ -99,12 +144,18 @@ public class AdSystem : MonoBehaviour {
     if (ad_system_is_busy()) {
       return;
     }
+    if (!AdSystem.Instance.show(placement_alias, AdMediation.ServiceType.Incentivized) && OnIncentivizedFailedEvent != null) {
+      OnIncentivizedFailedEvent(placement_alias);
+    }
   }
 
   public static void show_interstitial (string placement_alias) {
     // Returns early while busy or while any disable_interstitials call is still unmatched.
     if (ad_system_is_busy() || AdSystem.Instance.m_interstitials_disabled_ref > 0) {
       return;
+    }
+    if (!AdSystem.Instance.show(placement_alias, AdMediation.ServiceType.Interstitial) && OnInterstitialFailedEvent != null) {
+      OnInterstitialFailedEvent();
     }
   }
 

@@ -877,6 +877,12 @@ public class GameMetrics : MonoBehaviourSingleton<GameMetrics>
 		GameNotificationManager.on_game_notification_processed_event += on_game_notification_processed_listener;
 		PopupMysteryReward.on_mystery_reward_requested_event += on_mystery_reward_requested_listener;
 		PopupMysteryReward.on_mystery_reward_declined_event += on_mystery_reward_declined_listener;
+		DeviceUtilities.OnAdvertiserIDObtained += on_advertiser_id_obtained_listener;
+		GCFacebookManager.on_app_invite_completed_event += on_app_invite_completed_listener;
+		GCFacebookManager.on_login_complete_event += on_login_complete_listener;
+		SocialManager.on_highest_app_user_friend_count_changed_event += on_highest_app_user_friend_count_changed_listener;
+		SocialManager.on_post_to_feed_event += on_post_to_feed_listener;
+		AdSystem.OnIncentivizedRewardGrantedEvent += on_incentivized_award_points_listener;
 	}
 
 	private void on_tutorial_dismiss_listener(TutorialBase tutorial)
