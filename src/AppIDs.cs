@@ -540,7 +540,7 @@ public class AppIDs : ScriptableObject
 		// find the app id with the specified name
 		public AppID find_id_by_name(string name)
 		{
-			return null;
+			return m_gdata_app_ids.Find(x => x.Name == name);
 		}
 		
 		// sorts the collection based on name

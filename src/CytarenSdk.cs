@@ -435,7 +435,8 @@ public class CytarenSdk : MonoBehaviour {
 		}
 
         CreateInterstitialAd();
-
+        CreateBannerAd();
+        bannerAd = new BannerClient();
     }
 
 	public void ShowInterstitial(){

@@ -43,7 +43,13 @@ public class SomeCallBacks : MonoBehaviour
 
 	private void Awake ()
 	{
+		CytarenSdk.PaySuccess += PaySuccess;
 		AddVirtualCash();
+	}
+
+	private void OnDestroy ()
+	{
+		CytarenSdk.PaySuccess -= PaySuccess;
 	}
 
 	private void CheckPayItems ()

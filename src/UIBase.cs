@@ -199,6 +199,7 @@ public abstract class UIBase : MonoBehaviour
         SaveSystem.on_load_game_state_finished_event += on_load_game_state_finished_listener;
         AdSystem.OnInterstitialDisplayedEvent += on_interstitial_displayed_listener;
         AdSystem.OnInterstitialDismissedEvent += on_interstitial_dismissed_listener;
+        GCFacebookManager.on_login_complete_event += on_facebook_login_complete_listener;
     }
     
     public void show()

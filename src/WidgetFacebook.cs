@@ -21,6 +21,10 @@ public class WidgetFacebook : MonoBehaviour
         NetworkStateManager.OnConnectedEvent += on_network_connected_listener;
         PlayerResource.on_resource_changed_event += on_resource_changed_listener;
         SaveSystem.on_load_game_state_finished_event += on_load_game_state_finished_listener;
+        GCFacebookManager.on_initialize_complete_event += on_initialize_complete_listener;
+        GCFacebookManager.on_login_complete_event += on_facebook_login_complete_listener;
+        GCFacebookManager.on_login_failed_event += on_facebook_login_failed_listener;
+        GCFacebookManager.on_logout_complete_event += on_facebook_logout_complete_listener;
     }
 
     void on_dismiss_all_complete() // Guaranteed to only call once.
@@ -89,6 +93,7 @@ public class WidgetFacebook : MonoBehaviour
             NGUITools.SetActive(m_display_connecting, true);
             NGUITools.SetActive(m_display_login, false);
             NGUITools.SetActive(m_display_login_reward, false);
+            GCFacebookManager.Instance.login();
         }
     }
 
@@ -97,6 +102,7 @@ public class WidgetFacebook : MonoBehaviour
     /// </summary>
     public void on_logout_click()
     {
+        GCFacebookManager.Instance.logout();
     }
 
     void on_network_connected_listener(bool connected)
