@@ -140,7 +140,11 @@ public bool Initialized { get; private set; }
 
     private IEnumerator event_buffer_poll_coroutine()
     {
-        yield return null;
+        while (true)
+        {
+            yield return new WaitForSeconds(EVENT_BUFFER_POLL_SECS);
+            flush_event_buffer_to_memory_queue();
+        }
     }
 
     private void flush_event_buffer_to_memory_queue()
@@ -241,7 +245,11 @@ public bool Initialized { get; private set; }
 
     private IEnumerator packet_queue_poll_coroutine()
     {
-        yield return null;
+        while (true)
+        {
+            yield return new WaitForSeconds(PACKET_QUEUE_POLL_SECS);
+            send_packet_to_server();
+        }
     }
 
     private void process_event_name(MetricEventData event_data)
