@@ -142,6 +142,11 @@ public class WidgetFacebook : MonoBehaviour
     void refresh()
     {
         NGUITools.SetActive(m_display_connecting, false);
+        bool logged_in = GCFacebookManager.Instance.IsLoggedIn;
+        bool reward_pending = !MonoBehaviourSingleton<SocialManager>.Instance.HasCollectedFacebookLoginReward;
+        NGUITools.SetActive(m_display_login, !logged_in && !reward_pending);
+        NGUITools.SetActive(m_display_login_reward, !logged_in && reward_pending);
+        NGUITools.SetActive(m_display_logout, logged_in);
         m_label_currency_limited.text = "+" + MonoBehaviourSingleton<SocialManager>.Instance.FacebookLoginReward.ChangeAmount.ToString("N0");
 
         // Animate the invite sign (animation is empty if no invites are pending).
