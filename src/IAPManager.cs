@@ -110,7 +110,7 @@ public class IAPManager : MonoBehaviour, IEnumerable, IEnumerable<IAPOffer> {
 
 	private IEnumerator<IAPOffer> get_offer_enumerator() {
 
-		yield return null;
+		return m_offers.GetEnumerator();
 	}
 
 	public IEnumerator<IAPOffer> GetEnumerator() {

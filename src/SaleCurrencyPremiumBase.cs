@@ -147,10 +147,20 @@ public abstract class SaleCurrencyPremiumBase : MonoBehaviour
         return nextGrabRequirementBase;
     }
 
-    // Sent by the IAPManager that carries this sale.
+    // Sent by the IAPManager that carries this sale: starts it when its conditions hold, and while it runs
+    // its sale offers (CurrencyPremiumSale*) stand in for their base offers (CurrencyPremiumVariant*).
     private void process_sale_receiver()
     {
         if (should_activate()) activate_internal(); else deactivate_internal();
+        foreach (IAPOffer offer in IAPManager.Instance)
+        {
+            if (offer.Name.StartsWith("CurrencyPremiumSale"))
+            {
+                offer.OfferEnabled = TimeRemainingSeconds > 0;
+                IAPOffer base_offer = IAPManager.Instance.get_offer_by_name(offer.Name.Replace("Sale", "Variant"));
+                if (base_offer != null) base_offer.OfferEnabled = TimeRemainingSeconds <= 0;
+            }
+        }
     }
 
     public bool should_activate()
