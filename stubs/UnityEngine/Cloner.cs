@@ -104,7 +104,8 @@ namespace UnityEngine
 	}
 
 	// Blank placeholders for the references that only an asset or a scene would fill (labels, sprites, child widgets,
-	// art and sound). A singleton's type is never placed: there is one of each, which the scene or the code makes.
+	// art and sound), and empty strings, arrays, lists and serializable classes where Unity's serializer gives them.
+	// A singleton's type is never placed: there is one of each, which the scene or the code makes.
 	public static class Placeholders
 	{
 		public const int MAX_DEPTH = 2;
@@ -129,6 +130,18 @@ namespace UnityEngine
 
 		static object make(Type type, string field, Transform parent, int depth)
 		{
+			// As Unity's serializer leaves them: no null string, array, list or serializable class.
+			if (type == typeof(string)) return "";
+			if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+			if (!typeof(Object).IsAssignableFrom(type) && type.IsClass && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false)
+				&& type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null && depth < 4)
+			{
+				object o = Activator.CreateInstance(type, true);
+				foreach (FieldInfo f in Cloner.serialized_fields(type))
+					if (f.GetValue(o) == null) { object v = make(f.FieldType, f.Name, parent, depth + 1); if (v != null && !(v is Object)) f.SetValue(o, v); }
+				return o;
+			}
 			if (type == typeof(GameObject))
 			{
 				GameObject go = new GameObject(field);
