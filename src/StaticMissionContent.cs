@@ -8,7 +8,7 @@ using System.Xml.Serialization;
 [Serializable]
 public class StaticMissionContent
 {
-	[Serializable]
+	// Not serialized by the engine: a zombie's mission stays null outside the story missions.
 	public class Mission
 	{
 		// "killAll", "protect", "timeLimit" or "boss": picks the map button.
