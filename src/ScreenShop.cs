@@ -256,12 +256,22 @@ public class ScreenShop : ScreenScrollView
 		}
 	}
 
+	// Any real-money purchase turns the interstitials off; the note shows beside the packs until then.
 	private void refresh_ad_removal_info()
 	{
+		bool sells_packs = m_current_display == ShopDisplay.CurrencyPremium || (m_current_display == ShopDisplay.CurrencyLimited && ABVariables.IAP_CURRENCY_LIMITED_AVAILABILITY.Value);
+		NGUITools.SetActive(m_display_ad_removal, sells_packs && !MonoBehaviourSingleton<ProductManager>.Instance.HasPurchasedProductIAP);
 	}
 
 	private void refresh_boost_limit_info()
 	{
+		bool at_limit = m_current_display == ShopDisplay.Boosts && MonoBehaviourSingleton<BoostManager>.Instance.HasMaxActiveBoosts;
+		NGUITools.SetActive(m_boost_limit_info, at_limit);
+		if(at_limit)
+		{
+			string format = LocalizationText.Instance.CurLanguage == LocalizationText.GameLanguage.Language_EN ? "You can have {0} Boosts active at once." : "最多同时激活{0}个道具！";
+			m_boost_limit_description.text = string.Format(format, MonoBehaviourSingleton<BoostManager>.Instance.MaxActiveBoosts);
+		}
 	}
 
 	private void set_active_display(ShopDisplay display)
