@@ -441,7 +441,7 @@ public class HUDBottom : UIBase
 		{
 			SoundManager.Instance.play_sound( SoundType.GrabButtonActivated );												// Play sound.
 
-			Choreography.Options flyoff_options = new Choreography.Options { choreography_origin = m_flyoff_origin_grab, text = grab_cost.build_string() };
+			Choreography.Options flyoff_options = new Choreography.Options { choreography_origin = m_flyoff_origin_grab, text = StringDefinitions.build_string( grab_cost ) };
 			FlyoffManager.Instance.show_flyoff<FlyoffTextUp>( flyoff_options );												// Setup custom options.
 
 			Rope.Instance.lower();																							// Lower rope.
