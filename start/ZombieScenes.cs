@@ -25,6 +25,26 @@ public static class ZombieScenes
 
 	static Component comp(string name, Transform parent, string type) { return Scenes.add(Scenes.obj(name, parent), type); }
 
+	// An array of the components' own class, as the field holds them.
+	static System.Array array(List<Component> items)
+	{
+		items.RemoveAll(x => x == null);
+		if (items.Count == 0) return null;
+		System.Array a = System.Array.CreateInstance(items[0].GetType(), items.Count);
+		for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i);
+		return a;
+	}
+
+	// The three item slots of the play UI (the player configuration's item slots), and the hurt flash that reads the
+	// player's state from the UI manager on its own object.
+	static void play_ui(Component uim)
+	{
+		if (uim == null) return;
+		List<Component> slots = new List<Component>();
+		for (int i = 0; i < 3; i++) slots.Add(comp("ItemSlot" + i, uim.transform, "SnipUIItemSlot"));
+		with(uim, "itemSlots", array(slots), "hurtFadeController", Scenes.add(uim.gameObject, "HurtFadeController"));
+	}
+
 	// The camera the code finds as Camera.main, and the NGUI root with its UI camera; returns the UI camera's transform.
 	static Transform cameras(Transform main_parent, string main_component = null) { Component c; return cameras(main_parent, main_component, out c); }
 	static Transform cameras(Transform main_parent, string main_component, out Component added)
@@ -96,13 +116,10 @@ public static class ZombieScenes
 		Scenes.obj("bloodParent", null);
 		with(controller, "endlessSniperUIManager", uim, "endlessSniperSFSM", sfsm, "endlessSniperCameraKickBack", kick,
 			"levelLoadFadeObj", Scenes.prefab("LevelLoadFade"), "scenMusic", new[] { new AudioClip() }, "nonScopeFV", 60f, "fvRate", 1f, "fadeTime", 1f);
-		if (behaviors.Count > 0)
-		{
-			System.Array array = System.Array.CreateInstance(behaviors[0].GetType(), behaviors.Count);
-			for (int i = 0; i < behaviors.Count; i++) array.SetValue(behaviors[i], i);
-			Scenes.set(controller, "endlessSniperWeaponBehaviors", array);
-		}
+		Scenes.set(controller, "endlessSniperWeaponBehaviors", array(behaviors));
+		foreach (Component b in behaviors) with(b, "endlessSniperController", controller);
 		with(uim, "endlessSniperController", controller);
+		play_ui(uim);
 		// One wave state with its zombie generators, off until a wave starts them.
 		if (sfsm != null)
 		{
@@ -129,20 +146,30 @@ public static class ZombieScenes
 
 	static void build_story()
 	{
-		// The FPS kit's player: the look object carries the camera, the weapons hang under the player.
-		GameObject player = Scenes.obj("!!!FPS Player Main", null, "AudioSource");
+		// The FPS kit's player: FPSPlayer and the mouse look find the PlayerPropsManager on their parent; the camera hangs
+		// under the mouse look, the weapons under the camera.
+		GameObject rig = Scenes.obj("Player", null);
+		Component props = Scenes.add(rig, "PlayerPropsManager");
+		GameObject player = Scenes.obj("!!!FPS Player Main", rig.transform, "AudioSource", "Rigidbody", "CapsuleCollider", "Ironsights");
+		Component walker = Scenes.add(player, "FPSRigidBodyWalker");
 		Component fps = Scenes.add(player, "FPSPlayer");
-		GameObject look = Scenes.obj("Camera Root", player.transform);
+		GameObject look = Scenes.obj("Camera Root", rig.transform);
 		Component mouse = Scenes.add(look, "SmoothMouseLook");
 		Transform ui = cameras(look.transform, "CameraKick");
-		Component weapons = comp("FPS Weapons", player.transform, "PlayerWeapons");
-		Component props = comp("PlayerPropsManager", null, "PlayerPropsManager");
+		with(walker, "CameraObj", look);
+		Component weapons = comp("FPS Weapons", GameObject.FindWithTag("MainCamera").transform, "PlayerWeapons");
+		List<GameObject> order = new List<GameObject>();
+		foreach (string w in new[] { "Sniper", "SVD" }) order.Add(Scenes.obj(w, weapons == null ? player.transform : weapons.transform, "WeaponBehavior"));
+		with(weapons, "weaponOrder", order.ToArray());
 		Component story = comp("StoryController", null, "StoryController");
 		Component sfsm = comp("Story", null, "SFSM_Sniper_Zombie");
 		Component snip = comp("SnipUIManager", ui, "SnipUIManager");
 		Scenes.obj("BulletController", null, "BulletController");
 		Scenes.obj("bloodParent", null);
-		with(fps, "mStoryController", story, "levelLoadFadeObj", Scenes.prefab("LevelLoadFade"), "painFadeObj", Scenes.prefab("PainFade"));
+		play_ui(snip);
+		with(Scenes.add(Scenes.obj("NewZombieType", snip == null ? null : snip.transform), "NewZombieTypeController"), "snipUIManager", snip);
+		with(snip, "newZombieTypeController", GameObject.Find("NewZombieType") == null ? null : GameObject.Find("NewZombieType").GetComponent("NewZombieTypeController"));
+		with(fps, "mStoryController", story, "weaponObj", weapons == null ? null : weapons.gameObject, "levelLoadFadeObj", Scenes.prefab("LevelLoadFade"), "painFadeObj", Scenes.prefab("PainFade"));
 		with(props, "fPSPlayer", fps, "playerWeapons", weapons, "smoothMouseLook", mouse, "snipUIManager", snip,
 			"scenMusic", new[] { new AudioClip() });
 		with(story, "snipUIManager", snip, "playerPropsManager", props, "storyObject", sfsm == null ? null : sfsm.gameObject);
