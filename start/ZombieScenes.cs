@@ -117,6 +117,7 @@ public static class ZombieScenes
 		with(controller, "endlessSniperUIManager", uim, "endlessSniperSFSM", sfsm, "endlessSniperCameraKickBack", kick,
 			"levelLoadFadeObj", Scenes.prefab("LevelLoadFade"), "scenMusic", new[] { new AudioClip() }, "nonScopeFV", 60f, "fvRate", 1f, "fadeTime", 1f);
 		Scenes.set(controller, "endlessSniperWeaponBehaviors", array(behaviors));
+		if (behaviors.Count > 0) Scenes.set(controller, "currentEndlessSniperWeaponBehavior", behaviors[0]);
 		foreach (Component b in behaviors) with(b, "endlessSniperController", controller);
 		with(uim, "endlessSniperController", controller);
 		play_ui(uim);
