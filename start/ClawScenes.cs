@@ -38,10 +38,23 @@ public static class ClawScenes
 		Component pm = Scenes.add(popups.gameObject, "PopupManager");
 		Scenes.set(pm, "m_popups_root", popups);
 		Scenes.set(pm, "m_web_redirect_timeout", 10f);
+		// The faded background behind popups and tutorials, with the tweens that show and hide it.
+		GameObject faded = Scenes.obj("FadedBackground", popups, "UISprite", "TweenAlpha", "TweenAlpha");
+		TweenAlpha[] fades = faded.GetComponents<TweenAlpha>();
+		Scenes.set(pm, "m_tween_fade_background_show", fades[0]);
+		Scenes.set(pm, "m_tween_fade_background_dismiss", fades[1]);
 		Component tm = Scenes.add(tutorials.gameObject, "TutorialManager");
 		Scenes.set(tm, "m_tutorials_root", tutorials);
 		Scenes.set(tm, "m_arrow_prefab", Scenes.prefab("TutorialArrow"));
+		Scenes.set(tm, "m_tween_fade_background", new UITweener[] { Scenes.obj("FadedBackground", tutorials, "UISprite", "TweenAlpha").GetComponent<TweenAlpha>() });
 		Component fm = Scenes.add(flyoffs.gameObject, "FlyoffManager");
+		// Flyoffs: one per coin up to 5, then a square-root curve up to 10; at most 30 at once.
+		Scenes.set(fm, "m_count_linear_cap", 5);
+		Scenes.set(fm, "m_count_exponent", 0.5f);
+		Scenes.set(fm, "m_count_max", 10);
+		Scenes.set(fm, "m_total_resource_max", 30);
+		Scenes.set(fm, "m_spawn_delay", 0.05f);
+		Scenes.set(fm, "m_bonus_text_delay", 0.5f);
 		foreach (string depth in new[] { "World", "Screens", "Popups" })
 			Scenes.set(fm, "m_panel_transform_" + depth.ToLower(), Scenes.obj(depth, flyoffs).transform);
 
