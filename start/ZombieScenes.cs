@@ -107,7 +107,8 @@ public static class ZombieScenes
 		Scenes.add(player, "EndlessSniperCameraController");
 		Component kick;
 		Transform ui = cameras(player.transform, "EndlessSniperCameraKickBack", out kick);
-		Component sfsm = comp("EndlessSniperSFSM", null, "EndlessSniperSFSM");
+		// The wave machine: the controller tells it of the player's death as "Story".
+		Component sfsm = comp("Story", null, "EndlessSniperSFSM");
 		Component uim = comp("EndlessSniperUIManager", ui, "EndlessSniperUIManager");
 		Transform weapons = Scenes.obj("FPS Weapons", player.transform).transform;
 		List<Component> behaviors = new List<Component>();
@@ -147,11 +148,11 @@ public static class ZombieScenes
 
 	static void build_story()
 	{
-		// The FPS kit's player: FPSPlayer and the mouse look find the PlayerPropsManager on their parent; the camera hangs
-		// under the mouse look, the weapons under the camera.
-		GameObject rig = Scenes.obj("Player", null);
+		// The FPS kit's player: zombies find the PlayerPropsManager on "!!!FPS Player Main", FPSPlayer and the mouse look on
+		// their parent; the camera hangs under the mouse look, the weapons under the camera.
+		GameObject rig = Scenes.obj("!!!FPS Player Main", null);
 		Component props = Scenes.add(rig, "PlayerPropsManager");
-		GameObject player = Scenes.obj("!!!FPS Player Main", rig.transform, "AudioSource", "Rigidbody", "CapsuleCollider", "Ironsights");
+		GameObject player = Scenes.obj("FPS Player", rig.transform, "AudioSource", "Rigidbody", "CapsuleCollider", "Ironsights");
 		Component walker = Scenes.add(player, "FPSRigidBodyWalker");
 		Component fps = Scenes.add(player, "FPSPlayer");
 		GameObject look = Scenes.obj("Camera Root", rig.transform);
@@ -175,6 +176,21 @@ public static class ZombieScenes
 			"scenMusic", new[] { new AudioClip() });
 		with(story, "snipUIManager", snip, "playerPropsManager", props, "storyObject", sfsm == null ? null : sfsm.gameObject);
 		with(sfsm, "storyController", story, "snipUIManager", snip);
+		// One state: after 3 seconds a generator sends five zombies, walkers and runners.
+		if (sfsm != null)
+		{
+			Component gen = comp("ZombieGenerator", sfsm.transform, "ZombieGeneratorV2");
+			System.Type zt = System.Type.GetType("Const+ZombieType, Game");
+			System.Array kinds = System.Array.CreateInstance(zt, 2);
+			kinds.SetValue(System.Enum.Parse(zt, "Normal"), 0);
+			kinds.SetValue(System.Enum.Parse(zt, "Run"), 1);
+			with(gen, "num", 5, "zombieList", kinds, "randomPositionRange", new Vector3(10f, 0f, 10f));
+			object state = System.Activator.CreateInstance(sfsm.GetType().GetNestedType("State"));
+			((List<GameObject>)state.GetType().GetField("eventList").GetValue(state)).Add(gen.gameObject);
+			state.GetType().GetField("deltaTime").SetValue(state, 3.0);
+			System.Collections.IList states = (System.Collections.IList)sfsm.GetType().GetField("states").GetValue(sfsm);
+			states.Add(state);
+		}
 		with(snip, "playerPropsManager", props, "storyController", story);
 	}
 }
