@@ -431,7 +431,7 @@ public class AppIDs : ScriptableObject
 	/// <returns>the app id (unique identifier)</returns>
 	static public string get_string_id(string id_name)
 	{
-		AppID app_id = Instance.get_app_id_by_name(id_name);
+		AppID app_id = Instance != null ? Instance.get_app_id_by_name(id_name) : null;
 		
 		if (app_id != null)
 			return app_id.StringID;
@@ -448,7 +448,7 @@ public class AppIDs : ScriptableObject
 	/// <returns>the app id (unique identifier)</returns>
 	static public string get_string_id(ValidAppIDs id)
 	{
-		AppID app_id = Instance.get_app_id_by_enum(id);
+		AppID app_id = Instance != null ? Instance.get_app_id_by_enum(id) : null;
 		
 		if (app_id != null)
 			return app_id.StringID;
@@ -470,12 +470,12 @@ public class AppIDs : ScriptableObject
 	
 	static public bool has_string_id(string id_name)
 	{
-		return null != Instance.get_app_id_by_name(id_name);
+		return Instance != null && null != Instance.get_app_id_by_name(id_name);
 	}
 	
 	static public bool has_string_id(ValidAppIDs id)
 	{
-		return null != Instance.get_app_id_by_enum(id);
+		return Instance != null && null != Instance.get_app_id_by_enum(id);
 	}
 	
 	// loads the app id asset
