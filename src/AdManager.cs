@@ -99,7 +99,13 @@ public class AdManager : MonoBehaviourSingleton<AdManager>
 
 	private IEnumerator idle_interstitial_coroutine()
 	{
-		yield return new WaitForSeconds(IDLE_INTERSTITIAL_UPDATE_INTERVAL);
+		while (true)
+		{
+			yield return new WaitForSeconds(IDLE_INTERSTITIAL_UPDATE_INTERVAL);
+			m_idle_counter += IDLE_INTERSTITIAL_UPDATE_INTERVAL;
+			if (m_idle_counter >= m_idle_interstitial_threshold_seconds)
+				request_interstitial(InterstitialPlacement.Idle);
+		}
 	}
 
 	public void load()
@@ -125,6 +131,7 @@ public class AdManager : MonoBehaviourSingleton<AdManager>
             }
 
             PrizeLine.on_prize_line_complete_event              += on_prize_line_complete_listener;
+            MachineManager.on_machine_changed_event             += on_machine_changed_listener;
             PrizeLineManager.on_all_current_prize_lines_complete_event += on_all_current_prize_lines_complete_listener;
             ScreenBase.on_screen_show_event                     += on_screen_show_listener;
             ScreenBase.on_screen_dismiss_event                  += on_screen_dismiss_listener;
@@ -139,7 +146,8 @@ public class AdManager : MonoBehaviourSingleton<AdManager>
 
 	private IEnumerator request_game_start_interstitial()
 	{
-		yield return null;
+		yield return new WaitForSeconds(m_game_start_interstitial_delay_seconds);
+		request_interstitial(InterstitialPlacement.GameStart);
 	}
 
 	public void request_interstitial(InterstitialPlacement placement)
