@@ -222,6 +222,7 @@ public bool Initialized { get; private set; }
 
     private void on_network_connected_listener(bool is_connected)
     {
+        if(is_connected) send_packet_to_server();
     }
 
     /// Called when a str is received from send_packet_to_server. Made to catch the GCMetricsServerCall object and determine whether it was a success and whether we need retrying or not. If it is a success, the packet has been successfully delivered to the server and can be removed from m_json_packet_queue; if not we can check whether the failure was one that required retrying and act accordingly.

@@ -88,6 +88,7 @@ public class IAPManager : MonoBehaviour, IEnumerable, IEnumerable<IAPOffer> {
 
 		// Remember if the player has ever bought something.
 		m_has_made_purchase_ever = PlayerPrefs.GetInt(LIFETIME_PURCHASE_MADE_KEY, 0) == 1;
+		SessionManager.OnApplicationResumeEvent += on_resume_listener;
 
 		DontDestroyOnLoad(gameObject);
 	}
