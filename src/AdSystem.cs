@@ -99,6 +99,7 @@ public class AdSystem : MonoBehaviour {
     AdSystem ad_system = AdSystem.Instance;
     ad_system.m_profile = profile_json == null ? null : AdSystemProfileParserJSON.parse(profile_json.text);
     if (ad_system.m_profile == null || AdSystemConfig.Instance == null) {
+      ad_system.m_profile = null;
       return (false);
     }
     foreach (AdWrapperBase sdk in AdSystemConfig.AdSDKs) {
