@@ -359,6 +359,8 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 		SaveSystem.on_load_game_state_started_event += on_load_game_state_started_event;
 		Main.on_login_event += on_login_listener;
 		AdSystem.OnIncentivizedFailedEvent += on_incentivized_display_failed_listener;
+		AdSystem.OnIncentivizedRewardFailedEvent += on_incentivized_reward_failed_listener;
+		AdSystem.OnIncentivizedRewardGrantedEvent += on_incentivized_reward_granted_listener;
 	}
 	#endregion
 	private void toggle_faded_background(bool visible)
@@ -391,6 +393,7 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 		// depending on the requested destination, attempt to redirect
 		switch (destination)
 		{
+		case WebRedirectDestination.Beldarex:
 		case WebRedirectDestination.OfferWall:
 			if (!AdSystem.is_ad_system_is_busy())
 				StartCoroutine(prep_for_web_redirect(show_beldarex));
