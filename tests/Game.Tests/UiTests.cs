@@ -32,7 +32,8 @@ public class UiTests : GameTest
 		if (type == LogType.Exception || type == LogType.Error) m_errors.Add(message);
 	}
 
-	// A fresh process starts with no listeners on the game's static events; drop those kept by objects of earlier tests.
+	// A fresh process starts with no listeners on the game's static events: beside the objects' handlers that GameTest
+	// drops, this also drops the static ones (the tutorials register static handlers that wait for screens and popups).
 	static void clear_static_events()
 	{
 		foreach (Type t in typeof(UIBase).Assembly.GetTypes().Where(x => !x.ContainsGenericParameters))
@@ -162,14 +163,20 @@ public class UiTests : GameTest
 	public void popups_stack_and_pending_ones_show_one_at_a_time_in_order()
 	{
 		build_ui();
-		// The message popups' prefabs hold their (here empty) list of message labels.
-		foreach (string name in new[] { "PopupPlayerResourceOffer", "PopupGenericMessage" })
-			Scenes.set(Resources.Load<GameObject>("UI/" + name).GetComponent<PopupGenericMessage>(), "m_message_label", new UILabel[0]);
-		PopupMachineComplete.Pending = true;
+		PopupGenericMessage message = m_popups.get<PopupGenericMessage>();
+		message.show("Title", "Message");
+		Engine.run(1);
+
+		// Pending popups wait while one shows, then come one at a time in the game's order, not the order they were asked for.
 		PopupPlayerResourceOffer.PendingOptions = new PopupPlayerResourceOffer.Options { resource_type = PlayerResourceType.CurrencyPremium };
+		PopupMachineComplete.Pending = true;
 		Engine.run(1);
 		PopupMachineComplete complete = m_popups.get<PopupMachineComplete>();
 		PopupPlayerResourceOffer offer = m_popups.get<PopupPlayerResourceOffer>();
+		Assert.False(complete.IsShowing);
+		m_popups.navigate_backwards();
+		Engine.run(2);
+		Assert.False(message.IsShowing);
 		Assert.True(complete.IsShowing);
 		Assert.False(offer.IsShowing);
 
@@ -182,7 +189,6 @@ public class UiTests : GameTest
 		Assert.True(offer.IsShowing);
 
 		// A popup shown over another closes first on back.
-		PopupGenericMessage message = m_popups.get<PopupGenericMessage>();
 		message.show("Title", "Message");
 		Engine.run(1);
 		m_popups.navigate_backwards();
