@@ -140,6 +140,7 @@ public class Main : MonoBehaviourSingleton<Main> {
         PowerManager.Instance.load();
         ProductManager.Instance.load();
         CapsuleManager.Instance.load();
+        AdManager.Instance.load();
     }
 
     private void on_advertiser_id_obtained_listener(string id) {
@@ -254,6 +255,7 @@ public class Main : MonoBehaviourSingleton<Main> {
             ProductManager.Instance.save();
             MissionManager.Instance.save();
             CapsuleManager.Instance.save();
+            AdManager.Instance.save();
             PrizeLineManager.Instance.save();
 			PrizeManager.Instance.save();
             SoundManager.Instance.save();
@@ -288,6 +290,7 @@ public class Main : MonoBehaviourSingleton<Main> {
 
         Statistics.on_setup();
         GameMetrics.Instance.on_setup();
+        AdManager.Instance.on_setup();
 		BonusManager.Instance.on_setup();
 		BoostManager.Instance.on_setup();
 		PrizeLineManager.Instance.on_setup();
