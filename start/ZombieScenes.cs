@@ -142,8 +142,12 @@ public static class ZombieScenes
 	{
 		Transform ui = cameras(null);
 		Component score = comp("EndlessScoreViewController", ui, "EndlessScoreViewController");
-		if (score != null) with(score, "goldSlot", comp("Gold", score.transform, "ScoreSlotItem"), "cashSlot", comp("Cash", score.transform, "ScoreSlotItem"),
-			"itemSlot", comp("Item", score.transform, "ScoreSlotItem"));
+		if (score == null) return;
+		// The level-up notice, hidden until a level is gained.
+		Component levelup = comp("LevelUpNotification", score.transform, "LevelupController");
+		with(score, "goldSlot", comp("Gold", score.transform, "ScoreSlotItem"), "cashSlot", comp("Cash", score.transform, "ScoreSlotItem"),
+			"itemSlot", comp("Item", score.transform, "ScoreSlotItem"), "levelUpNotificationObject", levelup);
+		if (levelup != null) levelup.gameObject.SetActive(false);
 	}
 
 	static void build_story()
