@@ -29,6 +29,21 @@ public abstract class GameTest : IDisposable
 		try { Directory.Delete(SaveDir, true); } catch (IOException) { }
 	}
 
+	// Starts the program as the start does: the scenes registered, the first one loaded, then frames until `ready` holds.
+	protected static void start_game(string first_scene, Func<bool> ready, int max_frames = 300)
+	{
+		Scenes.register();
+		Engine.load_scene(first_scene);
+		for (int i = 0; i < max_frames && !ready(); i++) Engine.frame();
+		Assert.True(ready(), "the game did not reach its first screen");
+	}
+
+	// The claw game from its loading scene to the lobby.
+	protected static void start_claw_game()
+	{
+		start_game(Scenes.LOADING, () => Main.Instance != null && Main.Instance.gameObject.activeInHierarchy && Time.frameCount > 60);
+	}
+
 	// Many managers subscribe to static events and never unsubscribe: the handlers of the objects a test made go with them.
 	protected static void drop_listeners()
 	{
