@@ -105,7 +105,8 @@ namespace UnityEngine
 
 	// Blank placeholders for the references that only an asset or a scene would fill (labels, sprites, child widgets,
 	// art and sound), and empty strings, arrays, lists and serializable classes where Unity's serializer gives them.
-	// A singleton's type is never placed: there is one of each, which the scene or the code makes.
+	// A singleton's type is never placed: there is one of each, which the scene or the code makes. A reference to one of
+	// the game's own objects that the scene holds points at it.
 	public static class Placeholders
 	{
 		public const int MAX_DEPTH = 2;
@@ -151,6 +152,15 @@ namespace UnityEngine
 			if (typeof(Component).IsAssignableFrom(type))
 			{
 				if (type.IsAbstract || depth >= MAX_DEPTH || is_singleton(type) || type.IsGenericTypeDefinition) return null;
+				bool own_class = type.Assembly != typeof(Object).Assembly;
+				if (own_class)
+				{
+					// A reference to one of the game's own objects that the scene already holds points at it; others are
+					// made only for the object's own fields, not deeper, so no stray controller runs.
+					Object existing = Object.FindObjectOfType(type);
+					if (existing != null && !((Component)existing).transform.IsChildOf(parent.root)) return existing;
+					if (depth > 0) return null;
+				}
 				GameObject go = new GameObject(field);
 				go.transform.SetParent(parent, false);
 				if (type == typeof(Transform)) return go.transform;

@@ -37,12 +37,23 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void clear_cache() { s_cache.Clear(); }
+		static Dictionary<string, Object> s_added = new Dictionary<string, Object>();
+
+		internal static void clear_cache() { s_cache.Clear(); s_added.Clear(); }
+
+		// The host's part: an asset that the project's asset files would hold, made in code (a prefab with its parts).
+		public static void add(string path, Object asset) { s_added[path] = asset; }
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path, Type type)
 		{
+			Object added;
+			if (s_added.TryGetValue(path, out added) && added != null)
+			{
+				if (type.IsInstanceOfType(added)) return added;
+				if (added is GameObject && typeof(Component).IsAssignableFrom(type)) return ((GameObject)added).GetComponent(type);
+			}
 			string key = path + "|" + type.FullName;
 			Object cached;
 			if (s_cache.TryGetValue(key, out cached) && cached != null) return cached;
