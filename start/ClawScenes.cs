@@ -15,6 +15,7 @@ public static class ClawScenes
 	{
 		Engine.register_scene("Main(EN)", build_main);
 		Engine.register_scene(MAIN, build_main);
+		ClawPlayScenes.register();
 	}
 
 	static void build_main()
