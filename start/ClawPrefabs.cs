@@ -15,12 +15,6 @@ public static class ClawPrefabs
 		GameObject machine = (GameObject)field(reward, "WidgetRewardIcon", "m_display_machine");
 		Placeholders.fill(machine.AddComponent(Resources.find_component_type("WidgetIcon2D")), 1);
 		Resources.add("WidgetRewardIcon", reward);
-		// The bottom HUD's locked-claws display shows the unlock level on its label.
-		GameObject hud = Resources.make_prefab("HUDBottom", Resources.find_component_type("HUDBottom"));
-		GameObject label = new GameObject("Label");
-		label.transform.SetParent(((GameObject)field(hud, "HUDBottom", "m_display_claws_locked")).transform, false);
-		label.AddComponent<UILabel>();
-		Resources.add("HUDBottom", hud);
 	}
 
 	static object field(GameObject go, string type, string name)
