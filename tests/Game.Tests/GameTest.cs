@@ -33,6 +33,8 @@ public abstract class GameTest : IDisposable
 	protected static void start_game(string first_scene, Func<bool> ready, int max_frames = 300)
 	{
 		Scenes.register();
+		// The loading scene loads the main one once a process; each test is a new start.
+		typeof(LoadingSceneLogic).GetProperty("LoadingSceneShown").SetValue(null, false);
 		Engine.load_scene(first_scene);
 		for (int i = 0; i < max_frames && !ready(); i++) Engine.frame();
 		Assert.True(ready(), "the game did not reach its first screen");
