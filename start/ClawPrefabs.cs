@@ -8,13 +8,19 @@ public static class ClawPrefabs
 {
 	public static void register()
 	{
-		scroll_screen("ScreenClaws", "WidgetClaw", 5);
+		GameObject claws = scroll_screen("ScreenClaws", "WidgetClaw", 5);
+		claw_screen(claws);
 		scroll_screen("ScreenPrizeLines", "WidgetPrizeLineLarge", 3);
 		// A reward icon shows an unlocked machine's sprite on its machine display.
 		GameObject reward = Resources.make_prefab("WidgetRewardIcon", Resources.find_component_type("WidgetRewardIcon"));
 		GameObject machine = (GameObject)field(reward, "WidgetRewardIcon", "m_display_machine");
 		Placeholders.fill(machine.AddComponent(Resources.find_component_type("WidgetIcon2D")), 1);
 		Resources.add("WidgetRewardIcon", reward);
+		// The bottom HUD's buttons call its handlers, as the prefab's inspector sets them.
+		GameObject hud = Resources.Load<GameObject>("HUDBottom");
+		MonoBehaviour bottom = (MonoBehaviour)hud.GetComponent(Resources.find_component_type("HUDBottom"));
+		foreach (string[] b in new[] { new[] { "m_button_prizes", "on_prizes_click" }, new[] { "m_button_wheel", "on_prize_wheel_click" }, new[] { "m_button_claws", "on_claws_click" } })
+			((UIButton)field(hud, "HUDBottom", b[0])).onClick.Add(new EventDelegate(bottom, b[1]));
 	}
 
 	static object field(GameObject go, string type, string name)
@@ -23,7 +29,42 @@ public static class ClawPrefabs
 		return t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(go.GetComponent(t));
 	}
 
-	static void scroll_screen(string screen, string widget, int count)
+	// The claws screen: the upgrade display's button, the 3D claw display and an attribute widget for each of a claw's
+	// attributes (a visual theme for each bonus type).
+	static void claw_screen(GameObject screen)
+	{
+		MonoBehaviour claws = (MonoBehaviour)screen.GetComponent(Resources.find_component_type("ScreenClaws"));
+		foreach (string[] b in new[] { new[] { "m_display_upgrade", "on_upgrade_click" }, new[] { "m_display_sell", "on_sell_click" } })
+		{
+			GameObject button = new GameObject("Button");
+			button.transform.SetParent(((GameObject)field(screen, "ScreenClaws", b[0])).transform, false);
+			button.AddComponent<UIButton>().onClick.Add(new EventDelegate(claws, b[1]));
+		}
+		Resources.make_prefab("WidgetClawDisplay", Resources.find_component_type("WidgetClawDisplay")).transform.SetParent(screen.transform, false);
+		Type attribute = Resources.find_component_type("WidgetClawAttribute");
+		Type theme = attribute.GetNestedType("VisualTheme");
+		Array themes = Array.CreateInstance(theme, Enum.GetValues(typeof(ClawBonusType)).Length);
+		int n = 0;
+		foreach (ClawBonusType type in Enum.GetValues(typeof(ClawBonusType)))
+		{
+			object t = Activator.CreateInstance(theme);
+			Scenes.set(t, "m_claw_bonus_type", type);
+			Scenes.set(t, "m_icon_name", "ClawAttribute" + type);
+			Scenes.set(t, "m_color", Color.white);
+			themes.SetValue(t, n++);
+		}
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject w = Resources.make_prefab("WidgetClawAttribute" + i, attribute);
+			w.transform.SetParent(screen.transform, false);
+			Scenes.set(w.GetComponent(attribute), "m_themes", themes);
+			tweens(w.GetComponent(attribute));
+			new GameObject("Impact").transform.SetParent(w.transform, false);
+			w.transform.Find("Impact").gameObject.AddComponent<ParticleSystem>();
+		}
+	}
+
+	static GameObject scroll_screen(string screen, string widget, int count)
 	{
 		GameObject prefab = Resources.make_prefab(screen, Resources.find_component_type(screen));
 		Component component = prefab.GetComponent(Resources.find_component_type(screen));
@@ -42,6 +83,7 @@ public static class ClawPrefabs
 			w.transform.localPosition = new Vector3(400 * i, 0, 0);
 		}
 		Resources.add(screen, prefab);
+		return prefab;
 	}
 
 	// A tween the class plays (UITweener is abstract, so the placeholder leaves it null): a TweenScale on a child.

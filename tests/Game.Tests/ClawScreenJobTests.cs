@@ -34,4 +34,72 @@ public class ClawScreenJobTests : GameTest
 		Engine.run(30);
 		Assert.True(PopupRateUs.Pending);
 	}
+
+	// A returning player: every tutorial done in the save the start loads.
+	static void returning_player()
+	{
+		foreach (System.Type type in typeof(TutorialBase).Assembly.GetTypes())
+			if (type.IsSubclassOf(typeof(TutorialBase))) SaveSystem.set_bool(TutorialManager.TUTORIAL_PREFIX_SAVE_KEY + type, true);
+		SaveSystem.save_game_state("GrabToy");
+	}
+
+	// Enters a machine as the lobby's play button does.
+	static void enter_machine(MachineType type)
+	{
+		Main.Instance.setup_machine(MachineManager.Instance.get_machine(type), false);
+		Engine.run(120);
+		Assert.True(Main.IsWorldSetup);
+	}
+
+	static void tap(Transform button) { UICamera.Tap(button.gameObject); Engine.run(30); }
+
+	// C12: a gift claw; the claws screen from the HUD; an upgrade without enough tickets is refused, one with them raises
+	// the level; selling a claw through its popup pays tickets; leaving the screen equips the selected claw.
+	[Fact]
+	public void claws_are_gifted_upgraded_with_tickets_sold_and_equipped()
+	{
+		returning_player();
+		start_claw_game();
+		enter_machine(MachineType.Arcade);
+		ClawInventory inventory = ClawInventory.Instance;
+		ClawSaveData starter = ClawInventory.Current;
+		Object.FindObjectOfType<GiftController>().GiftBtnOnClick();
+		ClawSaveData gift = ClawInventory.Current;
+		Assert.NotSame(starter, gift);
+		Assert.Equal(2, inventory.Claws.Count);
+		Assert.Equal(4, gift.Attributes.Count);
+
+		tap(UIManager.HUDBottom.TransformClaws);
+		ScreenClaws screen = ScreenManager.Instance.get<ScreenClaws>();
+		Assert.True(ScreenManager.Instance.is_active<ScreenClaws>());
+		Assert.Same(gift, screen.SelectedClawData);
+		int level = gift.Level;
+		Assert.Equal(0, Res.get_amount(PlayerResourceType.CurrencyPrimary));
+		tap(screen.TransformButtonUpgrade.GetChild(0));
+		Assert.Equal(level, gift.Level);
+		Assert.True(PopupManager.Instance.is_active<PopupPlayerResourceInfo>());
+		PopupManager.Instance.get<PopupPlayerResourceInfo>().dismiss();
+
+		int cost = ClawHelper.Instance.get_upgrade_cost(gift).ChangeAmount;
+		Res.add_amount(PlayerResourceType.CurrencyPrimary, cost, PlayerResourceSource.Tutorial);
+		tap(screen.TransformButtonUpgrade.GetChild(0));
+		Assert.Equal(level + 1, gift.Level);
+		Assert.Equal(0, Res.get_amount(PlayerResourceType.CurrencyPrimary));
+
+		int value = ClawHelper.Instance.get_sell_value(gift).ChangeAmount;
+		screen.on_sell_click();
+		Engine.run(10);
+		Assert.True(PopupManager.Instance.is_active<PopupClawSell>());
+		PopupManager.Instance.get<PopupClawSell>().on_confirm_click();
+		Engine.run(60);
+		Assert.Single(inventory.Claws);
+		Assert.Equal(value, Res.get_amount(PlayerResourceType.CurrencyPrimary));
+		Assert.Same(starter, screen.SelectedClawData);
+
+		Assert.NotSame(starter, ClawInventory.Current);
+		screen.dismiss();
+		Engine.run(120);
+		Assert.Same(starter, ClawInventory.Current);
+		Assert.Equal("Current[000]Starter Claw", ClawManager.Current.name);
+	}
 }
