@@ -1,152 +1,262 @@
 // The zombie-sniper mode's scenes, under the names LevelController and GameEntry load: the lobby "GamePanel" (GameEntry,
 // its top bar, buttons wired to its handlers, anchors and popups), "loading", "endless_sniper", "endlessSniperScore" and
-// the story missions' scene "street" (the only scene the mission table names). Prefabs that the code instantiates are
-// the Resources placeholders named after the class the code takes from them.
+// the story missions' scene "street" (the only scene the mission table names). The popups the lobby instantiates are
+// prefabs built here with the buttons their handlers sit behind; zombies are the Resources placeholders, given the
+// animation their assets carry. A null reference to one of the game's classes that the scene holds once is that one.
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 public static class ZombieScenes
 {
+	public static readonly string[] ZOMBIES = { Const.NORMAL, Const.FEMALE, Const.RUN, Const.CRAWL, Const.DOG, Const.FLY, Const.REMOTE, Const.BOSS };
+
 	public static void register()
 	{
-		Engine.register_scene("GamePanel", build_game_panel);
-		Engine.register_scene("loading", () => Scenes.obj("LoadingScenLogic", null, "LoadingScenLogic"));
-		Engine.register_scene("endless_sniper", build_endless_sniper);
-		Engine.register_scene("endlessSniperScore", build_score);
-		Engine.register_scene("street", build_story);
+		Engine.register_scene("GamePanel", () => build(build_game_panel));
+		Engine.register_scene("loading", () => new GameObject("LoadingScenLogic").AddComponent<LoadingScenLogic>());
+		Engine.register_scene("endless_sniper", () => build(build_endless_sniper));
+		Engine.register_scene("endlessSniperScore", () => build(build_score));
+		Engine.register_scene("street", () => build(build_story));
 	}
 
-	// Sets fields from name/value pairs.
-	static Component with(Component c, params object[] pairs)
+	static void build(Action scene)
 	{
-		for (int i = 0; i + 1 < pairs.Length; i += 2) Scenes.set(c, (string)pairs[i], pairs[i + 1]);
-		return c;
+		scene();
+		wire();
 	}
 
-	static Component comp(string name, Transform parent, string type) { return Scenes.add(Scenes.obj(name, parent), type); }
-
-	// The camera the code finds as Camera.main, and the NGUI root with its UI camera; returns the UI camera's transform.
-	static Transform cameras(Transform main_parent, string main_component = null) { Component c; return cameras(main_parent, main_component, out c); }
-	static Transform cameras(Transform main_parent, string main_component, out Component added)
+	// Each null reference to a game class that the scene holds once takes that object, as the scene's references do.
+	static void wire()
 	{
-		GameObject main = Scenes.obj("Main Camera", main_parent, "Camera");
-		main.tag = "MainCamera";
-		added = main_component == null ? null : Scenes.add(main, main_component);
-		return Scenes.obj("Camera", Scenes.obj("UI Root", null, "UIRoot").transform, "Camera", "UICamera").transform;
+		List<MonoBehaviour> all = new List<MonoBehaviour>();
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) if (t.parent == null) all.AddRange(t.GetComponentsInChildren<MonoBehaviour>(true));
+		foreach (MonoBehaviour b in all)
+			foreach (FieldInfo f in game_fields(b.GetType()))
+			{
+				if ((UnityEngine.Object)f.GetValue(b) != null) continue;
+				List<MonoBehaviour> found = all.FindAll(x => f.FieldType.IsInstanceOfType(x));
+				if (found.Count == 1) f.SetValue(b, found[0]);
+			}
+	}
+
+	// The serialized fields that hold one of the game's behaviours.
+	static IEnumerable<FieldInfo> game_fields(Type type)
+	{
+		for (Type t = type; t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (!f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly == typeof(GameEntry).Assembly)
+					yield return f;
+	}
+
+	static T add<T>(string name, Transform parent) where T : Component { return obj(name, parent).AddComponent<T>(); }
+
+	static GameObject obj(string name, Transform parent)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.SetParent(parent, false);
+		return go;
 	}
 
 	// A button whose tap runs the handler on the target, as the scene's NGUI buttons do.
-	static GameObject button(string name, Transform parent, Component target, string handler)
+	static GameObject button(string name, Transform parent, MonoBehaviour target, string handler)
 	{
-		GameObject go = Scenes.obj(name, parent, "UIButton");
-		if (target != null) go.GetComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)target, handler));
+		GameObject go = obj(name, parent);
+		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, handler));
 		return go;
+	}
+
+	// A popup's prefab: its class with a button for each handler. A prefab holds no object of a scene: the placeholders
+	// made for the scene's game classes go (the opener hands them over).
+	static GameObject popup<T>(params string[] handlers) where T : MonoBehaviour
+	{
+		GameObject go = Resources.make_prefab(typeof(T).Name, typeof(T));
+		T c = go.GetComponent<T>();
+		foreach (FieldInfo f in game_fields(typeof(T)))
+		{
+			MonoBehaviour placed = (MonoBehaviour)f.GetValue(c);
+			if (placed != null) UnityEngine.Object.DestroyImmediate(placed.gameObject);
+			f.SetValue(c, null);
+		}
+		foreach (string h in handlers) button(h, go.transform, c, h);
+		return go;
+	}
+
+	// The camera the code finds as Camera.main (under the parent), and the NGUI root with its UI camera.
+	static Transform cameras(Transform main_parent)
+	{
+		GameObject main = obj("Main Camera", main_parent);
+		main.AddComponent<Camera>();
+		main.tag = "MainCamera";
+		GameObject ui = obj("Camera", obj("UI Root", null).transform);
+		ui.AddComponent<Camera>();
+		ui.AddComponent<UICamera>();
+		return ui.transform;
+	}
+
+	// The zombie prefabs carry their animation, as the assets do.
+	static void zombies()
+	{
+		foreach (string name in ZOMBIES)
+		{
+			FSMZombieAI z = Resources.Load<GameObject>("Zombies/" + name).GetComponent<FSMZombieAI>();
+			if (z != null && z.zombieObject.GetComponent<Animation>() == null) z.zombieObject.AddComponent<Animation>();
+		}
 	}
 
 	static void build_game_panel()
 	{
 		Transform ui = cameras(null);
-		Scenes.obj("GameScenKeyEvent", null, "GameScenKeyEvent");
+		new GameObject("GameScenKeyEvent").AddComponent<GameScenKeyEvent>();
+		new GameObject("SomeCallBacks").AddComponent<SomeCallBacks>();
 		// SomeCallBacks finds the lobby's logic as "PanelLogic" and its top bar as "Top".
-		GameObject panel = Scenes.obj("PanelLogic", ui);
-		Component entry = Scenes.add(panel, "GameEntry");
-		Transform t = panel.transform;
-		Component top = comp("Top", ui, "TopBarLogic");
-		Component notice = comp("NewWeaponNotification", ui, "NewWeaponNotification");
-		Component one = comp("OneMaoGift", ui, "GiftDialogController"), big = comp("BigGift", ui, "GiftDialogController");
-		Component commend = comp("CommendWeapon", ui, "CommendWeaponDialogCtrl");
-		GameObject profile = Scenes.obj("Profile", ui);
-		with(entry,
-			"topBarLogic", top, "newWeaponNotification", notice,
-			"mapButtonPanel", Scenes.obj("MapButtons", t).transform, "debugMapButtonPanel", Scenes.obj("DebugMapButtons", t).transform,
-			"missionInfoParent", Scenes.obj("MissionInfo", t).transform, "specialOffParent", Scenes.obj("Popups", t).transform,
-			"mapButton", Scenes.prefab("DebugMapButton"), "killAllMapButton", Scenes.prefab("MapButton"), "protectMapButton", Scenes.prefab("MapButton"),
-			"bossMapButton", Scenes.prefab("MapButton"), "timeLimitMapButton", Scenes.prefab("MapButton"),
-			"missionInfoObject", Scenes.prefab("MissionInfoController"), "specialOffObject", Scenes.prefab("SpecialOffPopupController"),
-			"dailyTaskObject", Scenes.prefab("DailyTaskViewController"), "onlineRewardObject", Scenes.prefab("OnlineRewardsViewController"),
-			"luckOfMoneyGameObject", Scenes.prefab("LuckOfMoneyController"), "endlessSniperMissionGameObject", Scenes.prefab("EndlessSniperMissionViewController"),
-			"onemaoGiftPanel", one == null ? null : one.gameObject, "bigGiftPanel", big == null ? null : big.gameObject,
-			"commendweaponPanel", commend == null ? null : commend.gameObject, "profilePanel", profile,
-			"spinnerBtn", button("Spinner", t, entry, "OnSpinner"), "bankBtn", button("Bank", t, entry, "OnPushToBank"),
-			"specialOffBtn", button("SpecialOff", t, entry, "OnSpecialOff"), "dailyTaskBtn", button("DailyTask", t, entry, "OnDailyTasks"),
-			"onlineRewardBtn", button("OnlineReward", t, entry, "OnOnlineRewards"), "btnonemao", button("GiftOneMao", t, entry, "OnGiftOneMao"),
-			"btnBigGift", button("GiftBig", t, entry, "OnGiftBig"), "btnSpecialOff", button("GiftSpecialOff", t, entry, "OnGiftSpecialOff"));
+		GameEntry entry = add<GameEntry>("PanelLogic", ui);
+		Transform t = entry.transform;
+		entry.topBarLogic = add<TopBarLogic>("Top", ui);
+		entry.newWeaponNotification = add<NewWeaponNotification>("NewWeaponNotification", ui);
+		GiftDialogController one = add<GiftDialogController>("OneMaoGift", ui), big = add<GiftDialogController>("BigGift", ui);
+		CommendWeaponDialogCtrl commend = add<CommendWeaponDialogCtrl>("CommendWeapon", ui);
+		foreach (MonoBehaviour b in new MonoBehaviour[] { one, big, commend }) { button("OnBuy", b.transform, b, "OnBuy"); button("OnClose", b.transform, b, "OnClose"); }
+		entry.mapButtonPanel = obj("MapButtons", t).transform;
+		entry.debugMapButtonPanel = obj("DebugMapButtons", t).transform;
+		entry.missionInfoParent = obj("MissionInfo", t).transform;
+		entry.specialOffParent = obj("Popups", t).transform;
+		entry.mapButton = Resources.make_prefab("DebugMapButton", typeof(DebugMapButton));
+		GameObject map_button = Resources.make_prefab("MapButton", typeof(MapButton));
+		entry.killAllMapButton = entry.protectMapButton = entry.bossMapButton = entry.timeLimitMapButton = map_button;
+		entry.missionInfoObject = popup<MissionInfoController>("OnStart", "OnClose");
+		entry.specialOffObject = popup<SpecialOffPopupController>("OnBuy", "OnClose");
+		entry.dailyTaskObject = popup<DailyTaskViewController>("OnClose");
+		entry.onlineRewardObject = popup<OnlineRewardsViewController>("OnCollect", "OnClose");
+		entry.luckOfMoneyGameObject = popup<LuckOfMoneyController>("OnCollect");
+		entry.endlessSniperMissionGameObject = popup<EndlessSniperMissionViewController>("OnSelectSniper", "OnSelectSVD", "OnStart", "OnClose");
+		entry.onemaoGiftPanel = one.gameObject;
+		entry.bigGiftPanel = big.gameObject;
+		entry.commendweaponPanel = commend.gameObject;
+		entry.profilePanel = obj("Profile", ui);
+		entry.spinnerBtn = button("Spinner", t, entry, "OnSpinner");
+		entry.bankBtn = button("Bank", t, entry, "OnPushToBank");
+		entry.specialOffBtn = button("SpecialOff", t, entry, "OnSpecialOff");
+		entry.dailyTaskBtn = button("DailyTask", t, entry, "OnDailyTasks");
+		entry.onlineRewardBtn = button("OnlineReward", t, entry, "OnOnlineRewards");
+		entry.btnonemao = button("GiftOneMao", t, entry, "OnGiftOneMao");
+		entry.btnBigGift = button("GiftBig", t, entry, "OnGiftBig");
+		entry.btnSpecialOff = button("GiftSpecialOff", t, entry, "OnGiftSpecialOff");
 		button("EndlessSniper", t, entry, "OnEndlessSniper");
 		button("Shop", t, entry, "OnShop");
 		button("Equip", t, entry, "OnEquipManager");
 		button("Weapon", t, entry, "OnWeaponManager");
 		button("ProfileButton", t, entry, "OnProfile");
-		foreach (Component popup in new[] { notice, one, big, commend }) if (popup != null) popup.gameObject.SetActive(false);
-		profile.SetActive(false);
+		// The rate button: held for a while, it gives the free gold.
+		UIEventTrigger rate = obj("Rate", t).AddComponent<UIEventTrigger>();
+		rate.onPress.Add(new EventDelegate(entry, "OnPressRateBtn"));
+		rate.onRelease.Add(new EventDelegate(entry, "OnReleaseRateBtn"));
+		foreach (MonoBehaviour popup in new MonoBehaviour[] { entry.newWeaponNotification, one, big, commend }) popup.gameObject.SetActive(false);
+		entry.profilePanel.SetActive(false);
+	}
+
+	// The UI managers' own object carries the effects they take from it, and their item slots; the new-zombie notice
+	// starts hidden and points back at the story's UI.
+	static void ui_effects(MonoBehaviour manager, int slots)
+	{
+		GameObject go = manager.gameObject;
+		NewZombieTypeController notice = add<NewZombieTypeController>("NewZombieType", go.transform);
+		notice.snipUIManager = manager as SnipUIManager;
+		notice.gameObject.SetActive(false);
+		manager.GetType().GetField("newZombieTypeController").SetValue(manager, notice);
+		go.AddComponent<HurtFadeController>();
+		go.AddComponent<SplashBloodController>();
+		go.AddComponent<LeftRightUIController>();
+		go.AddComponent<FlyingGoldController>();
+		SnipUIItemSlot[] items = new SnipUIItemSlot[slots];
+		for (int i = 0; i < slots; i++) items[i] = add<SnipUIItemSlot>("ItemSlot" + i, go.transform);
+		manager.GetType().GetField("itemSlots").SetValue(manager, items);
 	}
 
 	static void build_endless_sniper()
 	{
-		GameObject player = Scenes.obj("EndlessSniperController", null, "AudioSource");
-		Component controller = Scenes.add(player, "EndlessSniperController");
-		Scenes.add(player, "EndlessSniperCameraController");
-		Component kick;
-		Transform ui = cameras(player.transform, "EndlessSniperCameraKickBack", out kick);
-		Component sfsm = comp("EndlessSniperSFSM", null, "EndlessSniperSFSM");
-		Component uim = comp("EndlessSniperUIManager", ui, "EndlessSniperUIManager");
-		Transform weapons = Scenes.obj("FPS Weapons", player.transform).transform;
-		List<Component> behaviors = new List<Component>();
-		foreach (string w in new[] { "Sniper", "SVD" }) { Component b = comp(w, weapons, "EndlessSniperWeaponBehavior"); if (b != null) behaviors.Add(b); }
-		Scenes.obj("BulletController", null, "BulletController");
-		Scenes.obj("bloodParent", null);
-		with(controller, "endlessSniperUIManager", uim, "endlessSniperSFSM", sfsm, "endlessSniperCameraKickBack", kick,
-			"levelLoadFadeObj", Scenes.prefab("LevelLoadFade"), "scenMusic", new[] { new AudioClip() }, "nonScopeFV", 60f, "fvRate", 1f, "fadeTime", 1f);
-		if (behaviors.Count > 0)
-		{
-			System.Array array = System.Array.CreateInstance(behaviors[0].GetType(), behaviors.Count);
-			for (int i = 0; i < behaviors.Count; i++) array.SetValue(behaviors[i], i);
-			Scenes.set(controller, "endlessSniperWeaponBehaviors", array);
-		}
-		with(uim, "endlessSniperController", controller);
+		zombies();
+		GameObject player = obj("EndlessSniperController", null);
+		player.tag = "Player";
+		player.AddComponent<AudioSource>();
+		EndlessSniperController controller = player.AddComponent<EndlessSniperController>();
+		player.AddComponent<EndlessSniperCameraController>();
+		Transform ui = cameras(player.transform);
+		controller.endlessSniperCameraKickBack = Camera.main.gameObject.AddComponent<EndlessSniperCameraKickBack>();
+		EndlessSniperSFSM sfsm = add<EndlessSniperSFSM>("EndlessSniperSFSM", null);
+		EndlessSniperUIManager uim = add<EndlessSniperUIManager>("EndlessSniperUIManager", ui);
+		ui_effects(uim, GameZomSetting.GetInstance().playerConfiguration.itemSlots.Length);
+		Transform weapons = obj("FPS Weapons", player.transform).transform;
+		controller.endlessSniperWeaponBehaviors = new[] { add<EndlessSniperWeaponBehavior>("Sniper", weapons), add<EndlessSniperWeaponBehavior>("SVD", weapons) };
+		controller.currentEndlessSniperWeaponBehavior = controller.endlessSniperWeaponBehaviors[0];
+		add<BulletController>("BulletController", null);
+		obj("bloodParent", null);
+		controller.levelLoadFadeObj = Resources.make_prefab("LevelLoadFade", typeof(LevelLoadFade));
+		controller.scenMusic = new[] { new AudioClip() };
+		controller.nonScopeFV = 60f;
+		controller.fvRate = 1f;
+		controller.fadeTime = 1f;
 		// One wave state with its zombie generators, off until a wave starts them.
-		if (sfsm != null)
+		sfsm.state = new EndlessSniperSFSM.State();
+		for (int i = 0; i < 4; i++)
 		{
-			object state = System.Activator.CreateInstance(sfsm.GetType().GetNestedType("State"));
-			List<GameObject> events = (List<GameObject>)state.GetType().GetField("eventList").GetValue(state);
-			for (int i = 0; i < 4; i++)
-			{
-				GameObject g = Scenes.obj("ZombieGenerator" + i, sfsm.transform, "EndlessSniperZombieGenerator");
-				g.SetActive(false);
-				events.Add(g);
-			}
-			state.GetType().GetField("deltaTime").SetValue(state, 3.0);
-			with(sfsm, "state", state);
+			GameObject g = obj("ZombieGenerator" + i, sfsm.transform);
+			g.AddComponent<EndlessSniperZombieGenerator>();
+			g.SetActive(false);
+			sfsm.state.eventList.Add(g);
 		}
+		sfsm.state.deltaTime = 3.0;
 	}
 
 	static void build_score()
 	{
 		Transform ui = cameras(null);
-		Component score = comp("EndlessScoreViewController", ui, "EndlessScoreViewController");
-		if (score != null) with(score, "goldSlot", comp("Gold", score.transform, "ScoreSlotItem"), "cashSlot", comp("Cash", score.transform, "ScoreSlotItem"),
-			"itemSlot", comp("Item", score.transform, "ScoreSlotItem"));
+		EndlessScoreViewController score = add<EndlessScoreViewController>("EndlessScoreViewController", ui);
+		score.goldSlot = add<ScoreSlotItem>("Gold", score.transform);
+		score.cashSlot = add<ScoreSlotItem>("Cash", score.transform);
+		score.itemSlot = add<ScoreSlotItem>("Item", score.transform);
+		score.levelUpNotificationObject = add<LevelupController>("LevelUp", ui).gameObject;
+		score.levelUpNotificationObject.SetActive(false);
 	}
 
 	static void build_story()
 	{
-		// The FPS kit's player: the look object carries the camera, the weapons hang under the player.
-		GameObject player = Scenes.obj("!!!FPS Player Main", null, "AudioSource");
-		Component fps = Scenes.add(player, "FPSPlayer");
-		GameObject look = Scenes.obj("Camera Root", player.transform);
-		Component mouse = Scenes.add(look, "SmoothMouseLook");
-		Transform ui = cameras(look.transform, "CameraKick");
-		Component weapons = comp("FPS Weapons", player.transform, "PlayerWeapons");
-		Component props = comp("PlayerPropsManager", null, "PlayerPropsManager");
-		Component story = comp("StoryController", null, "StoryController");
-		Component sfsm = comp("Story", null, "SFSM_Sniper_Zombie");
-		Component snip = comp("SnipUIManager", ui, "SnipUIManager");
-		Scenes.obj("BulletController", null, "BulletController");
-		Scenes.obj("bloodParent", null);
-		with(fps, "mStoryController", story, "levelLoadFadeObj", Scenes.prefab("LevelLoadFade"), "painFadeObj", Scenes.prefab("PainFade"));
-		with(props, "fPSPlayer", fps, "playerWeapons", weapons, "smoothMouseLook", mouse, "snipUIManager", snip,
-			"scenMusic", new[] { new AudioClip() });
-		with(story, "snipUIManager", snip, "playerPropsManager", props, "storyObject", sfsm == null ? null : sfsm.gameObject);
-		with(sfsm, "storyController", story, "snipUIManager", snip);
-		with(snip, "playerPropsManager", props, "storyController", story);
+		zombies();
+		// The FPS kit's player: the props manager above the player, the look object and the weapons.
+		PlayerPropsManager props = add<PlayerPropsManager>("!!!FPS Player Main", null);
+		Transform p = props.transform;
+		GameObject fps_object = obj("FPS Player", p);
+		fps_object.tag = "Player";
+		fps_object.AddComponent<AudioSource>();
+		fps_object.AddComponent<Ironsights>();
+		fps_object.AddComponent<Rigidbody>();
+		fps_object.AddComponent<CapsuleCollider>();
+		FPSRigidBodyWalker walker = fps_object.AddComponent<FPSRigidBodyWalker>();
+		FPSPlayer fps = fps_object.AddComponent<FPSPlayer>();
+		SmoothMouseLook mouse = add<SmoothMouseLook>("Camera Root", p);
+		walker.CameraObj = mouse.gameObject;
+		Transform ui = cameras(mouse.transform);
+		Camera.main.gameObject.AddComponent<CameraKick>();
+		PlayerWeapons weapons = add<PlayerWeapons>("FPS Weapons", p);
+		weapons.weaponOrder = new[] { add<WeaponBehavior>("Sniper", weapons.transform).gameObject };
+		fps.weaponObj = weapons.gameObject;
+		StoryController story = add<StoryController>("StoryController", null);
+		SFSM_Sniper_Zombie sfsm = add<SFSM_Sniper_Zombie>("Story", null);
+		SnipUIManager snip = add<SnipUIManager>("SnipUIManager", ui);
+		ui_effects(snip, GameZomSetting.GetInstance().playerConfiguration.itemSlots.Length);
+		add<BulletController>("BulletController", null);
+		obj("bloodParent", null);
+		fps.levelLoadFadeObj = Resources.make_prefab("LevelLoadFade", typeof(LevelLoadFade));
+		fps.painFadeObj = Resources.make_prefab("PainFade", null);
+		props.scenMusic = new[] { new AudioClip() };
+		story.storyObject = sfsm.gameObject;
+		// One state: a generator of two normal zombies.
+		SFSM_Sniper_Zombie.State state = new SFSM_Sniper_Zombie.State { deltaTime = 1.0 };
+		ZombieGeneratorV2 generator = add<ZombieGeneratorV2>("ZombieGenerator", sfsm.transform);
+		generator.num = 2;
+		generator.zombieList = new[] { Const.ZombieType.Normal };
+		state.eventList.Add(generator.gameObject);
+		sfsm.states.Add(state);
 	}
 }
