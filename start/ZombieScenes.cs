@@ -110,6 +110,7 @@ public static class ZombieScenes
 		Transform ui = cameras(null);
 		new GameObject("GameScenKeyEvent").AddComponent<GameScenKeyEvent>();
 		new GameObject("SomeCallBacks").AddComponent<SomeCallBacks>();
+		new GameObject("CytarenSdk").AddComponent<CytarenSdk>();
 		// SomeCallBacks finds the lobby's logic as "PanelLogic" and its top bar as "Top".
 		GameEntry entry = add<GameEntry>("PanelLogic", ui);
 		Transform t = entry.transform;
@@ -184,9 +185,13 @@ public static class ZombieScenes
 		player.AddComponent<EndlessSniperCameraController>();
 		Transform ui = cameras(player.transform);
 		controller.endlessSniperCameraKickBack = Camera.main.gameObject.AddComponent<EndlessSniperCameraKickBack>();
-		EndlessSniperSFSM sfsm = add<EndlessSniperSFSM>("EndlessSniperSFSM", null);
+		// The player's death tells the object named "Story".
+		EndlessSniperSFSM sfsm = add<EndlessSniperSFSM>("Story", null);
 		EndlessSniperUIManager uim = add<EndlessSniperUIManager>("EndlessSniperUIManager", ui);
 		ui_effects(uim, GameZomSetting.GetInstance().playerConfiguration.itemSlots.Length);
+		uim.itemMessageReciever = player;
+		uim.flyGoldOriginal = Resources.make_prefab("FlyingGold", typeof(FlyingGoldController));
+		foreach (string h in new[] { "OnAim", "OnStartFire", "OnStopFire", "OnReload", "OnBuyAmmo" }) button(h, uim.transform, uim, h);
 		Transform weapons = obj("FPS Weapons", player.transform).transform;
 		controller.endlessSniperWeaponBehaviors = new[] { add<EndlessSniperWeaponBehavior>("Sniper", weapons), add<EndlessSniperWeaponBehavior>("SVD", weapons) };
 		controller.currentEndlessSniperWeaponBehavior = controller.endlessSniperWeaponBehaviors[0];
@@ -216,8 +221,11 @@ public static class ZombieScenes
 		score.goldSlot = add<ScoreSlotItem>("Gold", score.transform);
 		score.cashSlot = add<ScoreSlotItem>("Cash", score.transform);
 		score.itemSlot = add<ScoreSlotItem>("Item", score.transform);
-		score.levelUpNotificationObject = add<LevelupController>("LevelUp", ui).gameObject;
+		LevelupController levelup = add<LevelupController>("LevelUp", ui);
+		button("OnClose", levelup.transform, levelup, "OnClose");
+		score.levelUpNotificationObject = levelup.gameObject;
 		score.levelUpNotificationObject.SetActive(false);
+		button("Continue", score.transform, score, "OnClose");
 	}
 
 	static void build_story()
@@ -245,6 +253,10 @@ public static class ZombieScenes
 		SFSM_Sniper_Zombie sfsm = add<SFSM_Sniper_Zombie>("Story", null);
 		SnipUIManager snip = add<SnipUIManager>("SnipUIManager", ui);
 		ui_effects(snip, GameZomSetting.GetInstance().playerConfiguration.itemSlots.Length);
+		snip.itemMessageReciever = props.gameObject;
+		snip.flyGoldOriginal = Resources.make_prefab("FlyingGold", typeof(FlyingGoldController));
+		foreach (string h in new[] { "OnAim", "OnStartFire", "OnStopFire", "OnReload", "OnBuyAmmo", "OnSwipWeapon" }) button(h, snip.transform, snip, h);
+		foreach (SnipUIItemSlot slot in snip.itemSlots) slot.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(slot, "OnItemClick"));
 		add<BulletController>("BulletController", null);
 		obj("bloodParent", null);
 		fps.levelLoadFadeObj = Resources.make_prefab("LevelLoadFade", typeof(LevelLoadFade));

@@ -1,0 +1,125 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The zombie mode's jobs, from the lobby the start opens, through the scenes it builds.
+public class ZombieJobTests : GameTest
+{
+	const string LOBBY = "UI Root/Camera/PanelLogic/";
+
+	static GameZomSetting fresh_setting()
+	{
+		GameZomSetting.GetInstance();
+		PlayerPrefs.DeleteAll();
+		GameZomSetting.GetInstance().refreshGameSetting();
+		return GameZomSetting.GetInstance();
+	}
+
+	static void open(string scene)
+	{
+		Scenes.register();
+		Engine.load_scene(scene);
+		Engine.run(2);
+	}
+
+	static void tap(string path)
+	{
+		Assert.True(Device.click(path), path);
+	}
+
+	public override void Dispose()
+	{
+		LevelController.GetInstance().transmitObject = null;
+		PlayerPrefs.DeleteAll();
+		GameZomSetting.GetInstance().refreshGameSetting();
+		base.Dispose();
+	}
+
+	[Fact]
+	public void lobby_lays_out_the_missions_from_the_configuration_and_starts_the_one_tapped()
+	{
+		GameZomSetting s = fresh_setting();
+		// In the tutorial the map holds the first mission alone; its info popup starts it through the loading scene.
+		open("GamePanel");
+		Assert.Equal(new[] { 0 }, Object.FindObjectsOfType<MapButton>().Select(b => b.missionIndex));
+		Assert.Null(GameObject.Find(LOBBY + "DailyTask"));
+		tap(LOBBY + "MapButtons/Tutorials_Story_0");
+		Assert.Same(s.staticMissionContent.missions[0], Object.FindObjectOfType<MissionInfoController>().mission);
+		tap(LOBBY + "MissionInfo/MissionInfoController_C/OnStart");
+		Engine.run(1);
+		Assert.Equal("loading", Engine.LoadedScene);
+		Engine.run(2);
+		Assert.Equal("street", Engine.LoadedScene);
+
+		// Past the tutorial, with four missions done, the map shows the next three not done and the daily tasks.
+		s.playerConfiguration.tutorialsState = 49;
+		for (int i = 2; i < 6; i++) s.playerConfiguration.missionPrecess[i] = true;
+		open("GamePanel");
+		Assert.Equal(new[] { 6, 7, 8 }, Object.FindObjectsOfType<MapButton>().Select(b => b.missionIndex).OrderBy(i => i));
+		tap(LOBBY + "DailyTask");
+		Assert.NotNull(Object.FindObjectOfType<DailyTaskViewController>());
+	}
+
+	[Fact]
+	public void endless_run_from_the_weapon_choice_to_the_score_and_back()
+	{
+		GameZomSetting s = fresh_setting();
+		s.playerConfiguration.experience = 610;
+		open("GamePanel");
+		tap(LOBBY + "EndlessSniper");
+		const string POPUP = LOBBY + "MissionInfo/EndlessSniperMissionViewController(Clone)/";
+		// A weapon the player doesn't own can't be chosen, and without a choice the run doesn't start.
+		tap(POPUP + "OnSelectSVD");
+		tap(POPUP + "OnStart");
+		Engine.run(3);
+		Assert.Equal(0, s.playerConfiguration.endlessSniperWeaponIndex);
+		Assert.Equal("GamePanel", Engine.LoadedScene);
+		tap(POPUP + "OnSelectSniper");
+		tap(POPUP + "OnStart");
+		Engine.run(3);
+		Assert.Equal("endless_sniper", Engine.LoadedScene);
+
+		// The first wave sends its zombie; aimed, fired and hit, it dies.
+		Engine.run(150);
+		EndlessSniperController player = Object.FindObjectOfType<EndlessSniperController>();
+		FSMZombieAI zombie = Object.FindObjectsOfType<FSMZombieAI>().Single(z => z.isLive);
+		const string UI = "UI Root/Camera/EndlessSniperUIManager/";
+		tap(UI + "OnAim");
+		int clip = player.currentEndlessSniperWeaponBehavior.bulletsLeft;
+		tap(UI + "OnStartFire");
+		Engine.run(30);
+		Assert.Equal(clip - 1, player.currentEndlessSniperWeaponBehavior.bulletsLeft);
+		zombie.SendMessage("OnBodyAttacked", 1e6f);
+		Engine.run(30);
+		Assert.False(zombie.isLive);
+
+		// Reloading fills the clip from the reserve; rounds are bought with cash, not when it is short.
+		EndlessSniperWeaponBehavior sniper = player.currentEndlessSniperWeaponBehavior;
+		tap(UI + "OnReload");
+		Engine.run(90);
+		Assert.Equal((sniper.bulletsPerClip, 34), (sniper.bulletsLeft, sniper.ammo));
+		s.playerConfiguration.resource = new Resource(0, 5);
+		tap(UI + "OnBuyAmmo");
+		Assert.Equal(34, sniper.ammo);
+		s.playerConfiguration.resource = new Resource(0, 500);
+		tap(UI + "OnBuyAmmo");
+		Assert.Equal((54, 400), (sniper.ammo, s.playerConfiguration.resource.cash));
+		// The time freeze (the item slot's handler) slows the zombies and is used up.
+		s.rewardItems(s.weaponConfiguration.timeFreeze, 1);
+		Object.FindObjectOfType<EndlessSniperUIManager>().OnUserItem(s.weaponConfiguration.timeFreeze);
+		Assert.Equal(0.4f, player.zombieMotionSpeed);
+		Assert.Equal(0, s.getPackItemNum(s.weaponConfiguration.timeFreeze.id));
+
+		// Killed, the player goes to the score screen, and from there back to the lobby.
+		player.SendMessage("ApplyDamage", new Damage(1000, null));
+		Engine.run(120);
+		Assert.Equal("endlessSniperScore", Engine.LoadedScene);
+		// The run's kill and death are kept; the score pays the wave reached and keeps it as the best.
+		PlayerConfiguration p = s.playerConfiguration;
+		Assert.Equal((1, 1, 1, 405), (p.killZombieCount, p.deaths, p.maxEndlessSniperWave, p.resource.cash));
+		Engine.run(100);
+		tap("UI Root/Camera/EndlessScoreViewController/Continue");
+		Engine.run(3);
+		Assert.Equal("GamePanel", Engine.LoadedScene);
+	}
+}
