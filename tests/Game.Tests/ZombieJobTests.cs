@@ -122,4 +122,40 @@ public class ZombieJobTests : GameTest
 		Engine.run(3);
 		Assert.Equal("GamePanel", Engine.LoadedScene);
 	}
+
+	[Fact]
+	public void story_mission_is_won_when_its_zombies_are_down_and_lost_when_the_player_dies()
+	{
+		GameZomSetting s = fresh_setting();
+		PlayerConfiguration p = s.playerConfiguration;
+		// Won: the state's zombies are shot down as they come; the mission is done and the lobby comes back.
+		start_first_mission();
+		StoryController story = Object.FindObjectOfType<StoryController>();
+		for (int i = 0; i < 10 && !story.isOver; i++)
+		{
+			foreach (FSMZombieAI z in Object.FindObjectsOfType<FSMZombieAI>()) if (z.isLive) z.SendMessage("OnBodyAttacked", 1e6f);
+			Engine.run(30);
+		}
+		Assert.Equal((true, 2, 0), (p.missionPrecess[0], p.killZombieCount, p.deaths));
+		Engine.run(120);
+		Assert.Equal("GamePanel", Engine.LoadedScene);
+
+		// Lost: the player dies under the zombies' attack; the death is counted and the lobby comes back.
+		start_first_mission();
+		Object.FindObjectOfType<FPSPlayer>().SendMessage("ApplyDamage", new Damage(1000, null));
+		Engine.run(10);
+		Assert.True(Object.FindObjectOfType<StoryController>().isOver);
+		Assert.Equal((2, 1), (p.killZombieCount, p.deaths));
+		Engine.run(300);
+		Assert.Equal("GamePanel", Engine.LoadedScene);
+	}
+
+	static void start_first_mission()
+	{
+		if (Engine.LoadedScene != "GamePanel") open("GamePanel");
+		tap(LOBBY + "MapButtons/Tutorials_Story_0");
+		tap(LOBBY + "MissionInfo/MissionInfoController_C/OnStart");
+		Engine.run(60);
+		Assert.Equal("street", Engine.LoadedScene);
+	}
 }
