@@ -82,7 +82,10 @@ public class StoryController : MonoBehaviour, IStoryController
 		if (reward.isSuccess && m_mission != null)
 			setting.completeMission(m_mission);
 		if (!reward.isSuccess)
+		{
 			setting.playerConfiguration.deaths++;
+			setting.failTimes++;
+		}
 		setting.save();
 		LevelController.GetInstance().transmitObject = reward;
 		StartCoroutine(back_to_lobby());

@@ -29,6 +29,7 @@ public class ZombieJobTests : GameTest
 
 	public override void Dispose()
 	{
+		GameZomSetting.firstLoadTime = 0f;
 		LevelController.GetInstance().transmitObject = null;
 		PlayerPrefs.DeleteAll();
 		GameZomSetting.GetInstance().refreshGameSetting();
@@ -145,7 +146,7 @@ public class ZombieJobTests : GameTest
 		Object.FindObjectOfType<FPSPlayer>().SendMessage("ApplyDamage", new Damage(1000, null));
 		Engine.run(10);
 		Assert.True(Object.FindObjectOfType<StoryController>().isOver);
-		Assert.Equal((2, 1), (p.killZombieCount, p.deaths));
+		Assert.Equal((2, 1, 1), (p.killZombieCount, p.deaths, s.failTimes));
 		Engine.run(300);
 		Assert.Equal("GamePanel", Engine.LoadedScene);
 	}
@@ -157,5 +158,59 @@ public class ZombieJobTests : GameTest
 		tap(LOBBY + "MissionInfo/MissionInfoController_C/OnStart");
 		Engine.run(60);
 		Assert.Equal("street", Engine.LoadedScene);
+	}
+
+	[Fact]
+	public void lobby_offers_open_and_their_purchases_stay_unpaid_while_the_free_rewards_pay()
+	{
+		GameZomSetting s = fresh_setting();
+		PlayerConfiguration p = s.playerConfiguration;
+		// Past the tutorial, long after the launch, after a lost mission and a mission won with the MP5: the lobby
+		// commends a weapon the player lacks and shows the special offer.
+		p.tutorialsState = 49;
+		s.failTimes = 1;
+		s.completecntbyMpFive = 1;
+		GameZomSetting.firstLoadTime = -400f;
+		open("GamePanel");
+		Assert.NotNull(GameObject.Find("UI Root/Camera/CommendWeapon"));
+		Assert.Equal("P90", s.failOfferGift);
+		Resource before = p.resource;
+
+		// Buying goes to the billing, which answers unpaid: the payment hint shows and nothing is granted.
+		tap("UI Root/Camera/CommendWeapon/OnBuy");
+		tap(LOBBY + "GiftBig");
+		tap("UI Root/Camera/BigGift/OnBuy");
+		tap(LOBBY + "GiftSpecialOff");
+		tap(LOBBY + "Popups/SpecialOffPopupController(Clone)/OnBuy");
+		Engine.run(1);
+		Assert.Equal(2, GameObject.Find(LOBBY + "Popups").GetComponentsInChildren<Transform>().Count(t => t.name == "panelHint(Clone)"));
+		Assert.Equal(before, p.resource);
+
+		// The rate button held for four seconds gives the free gold; let go sooner, nothing.
+		GameObject rate = GameObject.Find(LOBBY + "Rate");
+		rate.SendMessage("OnPress", true);
+		Engine.run(60);
+		rate.SendMessage("OnPress", false);
+		Engine.run(90);
+		Assert.Equal(before, p.resource);
+		rate.SendMessage("OnPress", true);
+		Engine.run(125);
+		Assert.Equal(before + new Resource(5, 100), p.resource);
+
+		// The online reward (its lobby button is kept hidden) pays once its countdown is over, then waits; the lucky
+		// money pays what it holds.
+		GameEntry entry = Object.FindObjectOfType<GameEntry>();
+		entry.OnOnlineRewards();
+		tap(LOBBY + "Popups/OnlineRewardsViewController(Clone)/OnCollect");
+		tap(LOBBY + "Popups/OnlineRewardsViewController(Clone)/OnCollect");
+		entry.ShowLuckOfMoney(new Resource(1, 20));
+		tap(LOBBY + "Popups/LuckOfMoneyController(Clone)/OnCollect");
+		before += new Resource(6, 220);
+		Assert.Equal(before, p.resource);
+
+		// A payment reported paid (only a test makes the billing say so) is granted and shown in the top bar.
+		CytarenSdk.Instance.OnPaySuccess("sc_zas_cash_2");
+		Assert.Equal(before.cash + 300, p.resource.cash);
+		Assert.Equal(p.resource.cash.ToString(), Object.FindObjectOfType<TopBarLogic>().cashLabel.text);
 	}
 }
