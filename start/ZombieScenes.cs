@@ -119,6 +119,8 @@ public static class ZombieScenes
 		GiftDialogController one = add<GiftDialogController>("OneMaoGift", ui), big = add<GiftDialogController>("BigGift", ui);
 		CommendWeaponDialogCtrl commend = add<CommendWeaponDialogCtrl>("CommendWeapon", ui);
 		foreach (MonoBehaviour b in new MonoBehaviour[] { one, big, commend }) { button("OnBuy", b.transform, b, "OnBuy"); button("OnClose", b.transform, b, "OnClose"); }
+		button("OnClose", entry.newWeaponNotification.transform, entry.newWeaponNotification, "OnClose");
+		button("OnView", entry.newWeaponNotification.transform, entry.newWeaponNotification, "OnView");
 		entry.mapButtonPanel = obj("MapButtons", t).transform;
 		entry.debugMapButtonPanel = obj("DebugMapButtons", t).transform;
 		entry.missionInfoParent = obj("MissionInfo", t).transform;

@@ -213,4 +213,29 @@ public class ZombieJobTests : GameTest
 		Assert.Equal(before.cash + 300, p.resource.cash);
 		Assert.Equal(p.resource.cash.ToString(), Object.FindObjectOfType<TopBarLogic>().cashLabel.text);
 	}
+
+	[Fact]
+	public void rewards_and_the_new_weapon_notice_survive_a_restart()
+	{
+		GameZomSetting s = fresh_setting();
+		s.playerConfiguration.experience = 90;
+		// An endless run to wave 15 lifts the player from level 1 to 4: the score pays the wave and the level's award
+		// (a gold, 100 cash, a grenade), and back in the lobby the first weapon unlocked on the way is announced.
+		LevelController.GetInstance().transmitObject = new MissionReward { wave = 15, exp = 520, endlessResource = EndlessSniperSFSM.GetResourceWithWave(15) };
+		open("endlessSniperScore");
+		Engine.run(100);
+		tap("UI Root/Camera/LevelUp/OnClose");
+		tap("UI Root/Camera/EndlessScoreViewController/Continue");
+		Engine.run(3);
+		tap("UI Root/Camera/NewWeaponNotification/OnClose");
+
+		// Quit and started again, the configuration reads it all back.
+		Application.Quit();
+		PlayerPrefs.reload();
+		s.refreshGameSetting();
+		PlayerConfiguration p = s.playerConfiguration;
+		Assert.Equal((new Resource(46, 490), 610, 15), (p.resource, p.experience, p.maxEndlessSniperWave));
+		Assert.Empty(p.newWeapons);
+		Assert.Equal(4, s.getPackItemNum(s.weaponConfiguration.normalGrenade.id));
+	}
 }
