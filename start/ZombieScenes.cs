@@ -265,9 +265,10 @@ public static class ZombieScenes
 		fps.painFadeObj = Resources.make_prefab("PainFade", null);
 		props.scenMusic = new[] { new AudioClip() };
 		story.storyObject = sfsm.gameObject;
-		// One state: a generator of two normal zombies.
+		// One state: a generator of two normal zombies, down the street from the player.
 		SFSM_Sniper_Zombie.State state = new SFSM_Sniper_Zombie.State { deltaTime = 1.0 };
 		ZombieGeneratorV2 generator = add<ZombieGeneratorV2>("ZombieGenerator", sfsm.transform);
+		generator.transform.position = new Vector3(0f, 0f, 15f);
 		generator.num = 2;
 		generator.zombieList = new[] { Const.ZombieType.Normal };
 		state.eventList.Add(generator.gameObject);
