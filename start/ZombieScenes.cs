@@ -67,8 +67,8 @@ public static class ZombieScenes
 		return go;
 	}
 
-	// A popup's prefab: its class with a button for each handler. A prefab holds no object of a scene: the placeholders
-	// made for the scene's game classes go (the opener hands them over).
+	// A popup's prefab: its class with a button for each handler. A prefab holds no object of a scene: its references to
+	// the game's classes are empty (the opener hands them over).
 	static GameObject popup<T>(params string[] handlers) where T : MonoBehaviour
 	{
 		GameObject go = Resources.make_prefab(typeof(T).Name, typeof(T));
@@ -76,7 +76,7 @@ public static class ZombieScenes
 		foreach (FieldInfo f in game_fields(typeof(T)))
 		{
 			MonoBehaviour placed = (MonoBehaviour)f.GetValue(c);
-			if (placed != null) UnityEngine.Object.DestroyImmediate(placed.gameObject);
+			if (placed != null && placed.transform.IsChildOf(go.transform)) UnityEngine.Object.DestroyImmediate(placed.gameObject);
 			f.SetValue(c, null);
 		}
 		foreach (string h in handlers) button(h, go.transform, c, h);
