@@ -173,9 +173,10 @@ public static class ZombieScenes
 		Scenes.obj("BulletController", null, "BulletController");
 		Scenes.obj("bloodParent", null);
 		play_ui(snip);
-		with(Scenes.add(Scenes.obj("NewZombieType", snip == null ? null : snip.transform), "NewZombieTypeController"), "snipUIManager", snip);
-		with(snip, "newZombieTypeController", GameObject.Find("NewZombieType") == null ? null : GameObject.Find("NewZombieType").GetComponent("NewZombieTypeController"));
-		with(fps, "mStoryController", story, "weaponObj", weapons == null ? null : weapons.gameObject, "levelLoadFadeObj", Scenes.prefab("LevelLoadFade"), "painFadeObj", Scenes.prefab("PainFade"));
+		Component new_zombie = comp("NewZombieType", snip == null ? null : snip.transform, "NewZombieTypeController");
+		with(new_zombie, "snipUIManager", snip);
+		with(snip, "newZombieTypeController", new_zombie);
+		with(fps, "mStoryController", story, "weaponObj", weapons == null ? null : weapons.gameObject, "levelLoadFadeObj", Scenes.prefab("LevelLoadFade"));
 		with(props, "fPSPlayer", fps, "playerWeapons", weapons, "smoothMouseLook", mouse, "snipUIManager", snip,
 			"scenMusic", new[] { new AudioClip() });
 		with(story, "snipUIManager", snip, "playerPropsManager", props, "storyObject", sfsm == null ? null : sfsm.gameObject);
