@@ -44,7 +44,8 @@ public abstract class GameTest : IDisposable
 		start_game(Scenes.LOADING, () => Main.Instance != null && Main.Instance.gameObject.activeInHierarchy && Time.frameCount > 60);
 	}
 
-	// Many managers subscribe to static events and never unsubscribe: the handlers of the objects a test made go with them.
+	// Many managers and tutorials subscribe to static events and never unsubscribe: the game's events start empty, as in a
+	// new run, and the stand-ins' events lose the handlers of the objects a test made.
 	protected static void drop_listeners()
 	{
 		foreach (Assembly assembly in new[] { typeof(Player).Assembly, typeof(Engine).Assembly })
@@ -57,7 +58,7 @@ public abstract class GameTest : IDisposable
 					Delegate handlers = (Delegate)field.GetValue(null);
 					if (handlers == null) continue;
 					foreach (Delegate handler in handlers.GetInvocationList())
-						if (handler.Target is UnityEngine.Object) handlers = Delegate.Remove(handlers, handler);
+						if (handler.Target is UnityEngine.Object || assembly == typeof(Player).Assembly) handlers = Delegate.Remove(handlers, handler);
 					field.SetValue(null, handlers);
 				}
 			}
