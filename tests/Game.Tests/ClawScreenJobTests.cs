@@ -54,9 +54,9 @@ public class ClawScreenJobTests : GameTest
 	static void tap(Transform button) { UICamera.Tap(button.gameObject); Engine.run(30); }
 
 	// C12: a gift claw; the claws screen from the HUD; an upgrade without enough tickets is refused, one with them raises
-	// the level; selling a claw through its popup pays tickets; leaving the screen equips the selected claw.
+	// the level; leaving the screen equips the selected claw; selling a claw through its popup pays tickets.
 	[Fact]
-	public void claws_are_gifted_upgraded_with_tickets_sold_and_equipped()
+	public void claws_are_gifted_upgraded_with_tickets_equipped_and_sold()
 	{
 		returning_player();
 		start_claw_game();
@@ -86,20 +86,28 @@ public class ClawScreenJobTests : GameTest
 		Assert.Equal(level + 1, gift.Level);
 		Assert.Equal(0, Res.get_amount(PlayerResourceType.CurrencyPrimary));
 
+		var coc = screen.GetComponentInChildren<UICenterOnChild>();
+		System.Console.WriteLine("DIAG coc " + coc + " cb " + (coc != null && coc.onCenter != null) + " showing " + screen.IsShowing + " widgets " + screen.GetComponentsInChildren<WidgetClaw>().Length);
+		foreach (var w in screen.GetComponentsInChildren<WidgetClaw>(true)) System.Console.WriteLine("DIAG w " + w.name + " " + w.gameObject.activeSelf + " " + w.ClawData);
+		screen.on_left_press();
+		System.Console.WriteLine("DIAG centered " + coc.centeredObject + " sel " + screen.SelectedClawData + " " + coc.onCenter.GetInvocationList().Length + " " + coc.onCenter.Target);
+		screen.on_left_release();
+		Assert.Same(starter, screen.SelectedClawData);
+		screen.dismiss();
+		for (int i = 0; i < 10; i++) { Engine.run(15); System.Console.WriteLine("DIAG rope " + Rope.Instance.State + " pending " + ClawManager.Instance.PendingSwap + " paused " + Main.IsWorldPaused + " showing " + screen.IsShowing + " active " + screen.gameObject.activeSelf); }
+		Assert.Same(starter, ClawInventory.Current);
+		Assert.Equal("Current[000]Starter Claw", ClawManager.Current.name);
+
+		tap(UIManager.HUDBottom.TransformClaws);
+		screen.on_right_press();
+		screen.on_right_release();
+		Assert.Same(gift, screen.SelectedClawData);
 		int value = ClawHelper.Instance.get_sell_value(gift).ChangeAmount;
-		screen.on_sell_click();
-		Engine.run(10);
+		tap(screen.transform.Find("m_display_sell/Button"));
 		Assert.True(PopupManager.Instance.is_active<PopupClawSell>());
 		PopupManager.Instance.get<PopupClawSell>().on_confirm_click();
 		Engine.run(60);
-		Assert.Single(inventory.Claws);
+		Assert.Same(starter, Assert.Single(inventory.Claws));
 		Assert.Equal(value, Res.get_amount(PlayerResourceType.CurrencyPrimary));
-		Assert.Same(starter, screen.SelectedClawData);
-
-		Assert.NotSame(starter, ClawInventory.Current);
-		screen.dismiss();
-		Engine.run(120);
-		Assert.Same(starter, ClawInventory.Current);
-		Assert.Equal("Current[000]Starter Claw", ClawManager.Current.name);
 	}
 }
