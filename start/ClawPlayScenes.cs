@@ -7,9 +7,25 @@ public static class ClawPlayScenes
 {
 	public static void register()
 	{
+		// The project's layers, from 8 on, as LayerDefinitions names them.
+		string[] layers = { "Claw", "ClawCollision", "GripDetector", "HaltRope", "Interface", "Joystick", "Machine", "MachineBoundaryFloor", "MachineBoundaryWall", "PrizeWheelCollision", "Targeter", "TouchInput", "Tutorial", "WorldObject" };
+		for (int i = 0; i < layers.Length; i++) LayerMask.set_layer_name(8 + i, layers[i]);
 		Resources.add("Claws/Claw00/ClawLogic", claw("ClawLogic"));
 		Resources.add("HUDBottom", hud_bottom());
 		Resources.add("Toaster", toaster());
+		Resources.add("HUDTop", hud_top());
+		Resources.add("ScreenMachines", screen_machines());
+		// The flyoffs' bezier paths hold their three points (the default count), from the origin up to the destination.
+		System.Type choreography = Resources.find_component_type("Choreography");
+		foreach (System.Type type in choreography.Assembly.GetTypes())
+			if (choreography.IsAssignableFrom(type) && !type.IsAbstract && type.Name.StartsWith("Flyoff"))
+				Resources.add(type.Name, flyoff(type));
+		// Every loot's world object: a rigid body with its collider and mesh, on the layer the claw's grip detector takes.
+		TextAsset managers = Resources.Load<TextAsset>("Scenes/ClawManagers");
+		foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(managers.text, "\"m_resource_id\": \"([^\"]*/WorldObject)\""))
+			Resources.add(m.Groups[1].Value, world_object());
+		foreach (string machine in new[] { "Arcade", "Boardwalk", "DeepSea", "LostRuins", "FantasyLand", "StarryNile" })
+			Resources.add("Machines/" + machine + "/MachineLogicExcitement", machine_logic());
 	}
 
 	static GameObject part(GameObject parent, string name, string component = null)
@@ -36,6 +52,21 @@ public static class ClawPlayScenes
 		return go;
 	}
 
+	// The top HUD finds its resource widgets among its children: coins, tickets, gems and XP.
+	static GameObject hud_top()
+	{
+		GameObject go = Resources.make_prefab("HUDTop", Resources.find_component_type("HUDTop"));
+		System.Type widget = Resources.find_component_type("WidgetPlayerResource");
+		foreach (string type in new[] { "CurrencyLimited", "CurrencyPrimary", "CurrencyPremium", "XP" })
+		{
+			GameObject w = Resources.make_prefab("WidgetPlayerResource" + type, widget);
+			w.transform.SetParent(go.transform, false);
+			Scenes.set(w.GetComponent(widget), "m_resource_type", System.Enum.Parse(widget.Assembly.GetType("PlayerResourceType"), type));
+			Scenes.set(w.GetComponent(widget), "m_impact_tween", part(w, "Impact", "TweenScale"));
+		}
+		return go;
+	}
+
 	// The toaster finds its toasts among its children; its faded background carries the tween it plays.
 	static GameObject toaster()
 	{
@@ -45,6 +76,87 @@ public static class ClawPlayScenes
 		GameObject faded = part(go, "FadedBackground", "UISprite");
 		faded.AddComponent<TweenAlpha>();
 		Scenes.set(go.GetComponent("Toaster"), "m_faded_background", faded);
+		return go;
+	}
+
+	// The lobby's scroll view: a clipped panel holding the grid of machine widgets (one for each machine), whose play and
+	// prize-lines buttons call the widget.
+	static GameObject screen_machines()
+	{
+		GameObject go = Resources.make_prefab("ScreenMachines", Resources.find_component_type("ScreenMachines"));
+		GameObject view = part(go, "ScrollView", "UIPanel");
+		Scenes.set(go.GetComponent("ScreenMachines"), "m_scroll_view", view.AddComponent<UIScrollView>());
+		GameObject grid = part(view, "Grid", "UIGrid");
+		for (int i = 0; i < 6; i++)
+		{
+			GameObject widget = Resources.make_prefab("WidgetMachine" + i.ToString("00"), Resources.find_component_type("WidgetMachine"));
+			widget.transform.SetParent(grid.transform, false);
+			MonoBehaviour logic = (MonoBehaviour)widget.GetComponent("WidgetMachine");
+			foreach (string button in new[] { "play", "prize_lines" })
+				((UIButton)SceneData.field(logic.GetType(), "m_button_" + button).GetValue(logic)).onClick.Add(new EventDelegate(logic, "on_" + button + "_click"));
+		}
+		return go;
+	}
+
+	// A machine 4 by 4 wide: the rope moves over all of it at height 3; the bin takes the near left corner (1 by 1).
+	static GameObject machine_logic()
+	{
+		GameObject go = Resources.make_prefab("MachineLogicExcitement", Resources.find_component_type("MachineLogicExcitement"));
+		Component logic = go.GetComponent("MachineLogicExcitement");
+		Scenes.set(logic, "m_rope_limit_near_lower_left", marker(go, "RopeLimitNearLowerLeft", new Vector3(-2f, 3f, -2f)));
+		Scenes.set(logic, "m_rope_limit_far_upper_right", marker(go, "RopeLimitFarUpperRight", new Vector3(2f, 3f, 2f)));
+		Scenes.set(logic, "m_acquisition_bin_center", marker(go, "AcquisitionBinCenter", new Vector3(-1.5f, 0f, -1.5f)));
+		Scenes.set(logic, "m_flyoff_origin", marker(go, "FlyoffOrigin", new Vector3(-1.5f, 1f, -1.5f)));
+		Scenes.set(logic, "m_rope_limit_bin", null);
+		Component area = part(go, "SpawnArea", "SpawnArea").GetComponent("SpawnArea");
+		Scenes.set(area, "m_machine_area", area_data(Vector2.zero, 4f));
+		Scenes.set(area, "m_bin_area", area_data(new Vector2(-1.5f, -1.5f), 1f));
+		Scenes.set(area, "m_tutorial_position", marker(area.gameObject, "TutorialPosition", Vector3.zero));
+		Scenes.set(logic, "m_spawn_area", area);
+		// The floor the claw's halt trigger meets.
+		GameObject floor = part(go, "Floor");
+		floor.layer = LayerMask.NameToLayer("MachineBoundaryFloor");
+		floor.AddComponent<BoxCollider>();
+		// The bin's trigger: what falls in is acquired.
+		GameObject bin = marker(go, "AcquisitionBin", new Vector3(-1.5f, 0f, -1.5f)).gameObject;
+		bin.AddComponent<BoxCollider>().isTrigger = true;
+		Scenes.add(bin, "WorldObjectAcquisitionBin");
+		return go;
+	}
+
+	static Transform marker(GameObject parent, string name, Vector3 position)
+	{
+		Transform t = part(parent, name).transform;
+		t.localPosition = position;
+		return t;
+	}
+
+	static object area_data(Vector2 center, float size)
+	{
+		object data = System.Activator.CreateInstance(Resources.find_component_type("SpawnArea").Assembly.GetType("SpawnAreaData"));
+		Scenes.set(data, "m_center_position", center);
+		Scenes.set(data, "m_width", size);
+		Scenes.set(data, "m_height", size);
+		return data;
+	}
+
+	static GameObject flyoff(System.Type type)
+	{
+		GameObject go = Resources.make_prefab(type.Name, type);
+		foreach (Component path in go.GetComponentsInChildren(Resources.find_component_type("BezierPath"), true))
+			Scenes.set(path, "m_points", new[] { Vector3.zero, new Vector3(0f, 0.5f, 0f), Vector3.up });
+		return go;
+	}
+
+	static GameObject world_object()
+	{
+		GameObject go = Resources.make_prefab("WorldObject", null);
+		go.layer = LayerMask.NameToLayer("WorldObject");
+		go.AddComponent<SphereCollider>().radius = 0.25f;
+		go.AddComponent<Rigidbody>();
+		Component world_object = go.AddComponent(Resources.find_component_type("WorldObject"));
+		Scenes.set(world_object, "m_targeted_material", new Material { name = "Targeted" });
+		part(go, "Mesh").AddComponent<MeshRenderer>().sharedMaterial = new Material { name = "Default" };
 		return go;
 	}
 
@@ -60,6 +172,10 @@ public static class ClawPlayScenes
 		GameObject grip = part(go, "GripDetector");
 		grip.AddComponent<SphereCollider>().radius = 0.5f;
 		Scenes.set(logic, "m_grip_detector", Scenes.add(grip, "ClawGripDetector"));
+		// The trigger under the claw that stops the rope on the machine's floor.
+		GameObject halt = part(go, "HaltTrigger", "RopeHaltTrigger");
+		halt.AddComponent<SphereCollider>().isTrigger = true;
+		Scenes.set(halt.GetComponent("RopeHaltTrigger"), "m_target_layer_name", "MachineBoundaryFloor");
 		GameObject arm = part(go, "Arm");
 		Scenes.set(logic, "m_arm_colliders", new List<Collider> { arm.AddComponent<BoxCollider>() });
 		Scenes.set(logic, "m_assist_colliders", new List<Collider>());
@@ -69,8 +185,10 @@ public static class ClawPlayScenes
 		Scenes.set(logic, "m_effect_magnet", part(go, "EffectMagnet", "EffectMagnet"));
 		Scenes.set(logic, "m_animation", animation);
 		Scenes.set(logic, "m_close_clip", close);
-		// Closes fully; opens back to the start of the clip.
+		// Closes fully in a second; opens back to the start of the clip in a second.
 		Scenes.set(logic, "m_max_close", 1f);
+		Scenes.set(logic, "m_close_speed", 1f);
+		Scenes.set(logic, "m_open_speed", 1f);
 		Scenes.set(logic, "m_respond_to_slip_delay", 0.5f);
 		return go;
 	}
