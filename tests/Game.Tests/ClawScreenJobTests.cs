@@ -43,9 +43,10 @@ public class ClawScreenJobTests : GameTest
 		SaveSystem.save_game_state("GrabToy");
 	}
 
-	// Enters a machine as the lobby's play button does.
+	// Enters a machine as the lobby's play button (WidgetMachine.on_play_click) does.
 	static void enter_machine(MachineType type)
 	{
+		ScreenManager.Instance.get<ScreenMachines>().dismiss();
 		Main.Instance.setup_machine(MachineManager.Instance.get_machine(type), false);
 		Engine.run(120);
 		Assert.True(Main.IsWorldSetup);
@@ -86,24 +87,23 @@ public class ClawScreenJobTests : GameTest
 		Assert.Equal(level + 1, gift.Level);
 		Assert.Equal(0, Res.get_amount(PlayerResourceType.CurrencyPrimary));
 
-		var coc = screen.GetComponentInChildren<UICenterOnChild>();
-		System.Console.WriteLine("DIAG coc " + coc + " cb " + (coc != null && coc.onCenter != null) + " showing " + screen.IsShowing + " widgets " + screen.GetComponentsInChildren<WidgetClaw>().Length);
-		foreach (var w in screen.GetComponentsInChildren<WidgetClaw>(true)) System.Console.WriteLine("DIAG w " + w.name + " " + w.gameObject.activeSelf + " " + w.ClawData);
 		screen.on_left_press();
-		System.Console.WriteLine("DIAG centered " + coc.centeredObject + " sel " + screen.SelectedClawData + " " + coc.onCenter.GetInvocationList().Length + " " + coc.onCenter.Target);
 		screen.on_left_release();
 		Assert.Same(starter, screen.SelectedClawData);
 		screen.dismiss();
-		for (int i = 0; i < 10; i++) { Engine.run(15); System.Console.WriteLine("DIAG rope " + Rope.Instance.State + " pending " + ClawManager.Instance.PendingSwap + " paused " + Main.IsWorldPaused + " showing " + screen.IsShowing + " active " + screen.gameObject.activeSelf); }
+		Engine.run(150);
 		Assert.Same(starter, ClawInventory.Current);
 		Assert.Equal("Current[000]Starter Claw", ClawManager.Current.name);
 
+		PopupManager.Instance.get<PopupLevelUp>().dismiss();
 		tap(UIManager.HUDBottom.TransformClaws);
 		screen.on_right_press();
 		screen.on_right_release();
 		Assert.Same(gift, screen.SelectedClawData);
 		int value = ClawHelper.Instance.get_sell_value(gift).ChangeAmount;
-		tap(screen.transform.Find("m_display_sell/Button"));
+		// The confirmation is a timed popup: it is answered within its second.
+		UICamera.Tap(screen.transform.Find("m_display_sell/Button").gameObject);
+		Engine.run(5);
 		Assert.True(PopupManager.Instance.is_active<PopupClawSell>());
 		PopupManager.Instance.get<PopupClawSell>().on_confirm_click();
 		Engine.run(60);
