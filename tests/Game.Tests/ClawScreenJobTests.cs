@@ -54,7 +54,7 @@ public class ClawScreenJobTests : GameTest
 
 	static void tap(Transform button) { UICamera.Tap(button.gameObject); Engine.run(30); }
 
-	// C12: a gift claw; the claws screen from the HUD; an upgrade without enough tickets is refused, one with them raises
+	// C12: a gift claw; the claws screen from the HUD and an attribute's info; an upgrade without enough tickets is refused, one with them raises
 	// the level; leaving the screen equips the selected claw; selling a claw through its popup pays tickets.
 	[Fact]
 	public void claws_are_gifted_upgraded_with_tickets_equipped_and_sold()
@@ -74,6 +74,9 @@ public class ClawScreenJobTests : GameTest
 		ScreenClaws screen = ScreenManager.Instance.get<ScreenClaws>();
 		Assert.True(ScreenManager.Instance.is_active<ScreenClaws>());
 		Assert.Same(gift, screen.SelectedClawData);
+		screen.GetComponentsInChildren<WidgetClawAttribute>()[0].on_info_click();
+		Assert.True(PopupManager.Instance.is_active<PopupClawAttribute>());
+		PopupManager.Instance.get<PopupClawAttribute>().dismiss();
 		int level = gift.Level;
 		Assert.Equal(0, Res.get_amount(PlayerResourceType.CurrencyPrimary));
 		tap(screen.TransformButtonUpgrade.GetChild(0));
@@ -95,6 +98,7 @@ public class ClawScreenJobTests : GameTest
 		Assert.Same(starter, ClawInventory.Current);
 		Assert.Equal("Current[000]Starter Claw", ClawManager.Current.name);
 
+		// The level notice left pending at the start shows once the screen goes; the player closes it.
 		PopupManager.Instance.get<PopupLevelUp>().dismiss();
 		tap(UIManager.HUDBottom.TransformClaws);
 		screen.on_right_press();
