@@ -10,17 +10,64 @@ public static class ClawPrefabs
 	{
 		GameObject claws = scroll_screen("ScreenClaws", "WidgetClaw", 5);
 		claw_screen(claws);
-		scroll_screen("ScreenPrizeLines", "WidgetPrizeLineLarge", 3);
+		// Each prize line widget shows its line's prizes; the screen's button grid holds a toggle for each line.
+		GameObject lines = scroll_screen("ScreenPrizeLines", "WidgetPrizeLineLarge", 3, line =>
+		{
+			for (int i = 0; i < 4; i++)
+			{
+				GameObject prize = Resources.make_prefab("WidgetPrize" + i, Resources.find_component_type("WidgetPrize"));
+				prize.transform.SetParent(line.transform, false);
+				rarity((Component)field(prize, "WidgetPrize", "m_rarity"));
+			}
+			// Its bonus level shows a sprite with a label for each level.
+			GameObject levels = new GameObject("Grid");
+			levels.transform.SetParent(((Component)field(line, "WidgetPrizeLineLarge", "m_widget_bonus_level")).transform, false);
+			levels.AddComponent<UIGrid>();
+			for (int i = 0; i < 6; i++)
+			{
+				GameObject level = new GameObject("Level" + i);
+				level.transform.SetParent(levels.transform, false);
+				level.AddComponent<UISprite>();
+				GameObject label = new GameObject("Label");
+				label.transform.SetParent(level.transform, false);
+				label.AddComponent<UILabel>();
+			}
+		});
+		Transform grid = ((Component)field(lines, "ScreenPrizeLines", "m_button_grid")).transform;
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject toggle = new GameObject("Toggle" + i);
+			toggle.transform.SetParent(grid, false);
+			toggle.AddComponent<UIToggle>();
+		}
 		// A reward icon shows an unlocked machine's sprite on its machine display.
 		GameObject reward = Resources.make_prefab("WidgetRewardIcon", Resources.find_component_type("WidgetRewardIcon"));
 		GameObject machine = (GameObject)field(reward, "WidgetRewardIcon", "m_display_machine");
 		Placeholders.fill(machine.AddComponent(Resources.find_component_type("WidgetIcon2D")), 1);
 		Resources.add("WidgetRewardIcon", reward);
+		// A prize's info popup shows its rarity as a row of up to five stars, the row as wide as its stars.
+		GameObject info = Resources.make_prefab("PopupPrizeInfo", Resources.find_component_type("PopupPrizeInfo"));
+		rarity((Component)field(info, "PopupPrizeInfo", "m_rarity"));
+		Resources.add("PopupPrizeInfo", info);
 		// The bottom HUD's buttons call its handlers, as the prefab's inspector sets them.
 		GameObject hud = Resources.Load<GameObject>("HUDBottom");
 		MonoBehaviour bottom = (MonoBehaviour)hud.GetComponent(Resources.find_component_type("HUDBottom"));
 		foreach (string[] b in new[] { new[] { "m_button_prizes", "on_prizes_click" }, new[] { "m_button_wheel", "on_prize_wheel_click" }, new[] { "m_button_claws", "on_claws_click" } })
 			((UIButton)field(hud, "HUDBottom", b[0])).onClick.Add(new EventDelegate(bottom, b[1]));
+	}
+
+	static void rarity(Component rarity)
+	{
+		Scenes.set(rarity, "m_cell_widths", new[] { 0, 40, 80, 120, 160, 200 });
+		GameObject stars = new GameObject("Grid");
+		stars.transform.SetParent(rarity.transform, false);
+		stars.AddComponent<UIGrid>();
+		for (int i = 0; i < 5; i++)
+		{
+			GameObject star = new GameObject("Star" + i);
+			star.transform.SetParent(stars.transform, false);
+			star.AddComponent<UISprite>();
+		}
 	}
 
 	static object field(GameObject go, string type, string name)
@@ -64,7 +111,7 @@ public static class ClawPrefabs
 		}
 	}
 
-	static GameObject scroll_screen(string screen, string widget, int count)
+	static GameObject scroll_screen(string screen, string widget, int count, Action<GameObject> parts = null)
 	{
 		GameObject prefab = Resources.make_prefab(screen, Resources.find_component_type(screen));
 		Component component = prefab.GetComponent(Resources.find_component_type(screen));
@@ -80,6 +127,7 @@ public static class ClawPrefabs
 			GameObject w = Resources.make_prefab(widget + i, Resources.find_component_type(widget));
 			w.transform.SetParent(grid.transform, false);
 			tweens(w.GetComponent(Resources.find_component_type(widget)));
+			if (parts != null) parts(w);
 			w.transform.localPosition = new Vector3(400 * i, 0, 0);
 		}
 		Resources.add(screen, prefab);

@@ -114,4 +114,48 @@ public class ClawScreenJobTests : GameTest
 		Assert.Same(starter, Assert.Single(inventory.Claws));
 		Assert.Equal(value, Res.get_amount(PlayerResourceType.CurrencyPrimary));
 	}
+
+	// C10: the HUD's prizes button shows the machine's prize lines; a prize's info popup exchanges one prize for tickets;
+	// prizes sent into the bin fill a line, and a completed line levels up and raises its bonus.
+	[Fact]
+	public void prizes_sell_for_tickets_and_a_completed_prize_line_levels_up()
+	{
+		returning_player();
+		start_claw_game();
+		enter_machine(MachineType.Arcade);
+		GameObject bin = Object.FindObjectOfType<WorldObjectAcquisitionBin>().gameObject;
+		var prizes = PrizeManager.Instance.get_prizes(MachineType.Arcade, PrizeLineType.LineA);
+		LootPrize first = prizes[0];
+		bin.SendMessage("OnTriggerEnter", WorldObjectFactory.Instance.spawn(first).GetComponent<Collider>());
+		Engine.run(60);
+		Assert.Equal(1, first.PrizeCount);
+
+		PopupManager.Instance.get<PopupLevelUp>().dismiss();
+		tap(UIManager.HUDBottom.TransformPrizes);
+		ScreenPrizeLines screen = ScreenManager.Instance.get<ScreenPrizeLines>();
+		Assert.True(ScreenManager.Instance.is_active<ScreenPrizeLines>());
+		Assert.Equal(MachineType.Arcade, screen.MachineType);
+		System.Linq.Enumerable.First(screen.GetComponentsInChildren<WidgetPrize>(), w => w.Prize == first).on_slot_click();
+		Engine.run(5);
+		Assert.True(PopupManager.Instance.is_active<PopupPrizeInfo>());
+		PopupManager.Instance.get<PopupPrizeInfo>().on_exchange_click();
+		Assert.Equal(0, first.PrizeCount);
+		Assert.Equal(first.SellValue.ChangeAmount, Res.get_amount(PlayerResourceType.CurrencyPrimary));
+		PopupManager.Instance.get<PopupPrizeInfo>().dismiss();
+		screen.dismiss();
+		Engine.run(30);
+
+		PrizeLine line = PrizeLineManager.Instance.get_prize_line(MachineType.Arcade, PrizeLineType.LineA);
+		float bonus = BonusManager.Instance.get_prize_line_bonus_float_value(line.BonusType);
+		foreach (LootPrize prize in prizes)
+			for (int n = prize.CurrentBonusLevelThreshold; n > 0; n--)
+			{
+				Assert.Equal(0, line.Level);
+				bin.SendMessage("OnTriggerEnter", WorldObjectFactory.Instance.spawn(prize).GetComponent<Collider>());
+				Engine.run(2);
+			}
+		Assert.Equal(1, line.Level);
+		Assert.All(prizes, p => Assert.Equal(0, p.PrizeCount));
+		Assert.True(BonusManager.Instance.get_prize_line_bonus_float_value(line.BonusType) > bonus);
+	}
 }
