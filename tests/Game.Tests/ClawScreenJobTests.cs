@@ -6,6 +6,13 @@ public class ClawScreenJobTests : GameTest
 {
 	static PlayerResourceManager Res { get { return PlayerResourceManager.Instance; } }
 
+	// The world's set-up flag is static: the next test starts, as a new run does, with no world.
+	public override void Dispose()
+	{
+		base.Dispose();
+		typeof(Main).GetProperty("IsWorldSetup").SetValue(null, false);
+	}
+
 	// C14 and C13's unlock by level: XP raises the level, each level gives its reward (coins, a capsule type, a machine),
 	// the level-up popup waits for the lobby to go, and rate-us is asked after it.
 	[Fact]
