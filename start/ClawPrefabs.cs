@@ -40,6 +40,7 @@ public static class ClawPrefabs
 			toggle.transform.SetParent(grid, false);
 			toggle.AddComponent<UIToggle>();
 		}
+		prize_wheel();
 		// A reward icon shows an unlocked machine's sprite on its machine display.
 		GameObject reward = Resources.make_prefab("WidgetRewardIcon", Resources.find_component_type("WidgetRewardIcon"));
 		GameObject machine = (GameObject)field(reward, "WidgetRewardIcon", "m_display_machine");
@@ -54,6 +55,63 @@ public static class ClawPrefabs
 		MonoBehaviour bottom = (MonoBehaviour)hud.GetComponent(Resources.find_component_type("HUDBottom"));
 		foreach (string[] b in new[] { new[] { "m_button_prizes", "on_prizes_click" }, new[] { "m_button_wheel", "on_prize_wheel_click" }, new[] { "m_button_claws", "on_claws_click" } })
 			((UIButton)field(hud, "HUDBottom", b[0])).onClick.Add(new EventDelegate(bottom, b[1]));
+	}
+
+	// The prize wheel: eight slots on the wheel, and for each machine a layout of coin slots around the gem jackpot.
+	static void prize_wheel()
+	{
+		Type type = Resources.find_component_type("ScreenPrizeWheel");
+		GameObject wheel = Resources.make_prefab("ScreenPrizeWheel", type);
+		Component screen = wheel.GetComponent(type);
+		Transform slots = (Transform)field(wheel, "ScreenPrizeWheel", "m_wheel_transform");
+		for (int i = 0; i < 8; i++) Resources.make_prefab("Slot" + i, Resources.find_component_type("SlotPrizeWheel")).transform.SetParent(slots, false);
+		Type layout = type.GetNestedType("Layout");
+		Type theme = Resources.find_component_type("SlotPrizeWheel").GetNestedType("VisualTheme");
+		PrizeWheelSlotType[] kinds = { PrizeWheelSlotType.CurrencyLimited00, PrizeWheelSlotType.CurrencyLimited01, PrizeWheelSlotType.CurrencyLimited02, PrizeWheelSlotType.CurrencyPremium };
+		Array themes = Array.CreateInstance(theme, kinds.Length);
+		for (int i = 0; i < kinds.Length; i++)
+		{
+			object t = Activator.CreateInstance(theme, true);
+			Scenes.set(t, "m_slot_type", kinds[i]);
+			Scenes.set(t, "m_widget_id", Scenes.resource_id("Widgets/" + kinds[i] + "/WidgetIcon2D"));
+			themes.SetValue(t, i);
+		}
+		System.Collections.IList layouts = (System.Collections.IList)Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(layout));
+		foreach (MachineType machine in Enum.GetValues(typeof(MachineType)))
+		{
+			if (machine == MachineType.Invalid) continue;
+			object l = Activator.CreateInstance(layout);
+			Scenes.set(l, "m_slot_themes", themes);
+			Scenes.set(l, "m_slot_types", new[] { kinds[0], kinds[1], kinds[0], kinds[2], kinds[0], kinds[1], kinds[0], kinds[3] });
+			layouts.Add(l);
+		}
+		Scenes.set(screen, "m_layouts", layouts);
+		// The info panels' spin buttons (free and bought) spin the wheel; they are switched through their colliders.
+		foreach (string info in new[] { "m_info_large", "m_info_small" })
+		{
+			Component panel = (Component)field(wheel, "ScreenPrizeWheel", info);
+			tweens(panel);
+			foreach (string button in new[] { "m_button_spin_free", "m_button_spin_purchase" })
+			{
+				UIButton b = (UIButton)panel.GetType().GetField(button, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+				b.gameObject.AddComponent<BoxCollider>();
+				b.onClick.Add(new EventDelegate((MonoBehaviour)screen, "on_spin_click"));
+			}
+		}
+		Scenes.set(screen, "m_min_rotations", 1);
+		Scenes.set(screen, "m_max_rotations", 2);
+		Scenes.set(screen, "m_default_direction", 1);
+		Scenes.set(screen, "m_default_speed", 720f);
+		Scenes.set(screen, "m_min_delta", 1f);
+		Scenes.set(screen, "m_angle_requirement", 90f);
+		Scenes.set(screen, "m_friction_wind_down", 100f);
+		// The jackpot fades in; its screen-wide dismiss trigger is switched through its collider.
+		GameObject jackpot = ((Component)field(wheel, "ScreenPrizeWheel", "m_jackpot")).gameObject;
+		((Component)field(jackpot, "WidgetJackpot", "m_trigger_dismiss")).gameObject.AddComponent<BoxCollider>();
+		GameObject fade = new GameObject("Fade");
+		fade.transform.SetParent(jackpot.transform, false);
+		Scenes.set(jackpot.GetComponent(Resources.find_component_type("WidgetJackpot")), "m_tweens_show", new UITweener[] { fade.AddComponent<TweenAlpha>() });
+		Resources.add("ScreenPrizeWheel", wheel);
 	}
 
 	static void rarity(Component rarity)

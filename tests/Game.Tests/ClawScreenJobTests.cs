@@ -165,4 +165,36 @@ public class ClawScreenJobTests : GameTest
 		Assert.All(prizes, p => Assert.Equal(0, p.PrizeCount));
 		Assert.True(BonusManager.Instance.get_prize_line_bonus_float_value(line.BonusType) > bonus);
 	}
+
+	// C11: the HUD's wheel button shows the prize wheel; a spin takes the free spin, else the gems it costs, and pays the
+	// slot it lands on; the gem slot is the jackpot.
+	[Fact]
+	public void the_prize_wheel_spins_for_a_free_spin_or_gems_and_pays_its_slot()
+	{
+		returning_player();
+		start_claw_game();
+		enter_machine(MachineType.Arcade);
+		PopupManager.Instance.get<PopupLevelUp>().dismiss();
+		tap(UIManager.HUDBottom.TransformWheel);
+		ScreenPrizeWheel wheel = ScreenManager.Instance.get<ScreenPrizeWheel>();
+		Assert.True(ScreenManager.Instance.is_active<ScreenPrizeWheel>());
+		int coins = Res.get_amount(PlayerResourceType.CurrencyLimited), gems = Res.get_amount(PlayerResourceType.CurrencyPremium);
+		Assert.Equal(1, Res.get_amount(PlayerResourceType.PrizeWheelSpin));
+		UICamera.Tap(wheel.GetComponentInChildren<WidgetPrizeWheelInfo>().TransformButtonSpin.gameObject);
+		Engine.run(300);
+		Assert.Equal(0, Res.get_amount(PlayerResourceType.PrizeWheelSpin));
+		Assert.True(Res.get_amount(PlayerResourceType.CurrencyLimited) > coins || Res.get_amount(PlayerResourceType.CurrencyPremium) > gems);
+
+		// No free spin left: the next spin costs gems; this one lands on the jackpot, which pays its pot and starts anew.
+		PrizeWheelLogic logic = PrizeWheelLogic.Instance;
+		Res.add_amount(PlayerResourceType.CurrencyPremium, logic.CostPerSpin, PlayerResourceSource.Tutorial);
+		gems = Res.get_amount(PlayerResourceType.CurrencyPremium);
+		int jackpot = logic.JackpotValue;
+		logic.ForcedSlotType = PrizeWheelSlotType.CurrencyPremium;
+		UICamera.Tap(wheel.GetComponentInChildren<WidgetPrizeWheelInfo>().TransformButtonSpin.gameObject);
+		Engine.run(300);
+		Assert.Equal(gems - logic.CostPerSpin + jackpot, Res.get_amount(PlayerResourceType.CurrencyPremium));
+		Assert.True(wheel.GetComponentInChildren<WidgetJackpot>().gameObject.activeSelf);
+		Assert.Equal(ABVariables.PRIZE_WHEEL_JACKPOT_BASE.Value, logic.JackpotValue);
+	}
 }
