@@ -49,6 +49,7 @@ public static class ClawPlayScenes
 		GameObject locked = part(go, "ClawsLocked");
 		part(locked, "Label", "UILabel");
 		Scenes.set(hud, "m_display_claws_locked", locked);
+		((UIButton)SceneData.field(hud.GetType(), "m_button_grab").GetValue(hud)).onClick.Add(new EventDelegate((MonoBehaviour)hud, "on_grab_click"));
 		return go;
 	}
 

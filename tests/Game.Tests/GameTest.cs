@@ -16,8 +16,16 @@ public abstract class GameTest : IDisposable
 		SaveDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(SaveDir);
 		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", SaveDir);
+		new_process();
+	}
+
+	// The process starts (again) on the save folder: no machine is set up, the loading scene has not been shown.
+	protected static void new_process()
+	{
 		Engine.reset();
 		drop_listeners();
+		typeof(Main).GetProperty("IsWorldSetup").SetValue(null, false);
+		typeof(LoadingSceneLogic).GetProperty("LoadingSceneShown").SetValue(null, false);
 		PlayerPrefs.reload();
 		SaveSystem.load_game_state("GrabToy");
 	}
@@ -44,7 +52,8 @@ public abstract class GameTest : IDisposable
 		start_game(Scenes.LOADING, () => Main.Instance != null && Main.Instance.gameObject.activeInHierarchy && Time.frameCount > 60);
 	}
 
-	// Many managers subscribe to static events and never unsubscribe: the handlers of the objects a test made go with them.
+	// Many managers subscribe to static events and never unsubscribe: the handlers of the objects a test made go with them,
+	// and so do the game's static handlers (tutorials' register, Statistics.on_setup), which each start subscribes again.
 	protected static void drop_listeners()
 	{
 		foreach (Assembly assembly in new[] { typeof(Player).Assembly, typeof(Engine).Assembly })
@@ -57,7 +66,7 @@ public abstract class GameTest : IDisposable
 					Delegate handlers = (Delegate)field.GetValue(null);
 					if (handlers == null) continue;
 					foreach (Delegate handler in handlers.GetInvocationList())
-						if (handler.Target is UnityEngine.Object) handlers = Delegate.Remove(handlers, handler);
+						if (handler.Target is UnityEngine.Object || handler.Method.DeclaringType.Assembly == typeof(Player).Assembly) handlers = Delegate.Remove(handlers, handler);
 					field.SetValue(null, handlers);
 				}
 			}

@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The claw game's play jobs (C2 to C9), from the start as the program joins them. Physics is the engine's part: where the
+// claw meets the floor, a prize or the bin, the test sends the trigger message the engine would.
+public class ClawPlayJobTests : GameTest
+{
+	static PlayerResourceManager Resources { get { return PlayerResourceManager.Instance; } }
+
+	// The process ends and starts again on the same save folder.
+	void restart(Action before_start = null)
+	{
+		new_process();
+		if (before_start != null) before_start();
+		start_claw_game();
+	}
+
+	// A player past the tutorials (they guide a new player's taps and lock the HUD until done).
+	static void start_past_tutorials()
+	{
+		foreach (Type t in typeof(TutorialBase).Assembly.GetTypes().Where(t => typeof(TutorialBase).IsAssignableFrom(t)))
+			SaveSystem.set_bool(TutorialManager.TUTORIAL_PREFIX_SAVE_KEY + t, true);
+		start_claw_game();
+	}
+
+	// A tap on the lobby's first machine (Arcade) play button.
+	static void enter_machine()
+	{
+		UICamera.Tap(UnityEngine.Object.FindObjectsOfType<WidgetMachine>().First(w => w.Machine.MachineType == MachineType.Arcade).TransformPlay.gameObject);
+		Engine.run(90);
+		for (int i = 0; i < 300 && Rope.Instance.State != RopeState.Idle; i++) Engine.frame();
+	}
+
+	static Collider part(Component owner, string name) { return owner.transform.Find(name).GetComponent<Collider>(); }
+
+	// A tap on the grab button; the claw meets the floor (and the prize, when one is given) at the bottom.
+	static void grab(WorldObject prize)
+	{
+		UICamera.Tap(UIManager.HUDBottom.TransformGrab.gameObject);
+		Engine.run(2);
+		ClawLogic claw = ClawManager.Current;
+		if (prize != null)
+		{
+			prize.transform.position = claw.GripDetector.transform.position;
+			claw.GripDetector.SendMessage("OnTriggerEnter", prize.GetComponent<Collider>());
+		}
+		claw.transform.Find("HaltTrigger").SendMessage("OnTriggerEnter", part(MachineManager.CurrentLogic, "Floor"));
+	}
+
+	static void run_until(Func<bool> done, int max_frames = 900)
+	{
+		for (int i = 0; i < max_frames && !done(); i++) Engine.frame();
+		Assert.True(done());
+	}
+
+	// The prize falls into the bin's trigger.
+	static void drop_in_bin(WorldObject prize)
+	{
+		MachineManager.CurrentLogic.transform.Find("AcquisitionBin").SendMessage("OnTriggerEnter", prize.GetComponent<Collider>());
+		Engine.run(60);
+	}
+
+	[Fact]
+	public void a_quit_saves_once_the_first_tutorials_are_done_and_the_next_start_loads_it()
+	{
+		string file = Path.Combine(SaveDir, "GrabToy.sav");
+		start_claw_game();
+		Application.Quit();
+		Assert.False(File.Exists(file));
+
+		restart(() => SaveSystem.set_bool(TutorialManager.TUTORIAL_PREFIX_SAVE_KEY + typeof(TutorialToastPrizeLine01), true));
+		Resources.add_amount(PlayerResourceType.CurrencyPremium, 7, PlayerResourceSource.Login);
+		Resources.add_amount(PlayerResourceType.XP, 150, PlayerResourceSource.Login);
+		ClawInventory.Instance.add(ClawHelper.Instance.generate_new_claw_save_data(), AcquisitionType.ClawGrab);
+		Engine.run(30);
+		int gems = Resources.get_amount(PlayerResourceType.CurrencyPremium), level = Player.Instance.Level, claws = ClawInventory.Instance.Claws.Count;
+		string[] missions = MissionManager.Instance.Slots.Select(s => s.Mission == null ? "" : s.Mission.UniqueGeneratorID).ToArray();
+		Assert.True(level > 1);
+		Application.Quit();
+		Assert.True(File.Exists(file));
+
+		restart();
+		Assert.Equal(gems, Resources.get_amount(PlayerResourceType.CurrencyPremium));
+		Assert.Equal(level, Player.Instance.Level);
+		Assert.Equal(claws, ClawInventory.Instance.Claws.Count);
+		Assert.Equal(missions, MissionManager.Instance.Slots.Select(s => s.Mission == null ? "" : s.Mission.UniqueGeneratorID).ToArray());
+	}
+
+	[Fact]
+	public void the_play_button_enters_the_machine_with_rope_claw_joystick_and_its_prizes()
+	{
+		start_past_tutorials();
+		enter_machine();
+		Assert.True(Main.IsWorldSetup);
+		Assert.Equal(MachineType.Arcade, MachineManager.CurrentMachineType);
+		Assert.False(ScreenManager.Instance.is_active<ScreenMachines>());
+		Assert.NotNull(ClawManager.Current);
+		Assert.NotNull(JoystickManager.Current);
+		Assert.Equal(RopeState.Idle, Rope.Instance.State);
+		Assert.Equal(new[] { "ArcadeLineA01", "ArcadeLineA02", "ArcadeLineB01" }, WorldObjectFactory.Instance.SpawnedObjects.Select(o => o.LootReference.UniqueID).ToArray());
+	}
+
+	[Fact]
+	public void a_drag_moves_the_rope_its_way_and_stops_at_the_machines_limits()
+	{
+		start_past_tutorials();
+		enter_machine();
+		Vector3 start = Rope.Instance.transform.position;
+		// A finger dragged left and down: the rope goes the drag's way, a bit each frame, and no further than the limits.
+		Input.add_touch(new Touch { phase = TouchPhase.Began, position = new Vector2(200, 200) });
+		Engine.run(1);
+		Input.add_touch(new Touch { phase = TouchPhase.Moved, position = new Vector2(100, 100) });
+		Engine.run(1);
+		Vector3 step = Rope.Instance.transform.position;
+		Assert.Equal(RopeState.Moving, Rope.Instance.State);
+		Assert.True(step.x < start.x && step.z < start.z);
+		for (int i = 0; i < 300; i++) { Input.add_touch(new Touch { phase = TouchPhase.Moved, position = new Vector2(100, 100) }); Engine.run(1); }
+		Assert.Equal(MachineManager.CurrentLogic.RopeLimitNearLowerLeftPosition.x, Rope.Instance.transform.position.x);
+		Assert.Equal(MachineManager.CurrentLogic.RopeLimitNearLowerLeftPosition.z, Rope.Instance.transform.position.z);
+		Input.add_touch(new Touch { phase = TouchPhase.Ended, position = new Vector2(100, 100) });
+		Engine.run(1);
+		Assert.Equal(RopeState.Idle, Rope.Instance.State);
+	}
+
+	[Fact]
+	public void the_grab_button_pays_the_grab_and_the_claw_goes_down_closes_rises_and_opens_over_the_bin()
+	{
+		start_past_tutorials();
+		enter_machine();
+		List<string> states = new List<string>();
+		Rope.on_rope_state_change_event += s => states.Add("rope " + s);
+		ClawLogic.on_claw_state_change_event += s => states.Add("claw " + s);
+
+		// Without the grab's 5 coins the button does nothing.
+		int coins = Resources.get_amount(PlayerResourceType.CurrencyLimited);
+		Resources.remove_amount(PlayerResourceType.CurrencyLimited, coins - 4, PlayerResourceSource.Grab);
+		UICamera.Tap(UIManager.HUDBottom.TransformGrab.gameObject);
+		Engine.run(5);
+		Assert.Equal(4, Resources.get_amount(PlayerResourceType.CurrencyLimited));
+		Assert.Empty(states);
+
+		Resources.add_amount(PlayerResourceType.CurrencyLimited, 6, PlayerResourceSource.Login);
+		WorldObject prize = WorldObjectFactory.Instance.SpawnedObjects[0];
+		grab(prize);
+		Assert.Equal(5, Resources.get_amount(PlayerResourceType.CurrencyLimited));
+		run_until(() => states.Contains("claw Idle"));
+		Engine.run(60);
+		Assert.Equal(new[] { "rope Lowering", "claw Closing", "rope WaitingAtBottom", "rope Raising", "claw WaitingForRaise", "rope Wiggling" }, states.Take(6).ToArray());
+		// At the top the claw holds the prize and the rope carries it over the bin, where the claw opens.
+		Assert.True(states.IndexOf("rope ReturningToBin") < states.IndexOf("rope WaitingAtBin"));
+		Assert.True(states.IndexOf("rope WaitingAtBin") < states.IndexOf("claw Idle"));
+		Assert.True(Vector2.Distance(MachineManager.CurrentLogic.AcquisitionBinCenterXZ, Rope.Instance.XZ) < 0.1f);
+		Assert.Equal(RopeState.Idle, Rope.Instance.State);
+	}
+
+	[Fact]
+	public void a_prize_in_the_bin_is_acquired_with_its_rewards_and_a_new_wave_spawns()
+	{
+		start_past_tutorials();
+		enter_machine();
+		WorldObject prize = WorldObjectFactory.Instance.SpawnedObjects[0];
+		LootPrize loot = (LootPrize)prize.LootReference;
+		int coins = Resources.get_amount(PlayerResourceType.CurrencyLimited), count = loot.PrizeCount, spawned = WorldObjectFactory.Instance.SpawnedObjects.Count;
+		grab(prize);
+		run_until(() => Rope.Instance.State == RopeState.WaitingAtBin);
+		drop_in_bin(prize);
+
+		// The prize's bin rewards: 10 XP and the 5 coins back; one more of the prize; a wave of 3 to 6 new objects.
+		Assert.Equal(count + 1, loot.PrizeCount);
+		Assert.Equal(10, Resources.get_amount(PlayerResourceType.XP));
+		Assert.Equal(coins, Resources.get_amount(PlayerResourceType.CurrencyLimited));
+		Assert.DoesNotContain(prize, WorldObjectFactory.Instance.SpawnedObjects);
+		Assert.InRange(WorldObjectFactory.Instance.SpawnedObjects.Count, spawned - 1 + 3, spawned - 1 + 6);
+	}
+}
