@@ -14,6 +14,11 @@ public static class ClawPlayScenes
 		Resources.add("HUDBottom", hud_bottom());
 		Resources.add("Toaster", toaster());
 		Resources.add("HUDTop", hud_top());
+		// The tornado: its capsule trigger pulls the objects it meets.
+		GameObject tornado = Resources.make_prefab("EffectTornado", null);
+		tornado.AddComponent<CapsuleCollider>().isTrigger = true;
+		Scenes.set(tornado.AddComponent(Resources.find_component_type("EffectTornado")), "m_force_curve", new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f)));
+		Resources.add("EffectTornado", tornado);
 		Resources.add("ScreenMachines", screen_machines());
 		// The flyoffs' bezier paths hold their three points (the default count), from the origin up to the destination.
 		System.Type choreography = Resources.find_component_type("Choreography");

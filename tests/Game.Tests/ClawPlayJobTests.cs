@@ -176,4 +176,61 @@ public class ClawPlayJobTests : GameTest
 		Assert.DoesNotContain(prize, WorldObjectFactory.Instance.SpawnedObjects);
 		Assert.InRange(WorldObjectFactory.Instance.SpawnedObjects.Count, spawned - 1 + 3, spawned - 1 + 6);
 	}
+
+	// An empty grab: down, close (the grip), up and open again.
+	static void grab_nothing()
+	{
+		grab(null);
+		for (int i = 0; i < 900 && !(ClawManager.Current.State == ClawState.Idle && Rope.Instance.State == RopeState.Idle); i++) Engine.frame();
+		run_until(() => ClawManager.Current.State == ClawState.Idle && Rope.Instance.State == RopeState.Idle);
+	}
+
+	[Fact]
+	public void each_grip_procs_a_claw_bonus_of_the_claws_attributes_first_ones_never_procced()
+	{
+		start_past_tutorials();
+		enter_machine();
+		ClawInventory.Current.add_attribute(ClawBonusType.PlayerResourceRandom).PointLimit = 3;
+		ClawInventory.Current.add_attribute(ClawBonusType.BoostFastRope).PointLimit = 3;
+		List<ClawBonusType> procs = new List<ClawBonusType>();
+		ClawBonusBase.on_claw_proc_event += b => procs.Add(b.ClawBonusType);
+		int coins = Resources.get_amount(PlayerResourceType.CurrencyLimited), gems = Resources.get_amount(PlayerResourceType.CurrencyPrimary), xp = Resources.get_amount(PlayerResourceType.XP);
+
+		grab_nothing();
+		grab_nothing();
+		// Each attribute's bonus once, in either order: coins, tickets or XP from the resource bonus, and the fast rope.
+		Assert.Equal(new[] { ClawBonusType.PlayerResourceRandom, ClawBonusType.BoostFastRope }, procs.OrderBy(p => p).ToArray());
+		Assert.True(Resources.get_amount(PlayerResourceType.CurrencyLimited) - (coins - 10) + Resources.get_amount(PlayerResourceType.CurrencyPrimary) - gems + Resources.get_amount(PlayerResourceType.XP) - xp > 0);
+		Assert.True(BoostManager.Instance.get_boost(BoostType.FastRope).IsActive);
+		Assert.Equal(1, Statistics.get_num_activated(ClawBonusType.PlayerResourceRandom));
+	}
+
+	[Fact]
+	public void claw_bonus_powers_act_on_the_machine()
+	{
+		start_past_tutorials();
+		enter_machine();
+		foreach (ClawBonusType power in new[] { ClawBonusType.PowerAcquisitionRandom, ClawBonusType.PowerTornado, ClawBonusType.PowerExplosion, ClawBonusType.PowerSpawnUncommonLoot, ClawBonusType.PowerLightning })
+			ClawInventory.Current.add_attribute(power).PointLimit = 3;
+		List<PowerType> powers = new List<PowerType>();
+		PowerBase.on_power_activated_event += (p, how) => { if (how == PowerActivationType.ClawBonus) powers.Add(p.PowerType); };
+		List<AcquisitionType> acquired = new List<AcquisitionType>();
+		LootBase.on_loot_acquired_event += d => acquired.Add(d.acquisition_type);
+		int spawned = WorldObjectFactory.Instance.SpawnedObjects.Count;
+		bool tornado = false;
+
+		for (int i = 0; i < 5; i++)
+		{
+			grab_nothing();
+			Engine.run(30);
+			tornado |= UnityEngine.Object.FindObjectOfType<EffectTornado>() != null;
+		}
+		// One power a grip, each once; lucky grab acquires an object, surprise drop spawns more, the tornado sweeps the
+		// machine for a while (explosion and lightning push what physics finds near them).
+		Assert.Equal(new[] { PowerType.AcquisitionRandom, PowerType.Tornado, PowerType.ExplosiveGrabs, PowerType.SpawnUncommonLoot, PowerType.LightningStorm }, powers.OrderBy(p => p).ToArray());
+		Engine.run(120);
+		Assert.Contains(AcquisitionType.PowerRandomAcquisition, acquired);
+		Assert.True(tornado);
+		Assert.True(WorldObjectFactory.Instance.SpawnedObjects.Count > spawned);
+	}
 }
