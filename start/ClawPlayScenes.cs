@@ -54,6 +54,9 @@ public static class ClawPlayScenes
 		GameObject locked = part(go, "ClawsLocked");
 		part(locked, "Label", "UILabel");
 		Scenes.set(hud, "m_display_claws_locked", locked);
+		// A widget for each boost that can run at once (three), which the HUD finds among its children.
+		for (int i = 0; i < 3; i++)
+			Resources.make_prefab("WidgetBoost" + i.ToString("00"), Resources.find_component_type("WidgetBoost")).transform.SetParent(go.transform, false);
 		((UIButton)SceneData.field(hud.GetType(), "m_button_grab").GetValue(hud)).onClick.Add(new EventDelegate((MonoBehaviour)hud, "on_grab_click"));
 		return go;
 	}
@@ -78,7 +81,15 @@ public static class ClawPlayScenes
 	{
 		GameObject go = Resources.make_prefab("Toaster", Resources.find_component_type("Toaster"));
 		foreach (string toast in new[] { "ToastBoostOffer", "ToastMessage", "ToastPrizeLine", "ToastMission00", "ToastMission01", "ToastMission02" })
-			Resources.make_prefab(toast, Resources.find_component_type(toast.TrimEnd('0', '1', '2'))).transform.SetParent(go.transform, false);
+		{
+			// Each toast slides in and out with its tween.
+			GameObject t = Resources.make_prefab(toast, Resources.find_component_type(toast.TrimEnd('0', '1', '2')));
+			t.transform.SetParent(go.transform, false);
+			Scenes.set(t.GetComponent(toast.TrimEnd('0', '1', '2')), "m_tweens", new UITweener[] { t.AddComponent<TweenScale>() });
+		}
+		// The boost offer's button opens the offer.
+		MonoBehaviour offer = (MonoBehaviour)go.GetComponentInChildren(Resources.find_component_type("ToastBoostOffer"), true);
+		((UIButton)SceneData.field(offer.GetType(), "m_button").GetValue(offer)).onClick.Add(new EventDelegate(offer, "on_click"));
 		GameObject faded = part(go, "FadedBackground", "UISprite");
 		faded.AddComponent<TweenAlpha>();
 		Scenes.set(go.GetComponent("Toaster"), "m_faded_background", faded);

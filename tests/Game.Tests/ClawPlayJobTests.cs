@@ -233,4 +233,75 @@ public class ClawPlayJobTests : GameTest
 		Assert.True(tornado);
 		Assert.True(WorldObjectFactory.Instance.SpawnedObjects.Count > spawned);
 	}
+
+	[Fact]
+	public void a_boost_offer_toast_opens_the_offer_whose_accept_buys_the_boost_which_counts_down()
+	{
+		start_past_tutorials();
+		Resources.add_amount(PlayerResourceType.XP, 150, PlayerResourceSource.Login);
+		Engine.run(30);
+		PopupManager.Instance.dismiss_all();
+		enter_machine();
+		BoostOffer offered = null;
+		BoostManager.on_boost_offer_available_event += o => offered = o;
+		// The first offer comes two minutes into play; at level 2 only the fast rope is offered.
+		run_until(() => offered != null, 30 * 200);
+		Assert.Equal(BoostType.FastRope, offered.BoostType);
+		ToastBoostOffer toast = UIManager.Toaster.GetComponentInChildren<ToastBoostOffer>();
+		Assert.True(toast.gameObject.activeInHierarchy);
+		Engine.run(60);
+
+		UICamera.Tap(toast.transform.Find("m_button").gameObject);
+		Engine.run(10);
+		PopupBoostOffer popup = PopupManager.Instance.get<PopupBoostOffer>();
+		Assert.True(popup.IsShowing);
+		int gems = Resources.get_amount(PlayerResourceType.CurrencyPremium);
+		popup.on_confirm_click();
+		Engine.run(10);
+		Boost rope = BoostManager.Instance.get_boost(BoostType.FastRope);
+		Assert.Equal(gems - 5, Resources.get_amount(PlayerResourceType.CurrencyPremium));
+		Assert.True(rope.IsActive);
+		Assert.Equal(1.5f, rope.Value);
+
+		// It counts down while playing; when it is about to run out, its offer comes again.
+		float left = rope.TimeRemaining;
+		Engine.run(30);
+		Assert.InRange(rope.TimeRemaining, left - 1.1f, left - 0.9f);
+		offered = null;
+		run_until(() => offered != null, (int)(left * 30));
+		Assert.Equal(BoostType.FastRope, offered.BoostType);
+		Assert.InRange(rope.TimeRemaining, 0.1f, 10f);
+
+		// Declined: the offer expires, the toast goes, nothing is paid, and the boost runs out.
+		Engine.run(60);
+		BoostOffer expired = null;
+		BoostOffer.on_boost_offer_expired_event += o => expired = o;
+		UICamera.Tap(toast.transform.Find("m_button").gameObject);
+		Engine.run(10);
+		gems = Resources.get_amount(PlayerResourceType.CurrencyPremium);
+		popup.on_decline_click();
+		Engine.run(60);
+		Assert.Same(offered, expired);
+		Assert.False(toast.gameObject.activeInHierarchy);
+		Assert.Equal(gems, Resources.get_amount(PlayerResourceType.CurrencyPremium));
+		run_until(() => !rope.IsActive, 30 * 12);
+		Assert.Equal(1f, rope.Value);
+	}
+
+	[Fact]
+	public void the_resource_multiplier_boost_doubles_the_bins_coins_but_not_xp()
+	{
+		start_past_tutorials();
+		enter_machine();
+		// The claw's multiplier bonus procs on this grip and the boost runs while the prize goes to the bin.
+		ClawInventory.Current.add_attribute(ClawBonusType.BoostResourceMultiplier).PointLimit = 3;
+		WorldObject prize = WorldObjectFactory.Instance.SpawnedObjects[0];
+		int coins = Resources.get_amount(PlayerResourceType.CurrencyLimited);
+		grab(prize);
+		run_until(() => Rope.Instance.State == RopeState.WaitingAtBin);
+		Assert.True(BoostManager.Instance.get_boost(BoostType.ResourceMultiplier).IsActive);
+		drop_in_bin(prize);
+		Assert.Equal(coins - 5 + 2 * 5, Resources.get_amount(PlayerResourceType.CurrencyLimited));
+		Assert.Equal(10, Resources.get_amount(PlayerResourceType.XP));
+	}
 }
