@@ -269,7 +269,7 @@ public class MetaTests : GameTest
 		Assert.Contains("remove failed CurrencyPrimary 40", m_events);
 	}
 
-	[Fact(Skip = "No AppIDs asset yet: AppIDs.Instance is null, so the app ids this path reads throw")]
+	[Fact]
 	public void billing_purchase_the_store_refuses_grants_nothing()
 	{
 		PlayerResourceManager resources = build_resources((PlayerResourceType.CurrencyPremium, 0));
@@ -410,7 +410,7 @@ public class MetaTests : GameTest
 		}
 	}
 
-	[Fact(Skip = "No AppIDs asset yet: AppIDs.Instance is null, so the app ids this path reads throw")]
+	[Fact(Skip = "Waits for an AppIDs asset: with none, the app id the call signs is null and Connect throws")]
 	public void server_call_is_signed_and_only_a_signed_answer_for_its_packet_is_taken()
 	{
 		Environment.SetEnvironmentVariable(DataPortal.URL_SETTING, null);
