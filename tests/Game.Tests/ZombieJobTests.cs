@@ -1,0 +1,241 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The zombie mode's jobs, from the lobby the start opens, through the scenes it builds.
+public class ZombieJobTests : GameTest
+{
+	const string LOBBY = "UI Root/Camera/PanelLogic/";
+
+	static GameZomSetting fresh_setting()
+	{
+		GameZomSetting.GetInstance();
+		PlayerPrefs.DeleteAll();
+		GameZomSetting.GetInstance().refreshGameSetting();
+		return GameZomSetting.GetInstance();
+	}
+
+	static void open(string scene)
+	{
+		Scenes.register();
+		Engine.load_scene(scene);
+		Engine.run(2);
+	}
+
+	static void tap(string path)
+	{
+		Assert.True(Device.click(path), path);
+	}
+
+	public override void Dispose()
+	{
+		GameZomSetting.firstLoadTime = 0f;
+		LevelController.GetInstance().transmitObject = null;
+		PlayerPrefs.DeleteAll();
+		GameZomSetting.GetInstance().refreshGameSetting();
+		base.Dispose();
+	}
+
+	[Fact]
+	public void lobby_lays_out_the_missions_from_the_configuration_and_starts_the_one_tapped()
+	{
+		GameZomSetting s = fresh_setting();
+		// In the tutorial the map holds the first mission alone; its info popup starts it through the loading scene.
+		open("GamePanel");
+		Assert.Equal(new[] { 0 }, Object.FindObjectsOfType<MapButton>().Select(b => b.missionIndex));
+		Assert.Null(GameObject.Find(LOBBY + "DailyTask"));
+		tap(LOBBY + "MapButtons/Tutorials_Story_0");
+		Assert.Same(s.staticMissionContent.missions[0], Object.FindObjectOfType<MissionInfoController>().mission);
+		tap(LOBBY + "MissionInfo/MissionInfoController_C/OnStart");
+		Engine.run(1);
+		Assert.Equal("loading", Engine.LoadedScene);
+		Engine.run(2);
+		Assert.Equal("street", Engine.LoadedScene);
+
+		// Past the tutorial, with four missions done, the map shows the next three not done and the daily tasks.
+		s.playerConfiguration.tutorialsState = 49;
+		for (int i = 2; i < 6; i++) s.playerConfiguration.missionPrecess[i] = true;
+		open("GamePanel");
+		Assert.Equal(new[] { 6, 7, 8 }, Object.FindObjectsOfType<MapButton>().Select(b => b.missionIndex).OrderBy(i => i));
+		tap(LOBBY + "DailyTask");
+		Assert.NotNull(Object.FindObjectOfType<DailyTaskViewController>());
+	}
+
+	[Fact]
+	public void endless_run_from_the_weapon_choice_to_the_score_and_back()
+	{
+		GameZomSetting s = fresh_setting();
+		s.playerConfiguration.experience = 610;
+		open("GamePanel");
+		tap(LOBBY + "EndlessSniper");
+		const string POPUP = LOBBY + "MissionInfo/EndlessSniperMissionViewController(Clone)/";
+		// A weapon the player doesn't own can't be chosen, and without a choice the run doesn't start.
+		tap(POPUP + "OnSelectSVD");
+		tap(POPUP + "OnStart");
+		Engine.run(3);
+		Assert.Equal(0, s.playerConfiguration.endlessSniperWeaponIndex);
+		Assert.Equal("GamePanel", Engine.LoadedScene);
+		tap(POPUP + "OnSelectSniper");
+		tap(POPUP + "OnStart");
+		Engine.run(3);
+		Assert.Equal("endless_sniper", Engine.LoadedScene);
+
+		// The first wave sends its zombie; aimed, fired and hit, it dies.
+		Engine.run(150);
+		EndlessSniperController player = Object.FindObjectOfType<EndlessSniperController>();
+		FSMZombieAI zombie = Object.FindObjectsOfType<FSMZombieAI>().Single(z => z.isLive);
+		const string UI = "UI Root/Camera/EndlessSniperUIManager/";
+		tap(UI + "OnAim");
+		int clip = player.currentEndlessSniperWeaponBehavior.bulletsLeft;
+		tap(UI + "OnStartFire");
+		Engine.run(30);
+		Assert.Equal(clip - 1, player.currentEndlessSniperWeaponBehavior.bulletsLeft);
+		zombie.SendMessage("OnBodyAttacked", 1e6f);
+		Engine.run(30);
+		Assert.False(zombie.isLive);
+
+		// Reloading fills the clip from the reserve; rounds are bought with cash, not when it is short.
+		EndlessSniperWeaponBehavior sniper = player.currentEndlessSniperWeaponBehavior;
+		tap(UI + "OnReload");
+		Engine.run(90);
+		Assert.Equal((sniper.bulletsPerClip, 34), (sniper.bulletsLeft, sniper.ammo));
+		s.playerConfiguration.resource = new Resource(0, 5);
+		tap(UI + "OnBuyAmmo");
+		Assert.Equal(34, sniper.ammo);
+		s.playerConfiguration.resource = new Resource(0, 500);
+		tap(UI + "OnBuyAmmo");
+		Assert.Equal((54, 400), (sniper.ammo, s.playerConfiguration.resource.cash));
+		// The time freeze (the item slot's handler) slows the zombies and is used up.
+		s.rewardItems(s.weaponConfiguration.timeFreeze, 1);
+		Object.FindObjectOfType<EndlessSniperUIManager>().OnUserItem(s.weaponConfiguration.timeFreeze);
+		Assert.Equal(0.4f, player.zombieMotionSpeed);
+		Assert.Equal(0, s.getPackItemNum(s.weaponConfiguration.timeFreeze.id));
+
+		// Killed, the player goes to the score screen, and from there back to the lobby.
+		player.SendMessage("ApplyDamage", new Damage(1000, null));
+		Engine.run(120);
+		Assert.Equal("endlessSniperScore", Engine.LoadedScene);
+		// The run's kill and death are kept; the score pays the wave reached and keeps it as the best.
+		PlayerConfiguration p = s.playerConfiguration;
+		Assert.Equal((1, 1, 1, 405), (p.killZombieCount, p.deaths, p.maxEndlessSniperWave, p.resource.cash));
+		Engine.run(100);
+		tap("UI Root/Camera/EndlessScoreViewController/Continue");
+		Engine.run(3);
+		Assert.Equal("GamePanel", Engine.LoadedScene);
+	}
+
+	[Fact]
+	public void story_mission_is_won_when_its_zombies_are_down_and_lost_when_the_player_dies()
+	{
+		GameZomSetting s = fresh_setting();
+		PlayerConfiguration p = s.playerConfiguration;
+		// Won: the state's zombies are shot down as they come; the mission is done and the lobby comes back.
+		start_first_mission();
+		StoryController story = Object.FindObjectOfType<StoryController>();
+		for (int i = 0; i < 10 && !story.isOver; i++)
+		{
+			foreach (FSMZombieAI z in Object.FindObjectsOfType<FSMZombieAI>()) if (z.isLive) z.SendMessage("OnBodyAttacked", 1e6f);
+			Engine.run(30);
+		}
+		Assert.Equal((true, 2, 0), (p.missionPrecess[0], p.killZombieCount, p.deaths));
+		Engine.run(120);
+		Assert.Equal("GamePanel", Engine.LoadedScene);
+
+		// Lost: the player dies under the zombies' attack; the death is counted and the lobby comes back.
+		start_first_mission();
+		Object.FindObjectOfType<FPSPlayer>().SendMessage("ApplyDamage", new Damage(1000, null));
+		Engine.run(10);
+		Assert.True(Object.FindObjectOfType<StoryController>().isOver);
+		Assert.Equal((2, 1, 1), (p.killZombieCount, p.deaths, s.failTimes));
+		Engine.run(300);
+		Assert.Equal("GamePanel", Engine.LoadedScene);
+	}
+
+	static void start_first_mission()
+	{
+		if (Engine.LoadedScene != "GamePanel") open("GamePanel");
+		tap(LOBBY + "MapButtons/Tutorials_Story_0");
+		tap(LOBBY + "MissionInfo/MissionInfoController_C/OnStart");
+		Engine.run(60);
+		Assert.Equal("street", Engine.LoadedScene);
+	}
+
+	[Fact]
+	public void lobby_offers_open_and_their_purchases_stay_unpaid_while_the_free_rewards_pay()
+	{
+		GameZomSetting s = fresh_setting();
+		PlayerConfiguration p = s.playerConfiguration;
+		// Past the tutorial, long after the launch, after a lost mission and a mission won with the MP5: the lobby
+		// commends a weapon the player lacks and shows the special offer.
+		p.tutorialsState = 49;
+		s.failTimes = 1;
+		s.completecntbyMpFive = 1;
+		GameZomSetting.firstLoadTime = -400f;
+		open("GamePanel");
+		Assert.NotNull(GameObject.Find("UI Root/Camera/CommendWeapon"));
+		Assert.Equal("P90", s.failOfferGift);
+		Resource before = p.resource;
+
+		// Buying goes to the billing, which answers unpaid: the payment hint shows and nothing is granted.
+		tap("UI Root/Camera/CommendWeapon/OnBuy");
+		tap(LOBBY + "GiftBig");
+		tap("UI Root/Camera/BigGift/OnBuy");
+		tap(LOBBY + "GiftSpecialOff");
+		tap(LOBBY + "Popups/SpecialOffPopupController(Clone)/OnBuy");
+		Engine.run(1);
+		Assert.Equal(2, GameObject.Find(LOBBY + "Popups").GetComponentsInChildren<Transform>().Count(t => t.name == "panelHint(Clone)"));
+		Assert.Equal(before, p.resource);
+
+		// The rate button held for four seconds gives the free gold; let go sooner, nothing.
+		GameObject rate = GameObject.Find(LOBBY + "Rate");
+		rate.SendMessage("OnPress", true);
+		Engine.run(60);
+		rate.SendMessage("OnPress", false);
+		Engine.run(90);
+		Assert.Equal(before, p.resource);
+		rate.SendMessage("OnPress", true);
+		Engine.run(125);
+		Assert.Equal(before + new Resource(5, 100), p.resource);
+
+		// The online reward (its lobby button is kept hidden) pays once its countdown is over, then waits; the lucky
+		// money pays what it holds.
+		GameEntry entry = Object.FindObjectOfType<GameEntry>();
+		entry.OnOnlineRewards();
+		tap(LOBBY + "Popups/OnlineRewardsViewController(Clone)/OnCollect");
+		tap(LOBBY + "Popups/OnlineRewardsViewController(Clone)/OnCollect");
+		entry.ShowLuckOfMoney(new Resource(1, 20));
+		tap(LOBBY + "Popups/LuckOfMoneyController(Clone)/OnCollect");
+		before += new Resource(6, 220);
+		Assert.Equal(before, p.resource);
+
+		// A payment reported paid (only a test makes the billing say so) is granted and shown in the top bar.
+		CytarenSdk.Instance.OnPaySuccess("sc_zas_cash_2");
+		Assert.Equal(before.cash + 300, p.resource.cash);
+		Assert.Equal(p.resource.cash.ToString(), Object.FindObjectOfType<TopBarLogic>().cashLabel.text);
+	}
+
+	[Fact]
+	public void rewards_and_the_new_weapon_notice_survive_a_restart()
+	{
+		GameZomSetting s = fresh_setting();
+		s.playerConfiguration.experience = 90;
+		// An endless run to wave 15 lifts the player from level 1 to 4: the score pays the wave and the level's award
+		// (a gold, 100 cash, a grenade), and back in the lobby the first weapon unlocked on the way is announced.
+		LevelController.GetInstance().transmitObject = new MissionReward { wave = 15, exp = 520, endlessResource = EndlessSniperSFSM.GetResourceWithWave(15) };
+		open("endlessSniperScore");
+		Engine.run(100);
+		tap("UI Root/Camera/LevelUp/OnClose");
+		tap("UI Root/Camera/EndlessScoreViewController/Continue");
+		Engine.run(3);
+		tap("UI Root/Camera/NewWeaponNotification/OnClose");
+
+		// Quit and started again, the configuration reads it all back.
+		Application.Quit();
+		PlayerPrefs.reload();
+		s.refreshGameSetting();
+		PlayerConfiguration p = s.playerConfiguration;
+		Assert.Equal((new Resource(46, 490), 610, 15), (p.resource, p.experience, p.maxEndlessSniperWave));
+		Assert.Empty(p.newWeapons);
+		Assert.Equal(4, s.getPackItemNum(s.weaponConfiguration.normalGrenade.id));
+	}
+}
