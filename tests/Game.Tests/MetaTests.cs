@@ -15,44 +15,18 @@ using Xunit;
 public class MetaTests : GameTest
 {
 	readonly List<string> m_events = new List<string>();
-	readonly List<Action> m_cleanup = new List<Action>();
+	readonly string m_portal_url = Environment.GetEnvironmentVariable(DataPortal.URL_SETTING);
 
 	public MetaTests()
 	{
-		// The game's public static delegates are put back as they were; the events are left by the handlers added here.
-		var mission_complete = Mission.on_mission_complete_event;
-		var rewards_consumed = Mission.on_mission_rewards_consumed_event;
-		var new_mission = Mission.on_new_mission_started_event;
-		var progress = ObjectiveBase.on_objective_progress_change_event;
-		var purchased = ProductBase.on_purchased_event;
-		string portal_url = Environment.GetEnvironmentVariable(DataPortal.URL_SETTING);
-		m_cleanup.Add(() =>
-		{
-			Mission.on_mission_complete_event = mission_complete;
-			Mission.on_mission_rewards_consumed_event = rewards_consumed;
-			Mission.on_new_mission_started_event = new_mission;
-			ObjectiveBase.on_objective_progress_change_event = progress;
-			ProductBase.on_purchased_event = purchased;
-			Environment.SetEnvironmentVariable(DataPortal.URL_SETTING, portal_url);
-		});
-
-		Action<PlayerResourceType, int, int, PlayerResourceSource> changed = (t, amount, delta, source) => m_events.Add("changed " + t + " " + amount + " " + delta + " " + source);
-		Action<PlayerResourceType, int, int, PlayerResourceSource> overflow = (t, amount, delta, source) => m_events.Add("overflow " + t + " " + amount);
-		Action<PlayerResourceType, int> remove_failed = (t, amount) => m_events.Add("remove failed " + t + " " + amount);
-		PlayerResource.on_resource_changed_event += changed;
-		PlayerResource.on_resource_overflow_event += overflow;
-		PlayerResourceManager.on_resource_remove_failed_event += remove_failed;
-		m_cleanup.Add(() =>
-		{
-			PlayerResource.on_resource_changed_event -= changed;
-			PlayerResource.on_resource_overflow_event -= overflow;
-			PlayerResourceManager.on_resource_remove_failed_event -= remove_failed;
-		});
+		PlayerResource.on_resource_changed_event += (t, amount, delta, source) => m_events.Add("changed " + t + " " + amount + " " + delta + " " + source);
+		PlayerResource.on_resource_overflow_event += (t, amount, delta, source) => m_events.Add("overflow " + t + " " + amount);
+		PlayerResourceManager.on_resource_remove_failed_event += (t, amount) => m_events.Add("remove failed " + t + " " + amount);
 	}
 
 	public override void Dispose()
 	{
-		m_cleanup.ForEach(x => x());
+		Environment.SetEnvironmentVariable(DataPortal.URL_SETTING, m_portal_url);
 		base.Dispose();
 	}
 
@@ -293,11 +267,8 @@ public class MetaTests : GameTest
 		Assert.True(IAPManager.Instance.ReadyForPurchases);
 
 		var outcomes = new List<string>();
-		Action<string> failed = reason => outcomes.Add("failed");
-		Action<IAPOffer> succeeded = offer => outcomes.Add("succeeded");
-		IAPHelper.on_purchase_failed_event += failed;
-		IAPHelper.on_purchase_successful_event += succeeded;
-		m_cleanup.Add(() => { IAPHelper.on_purchase_failed_event -= failed; IAPHelper.on_purchase_successful_event -= succeeded; });
+		IAPHelper.on_purchase_failed_event += reason => outcomes.Add("failed");
+		IAPHelper.on_purchase_successful_event += offer => outcomes.Add("succeeded");
 
 		product.finalize_purchase();
 		Assert.True(IAPManager.Instance.PurchaseInProgress);
