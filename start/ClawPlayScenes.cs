@@ -1,5 +1,7 @@
 // The claw game's play prefabs that hold more parts than a placeholder gives: the claw (its rigidbody, grip detector
-// sphere, close animation, arm colliders and attach points, which ClawLogic and ClawGripDetector fetch).
+// sphere, close animation, halt trigger, arm colliders and attach points), the machines' logic (rope limits, bin trigger,
+// floor, spawn area), the loot's world objects, the lobby's machine widgets, the HUDs' and toaster's parts, the flyoffs'
+// paths and the tornado; and the project's layer names.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -124,7 +126,6 @@ public static class ClawPlayScenes
 		Scenes.set(logic, "m_rope_limit_far_upper_right", marker(go, "RopeLimitFarUpperRight", new Vector3(2f, 3f, 2f)));
 		Scenes.set(logic, "m_acquisition_bin_center", marker(go, "AcquisitionBinCenter", new Vector3(-1.5f, 0f, -1.5f)));
 		Scenes.set(logic, "m_flyoff_origin", marker(go, "FlyoffOrigin", new Vector3(-1.5f, 1f, -1.5f)));
-		Scenes.set(logic, "m_rope_limit_bin", null);
 		Component area = part(go, "SpawnArea", "SpawnArea").GetComponent("SpawnArea");
 		Scenes.set(area, "m_machine_area", area_data(Vector2.zero, 4f));
 		Scenes.set(area, "m_bin_area", area_data(new Vector2(-1.5f, -1.5f), 1f));
