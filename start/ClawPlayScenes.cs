@@ -1,5 +1,7 @@
 // The claw game's play prefabs that hold more parts than a placeholder gives: the claw (its rigidbody, grip detector
-// sphere, close animation, arm colliders and attach points, which ClawLogic and ClawGripDetector fetch).
+// sphere, close animation, halt trigger, arm colliders and attach points), the machines' logic (rope limits, bin trigger,
+// floor, spawn area), the loot's world objects, the lobby's machine widgets, the HUDs' and toaster's parts, the flyoffs'
+// paths and the tornado; and the project's layer names.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -14,6 +16,11 @@ public static class ClawPlayScenes
 		Resources.add("HUDBottom", hud_bottom());
 		Resources.add("Toaster", toaster());
 		Resources.add("HUDTop", hud_top());
+		// The tornado: its capsule trigger pulls the objects it meets.
+		GameObject tornado = Resources.make_prefab("EffectTornado", null);
+		tornado.AddComponent<CapsuleCollider>().isTrigger = true;
+		Scenes.set(tornado.AddComponent(Resources.find_component_type("EffectTornado")), "m_force_curve", new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f)));
+		Resources.add("EffectTornado", tornado);
 		Resources.add("ScreenMachines", screen_machines());
 		// The flyoffs' bezier paths hold their three points (the default count), from the origin up to the destination.
 		System.Type choreography = Resources.find_component_type("Choreography");
@@ -49,6 +56,10 @@ public static class ClawPlayScenes
 		GameObject locked = part(go, "ClawsLocked");
 		part(locked, "Label", "UILabel");
 		Scenes.set(hud, "m_display_claws_locked", locked);
+		// A widget for each boost that can run at once (three), which the HUD finds among its children.
+		for (int i = 0; i < 3; i++)
+			Resources.make_prefab("WidgetBoost" + i.ToString("00"), Resources.find_component_type("WidgetBoost")).transform.SetParent(go.transform, false);
+		((UIButton)SceneData.field(hud.GetType(), "m_button_grab").GetValue(hud)).onClick.Add(new EventDelegate((MonoBehaviour)hud, "on_grab_click"));
 		return go;
 	}
 
@@ -72,7 +83,15 @@ public static class ClawPlayScenes
 	{
 		GameObject go = Resources.make_prefab("Toaster", Resources.find_component_type("Toaster"));
 		foreach (string toast in new[] { "ToastBoostOffer", "ToastMessage", "ToastPrizeLine", "ToastMission00", "ToastMission01", "ToastMission02" })
-			Resources.make_prefab(toast, Resources.find_component_type(toast.TrimEnd('0', '1', '2'))).transform.SetParent(go.transform, false);
+		{
+			// Each toast slides in and out with its tween.
+			GameObject t = Resources.make_prefab(toast, Resources.find_component_type(toast.TrimEnd('0', '1', '2')));
+			t.transform.SetParent(go.transform, false);
+			Scenes.set(t.GetComponent(toast.TrimEnd('0', '1', '2')), "m_tweens", new UITweener[] { t.AddComponent<TweenScale>() });
+		}
+		// The boost offer's button opens the offer.
+		MonoBehaviour offer = (MonoBehaviour)go.GetComponentInChildren(Resources.find_component_type("ToastBoostOffer"), true);
+		((UIButton)SceneData.field(offer.GetType(), "m_button").GetValue(offer)).onClick.Add(new EventDelegate(offer, "on_click"));
 		GameObject faded = part(go, "FadedBackground", "UISprite");
 		faded.AddComponent<TweenAlpha>();
 		Scenes.set(go.GetComponent("Toaster"), "m_faded_background", faded);
@@ -107,7 +126,6 @@ public static class ClawPlayScenes
 		Scenes.set(logic, "m_rope_limit_far_upper_right", marker(go, "RopeLimitFarUpperRight", new Vector3(2f, 3f, 2f)));
 		Scenes.set(logic, "m_acquisition_bin_center", marker(go, "AcquisitionBinCenter", new Vector3(-1.5f, 0f, -1.5f)));
 		Scenes.set(logic, "m_flyoff_origin", marker(go, "FlyoffOrigin", new Vector3(-1.5f, 1f, -1.5f)));
-		Scenes.set(logic, "m_rope_limit_bin", null);
 		Component area = part(go, "SpawnArea", "SpawnArea").GetComponent("SpawnArea");
 		Scenes.set(area, "m_machine_area", area_data(Vector2.zero, 4f));
 		Scenes.set(area, "m_bin_area", area_data(new Vector2(-1.5f, -1.5f), 1f));
