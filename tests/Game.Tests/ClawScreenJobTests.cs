@@ -6,15 +6,8 @@ public class ClawScreenJobTests : GameTest
 {
 	static PlayerResourceManager Res { get { return PlayerResourceManager.Instance; } }
 
-	// The world's set-up flag is static: the next test starts, as a new run does, with no world.
-	public override void Dispose()
-	{
-		base.Dispose();
-		typeof(Main).GetProperty("IsWorldSetup").SetValue(null, false);
-	}
-
 	// C14 and C13's unlock by level: XP raises the level, each level gives its reward (coins, a capsule type, a machine),
-	// the level-up popup waits for the lobby to go, and rate-us is asked after it.
+	// the level-up popup waits while a new player's lobby tutorial shows, and rate-us is asked after it.
 	[Fact]
 	public void xp_raises_the_level_and_each_level_gives_its_reward()
 	{
@@ -50,11 +43,10 @@ public class ClawScreenJobTests : GameTest
 		SaveSystem.save_game_state("GrabToy");
 	}
 
-	// Enters a machine as the lobby's play button (WidgetMachine.on_play_click) does.
+	// A tap on the lobby's play button of the machine.
 	static void enter_machine(MachineType type)
 	{
-		ScreenManager.Instance.get<ScreenMachines>().dismiss();
-		Main.Instance.setup_machine(MachineManager.Instance.get_machine(type), false);
+		UICamera.Tap(System.Linq.Enumerable.First(Object.FindObjectsOfType<WidgetMachine>(), w => w.Machine.MachineType == type).TransformPlay.gameObject);
 		Engine.run(120);
 		Assert.True(Main.IsWorldSetup);
 	}
