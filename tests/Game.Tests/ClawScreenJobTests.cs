@@ -189,4 +189,30 @@ public class ClawScreenJobTests : GameTest
 		Assert.True(wheel.GetComponentInChildren<WidgetJackpot>().gameObject.activeSelf);
 		Assert.Equal(ABVariables.PRIZE_WHEEL_JACKPOT_BASE.Value, logic.JackpotValue);
 	}
+
+	// C13: a mystery capsule sent into the bin grants nothing at once; its popup offers the reward, which a request grants.
+	[Fact]
+	public void a_mystery_capsule_offers_its_reward_in_its_popup()
+	{
+		returning_player();
+		start_claw_game();
+		enter_machine(MachineType.Arcade);
+		PopupManager.Instance.get<PopupLevelUp>().dismiss();
+		Engine.run(30);
+		LootCapsuleMysteryReward capsule = (LootCapsuleMysteryReward)CapsuleManager.Instance.get_capsule("ArcadeCapsuleMysteryReward");
+		int coins = Res.get_amount(PlayerResourceType.CurrencyLimited);
+		Object.FindObjectOfType<WorldObjectAcquisitionBin>().SendMessage("OnTriggerEnter", WorldObjectFactory.Instance.spawn(capsule).GetComponent<Collider>());
+		Engine.run(150);
+		Assert.Same(capsule, PopupMysteryReward.PendingLootEventData.loot);
+		RewardResource reward = (RewardResource)Assert.Single(capsule.Rewards);
+		Assert.Equal(coins, Res.get_amount(PlayerResourceType.CurrencyLimited));
+
+		// The popup shows at the manager's next pending check; asking for the reward grants it.
+		Assert.True(PopupMysteryReward.show_if_pending());
+		Engine.run(30);
+		Assert.True(PopupManager.Instance.is_active<PopupMysteryReward>());
+		PopupManager.Instance.get<PopupMysteryReward>().on_request_click();
+		Engine.run(30);
+		Assert.Equal(coins + reward.Amount, Res.get_amount(PlayerResourceType.CurrencyLimited));
+	}
 }
