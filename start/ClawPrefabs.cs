@@ -1,5 +1,7 @@
-// The claw game's prefabs that hold more parts than a Resources placeholder gives: a scroll screen's scroll view carries
-// its UIPanel, and a grid child (UIGrid, UICenterOnChild) holding the screen's widgets, as its class fetches them.
+// The claw game's screen prefabs that hold more parts than a Resources placeholder gives, as their classes fetch them:
+// the claws and prize line screens (a scroll view with its UIPanel and a grid of widgets), the prize wheel (slots,
+// layouts, spin buttons, jackpot), the prize info popup's rarity row, the reward icon's machine display; and the bottom
+// HUD's prizes, wheel and claws buttons call its handlers.
 using System;
 using System.Reflection;
 using UnityEngine;
