@@ -79,7 +79,7 @@ namespace UnityEngine
 			s_objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_destroy_queue.Clear(); s_scheduled.Clear(); s_invokes.Clear();
 			s_deferred.Clear(); s_defer_awake = 0; s_scenes.Clear(); s_scene_order.Clear(); s_pending_scene = null; s_pending_op = null;
 			LoadedScene = ""; QuitRequested = false;
-			Time.reset(); Input.reset(); Resources.clear_cache();
+			Time.reset(); Input.reset(); Resources.clear_cache(); Random.seed = 1;
 		}
 
 		// Builds objects as a scene would hold them: their fields are filled before Awake runs.
