@@ -8,6 +8,7 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		Scenes.register();
+		DataPortal.start(); // serves at GAME_DATA_PORTAL_URL when it is set
 		string first = args.Length > 0 ? args[0] : Scenes.LOADING;
 		if (!Engine.has_scene(first)) { Console.Error.WriteLine("No scene named " + first); return 2; }
 		Engine.load_scene(first);

@@ -14,6 +14,9 @@ public static class DataPortal
 
 	private static HttpListener s_listener;
 
+	/// The metrics packets stored, as pushed (the JSON of each packet).
+	public static readonly List<string> Packets = new List<string>();
+
 	public static string Url { get { return Environment.GetEnvironmentVariable(URL_SETTING); } }
 
 	/// Serves at the address the setting names; does nothing when it names none.
@@ -109,6 +112,7 @@ public static class DataPortal
 		else if ((data["action"] as string) == "push_metrics" && data.ContainsKey("packet_id"))
 		{
 			result["packet_id"] = data["packet_id"];
+			lock (Packets) Packets.Add(data["data"] as string);
 		}
 		else
 		{
