@@ -50,3 +50,58 @@ public class ClawMetaJobTests : GameTest
 		Assert.Equal(GCMetricsServerCall.StatusCode.Success, status);
 	}
 }
+
+public class ClawShopJobTests : GameTest
+{
+	public override void Dispose()
+	{
+		GoogleIAB.Store = null;
+		base.Dispose();
+	}
+
+	static T widget<T>(string name, ProductBase product) where T : WidgetProductBase
+	{
+		T w = null;
+		Engine.build(() => w = new GameObject(name).AddComponent<T>());
+		w.populate(product);
+		return w;
+	}
+
+	[Fact]
+	public void C18_boosts_are_bought_with_gems_and_a_real_money_pack_is_granted_only_when_paid()
+	{
+		start_claw_game();
+		PlayerResourceManager resources = MonoBehaviourSingleton<PlayerResourceManager>.Instance;
+		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
+		ProductManager products = MonoBehaviourSingleton<ProductManager>.Instance;
+
+		// A boost for gems: the purchase is confirmed, the gems go and the boost runs.
+		ProductStandardBoost boost = products.get_product(BoostType.FastRope, PlayerResourceType.CurrencyPremium);
+		int gems = resources.get_amount(PlayerResourceType.CurrencyPremium);
+		widget<WidgetProductBoost>("WidgetProductBoost", boost).on_purchase_click();
+		Engine.run(30);
+		Assert.True(popups.is_active<PopupConfirmation>());
+		popups.get<PopupConfirmation>().on_confirm_click();
+		Engine.run(30);
+		Assert.Equal(gems - boost.Price.ChangeAmount, resources.get_amount(PlayerResourceType.CurrencyPremium));
+		Assert.True(MonoBehaviourSingleton<BoostManager>.Instance.get_boost(BoostType.FastRope).IsActive);
+
+		// A gem pack for money: the billing stand-in cancels it; nothing is granted and the player is told.
+		ProductIAPCurrencyPremium pack = products.get_product(ProductIAPCurrencyPremium.Variant.One);
+		gems = resources.get_amount(PlayerResourceType.CurrencyPremium);
+		WidgetProductIAP iap = widget<WidgetProductIAP>("WidgetProductIAP0", pack);
+		iap.on_purchase_click();
+		Engine.run(30);
+		Assert.Equal(gems, resources.get_amount(PlayerResourceType.CurrencyPremium));
+		Assert.True(popups.is_active<PopupGenericMessage>());
+
+		// Only a test's store takes payment: then the pack's gems come through IAPHelper's success path.
+		GoogleIAB.Store = sku => new GooglePurchase { productId = sku, orderId = "test-order", purchaseToken = "test-token" };
+		popups.get<PopupGenericMessage>().dismiss();
+		Engine.run(30);
+		iap.on_purchase_click();
+		Engine.run(30);
+		Assert.Equal(gems + pack.Amount, resources.get_amount(PlayerResourceType.CurrencyPremium));
+		Assert.True(pack.Amount > 0);
+	}
+}
