@@ -105,3 +105,43 @@ public class ClawShopJobTests : GameTest
 		Assert.True(pack.Amount > 0);
 	}
 }
+
+public class ClawSettingsJobTests : GameTest
+{
+	static void key(KeyCode code) { Input.press_key(code); Engine.run(30); }
+
+	[Fact]
+	public void C21_settings_toggles_are_saved_and_the_back_key_opens_the_quit_popup_which_saves()
+	{
+		// A returning player, past the tutorials (a new player's game is not saved until the first chain is done).
+		foreach (Type t in typeof(TutorialBase).Assembly.GetTypes())
+			if (t.IsSubclassOf(typeof(TutorialBase))) SaveSystem.set_bool(TutorialManager.TUTORIAL_PREFIX_SAVE_KEY + t, true);
+		SaveSystem.save_game_state("GrabToy");
+		start_claw_game();
+		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
+		SoundManager sound = MonoBehaviourSingleton<SoundManager>.Instance;
+
+		PopupSettings settings = popups.get<PopupSettings>();
+		settings.show();
+		Engine.run(30);
+		settings.on_music_click();
+		settings.on_sfx_click();
+		settings.on_notifications_click();
+		settings.on_double_click_grab_click();
+		Assert.True(sound.MuteMusic && sound.MuteSFX && !Main.NotificationsOn && Main.DoubleClickGrab);
+
+		// The back key closes the settings, then from the lobby opens PopupQuit, which saves.
+		key(KeyCode.Escape);
+		Assert.False(popups.is_active<PopupSettings>());
+		key(KeyCode.Escape);
+		Assert.True(popups.is_active<PopupQuit>());
+		SaveSystem.load_game_state("GrabToy");
+		Assert.True(SaveSystem.get_bool("SoundManager::MuteMusic"));
+		Assert.True(SaveSystem.get_bool("SoundManager::MuteSFX"));
+		Assert.False(SaveSystem.get_bool("Main::Notifications", true));
+		Assert.True(SaveSystem.get_bool("Main::DoubleTapGrab"));
+
+		popups.get<PopupQuit>().quit();
+		Assert.True(Engine.QuitRequested);
+	}
+}
