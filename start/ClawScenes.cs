@@ -28,12 +28,9 @@ public static class ClawScenes
 		// The UI: the root (UIManager reads its UIRoot), the UI camera, and the anchors HUD, screens, popups, tutorials and
 		// flyoffs are parented to.
 		GameObject root = Scenes.obj("UI Root", null, "UIRoot");
-		Component uim = Scenes.add(root, "UIManager");
 		Transform ui = Scenes.obj("Camera", root.transform, "Camera", "UICamera").transform;
 		Transform hud = Scenes.obj("HUD", ui).transform, screens = Scenes.obj("Screens", ui).transform, popups = Scenes.obj("Popups", ui).transform;
 		Transform tutorials = Scenes.obj("Tutorials", ui).transform, flyoffs = Scenes.obj("Flyoffs", ui).transform;
-		Scenes.set(uim, "m_hud_root", hud);
-		Scenes.set(uim, "m_loading", Scenes.obj("Loading", ui));
 		Scenes.set(Scenes.add(screens.gameObject, "ScreenManager"), "m_screens_root", screens);
 		Component pm = Scenes.add(popups.gameObject, "PopupManager");
 		Scenes.set(pm, "m_popups_root", popups);
@@ -66,6 +63,12 @@ public static class ClawScenes
 
 		// The managers and their tables.
 		SceneData.build("Scenes/ClawManagers", null);
+
+		// UIManager last: its Start shows the lobby, after the other managers' Starts have subscribed (the project's script
+		// execution order).
+		Component uim = Scenes.add(root, "UIManager");
+		Scenes.set(uim, "m_hud_root", hud);
+		Scenes.set(uim, "m_loading", Scenes.obj("Loading", ui));
 	}
 
 	// m_hud_bottom names HUDBottom, m_flyoff_bin_xp FlyoffBinXP: the class whose name is the field's words, case aside;

@@ -110,16 +110,25 @@ public class ClawSettingsJobTests : GameTest
 {
 	static void key(KeyCode code) { Input.press_key(code); Engine.run(30); }
 
-	[Fact]
-	public void C21_settings_toggles_are_saved_and_the_back_key_opens_the_quit_popup_which_saves()
+	// A returning player's save: past the tutorials (a new player's game is not saved until the first chain is done).
+	public static void returning_player()
 	{
-		// A returning player, past the tutorials (a new player's game is not saved until the first chain is done).
 		foreach (Type t in typeof(TutorialBase).Assembly.GetTypes())
 			if (t.IsSubclassOf(typeof(TutorialBase))) SaveSystem.set_bool(TutorialManager.TUTORIAL_PREFIX_SAVE_KEY + t, true);
 		SaveSystem.save_game_state("GrabToy");
+	}
+
+	[Fact]
+	public void C21_settings_toggles_are_saved_and_the_back_key_opens_the_quit_popup_which_saves()
+	{
+		returning_player();
 		start_claw_game();
 		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
 		SoundManager sound = MonoBehaviourSingleton<SoundManager>.Instance;
+
+		// The back key closes what the login shows (today's reward).
+		for (int i = 0; i < 5 && popups.is_any_active(); i++) key(KeyCode.Escape);
+		Assert.False(popups.is_any_active());
 
 		PopupSettings settings = popups.get<PopupSettings>();
 		settings.show();
@@ -143,5 +152,32 @@ public class ClawSettingsJobTests : GameTest
 
 		popups.get<PopupQuit>().quit();
 		Assert.True(Engine.QuitRequested);
+	}
+}
+
+public class ClawLoginJobTests : GameTest
+{
+	[Fact]
+	public void C16_a_new_date_gives_the_next_login_reward_once()
+	{
+		// Yesterday the player checked in and took the first reward.
+		DateTime today = GameHelperPC2.convert_to_check_in_date(DateTime.UtcNow);
+		SaveSystem.set_date("LoginRewardManager::LastCheckInDate", today.AddDays(-1));
+		SaveSystem.set_bool("LoginRewardManager::Slot[0]::IsComplete", true);
+		ClawSettingsJobTests.returning_player();
+		start_claw_game();
+		LoginRewardManager login = MonoBehaviourSingleton<LoginRewardManager>.Instance;
+		PlayerResourceManager resources = MonoBehaviourSingleton<PlayerResourceManager>.Instance;
+
+		Assert.True(login.LoginRewardSlots[1].IsComplete);
+		Assert.False(login.LoginRewardSlots[2].IsComplete);
+		Assert.Equal(today, login.LastCheckInDate);
+		Assert.True(MonoBehaviourSingleton<PopupManager>.Instance.is_active<PopupLoginReward>());
+
+		// The same date again gives nothing more.
+		int coins = resources.get_amount(PlayerResourceType.CurrencyLimited);
+		login.on_login_listener();
+		Assert.False(login.LoginRewardSlots[2].IsComplete);
+		Assert.Equal(coins, resources.get_amount(PlayerResourceType.CurrencyLimited));
 	}
 }

@@ -59,7 +59,8 @@ public abstract class GameTest : IDisposable
 					Delegate handlers = (Delegate)field.GetValue(null);
 					if (handlers == null) continue;
 					foreach (Delegate handler in handlers.GetInvocationList())
-						if (handler.Target is UnityEngine.Object) handlers = Delegate.Remove(handlers, handler);
+						if (handler.Target is UnityEngine.Object || (handler.Target == null && typeof(UnityEngine.Object).IsAssignableFrom(handler.Method.DeclaringType)))
+							handlers = Delegate.Remove(handlers, handler);
 					field.SetValue(null, handlers);
 				}
 			}
