@@ -181,3 +181,31 @@ public class ClawLoginJobTests : GameTest
 		Assert.Equal(coins, resources.get_amount(PlayerResourceType.CurrencyLimited));
 	}
 }
+
+public class ClawFreeCoinsJobTests : GameTest
+{
+	[Fact]
+	public void C17_free_coins_are_collected_when_the_timer_allows_and_refused_before()
+	{
+		ClawSettingsJobTests.returning_player();
+		start_claw_game();
+		for (int i = 0; i < 5 && MonoBehaviourSingleton<PopupManager>.Instance.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+		PlayerResourceManager resources = MonoBehaviourSingleton<PlayerResourceManager>.Instance;
+		PlayerResourceCurrencyLimited coins = PlayerResourceCurrencyLimited.Instance;
+		WidgetCollect widget = MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMachines>().WidgetCollect;
+
+		// No timer runs yet: the bonus is ready.
+		Assert.True(coins.CanCollect && coins.CollectAmount > 0);
+		int before = resources.get_amount(PlayerResourceType.CurrencyLimited);
+		widget.collect();
+		Engine.run(30);
+		Assert.Equal(before + coins.CollectAmount, resources.get_amount(PlayerResourceType.CurrencyLimited));
+
+		// Now its timer runs: a second collect is refused.
+		Assert.True(coins.TimeRemaining.TotalSeconds > 0);
+		before = resources.get_amount(PlayerResourceType.CurrencyLimited);
+		widget.collect();
+		Engine.run(30);
+		Assert.Equal(before, resources.get_amount(PlayerResourceType.CurrencyLimited));
+	}
+}
