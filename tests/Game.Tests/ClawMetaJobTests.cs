@@ -209,3 +209,46 @@ public class ClawFreeCoinsJobTests : GameTest
 		Assert.Equal(before, resources.get_amount(PlayerResourceType.CurrencyLimited));
 	}
 }
+
+public class ClawMissionJobTests : GameTest
+{
+	[Fact]
+	public void C15_mission_slots_fill_at_their_level_a_grab_advances_the_objective_and_a_skip_costs_gems()
+	{
+		ClawSettingsJobTests.returning_player();
+		start_claw_game();
+		MissionManager missions = MonoBehaviourSingleton<MissionManager>.Instance;
+		PlayerResourceManager resources = MonoBehaviourSingleton<PlayerResourceManager>.Instance;
+		Assert.True(missions.SystemLocked);
+		Assert.All(missions.Slots, s => Assert.Null(s.Mission));
+
+		// Reaching the unlock level fills the open slots from the repeatable generator.
+		while (MonoBehaviourSingleton<Player>.Instance.Level < missions.SystemUnlockLevel)
+			resources.add_amount(PlayerResourceType.XP, 100, PlayerResourceSource.Grab);
+		Engine.run(10);
+		Mission mission = missions.Slots[0].Mission;
+		Assert.NotNull(mission);
+		Assert.Equal("Repeatable", mission.UniqueGeneratorID);
+		Assert.Null(missions.Slots[2].Mission);
+
+		// A prize grabbed advances its objective.
+		LootPrize prize = MonoBehaviourSingleton<PrizeManager>.Instance.GetComponentsInChildren<LootPrize>()[0];
+		float progress = mission.Objective.Progress;
+		prize.on_acquisition(AcquisitionType.ClawGrab);
+		Assert.True(mission.Objective.Progress > progress);
+
+		// A skip costs its gems and completes the objective; the reward is then collected and the slot refilled.
+		int gems = resources.get_amount(PlayerResourceType.CurrencyPremium);
+		int cost = mission.Objective.SkipCost.ChangeAmount;
+		Assert.True(cost > 0);
+		mission.Objective.skip(false);
+		Engine.run(10);
+		Assert.Equal(1f, mission.Objective.Progress);
+		Assert.Equal(gems - cost, resources.get_amount(PlayerResourceType.CurrencyPremium));
+		int coins = resources.get_amount(PlayerResourceType.CurrencyLimited);
+		mission.consume_rewards();
+		Assert.True(resources.get_amount(PlayerResourceType.CurrencyLimited) > coins);
+		Assert.NotNull(missions.Slots[0].Mission);
+		Assert.NotSame(mission, missions.Slots[0].Mission);
+	}
+}
