@@ -164,7 +164,7 @@ public class FlyoffManager : MonoBehaviourSingleton<FlyoffManager>
 
     private T register_flyoff<T>() where T:FlyoffBase
     {
-        T flyoff = UIPrefabReferences.instantiate<T>();
+        T flyoff = UIPrefabReferences.instantiate<T>(false);
         GameHelper.add_child_to_parent(flyoff.transform, m_panel_transforms[flyoff.Depth]);
         NGUITools.SetActive(flyoff.gameObject, false);
         on_flyoff_dimsiss_listener(flyoff);
@@ -222,7 +222,7 @@ public class FlyoffManager : MonoBehaviourSingleton<FlyoffManager>
 
         if (flyoff == null)
         {
-            flyoff = UIPrefabReferences.instantiate<T>();
+            flyoff = UIPrefabReferences.instantiate<T>(false);
             GameHelper.add_child_to_parent(flyoff.transform, m_panel_transforms[flyoff.Depth]);
         }
 

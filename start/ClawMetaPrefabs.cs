@@ -13,11 +13,30 @@ public static class ClawMetaPrefabs
 			Scenes.set(popup, "m_tween_" + toggle, part<TweenAlpha>(settings, toggle));
 		Resources.add("PopupSettings", settings);
 
+		// PopupLoginReward: a reward icon per login slot, each with its completion mark.
+		GameObject login = Resources.make_prefab("PopupLoginReward", Resources.find_component_type("PopupLoginReward"));
+		for (int i = 0; i < 5; i++)
+		{
+			GameObject icon = Resources.make_prefab("WidgetRewardIcon" + i, Resources.find_component_type("WidgetRewardIcon"));
+			icon.transform.SetParent(login.transform, false);
+			Resources.make_prefab("WidgetComplete", Resources.find_component_type("WidgetComplete")).transform.SetParent(icon.transform, false);
+		}
+		Resources.add("PopupLoginReward", login);
+
 		// The lobby's free-coin widget: its ready and no-connection displays play their Animation.
 		GameObject lobby = Resources.Load<GameObject>("ScreenMachines");
 		object collect = field(lobby.GetComponent("ScreenMachines"), "m_widget_collect");
 		foreach (string display in new[] { "m_display_ready", "m_display_no_connection" })
 			((GameObject)field(collect, display)).AddComponent<Animation>();
+		// Its scroll view carries the UIPanel and a grid of machine widgets, as ScreenScrollView fetches them.
+		UIScrollView view = (UIScrollView)field(lobby.GetComponent("ScreenMachines"), "m_scroll_view");
+		view.gameObject.AddComponent<UIPanel>();
+		GameObject grid = Resources.make_prefab("Grid", null);
+		grid.transform.SetParent(view.transform, false);
+		grid.AddComponent<UIGrid>();
+		grid.AddComponent<UICenterOnChild>();
+		for (int i = 0; i < 3; i++)
+			Resources.make_prefab("WidgetMachine" + i, Resources.find_component_type("WidgetMachine")).transform.SetParent(grid.transform, false);
 	}
 
 	static object field(object o, string name)

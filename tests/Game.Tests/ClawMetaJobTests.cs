@@ -8,6 +8,17 @@ using UnityEngine;
 using Xunit;
 
 // The claw game's meta jobs (C15 to C26), from the start as the program joins them.
+static class Saves
+{
+	// A returning player's save: past the tutorials (a new player's game is not saved until the first chain is done).
+	public static void returning_player()
+	{
+		foreach (Type t in typeof(TutorialBase).Assembly.GetTypes())
+			if (t.IsSubclassOf(typeof(TutorialBase))) SaveSystem.set_bool(TutorialManager.TUTORIAL_PREFIX_SAVE_KEY + t, true);
+		SaveSystem.save_game_state("GrabToy");
+	}
+}
+
 public class ClawMetaJobTests : GameTest
 {
 	public override void Dispose()
@@ -110,18 +121,10 @@ public class ClawSettingsJobTests : GameTest
 {
 	static void key(KeyCode code) { Input.press_key(code); Engine.run(30); }
 
-	// A returning player's save: past the tutorials (a new player's game is not saved until the first chain is done).
-	public static void returning_player()
-	{
-		foreach (Type t in typeof(TutorialBase).Assembly.GetTypes())
-			if (t.IsSubclassOf(typeof(TutorialBase))) SaveSystem.set_bool(TutorialManager.TUTORIAL_PREFIX_SAVE_KEY + t, true);
-		SaveSystem.save_game_state("GrabToy");
-	}
-
 	[Fact]
 	public void C21_settings_toggles_are_saved_and_the_back_key_opens_the_quit_popup_which_saves()
 	{
-		returning_player();
+		Saves.returning_player();
 		start_claw_game();
 		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
 		SoundManager sound = MonoBehaviourSingleton<SoundManager>.Instance;
@@ -164,7 +167,7 @@ public class ClawLoginJobTests : GameTest
 		DateTime today = GameHelperPC2.convert_to_check_in_date(DateTime.UtcNow);
 		SaveSystem.set_date("LoginRewardManager::LastCheckInDate", today.AddDays(-1));
 		SaveSystem.set_bool("LoginRewardManager::Slot[0]::IsComplete", true);
-		ClawSettingsJobTests.returning_player();
+		Saves.returning_player();
 		start_claw_game();
 		LoginRewardManager login = MonoBehaviourSingleton<LoginRewardManager>.Instance;
 		PlayerResourceManager resources = MonoBehaviourSingleton<PlayerResourceManager>.Instance;
@@ -187,7 +190,7 @@ public class ClawFreeCoinsJobTests : GameTest
 	[Fact]
 	public void C17_free_coins_are_collected_when_the_timer_allows_and_refused_before()
 	{
-		ClawSettingsJobTests.returning_player();
+		Saves.returning_player();
 		start_claw_game();
 		for (int i = 0; i < 5 && MonoBehaviourSingleton<PopupManager>.Instance.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
 		PlayerResourceManager resources = MonoBehaviourSingleton<PlayerResourceManager>.Instance;
@@ -215,7 +218,7 @@ public class ClawMissionJobTests : GameTest
 	[Fact]
 	public void C15_mission_slots_fill_at_their_level_a_grab_advances_the_objective_and_a_skip_costs_gems()
 	{
-		ClawSettingsJobTests.returning_player();
+		Saves.returning_player();
 		start_claw_game();
 		MissionManager missions = MonoBehaviourSingleton<MissionManager>.Instance;
 		PlayerResourceManager resources = MonoBehaviourSingleton<PlayerResourceManager>.Instance;
@@ -250,5 +253,34 @@ public class ClawMissionJobTests : GameTest
 		Assert.True(resources.get_amount(PlayerResourceType.CurrencyLimited) > coins);
 		Assert.NotNull(missions.Slots[0].Mission);
 		Assert.NotSame(mission, missions.Slots[0].Mission);
+	}
+}
+
+public class ClawTutorialJobTests : GameTest
+{
+	[Fact]
+	public void C24_the_first_tutorial_chain_runs_from_a_fresh_start()
+	{
+		start_claw_game();
+		TutorialManager tutorials = MonoBehaviourSingleton<TutorialManager>.Instance;
+		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
+		Engine.run(30);
+		Assert.False(Main.IsSavingEnabled);
+
+		// The first login reward shows first; once it is closed, the free-coin tutorial points at the widget.
+		Assert.True(popups.is_active<PopupLoginReward>());
+		popups.get<PopupLoginReward>().dismiss();
+		Engine.run(30);
+		Assert.True(tutorials.is_active<TutorialScreenMachine01>());
+
+		// Collecting the coins closes it, and the play tutorial follows; its play button starts the first machine.
+		MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMachines>().WidgetCollect.collect();
+		Engine.run(150);
+		Assert.True(tutorials.has_completed_tutorial<TutorialScreenMachine01>());
+		Assert.True(tutorials.is_active<TutorialScreenMachine00>());
+		UnityEngine.Object.FindObjectOfType<TutorialScreenMachine00>().on_play_click();
+		Engine.run(150);
+		Assert.True(tutorials.has_completed_tutorial<TutorialScreenMachine00>());
+		Assert.False(MonoBehaviourSingleton<ScreenManager>.Instance.is_active<ScreenMachines>());
 	}
 }
