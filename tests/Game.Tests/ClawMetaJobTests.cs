@@ -261,6 +261,7 @@ public class ClawTutorialJobTests : GameTest
 	[Fact]
 	public void C24_the_first_tutorial_chain_runs_from_a_fresh_start()
 	{
+		PopupLevelUp.Pending = false; // a static flag an earlier run in this process may have left set
 		start_claw_game();
 		TutorialManager tutorials = MonoBehaviourSingleton<TutorialManager>.Instance;
 		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;

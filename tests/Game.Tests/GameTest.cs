@@ -60,7 +60,7 @@ public abstract class GameTest : IDisposable
 					Delegate handlers = (Delegate)field.GetValue(null);
 					if (handlers == null) continue;
 					foreach (Delegate handler in handlers.GetInvocationList())
-						if (handler.Target is UnityEngine.Object || assembly == typeof(Player).Assembly) handlers = Delegate.Remove(handlers, handler);
+						if (handler.Target is UnityEngine.Object || assembly == typeof(Player).Assembly || (handler.Target != null && handler.Target.GetType().Assembly == typeof(Player).Assembly)) handlers = Delegate.Remove(handlers, handler);
 					field.SetValue(null, handlers);
 				}
 			}
