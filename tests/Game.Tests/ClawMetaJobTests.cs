@@ -285,3 +285,35 @@ public class ClawTutorialJobTests : GameTest
 		Assert.False(MonoBehaviourSingleton<ScreenManager>.Instance.is_active<ScreenMachines>());
 	}
 }
+
+public class ClawSoundJobTests : GameTest
+{
+	[Fact]
+	public void C25_music_follows_the_screens_and_the_mute_settings_are_kept()
+	{
+		Saves.returning_player();
+		start_claw_game();
+		SoundManager sound = MonoBehaviourSingleton<SoundManager>.Instance;
+		ScreenManager screens = MonoBehaviourSingleton<ScreenManager>.Instance;
+		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
+		for (int i = 0; i < 5 && popups.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+
+		// The lobby pauses the music; leaving it plays the machine music.
+		Assert.NotEqual(MusicState.Playing, sound.MusicState);
+		screens.get<ScreenMachines>().dismiss();
+		Engine.run(90);
+		Assert.Equal(MusicState.Playing, sound.MusicState);
+
+		// Muting from the settings is kept in the save.
+		popups.get<PopupSettings>().show();
+		Engine.run(30);
+		popups.get<PopupSettings>().on_music_click();
+		popups.get<PopupSettings>().on_sfx_click();
+		Assert.True(sound.MuteMusic && sound.MuteSFX);
+		sound.save();
+		sound.MuteMusic = false;
+		sound.MuteSFX = false;
+		sound.load();
+		Assert.True(sound.MuteMusic && sound.MuteSFX);
+	}
+}
