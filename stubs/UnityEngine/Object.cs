@@ -89,7 +89,11 @@ namespace UnityEngine
 				if (type.IsAssignableFrom(typeof(GameObject))) found.Add(go);
 				foreach (Component c in go.m_components) if (type.IsInstanceOfType(c)) found.Add(c);
 			}
-			return found.ToArray();
+			// As in Unity, the array is of the type asked for (callers cast it: `as GameObject[]`).
+			if (!typeof(Object).IsAssignableFrom(type)) return found.ToArray();
+			Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(typed);
+			return typed;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 	}

@@ -317,3 +317,23 @@ public class ClawSoundJobTests : GameTest
 		Assert.True(sound.MuteMusic && sound.MuteSFX);
 	}
 }
+
+public class ClawDebugJobTests : GameTest
+{
+	[Fact]
+	public void C26_the_debug_data_wipe_deletes_the_save_and_the_prefs_and_quits()
+	{
+		Saves.returning_player();
+		start_claw_game();
+		PlayerPrefs.SetInt("wipe-check", 1);
+		Assert.True(SaveSystem.has_key(TutorialManager.TUTORIAL_PREFIX_SAVE_KEY + "TutorialToastPrizeLine01"));
+
+		// What the debug menu's "Delete Data & Quit" does.
+		new GameObject().AddComponent<DebugDataWipe>();
+		for (int i = 0; i < 30 && !Engine.QuitRequested; i++) Engine.frame();
+		Assert.True(Engine.QuitRequested);
+		Assert.False(PlayerPrefs.HasKey("wipe-check"));
+		SaveSystem.load_game_state("GrabToy");
+		Assert.False(SaveSystem.has_key(TutorialManager.TUTORIAL_PREFIX_SAVE_KEY + "TutorialToastPrizeLine01"));
+	}
+}
