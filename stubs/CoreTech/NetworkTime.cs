@@ -7,8 +7,14 @@ public static class NetworkTime
 	private static DateTime s_login_date;
 	private static float s_login_realtime;
 
-	/// Raised when the login date is set.
-	public static event Action<DateTime> OnLoginDateSetEvent;
+	private static Action<DateTime> s_login_date_set;
+
+	/// Raised when the login date is set; a listener added once it is known is told it on the next frame.
+	public static event Action<DateTime> OnLoginDateSetEvent
+	{
+		add { s_login_date_set += value; if (s_login_date != default(DateTime)) SdkCallbacks.post(() => value(s_login_date)); }
+		remove { s_login_date_set -= value; }
+	}
 
 	public static bool IsLoginDateSet { get { NetworkStateManager.ensure(); return s_login_date != default(DateTime); } }
 
@@ -33,6 +39,6 @@ public static class NetworkTime
 		if (s_login_date != default(DateTime)) return;
 		s_login_date = DateTime.UtcNow;
 		s_login_realtime = Time.realtimeSinceStartup;
-		if (OnLoginDateSetEvent != null) OnLoginDateSetEvent(s_login_date);
+		if (s_login_date_set != null) s_login_date_set(s_login_date);
 	}
 }

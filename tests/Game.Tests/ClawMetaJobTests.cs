@@ -337,3 +337,25 @@ public class ClawDebugJobTests : GameTest
 		Assert.False(SaveSystem.has_key(TutorialManager.TUTORIAL_PREFIX_SAVE_KEY + "TutorialToastPrizeLine01"));
 	}
 }
+
+public class ClawSaleJobTests : GameTest
+{
+	[Fact]
+	public void C18_the_gem_sale_starts_when_its_conditions_hold_and_its_popup_shows()
+	{
+		// A returning player who has made the grabs the sale waits for.
+		SaveSystem.set_int("SaleCurrencyPremium::SaleActivationGrabCount", 0);
+		Saves.returning_player();
+		List<string> shown = new List<string>();
+		PopupBase.on_popup_show_event += p => shown.Add(p.GetType().Name);
+		start_claw_game();
+		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
+		for (int i = 0; i < 5 && popups.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+
+		Assert.True(IAPHelper.IsSaleActive);
+		ProductIAPCurrencyPremium pack = MonoBehaviourSingleton<ProductManager>.Instance.get_product(ProductIAPCurrencyPremium.Variant.One);
+		Assert.True(pack.IsOnSale);
+		Assert.Equal("CurrencyPremiumSaleOne", pack.Offer.Name);
+		Assert.Contains("PopupSaleCurrencyPremium", shown);
+	}
+}
