@@ -16,8 +16,16 @@ public abstract class GameTest : IDisposable
 		SaveDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(SaveDir);
 		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", SaveDir);
+		new_process();
+	}
+
+	// The process starts (again) on the save folder: no machine is set up, the loading scene has not been shown.
+	protected static void new_process()
+	{
 		Engine.reset();
 		drop_listeners();
+		typeof(Main).GetProperty("IsWorldSetup").SetValue(null, false);
+		typeof(LoadingSceneLogic).GetProperty("LoadingSceneShown").SetValue(null, false);
 		PlayerPrefs.reload();
 		SaveSystem.load_game_state("GrabToy");
 	}
