@@ -23,20 +23,16 @@ public static class ClawMetaPrefabs
 		}
 		Resources.add("PopupLoginReward", login);
 
-		// The lobby's free-coin widget: its ready and no-connection displays play their Animation.
+		// The lobby (as the play scenes build it): its free-coin widget's ready and no-connection displays play their Animation.
 		GameObject lobby = Resources.Load<GameObject>("ScreenMachines");
 		object collect = field(lobby.GetComponent("ScreenMachines"), "m_widget_collect");
 		foreach (string display in new[] { "m_display_ready", "m_display_no_connection" })
 			((GameObject)field(collect, display)).AddComponent<Animation>();
-		// Its scroll view carries the UIPanel and a grid of machine widgets, as ScreenScrollView fetches them.
-		UIScrollView view = (UIScrollView)field(lobby.GetComponent("ScreenMachines"), "m_scroll_view");
-		view.gameObject.AddComponent<UIPanel>();
-		GameObject grid = Resources.make_prefab("Grid", null);
-		grid.transform.SetParent(view.transform, false);
-		grid.AddComponent<UIGrid>();
-		grid.AddComponent<UICenterOnChild>();
-		for (int i = 0; i < 3; i++)
-			Resources.make_prefab("WidgetMachine" + i, Resources.find_component_type("WidgetMachine")).transform.SetParent(grid.transform, false);
+
+		// The toaster's mission toasts (as the play scenes build them): the tweens they play on progress.
+		foreach (Component toast in Resources.Load<GameObject>("Toaster").GetComponentsInChildren(Resources.find_component_type("ToastMission"), true))
+			foreach (string tween in new[] { "m_tween_progress", "m_tween_badge" })
+				if (field(toast, tween) == null) Scenes.set(toast, tween, part<TweenScale>(toast.gameObject, tween));
 	}
 
 	static object field(object o, string name)

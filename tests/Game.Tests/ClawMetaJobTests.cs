@@ -234,7 +234,9 @@ public class ClawMissionJobTests : GameTest
 		Assert.Equal("Repeatable", mission.UniqueGeneratorID);
 		Assert.Null(missions.Slots[2].Mission);
 
-		// A prize grabbed advances its objective.
+		// In the first machine, a prize grabbed advances its objective.
+		UICamera.Tap(UnityEngine.Object.FindObjectsOfType<WidgetMachine>().First(w => w.Machine.MachineType == MachineType.Arcade).TransformPlay.gameObject);
+		Engine.run(90);
 		LootPrize prize = MonoBehaviourSingleton<PrizeManager>.Instance.GetComponentsInChildren<LootPrize>()[0];
 		float progress = mission.Objective.Progress;
 		prize.on_acquisition(AcquisitionType.ClawGrab);
