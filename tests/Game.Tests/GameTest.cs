@@ -51,8 +51,6 @@ public abstract class GameTest : IDisposable
 	// The claw game from its loading scene to the lobby.
 	protected static void start_claw_game()
 	{
-		// The loading scene loads the main scene once a process: a fresh start has not shown it yet.
-		typeof(LoadingSceneLogic).GetProperty("LoadingSceneShown").SetValue(null, false);
 		start_game(Scenes.LOADING, () => Main.Instance != null && Main.Instance.gameObject.activeInHierarchy && Time.frameCount > 60);
 	}
 
