@@ -1,0 +1,363 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The claw game's meta jobs (C15 to C26), from the start as the program joins them.
+static class Saves
+{
+	// A returning player's save: past the tutorials (a new player's game is not saved until the first chain is done).
+	public static void returning_player()
+	{
+		foreach (Type t in typeof(TutorialBase).Assembly.GetTypes())
+			if (t.IsSubclassOf(typeof(TutorialBase))) SaveSystem.set_bool(TutorialManager.TUTORIAL_PREFIX_SAVE_KEY + t, true);
+		SaveSystem.save_game_state("GrabToy");
+	}
+}
+
+public class ClawMetaJobTests : GameTest
+{
+	public override void Dispose()
+	{
+		DataPortal.stop();
+		Environment.SetEnvironmentVariable(DataPortal.URL_SETTING, null);
+		base.Dispose();
+	}
+
+	// Runs frames (letting background calls answer) until the condition holds.
+	static bool run_until(Func<bool> done, int frames = 300)
+	{
+		for (int i = 0; i < frames && !done(); i++) { Engine.frame(); Thread.Sleep(5); }
+		return done();
+	}
+
+	[Fact]
+	public void C23_game_events_reach_the_data_portal_signed_and_its_signed_answer_is_accepted()
+	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		Environment.SetEnvironmentVariable(DataPortal.URL_SETTING, "http://localhost:" + port + "/");
+		DataPortal.start();
+		lock (DataPortal.Packets) DataPortal.Packets.Clear();
+		Singleton<Metrics>.Instance = new Metrics();
+
+		start_claw_game();
+		// The lobby's show is tracked; going to the background sends the buffered events.
+		Engine.broadcast("OnApplicationPause", true);
+		Assert.True(run_until(() => { lock (DataPortal.Packets) return DataPortal.Packets.Any(p => p.Contains("EnterMachineSelectionScreen")); }));
+
+		// The portal's signed answer to a packet is checked and accepted.
+		GCMetricsServerCall.StatusCode status = (GCMetricsServerCall.StatusCode)(-1);
+		GCMetricsServerCall call = new GCMetricsServerCall(7);
+		call.m_call_finished = c => status = ((GCMetricsServerCall)c).Status;
+		Assert.True(call.send_data_to_server("{\"header\":{},\"events_block\":[]}", "advertiser"));
+		Assert.True(run_until(() => (int)status >= 0));
+		Assert.Equal(GCMetricsServerCall.StatusCode.Success, status);
+	}
+}
+
+public class ClawShopJobTests : GameTest
+{
+	public override void Dispose()
+	{
+		GoogleIAB.Store = null;
+		base.Dispose();
+	}
+
+	static T widget<T>(string name, ProductBase product) where T : WidgetProductBase
+	{
+		T w = null;
+		Engine.build(() => w = new GameObject(name).AddComponent<T>());
+		w.populate(product);
+		return w;
+	}
+
+	[Fact]
+	public void C18_boosts_are_bought_with_gems_and_a_real_money_pack_is_granted_only_when_paid()
+	{
+		start_claw_game();
+		PlayerResourceManager resources = MonoBehaviourSingleton<PlayerResourceManager>.Instance;
+		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
+		ProductManager products = MonoBehaviourSingleton<ProductManager>.Instance;
+
+		// A boost for gems: the purchase is confirmed, the gems go and the boost runs.
+		ProductStandardBoost boost = products.get_product(BoostType.FastRope, PlayerResourceType.CurrencyPremium);
+		int gems = resources.get_amount(PlayerResourceType.CurrencyPremium);
+		widget<WidgetProductBoost>("WidgetProductBoost", boost).on_purchase_click();
+		Engine.run(30);
+		Assert.True(popups.is_active<PopupConfirmation>());
+		popups.get<PopupConfirmation>().on_confirm_click();
+		Engine.run(30);
+		Assert.Equal(gems - boost.Price.ChangeAmount, resources.get_amount(PlayerResourceType.CurrencyPremium));
+		Assert.True(MonoBehaviourSingleton<BoostManager>.Instance.get_boost(BoostType.FastRope).IsActive);
+
+		// A gem pack for money: the billing stand-in cancels it; nothing is granted and the player is told.
+		ProductIAPCurrencyPremium pack = products.get_product(ProductIAPCurrencyPremium.Variant.One);
+		gems = resources.get_amount(PlayerResourceType.CurrencyPremium);
+		WidgetProductIAP iap = widget<WidgetProductIAP>("WidgetProductIAP0", pack);
+		iap.on_purchase_click();
+		Engine.run(30);
+		Assert.Equal(gems, resources.get_amount(PlayerResourceType.CurrencyPremium));
+		Assert.True(popups.is_active<PopupGenericMessage>());
+
+		// Only a test's store takes payment: then the pack's gems come through IAPHelper's success path.
+		GoogleIAB.Store = sku => new GooglePurchase { productId = sku, orderId = "test-order", purchaseToken = "test-token" };
+		popups.get<PopupGenericMessage>().dismiss();
+		Engine.run(30);
+		iap.on_purchase_click();
+		Engine.run(30);
+		Assert.Equal(gems + pack.Amount, resources.get_amount(PlayerResourceType.CurrencyPremium));
+		Assert.True(pack.Amount > 0);
+	}
+}
+
+public class ClawSettingsJobTests : GameTest
+{
+	static void key(KeyCode code) { Input.press_key(code); Engine.run(30); }
+
+	[Fact]
+	public void C21_settings_toggles_are_saved_and_the_back_key_opens_the_quit_popup_which_saves()
+	{
+		Saves.returning_player();
+		start_claw_game();
+		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
+		SoundManager sound = MonoBehaviourSingleton<SoundManager>.Instance;
+
+		// The back key closes what the login shows (today's reward).
+		for (int i = 0; i < 5 && popups.is_any_active(); i++) key(KeyCode.Escape);
+		Assert.False(popups.is_any_active());
+
+		PopupSettings settings = popups.get<PopupSettings>();
+		settings.show();
+		Engine.run(30);
+		settings.on_music_click();
+		settings.on_sfx_click();
+		settings.on_notifications_click();
+		settings.on_double_click_grab_click();
+		Assert.True(sound.MuteMusic && sound.MuteSFX && !Main.NotificationsOn && Main.DoubleClickGrab);
+
+		// The back key closes the settings, then from the lobby opens PopupQuit, which saves.
+		key(KeyCode.Escape);
+		Assert.False(popups.is_active<PopupSettings>());
+		key(KeyCode.Escape);
+		Assert.True(popups.is_active<PopupQuit>());
+		SaveSystem.load_game_state("GrabToy");
+		Assert.True(SaveSystem.get_bool("SoundManager::MuteMusic"));
+		Assert.True(SaveSystem.get_bool("SoundManager::MuteSFX"));
+		Assert.False(SaveSystem.get_bool("Main::Notifications", true));
+		Assert.True(SaveSystem.get_bool("Main::DoubleTapGrab"));
+
+		popups.get<PopupQuit>().quit();
+		Assert.True(Engine.QuitRequested);
+	}
+}
+
+public class ClawLoginJobTests : GameTest
+{
+	[Fact]
+	public void C16_a_new_date_gives_the_next_login_reward_once()
+	{
+		// Yesterday the player checked in and took the first reward.
+		DateTime today = GameHelperPC2.convert_to_check_in_date(DateTime.UtcNow);
+		SaveSystem.set_date("LoginRewardManager::LastCheckInDate", today.AddDays(-1));
+		SaveSystem.set_bool("LoginRewardManager::Slot[0]::IsComplete", true);
+		Saves.returning_player();
+		start_claw_game();
+		LoginRewardManager login = MonoBehaviourSingleton<LoginRewardManager>.Instance;
+		PlayerResourceManager resources = MonoBehaviourSingleton<PlayerResourceManager>.Instance;
+
+		Assert.True(login.LoginRewardSlots[1].IsComplete);
+		Assert.False(login.LoginRewardSlots[2].IsComplete);
+		Assert.Equal(today, login.LastCheckInDate);
+		Assert.True(MonoBehaviourSingleton<PopupManager>.Instance.is_active<PopupLoginReward>());
+
+		// The same date again gives nothing more.
+		int coins = resources.get_amount(PlayerResourceType.CurrencyLimited);
+		login.on_login_listener();
+		Assert.False(login.LoginRewardSlots[2].IsComplete);
+		Assert.Equal(coins, resources.get_amount(PlayerResourceType.CurrencyLimited));
+	}
+}
+
+public class ClawFreeCoinsJobTests : GameTest
+{
+	[Fact]
+	public void C17_free_coins_are_collected_when_the_timer_allows_and_refused_before()
+	{
+		Saves.returning_player();
+		start_claw_game();
+		for (int i = 0; i < 5 && MonoBehaviourSingleton<PopupManager>.Instance.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+		PlayerResourceManager resources = MonoBehaviourSingleton<PlayerResourceManager>.Instance;
+		PlayerResourceCurrencyLimited coins = PlayerResourceCurrencyLimited.Instance;
+		WidgetCollect widget = MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMachines>().WidgetCollect;
+
+		// No timer runs yet: the bonus is ready.
+		Assert.True(coins.CanCollect && coins.CollectAmount > 0);
+		int before = resources.get_amount(PlayerResourceType.CurrencyLimited);
+		widget.collect();
+		Engine.run(30);
+		Assert.Equal(before + coins.CollectAmount, resources.get_amount(PlayerResourceType.CurrencyLimited));
+
+		// Now its timer runs: a second collect is refused.
+		Assert.True(coins.TimeRemaining.TotalSeconds > 0);
+		before = resources.get_amount(PlayerResourceType.CurrencyLimited);
+		widget.collect();
+		Engine.run(30);
+		Assert.Equal(before, resources.get_amount(PlayerResourceType.CurrencyLimited));
+	}
+}
+
+public class ClawMissionJobTests : GameTest
+{
+	[Fact]
+	public void C15_mission_slots_fill_at_their_level_a_grab_advances_the_objective_and_a_skip_costs_gems()
+	{
+		Saves.returning_player();
+		start_claw_game();
+		MissionManager missions = MonoBehaviourSingleton<MissionManager>.Instance;
+		PlayerResourceManager resources = MonoBehaviourSingleton<PlayerResourceManager>.Instance;
+		Assert.True(missions.SystemLocked);
+		Assert.All(missions.Slots, s => Assert.Null(s.Mission));
+
+		// Reaching the unlock level fills the open slots from the repeatable generator.
+		while (MonoBehaviourSingleton<Player>.Instance.Level < missions.SystemUnlockLevel)
+			resources.add_amount(PlayerResourceType.XP, 100, PlayerResourceSource.Grab);
+		Engine.run(10);
+		Mission mission = missions.Slots[0].Mission;
+		Assert.NotNull(mission);
+		Assert.Equal("Repeatable", mission.UniqueGeneratorID);
+		Assert.Null(missions.Slots[2].Mission);
+
+		// In the first machine, a prize grabbed advances its objective.
+		UICamera.Tap(UnityEngine.Object.FindObjectsOfType<WidgetMachine>().First(w => w.Machine.MachineType == MachineType.Arcade).TransformPlay.gameObject);
+		Engine.run(90);
+		LootPrize prize = MonoBehaviourSingleton<PrizeManager>.Instance.GetComponentsInChildren<LootPrize>()[0];
+		float progress = mission.Objective.Progress;
+		prize.on_acquisition(AcquisitionType.ClawGrab);
+		Assert.True(mission.Objective.Progress > progress);
+
+		// A skip costs its gems and completes the objective; the reward is then collected and the slot refilled.
+		int gems = resources.get_amount(PlayerResourceType.CurrencyPremium);
+		int cost = mission.Objective.SkipCost.ChangeAmount;
+		Assert.True(cost > 0);
+		mission.Objective.skip(false);
+		Engine.run(10);
+		Assert.Equal(1f, mission.Objective.Progress);
+		Assert.Equal(gems - cost, resources.get_amount(PlayerResourceType.CurrencyPremium));
+		int coins = resources.get_amount(PlayerResourceType.CurrencyLimited);
+		mission.consume_rewards();
+		Assert.True(resources.get_amount(PlayerResourceType.CurrencyLimited) > coins);
+		Assert.NotNull(missions.Slots[0].Mission);
+		Assert.NotSame(mission, missions.Slots[0].Mission);
+	}
+}
+
+public class ClawTutorialJobTests : GameTest
+{
+	[Fact]
+	public void C24_the_first_tutorial_chain_runs_from_a_fresh_start()
+	{
+		PopupLevelUp.Pending = false; // a static flag an earlier run in this process may have left set
+		start_claw_game();
+		TutorialManager tutorials = MonoBehaviourSingleton<TutorialManager>.Instance;
+		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
+		Engine.run(30);
+		Assert.False(Main.IsSavingEnabled);
+
+		// The first login reward shows first; once it is closed, the free-coin tutorial points at the widget.
+		Assert.True(popups.is_active<PopupLoginReward>());
+		popups.get<PopupLoginReward>().dismiss();
+		Engine.run(30);
+		Assert.True(tutorials.is_active<TutorialScreenMachine01>());
+
+		// Collecting the coins closes it, and the play tutorial follows; its play button starts the first machine.
+		MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMachines>().WidgetCollect.collect();
+		Engine.run(150);
+		Assert.True(tutorials.has_completed_tutorial<TutorialScreenMachine01>());
+		Assert.True(tutorials.is_active<TutorialScreenMachine00>());
+		UnityEngine.Object.FindObjectOfType<TutorialScreenMachine00>().on_play_click();
+		Engine.run(150);
+		Assert.True(tutorials.has_completed_tutorial<TutorialScreenMachine00>());
+		Assert.False(MonoBehaviourSingleton<ScreenManager>.Instance.is_active<ScreenMachines>());
+	}
+}
+
+public class ClawSoundJobTests : GameTest
+{
+	[Fact]
+	public void C25_music_follows_the_screens_and_the_mute_settings_are_kept()
+	{
+		Saves.returning_player();
+		start_claw_game();
+		SoundManager sound = MonoBehaviourSingleton<SoundManager>.Instance;
+		ScreenManager screens = MonoBehaviourSingleton<ScreenManager>.Instance;
+		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
+		for (int i = 0; i < 5 && popups.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+
+		// The lobby pauses the music; leaving it plays the machine music.
+		Assert.NotEqual(MusicState.Playing, sound.MusicState);
+		screens.get<ScreenMachines>().dismiss();
+		Engine.run(90);
+		Assert.Equal(MusicState.Playing, sound.MusicState);
+
+		// Muting from the settings is kept in the save.
+		popups.get<PopupSettings>().show();
+		Engine.run(30);
+		popups.get<PopupSettings>().on_music_click();
+		popups.get<PopupSettings>().on_sfx_click();
+		Assert.True(sound.MuteMusic && sound.MuteSFX);
+		sound.save();
+		sound.MuteMusic = false;
+		sound.MuteSFX = false;
+		sound.load();
+		Assert.True(sound.MuteMusic && sound.MuteSFX);
+	}
+}
+
+public class ClawDebugJobTests : GameTest
+{
+	[Fact]
+	public void C26_the_debug_data_wipe_deletes_the_save_and_the_prefs_and_quits()
+	{
+		Saves.returning_player();
+		start_claw_game();
+		PlayerPrefs.SetInt("wipe-check", 1);
+		Assert.True(SaveSystem.has_key(TutorialManager.TUTORIAL_PREFIX_SAVE_KEY + "TutorialToastPrizeLine01"));
+
+		// What the debug menu's "Delete Data & Quit" does.
+		new GameObject().AddComponent<DebugDataWipe>();
+		for (int i = 0; i < 30 && !Engine.QuitRequested; i++) Engine.frame();
+		Assert.True(Engine.QuitRequested);
+		Assert.False(PlayerPrefs.HasKey("wipe-check"));
+		SaveSystem.load_game_state("GrabToy");
+		Assert.False(SaveSystem.has_key(TutorialManager.TUTORIAL_PREFIX_SAVE_KEY + "TutorialToastPrizeLine01"));
+	}
+}
+
+public class ClawSaleJobTests : GameTest
+{
+	[Fact]
+	public void C18_the_gem_sale_starts_when_its_conditions_hold_and_its_popup_shows()
+	{
+		// A returning player who has made the grabs the sale waits for.
+		SaveSystem.set_int("SaleCurrencyPremium::SaleActivationGrabCount", 0);
+		Saves.returning_player();
+		List<string> shown = new List<string>();
+		PopupBase.on_popup_show_event += p => shown.Add(p.GetType().Name);
+		start_claw_game();
+		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
+		for (int i = 0; i < 5 && popups.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+
+		Assert.True(IAPHelper.IsSaleActive);
+		ProductIAPCurrencyPremium pack = MonoBehaviourSingleton<ProductManager>.Instance.get_product(ProductIAPCurrencyPremium.Variant.One);
+		Assert.True(pack.IsOnSale);
+		Assert.Equal("CurrencyPremiumSaleOne", pack.Offer.Name);
+		Assert.Contains("PopupSaleCurrencyPremium", shown);
+	}
+}
