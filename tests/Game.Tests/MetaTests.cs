@@ -381,9 +381,10 @@ public class MetaTests : GameTest
 		}
 	}
 
-	[Fact(Skip = "Waits for an AppIDs asset: with none, the app id the call signs is null and Connect throws")]
+	[Fact]
 	public void server_call_is_signed_and_only_a_signed_answer_for_its_packet_is_taken()
 	{
+		Scenes.register(); // the start's assets, AppIDs among them
 		Environment.SetEnvironmentVariable(DataPortal.URL_SETTING, null);
 		Assert.False(new GCMetricsServerCall(1).send_data_to_server("{}", "advertiser"));
 
