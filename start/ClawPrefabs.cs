@@ -59,7 +59,8 @@ public static class ClawPrefabs
 			((UIButton)field(hud, "HUDBottom", b[0])).onClick.Add(new EventDelegate(bottom, b[1]));
 	}
 
-	// The prize wheel: eight slots on the wheel, and for each machine a layout of coin slots around the gem jackpot.
+	// The prize wheel: eight slots on the wheel, and for each machine a layout of coin slots, one of its prizes (the
+	// widget's name gives the prize's id) and a claw capsule around the gem jackpot.
 	static void prize_wheel()
 	{
 		Type type = Resources.find_component_type("ScreenPrizeWheel");
@@ -69,22 +70,22 @@ public static class ClawPrefabs
 		for (int i = 0; i < 8; i++) Resources.make_prefab("Slot" + i, Resources.find_component_type("SlotPrizeWheel")).transform.SetParent(slots, false);
 		Type layout = type.GetNestedType("Layout");
 		Type theme = Resources.find_component_type("SlotPrizeWheel").GetNestedType("VisualTheme");
-		PrizeWheelSlotType[] kinds = { PrizeWheelSlotType.CurrencyLimited00, PrizeWheelSlotType.CurrencyLimited01, PrizeWheelSlotType.CurrencyLimited02, PrizeWheelSlotType.CurrencyPremium };
-		Array themes = Array.CreateInstance(theme, kinds.Length);
-		for (int i = 0; i < kinds.Length; i++)
-		{
-			object t = Activator.CreateInstance(theme, true);
-			Scenes.set(t, "m_slot_type", kinds[i]);
-			Scenes.set(t, "m_widget_id", Scenes.resource_id("Widgets/" + kinds[i] + "/WidgetIcon2D"));
-			themes.SetValue(t, i);
-		}
+		PrizeWheelSlotType[] kinds = { PrizeWheelSlotType.CurrencyLimited00, PrizeWheelSlotType.CurrencyLimited01, PrizeWheelSlotType.CurrencyLimited02, PrizeWheelSlotType.CurrencyPremium, PrizeWheelSlotType.PrizeOne, PrizeWheelSlotType.Claw };
 		System.Collections.IList layouts = (System.Collections.IList)Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(layout));
 		foreach (MachineType machine in Enum.GetValues(typeof(MachineType)))
 		{
 			if (machine == MachineType.Invalid) continue;
+			Array themes = Array.CreateInstance(theme, kinds.Length);
+			for (int i = 0; i < kinds.Length; i++)
+			{
+				object t = Activator.CreateInstance(theme, true);
+				Scenes.set(t, "m_slot_type", kinds[i]);
+				Scenes.set(t, "m_widget_id", Scenes.resource_id("Widgets/" + kinds[i] + "/" + (kinds[i] == PrizeWheelSlotType.PrizeOne ? machine + "LineA01Widget" : "WidgetIcon2D")));
+				themes.SetValue(t, i);
+			}
 			object l = Activator.CreateInstance(layout);
 			Scenes.set(l, "m_slot_themes", themes);
-			Scenes.set(l, "m_slot_types", new[] { kinds[0], kinds[1], kinds[0], kinds[2], kinds[0], kinds[1], kinds[0], kinds[3] });
+			Scenes.set(l, "m_slot_types", new[] { kinds[0], kinds[1], kinds[4], kinds[2], kinds[0], kinds[1], kinds[5], kinds[3] });
 			layouts.Add(l);
 		}
 		Scenes.set(screen, "m_layouts", layouts);
@@ -114,6 +115,23 @@ public static class ClawPrefabs
 		fade.transform.SetParent(jackpot.transform, false);
 		Scenes.set(jackpot.GetComponent(Resources.find_component_type("WidgetJackpot")), "m_tweens_show", new UITweener[] { fade.AddComponent<TweenAlpha>() });
 		Resources.add("ScreenPrizeWheel", wheel);
+		// The wheel's popup slams its prize in with a choreography per rarity and flips it over; a claw shows on its claw display.
+		GameObject popup = Resources.make_prefab("PopupPrizeWheel", Resources.find_component_type("PopupPrizeWheel"));
+		Component shown = popup.GetComponent(Resources.find_component_type("PopupPrizeWheel"));
+		GameObject slam = new GameObject("Slam");
+		slam.transform.SetParent(popup.transform, false);
+		Scenes.set(shown, "m_tween_slam", slam.AddComponent<TweenScale>());
+		Scenes.set(shown, "m_tween_flip", slam.AddComponent<TweenRotation>());
+		for (int i = 1; i <= 5; i++)
+		{
+			GameObject star = Resources.make_prefab("Rarity" + i, typeof(Choreography));
+			star.transform.SetParent(slam.transform, false);
+			Scenes.set(star.GetComponentInChildren<BezierPath>(true), "m_points", new[] { Vector3.zero, new Vector3(0f, 0.5f, 0f), Vector3.up });
+		}
+		GameObject display = new GameObject("WidgetClawDisplay");
+		display.transform.SetParent(popup.transform, false);
+		Placeholders.fill(display.AddComponent(Resources.find_component_type("WidgetClawDisplay")), 1);
+		Resources.add("PopupPrizeWheel", popup);
 	}
 
 	static void rarity(Component rarity)

@@ -159,7 +159,7 @@ public class ClawScreenJobTests : GameTest
 	}
 
 	// C11: the HUD's wheel button shows the prize wheel; a spin takes the free spin, else the gems it costs, and pays the
-	// slot it lands on; the gem slot is the jackpot.
+	// slot it lands on; the gem slot is the jackpot, a prize or claw slot shows its popup; a long enough swipe spins too.
 	[Fact]
 	public void the_prize_wheel_spins_for_a_free_spin_or_gems_and_pays_its_slot()
 	{
@@ -172,13 +172,14 @@ public class ClawScreenJobTests : GameTest
 		Assert.True(ScreenManager.Instance.is_active<ScreenPrizeWheel>());
 		int coins = Res.get_amount(PlayerResourceType.CurrencyLimited), gems = Res.get_amount(PlayerResourceType.CurrencyPremium);
 		Assert.Equal(1, Res.get_amount(PlayerResourceType.PrizeWheelSpin));
+		PrizeWheelLogic logic = PrizeWheelLogic.Instance;
+		logic.ForcedSlotType = PrizeWheelSlotType.CurrencyLimited00;
 		UICamera.Tap(wheel.GetComponentInChildren<WidgetPrizeWheelInfo>().TransformButtonSpin.gameObject);
 		Engine.run(300);
 		Assert.Equal(0, Res.get_amount(PlayerResourceType.PrizeWheelSpin));
 		Assert.True(Res.get_amount(PlayerResourceType.CurrencyLimited) > coins || Res.get_amount(PlayerResourceType.CurrencyPremium) > gems);
 
 		// No free spin left: the next spin costs gems; this one lands on the jackpot, which pays its pot and starts anew.
-		PrizeWheelLogic logic = PrizeWheelLogic.Instance;
 		Res.add_amount(PlayerResourceType.CurrencyPremium, logic.CostPerSpin, PlayerResourceSource.Tutorial);
 		gems = Res.get_amount(PlayerResourceType.CurrencyPremium);
 		int jackpot = logic.JackpotValue;
@@ -188,6 +189,37 @@ public class ClawScreenJobTests : GameTest
 		Assert.Equal(gems - logic.CostPerSpin + jackpot, Res.get_amount(PlayerResourceType.CurrencyPremium));
 		Assert.True(wheel.GetComponentInChildren<WidgetJackpot>().gameObject.activeSelf);
 		Assert.Equal(ABVariables.PRIZE_WHEEL_JACKPOT_BASE.Value, logic.JackpotValue);
+
+		// A prize slot grants the prize its widget names, shown in the wheel's popup; a claw slot's capsule grants a claw.
+		LootPrize prize = PrizeManager.Instance.get_prize("ArcadeLineA01");
+		int count = prize.PrizeCount, claws = ClawInventory.Instance.Claws.Count;
+		foreach (PrizeWheelSlotType slot in new[] { PrizeWheelSlotType.PrizeOne, PrizeWheelSlotType.Claw })
+		{
+			Res.add_amount(PlayerResourceType.CurrencyPremium, logic.CostPerSpin, PlayerResourceSource.Tutorial);
+			logic.ForcedSlotType = slot;
+			wheel.on_spin_click();
+			Engine.run(300);
+			Assert.True(PopupManager.Instance.is_active<PopupPrizeWheel>());
+			PopupManager.Instance.get<PopupPrizeWheel>().on_spin_click();
+			Engine.run(30);
+		}
+		Assert.Equal(count + 1, prize.PrizeCount);
+		Assert.Equal(claws + 1, ClawInventory.Instance.Claws.Count);
+
+		// A swipe that turns the wheel a quarter round or more spins it, from where the touch began on its input collider.
+		Res.add_amount(PlayerResourceType.CurrencyPremium, logic.CostPerSpin, PlayerResourceSource.Tutorial);
+		logic.ForcedSlotType = PrizeWheelSlotType.CurrencyLimited00;
+		coins = Res.get_amount(PlayerResourceType.CurrencyLimited);
+		UICamera.hoveredObject = ((Collider)typeof(ScreenPrizeWheel).GetField("m_input_collider", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(wheel)).gameObject;
+		Vector3 centre = UICamera.mainCamera.WorldToScreenPoint(wheel.GetComponentInChildren<SlotPrizeWheel>().transform.parent.position);
+		for (int i = 0; i <= 6; i++)
+		{
+			float angle = i * 30f * Mathf.Deg2Rad;
+			Input.add_touch(new Touch { phase = i == 0 ? TouchPhase.Began : i == 6 ? TouchPhase.Ended : TouchPhase.Moved, position = new Vector2(centre.x, centre.y) + 100f * new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) });
+			Engine.run(1);
+		}
+		Engine.run(300);
+		Assert.True(Res.get_amount(PlayerResourceType.CurrencyLimited) > coins);
 	}
 
 	// C13: a mystery capsule sent into the bin grants nothing at once; its popup offers the reward, which a request grants.
