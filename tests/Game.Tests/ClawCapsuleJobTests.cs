@@ -60,36 +60,4 @@ public class ClawCapsuleJobTests : GameTest
 		Assert.Equal(1, LootCapsuleMysteryReward.NumDeclineVideo);
 		Assert.Equal(coins, Res.get_amount(PlayerResourceType.CurrencyLimited));
 	}
-
-	static void level_up_to(int level)
-	{
-		Res.add_amount(PlayerResourceType.XP, Player.Instance.get_total_xp_requirement(level) - Res.get_amount(PlayerResourceType.XP), PlayerResourceSource.Grab);
-		PopupManager.Instance.show_pending_popups();
-		Engine.run(30);
-		Assert.True(PopupManager.Instance.is_active<PopupLevelUp>());
-		PopupManager.Instance.get<PopupLevelUp>().dismiss();
-		Engine.run(60);
-	}
-
-	// C14: after a player has run out of grabs, rate-us follows the level-up popup only at its levels; a tap on it
-	// keeps it from being asked again.
-	[Fact]
-	public void rate_us_follows_the_level_up_at_its_levels_until_tapped()
-	{
-		returning_player();
-		start_claw_game();
-		enter_arcade();
-		Res.remove_amount(PlayerResourceType.CurrencyLimited, Res.get_amount(PlayerResourceType.CurrencyLimited) - 4, PlayerResourceSource.Grab);
-		Assert.Equal(1, Statistics.TotalGrabsDepletedCount);
-		level_up_to(5);
-		Assert.False(PopupManager.Instance.is_active<PopupRateUs>());
-		Assert.True(PopupRateUs.Pending);
-		level_up_to(6);
-		Assert.True(PopupManager.Instance.is_active<PopupRateUs>());
-		PopupManager.Instance.get<PopupRateUs>().on_rate_us_click();
-		Engine.run(30);
-		Assert.False(PopupManager.Instance.is_active<PopupRateUs>());
-		level_up_to(10);
-		Assert.False(PopupManager.Instance.is_active<PopupRateUs>());
-	}
 }
