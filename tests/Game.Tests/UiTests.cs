@@ -16,7 +16,6 @@ public class UiTests : GameTest
 
 	public UiTests()
 	{
-		clear_static_events();
 		Application.logMessageReceived += on_log;
 	}
 
@@ -24,24 +23,11 @@ public class UiTests : GameTest
 	{
 		Application.logMessageReceived -= on_log;
 		base.Dispose();
-		clear_static_events();
 	}
 
 	void on_log(string message, string stack, LogType type)
 	{
 		if (type == LogType.Exception || type == LogType.Error) m_errors.Add(message);
-	}
-
-	// A fresh process starts with no listeners on the game's static events: beside the objects' handlers that GameTest
-	// drops, this also drops the static ones (the tutorials register static handlers that wait for screens and popups).
-	static void clear_static_events()
-	{
-		foreach (Type t in typeof(UIBase).Assembly.GetTypes().Where(x => !x.ContainsGenericParameters))
-			foreach (EventInfo e in t.GetEvents(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				FieldInfo f = t.GetField(e.Name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (f != null) f.SetValue(null, null);
-			}
 	}
 
 	// The UI's managers as the main scene holds them. Each prefab reference names the blank prefab of its class.
