@@ -42,6 +42,10 @@ public class AdSystem : MonoBehaviour {
 
   private AdSystemProfile m_profile;
 
+  // The video being shown: its provider and placement, for the reward the provider reports.
+  private string m_incentivized_provider;
+  private string m_incentivized_placement;
+
   private IEnumerator ad_system_busy_waiter () {
     m_ad_system_busy = true;
     yield return new WaitForSeconds(m_ad_system_busy_timeout);
@@ -117,6 +121,8 @@ public class AdSystem : MonoBehaviour {
       foreach (AdWrapperBase sdk in AdSystemConfig.AdSDKs) {
         if (sdk.get_identity() == provider.m_provider && (type == AdMediation.ServiceType.Incentivized ? sdk is IIncentivized : sdk is IInterstitial)) {
           if (type == AdMediation.ServiceType.Incentivized) {
+            m_incentivized_provider = provider.m_provider;
+            m_incentivized_placement = placement_alias;
             ((IIncentivized)sdk).show(provider.m_placement_id);
           } else {
             ((IInterstitial)sdk).show(provider.m_placement_id);
@@ -130,6 +136,26 @@ public class AdSystem : MonoBehaviour {
       }
     }
     return (false);
+  }
+
+  // The ad plugins' answers, sent to this object by name (AD_SYSTEM_MANAGER_NAME) on a later frame.
+  private void on_interstitial_displayed (string placement_id) {
+    if (OnInterstitialDisplayedEvent != null) {
+      OnInterstitialDisplayedEvent();
+    }
+  }
+
+  private void on_interstitial_dismissed (string placement_id) {
+    if (OnInterstitialDismissedEvent != null) {
+      OnInterstitialDismissedEvent();
+    }
+  }
+
+  private void on_incentivized_reward_granted (string reward_amount) {
+    RewardGrantedInfo info = new RewardGrantedInfo(m_incentivized_provider, int.Parse(reward_amount), m_incentivized_placement);
+    if (OnIncentivizedRewardGrantedEvent != null) {
+      OnIncentivizedRewardGrantedEvent(ref info);
+    }
   }
 
   public void reset_banner_priority_cycle () {

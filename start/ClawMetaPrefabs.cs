@@ -23,6 +23,22 @@ public static class ClawMetaPrefabs
 		}
 		Resources.add("PopupLoginReward", login);
 
+		// PopupWatchVideos: a display for each multiplier (none yet, then the first); a watched video fills the points bar,
+		// which pays the gems one video earns.
+		GameObject videos = Resources.make_prefab("PopupWatchVideos", Resources.find_component_type("PopupWatchVideos"));
+		Component watch = videos.GetComponent("PopupWatchVideos");
+		Scenes.set(watch, "m_displays_multiplier", new[] { part<UIWidget>(videos, "Multiplier0").gameObject, part<UIWidget>(videos, "Multiplier1").gameObject });
+		Scenes.set(watch, "m_base_points", 1);
+		Scenes.set(watch, "m_points_per_currency_premium", 1);
+		Scenes.set(watch, "m_speed_slider", 0.1f);
+		Scenes.set(watch, "m_time_out", 10f);
+		Resources.add("PopupWatchVideos", videos);
+
+		// The ad system's settings asset: the ad SDK the build carries, which each store's ad profile names.
+		ScriptableObject ads = ScriptableObject.CreateInstance(Type.GetType("AdSystemConfig, Game"));
+		((System.Collections.IList)field(ads, "m_ad_sdks")).Add(ScriptableObject.CreateInstance(Type.GetType("MoPubAdapter, Game")));
+		Resources.add("AdSystemConfig", ads);
+
 		// The lobby (as the play scenes build it): its free-coin widget's ready and no-connection displays play their Animation.
 		GameObject lobby = Resources.Load<GameObject>("ScreenMachines");
 		object collect = field(lobby.GetComponent("ScreenMachines"), "m_widget_collect");

@@ -75,6 +75,9 @@ public static class ClawPlayScenes
 			Scenes.set(w.GetComponent(widget), "m_resource_type", System.Enum.Parse(widget.Assembly.GetType("PlayerResourceType"), type));
 			Scenes.set(w.GetComponent(widget), "m_impact_tween", part(w, "Impact", "TweenScale"));
 		}
+		// Its free-gold button calls it.
+		MonoBehaviour top = (MonoBehaviour)go.GetComponent("HUDTop");
+		((GameObject)SceneData.field(top.GetType(), "btn_free_gold").GetValue(top)).AddComponent<UIButton>().onClick.Add(new EventDelegate(top, "on_free_gold_click"));
 		return go;
 	}
 

@@ -55,7 +55,7 @@ public static class ClawPrefabs
 		// The bottom HUD's buttons call its handlers, as the prefab's inspector sets them.
 		GameObject hud = Resources.Load<GameObject>("HUDBottom");
 		MonoBehaviour bottom = (MonoBehaviour)hud.GetComponent(Resources.find_component_type("HUDBottom"));
-		foreach (string[] b in new[] { new[] { "m_button_prizes", "on_prizes_click" }, new[] { "m_button_wheel", "on_prize_wheel_click" }, new[] { "m_button_claws", "on_claws_click" } })
+		foreach (string[] b in new[] { new[] { "m_button_prizes", "on_prizes_click" }, new[] { "m_button_wheel", "on_prize_wheel_click" }, new[] { "m_button_claws", "on_claws_click" }, new[] { "m_button_currency_premium", "on_free_currency_premium_click" } })
 			((UIButton)field(hud, "HUDBottom", b[0])).onClick.Add(new EventDelegate(bottom, b[1]));
 	}
 

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Android Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaRunnable): no Java VM runs
-// here, so a call does nothing and answers the type's default, or a further Java object that does the same.
+// here, so a call does nothing and answers the type's default, or a further Java object that does the same, unless a
+// Java plugin stand-in (JavaPlugins) takes it.
 using System;
 
 namespace UnityEngine
@@ -15,9 +16,13 @@ namespace UnityEngine
 			ClassName = class_name;
 		}
 
-		public void Call(string method_name, params object[] args) { }
+		public void Call(string method_name, params object[] args) { JavaPlugins.call(ClassName, method_name, args); }
 
-		public T Call<T>(string method_name, params object[] args) { return answer<T>(method_name); }
+		public T Call<T>(string method_name, params object[] args)
+		{
+			object plugin_answer = JavaPlugins.call(ClassName, method_name, args);
+			return plugin_answer is T ? (T)plugin_answer : answer<T>(method_name);
+		}
 
 		public void CallStatic(string method_name, params object[] args) { }
 

@@ -1,0 +1,80 @@
+using UnityEngine;
+using Xunit;
+
+// C19 ads, from the start as the program joins them: the ad SDKs' stand-ins show and finish what they are asked to.
+public class ClawAdJobTests : GameTest
+{
+	public override void Dispose()
+	{
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		base.Dispose();
+	}
+
+	static int amount(PlayerResourceType type) { return PlayerResourceManager.Instance.get_amount(type); }
+
+	// In a machine, the bottom HUD's free-gems button opens PopupWatchVideos, whose watch button asks for a video.
+	static void watch_video()
+	{
+		UICamera.Tap(System.Linq.Enumerable.First(Object.FindObjectsOfType<WidgetMachine>(), w => w.Machine.MachineType == MachineType.Arcade).TransformPlay.gameObject);
+		Engine.run(120);
+		PopupManager.Instance.dismiss_all();
+		Engine.run(30);
+		UIManager.HUDBottom.on_free_currency_premium_click();
+		Engine.run(30);
+		Assert.True(PopupManager.Instance.is_active<PopupWatchVideos>());
+		PopupManager.Instance.get<PopupWatchVideos>().on_watch_click();
+	}
+
+	[Fact]
+	public void C19_the_free_gold_video_and_a_watched_video_grant_their_rewards()
+	{
+		Saves.returning_player();
+		start_claw_game();
+		int coins = amount(PlayerResourceType.CurrencyLimited), gems = amount(PlayerResourceType.CurrencyPremium);
+
+		UICamera.Tap(Object.FindObjectOfType<HUDTop>().btn_free_gold);
+		Engine.run(150);
+		Assert.Equal(coins + 100, amount(PlayerResourceType.CurrencyLimited));
+		Assert.Equal(gems + 30, amount(PlayerResourceType.CurrencyPremium));
+
+		// The video plays through the ad system to the provider its profile names.
+		watch_video();
+		Engine.run(300);
+		Assert.Equal(gems + 30 + ABVariables.VIDEO_CURRENCY_PREMIUM_REWARD_AMOUNT.Value, amount(PlayerResourceType.CurrencyPremium));
+	}
+
+	[Fact]
+	public void C19_without_a_connection_no_video_is_ready_and_the_player_is_told()
+	{
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Saves.returning_player();
+		start_claw_game();
+		int gems = amount(PlayerResourceType.CurrencyPremium);
+
+		bool told = false;
+		PopupBase.on_popup_show_event += popup => told |= popup is PopupVideoNotReady;
+		watch_video();
+		Engine.run(120);
+		Assert.True(told);
+		Assert.Equal(gems, amount(PlayerResourceType.CurrencyPremium));
+	}
+
+	[Fact]
+	public void C19_an_interstitial_goes_through_the_profile_and_its_limiter_holds_back_the_next()
+	{
+		Saves.returning_player();
+		start_claw_game();
+		AdManager ads = AdManager.Instance;
+
+		ads.request_interstitial(InterstitialPlacement.Debug);
+		Engine.run(1);
+		Assert.Equal("Displayed", ads.LastStatus);
+		Engine.run(2);
+		Assert.Equal("Dismissed", ads.LastStatus);
+
+		// Past the ad system's busy time, but within the placement's one-a-minute limit.
+		Engine.run(150);
+		ads.request_interstitial(InterstitialPlacement.Debug);
+		Assert.Equal("Failed", ads.LastStatus);
+	}
+}
