@@ -13,6 +13,11 @@ public static class ClawMetaPrefabs
 			Scenes.set(popup, "m_tween_" + toggle, part<TweenAlpha>(settings, toggle));
 		Resources.add("PopupSettings", settings);
 
+		// PopupStarterPack: its pack's widget is named as the shop's are, ending in the pack's row of the price table.
+		GameObject starter = Resources.make_prefab("PopupStarterPack", Resources.find_component_type("PopupStarterPack"));
+		((Component)field(starter.GetComponent("PopupStarterPack"), "m_widget_iap")).gameObject.name = "WidgetProductIAP0";
+		Resources.add("PopupStarterPack", starter);
+
 		// PopupLoginReward: a reward icon per login slot, each with its completion mark.
 		GameObject login = Resources.make_prefab("PopupLoginReward", Resources.find_component_type("PopupLoginReward"));
 		for (int i = 0; i < 5; i++)
