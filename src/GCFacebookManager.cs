@@ -86,7 +86,7 @@ public class GCFacebookManager : MonoBehaviour {
 	{
 		get
 		{
-			return false;
+			return FB.IsLoggedIn;
 		}
 	}
 
@@ -445,6 +445,7 @@ public class GCFacebookManager : MonoBehaviour {
 
 	public void initialize()
 	{
+		FB.Init(on_init_complete, on_hide_unity);
 	}
 
 	public void login()
@@ -462,15 +463,27 @@ public class GCFacebookManager : MonoBehaviour {
 		{
 			on_login_attempt_event();
 		}
+		FB.LogInWithPublishPermissions(PERMISSIONS, result =>
+		{
+			if( IsLoggedIn )
+			{
+				load_facebook_data();
+				if( on_login_complete_event != null ) on_login_complete_event();
+			}
+			else if( on_login_failed_event != null ) on_login_failed_event(result.Cancelled ? CANCELLED_KEY : result.Error);
+		});
 	}
 
     IEnumerator poll_for_logout_coroutine()
     {
-        yield return null;
+        while( IsLoggedIn ) yield return null;
+        if( on_logout_complete_event != null ) on_logout_complete_event();
     }
 
 	public void logout()
 	{
+		FB.LogOut();
+		StartCoroutine("poll_for_logout_coroutine");
 	}
 
 	private void load_facebook_data()
@@ -518,6 +531,13 @@ public class GCFacebookManager : MonoBehaviour {
 
 	public void post_to_feed(FacebookPostData feed_post)
 	{
+		on_hide_unity( false );
+		FB.FeedShare(string.Empty, new Uri(feed_post.Link), feed_post.PostName, string.Empty, feed_post.Description, new Uri(feed_post.PictureURL), string.Empty, result =>
+		{
+			on_hide_unity( true );
+			if( result.Cancelled || !string.IsNullOrEmpty(result.Error) ) { if( on_feed_post_failed_event != null ) on_feed_post_failed_event(result.Cancelled ? CANCELLED_KEY : result.Error); }
+			else if( on_feed_post_successful_event != null ) on_feed_post_successful_event();
+		});
 	}
 
 	public void send_app_request(string message, string title, string data)
@@ -537,6 +557,12 @@ public class GCFacebookManager : MonoBehaviour {
 		on_hide_unity( false );
 		List<object> targets = new List<object>();
 		targets.Add("app_non_users");
+		FB.AppRequest(message, null, targets, null, null, string.Empty, title, result =>
+		{
+			on_hide_unity( true );
+			if( result.Cancelled || !string.IsNullOrEmpty(result.Error) ) { if( on_app_invite_failed_event != null ) on_app_invite_failed_event(result.Cancelled ? CANCELLED_KEY : result.Error); }
+			else if( on_app_invite_completed_event != null ) on_app_invite_completed_event(new List<string>(result.To), result.RequestID);
+		});
 	}
 
 	private void load_friends()

@@ -121,6 +121,7 @@ public class SocialManager : MonoBehaviourSingleton<SocialManager>
         GCFacebookManager.on_feed_post_successful_event += on_post_to_feed_successful_listener;
         Main.on_date_changed_event += on_date_changed_listener;
         Achievements.on_setup();
+        GCFacebookManager.Instance.initialize();
     }
 
     public void post_to_feed(string picture_name, string post_name, string description, FeedPostType type)
@@ -131,6 +132,7 @@ public class SocialManager : MonoBehaviourSingleton<SocialManager>
         {
             // Pauses with this object as owner, matching the unpause in on_post_complete.
             Main.pause_world(this);
+            GCFacebookManager.Instance.post_to_feed(new FacebookPostData { Link = AppPageURL, PictureURL = FACEBOOK_URL_BASE + picture_name, PostName = post_name, Description = description, Type = type });
 			if(on_post_to_feed_event!=null)
 			on_post_to_feed_event(type);
         }
@@ -144,13 +146,14 @@ public class SocialManager : MonoBehaviourSingleton<SocialManager>
 
     public void send_app_invite()
     {
+        GCFacebookManager.Instance.show_app_invite_request(string.Format("Come play {0} with me! {1}", GAME_NAME, APP_REQUEST_APP_URL), GAME_NAME);
     }
 
     public string AppPageURL
     {
 		get
 		{
-			return string.Empty;
+			return CoreTech.Platforms.IsiOS ? APP_URL_IOS : CoreTech.Platforms.IsAmazon ? APP_URL_AMAZON : APP_URL_GOOGLE;
 		}
 	}
 

@@ -268,6 +268,7 @@ public abstract class UIBase : MonoBehaviour
         else
         {
             IsFacebookPostPending = true;
+            GCFacebookManager.Instance.login();
         }
     }
 

@@ -11,12 +11,26 @@ public static class ClawMetaPrefabs
 		Component popup = settings.GetComponent("PopupSettings");
 		foreach (string toggle in new[] { "double_click", "notifications", "music", "sfx" })
 			Scenes.set(popup, "m_tween_" + toggle, part<TweenAlpha>(settings, toggle));
+		// Its Play Games and Facebook sign-in widgets; the Facebook one's invite sign plays an Animation.
+		foreach (string widget in new[] { "WidgetGooglePlayGames", "WidgetFacebook" })
+			Resources.make_prefab(widget, Resources.find_component_type(widget)).transform.SetParent(settings.transform, false);
+		((GameObject)field(settings.transform.Find("WidgetFacebook").GetComponent("WidgetFacebook"), "m_display_invite")).AddComponent<Animation>();
 		Resources.add("PopupSettings", settings);
 
 		// PopupStarterPack: its pack's widget is named as the shop's are, ending in the pack's row of the price table.
 		GameObject starter = Resources.make_prefab("PopupStarterPack", Resources.find_component_type("PopupStarterPack"));
 		((Component)field(starter.GetComponent("PopupStarterPack"), "m_widget_iap")).gameObject.name = "WidgetProductIAP0";
 		Resources.add("PopupStarterPack", starter);
+
+		// PopupFacebookInvite: a friend-bonus tier each, its progress slider under it.
+		GameObject invite = Resources.make_prefab("PopupFacebookInvite", Resources.find_component_type("PopupFacebookInvite"));
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject tier = Resources.make_prefab("Tier" + i, null);
+			tier.transform.SetParent(invite.transform, false);
+			part<UISlider>(tier, "Slider" + i);
+		}
+		Resources.add("PopupFacebookInvite", invite);
 
 		// PopupLoginReward: a reward icon per login slot, each with its completion mark.
 		GameObject login = Resources.make_prefab("PopupLoginReward", Resources.find_component_type("PopupLoginReward"));

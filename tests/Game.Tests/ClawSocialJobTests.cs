@@ -69,3 +69,127 @@ public class ClawGiftWithPurchaseJobTests : GameTest
 		Assert.False(StarterPack.Instance.is_active());
 	}
 }
+
+public class ClawSocialJobTests : GameTest
+{
+	public override void Dispose()
+	{
+		Facebook.Unity.FB.Friends.Clear();
+		base.Dispose();
+	}
+
+	static object field(object o, string name)
+	{
+		for (Type t = o.GetType(); t != null; t = t.BaseType)
+		{
+			System.Reflection.FieldInfo f = t.GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			if (f != null) return f.GetValue(o);
+		}
+		return null;
+	}
+
+	static PopupSettings open_settings()
+	{
+		Saves.returning_player();
+		start_claw_game();
+		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
+		for (int i = 0; i < 5 && popups.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+		popups.get<PopupSettings>().show();
+		Engine.run(30);
+		return popups.get<PopupSettings>();
+	}
+
+	// The steps Play Games holds for an achievement.
+	static int steps(string achievement)
+	{
+		int n;
+		((Dictionary<string, int>)field(GooglePlayGames.PlayGamesPlatform.Instance, "m_steps")).TryGetValue(achievement, out n);
+		return n;
+	}
+
+	static void level_up()
+	{
+		Player player = MonoBehaviourSingleton<Player>.Instance;
+		int level = player.Level;
+		while (player.Level == level) MonoBehaviourSingleton<PlayerResourceManager>.Instance.add_amount(PlayerResourceType.XP, 100, PlayerResourceSource.Grab);
+		Engine.run(5);
+	}
+
+	[Fact]
+	public void C20_play_games_signs_out_and_in_from_the_settings_and_achievements_are_reported_while_signed_in()
+	{
+		PopupSettings settings = open_settings();
+		WidgetGooglePlayGames widget = settings.GetComponentInChildren<WidgetGooglePlayGames>();
+		UILabel label = (UILabel)field(widget, "m_label");
+		Assert.True(GooglePlayGamesProxy.Instance.IsAuthenticated);
+		Assert.Equal("Sign out", label.text);
+
+		// Signed out, a level reached is not reported.
+		widget.on_click();
+		Engine.run(5);
+		Assert.False(Social.localUser.authenticated);
+		Assert.Equal("Sign in", label.text);
+		int before = steps("ACHIEVEMENT_ID_PLAYER_LEVEL_50");
+		level_up();
+		Assert.Equal(before, steps("ACHIEVEMENT_ID_PLAYER_LEVEL_50"));
+
+		// Signed in again, the next level counts a step towards the level achievement.
+		widget.on_click();
+		Engine.run(5);
+		Assert.True(Social.localUser.authenticated);
+		Assert.Equal("Sign out", label.text);
+		level_up();
+		Assert.Equal(before + 1, steps("ACHIEVEMENT_ID_PLAYER_LEVEL_50"));
+	}
+
+	[Fact]
+	public void C20_facebook_login_rewards_once_and_invites_and_shares_go_through_the_facebook_account()
+	{
+		PopupSettings settings = open_settings();
+		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
+		PlayerResourceManager resources = MonoBehaviourSingleton<PlayerResourceManager>.Instance;
+		SocialManager social = MonoBehaviourSingleton<SocialManager>.Instance;
+		WidgetFacebook widget = settings.GetComponentInChildren<WidgetFacebook>();
+		Assert.True(((GameObject)field(widget, "m_display_login_reward")).activeSelf);
+
+		// The first login gives the reward; the login popup makes way for the invite popup.
+		int coins = resources.get_amount(PlayerResourceType.CurrencyLimited);
+		widget.on_login_click();
+		Engine.run(60);
+		Assert.True(GCFacebookManager.Instance.IsLoggedIn);
+		Assert.Equal(coins + social.FacebookLoginReward.ChangeAmount, resources.get_amount(PlayerResourceType.CurrencyLimited));
+		Assert.True(popups.is_active<PopupFacebookInvite>());
+
+		// Two friends invited use two of today's invites.
+		Facebook.Unity.FB.Friends.AddRange(new[] { "friend-1", "friend-2" });
+		int invites = social.InvitesRemaining;
+		popups.get<PopupFacebookInvite>().on_invite_click();
+		Engine.run(5);
+		Assert.Equal(invites - 2, social.InvitesRemaining);
+		popups.get<PopupFacebookInvite>().dismiss();
+		Engine.run(30);
+
+		// Logged out and in again: no second reward.
+		popups.get<PopupSettings>().show();
+		Engine.run(30);
+		widget.on_logout_click();
+		Engine.run(5);
+		Assert.False(GCFacebookManager.Instance.IsLoggedIn);
+		coins = resources.get_amount(PlayerResourceType.CurrencyLimited);
+		widget.on_login_click();
+		Engine.run(60);
+		Assert.True(GCFacebookManager.Instance.IsLoggedIn);
+		Assert.Equal(coins, resources.get_amount(PlayerResourceType.CurrencyLimited));
+		for (int i = 0; i < 5 && popups.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+
+		// A maxed claw shared: the post goes out and the world, paused for it, runs again.
+		List<FeedPostType> posts = new List<FeedPostType>();
+		SocialManager.on_post_to_feed_event += t => posts.Add(t);
+		popups.get<PopupFacebookShare>().show(new PopupFacebookShare.Options { claw_data = MonoBehaviourSingleton<ClawInventory>.Instance.Claws[0] });
+		Engine.run(30);
+		popups.get<PopupFacebookShare>().on_confirm_click();
+		Engine.run(30);
+		Assert.Equal(new[] { FeedPostType.ClawMax }, posts);
+		Assert.False(Main.IsWorldPaused);
+	}
+}
