@@ -53,6 +53,23 @@ public static class ClawMetaPrefabs
 		Scenes.set(watch, "m_time_out", 10f);
 		Resources.add("PopupWatchVideos", videos);
 
+		// PopupLevelUp: its level display flips over, then its reward slams in.
+		GameObject level_up = Resources.make_prefab("PopupLevelUp", Resources.find_component_type("PopupLevelUp"));
+		Scenes.set(level_up.GetComponent("PopupLevelUp"), "m_tween_flip", part<TweenRotation>(level_up, "Flip"));
+		Scenes.set(level_up.GetComponent("PopupLevelUp"), "m_tween_slam", part<TweenScale>(level_up, "Slam"));
+		Resources.add("PopupLevelUp", level_up);
+
+		// PopupMissions: a widget for each mission slot, which it shifts in and out, its progress bar filling at one a second.
+		GameObject missions = Resources.make_prefab("PopupMissions", Resources.find_component_type("PopupMissions"));
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject widget = Resources.make_prefab("WidgetMission" + i, Resources.find_component_type("WidgetMission"));
+			widget.transform.SetParent(missions.transform, false);
+			Scenes.set(widget.GetComponent("WidgetMission"), "m_fill_speed", 1f);
+			Scenes.set(widget.GetComponent("WidgetMission"), "m_widget_shifting", widget.AddComponent(Resources.find_component_type("WidgetShifting")));
+		}
+		Resources.add("PopupMissions", missions);
+
 		// The ad system's settings asset: the ad SDK the build carries, which each store's ad profile names.
 		ScriptableObject ads = ScriptableObject.CreateInstance(Type.GetType("AdSystemConfig, Game"));
 		((System.Collections.IList)field(ads, "m_ad_sdks")).Add(ScriptableObject.CreateInstance(Type.GetType("MoPubAdapter, Game")));

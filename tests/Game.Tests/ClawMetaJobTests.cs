@@ -216,7 +216,7 @@ public class ClawFreeCoinsJobTests : GameTest
 public class ClawMissionJobTests : GameTest
 {
 	[Fact]
-	public void C15_mission_slots_fill_at_their_level_a_grab_advances_the_objective_and_a_skip_costs_gems()
+	public void C15_mission_slots_fill_at_their_level_a_grab_advances_the_objective_a_skip_costs_gems_and_the_popup_collects_the_reward()
 	{
 		Saves.returning_player();
 		start_claw_game();
@@ -242,16 +242,22 @@ public class ClawMissionJobTests : GameTest
 		prize.on_acquisition(AcquisitionType.ClawGrab);
 		Assert.True(mission.Objective.Progress > progress);
 
-		// A skip costs its gems and completes the objective; the reward is then collected and the slot refilled.
+		// In PopupMissions, a skip costs its gems and completes the objective; the popup collects the reward and the slot
+		// is refilled.
+		PopupManager.Instance.get<PopupLevelUp>().dismiss();
+		Engine.run(30);
+		PopupManager.Instance.get<PopupMissions>().show();
+		Engine.run(60);
+		WidgetMission widget = PopupManager.Instance.get<PopupMissions>().GetComponentsInChildren<WidgetMission>().First(w => w.MissionSlot == missions.Slots[0]);
 		int gems = resources.get_amount(PlayerResourceType.CurrencyPremium);
+		int coins = resources.get_amount(PlayerResourceType.CurrencyLimited);
 		int cost = mission.Objective.SkipCost.ChangeAmount;
 		Assert.True(cost > 0);
-		mission.Objective.skip(false);
+		widget.on_skip_click();
 		Engine.run(10);
 		Assert.Equal(1f, mission.Objective.Progress);
 		Assert.Equal(gems - cost, resources.get_amount(PlayerResourceType.CurrencyPremium));
-		int coins = resources.get_amount(PlayerResourceType.CurrencyLimited);
-		mission.consume_rewards();
+		Engine.run(300);
 		Assert.True(resources.get_amount(PlayerResourceType.CurrencyLimited) > coins);
 		Assert.NotNull(missions.Slots[0].Mission);
 		Assert.NotSame(mission, missions.Slots[0].Mission);
