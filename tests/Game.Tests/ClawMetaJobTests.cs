@@ -216,7 +216,7 @@ public class ClawFreeCoinsJobTests : GameTest
 public class ClawMissionJobTests : GameTest
 {
 	[Fact]
-	public void C15_mission_slots_fill_at_their_level_a_grab_advances_the_objective_a_skip_costs_gems_and_the_popup_collects_the_reward()
+	public void C15_mission_slots_fill_at_their_level_a_grab_or_a_sale_advances_an_objective_a_skip_costs_gems_and_the_popup_collects()
 	{
 		Saves.returning_player();
 		start_claw_game();
@@ -225,22 +225,24 @@ public class ClawMissionJobTests : GameTest
 		Assert.True(missions.SystemLocked);
 		Assert.All(missions.Slots, s => Assert.Null(s.Mission));
 
-		// Reaching the unlock level fills the open slots from the repeatable generator.
+		// Reaching the unlock level fills the open slots: the linear generator's mission first, then a repeatable one.
 		while (MonoBehaviourSingleton<Player>.Instance.Level < missions.SystemUnlockLevel)
 			resources.add_amount(PlayerResourceType.XP, 100, PlayerResourceSource.Grab);
 		Engine.run(10);
-		Mission mission = missions.Slots[0].Mission;
-		Assert.NotNull(mission);
+		Mission sale = missions.Slots[0].Mission, mission = missions.Slots[1].Mission;
+		Assert.Equal("SellPrizes", sale.UniqueGeneratorID);
 		Assert.Equal("Repeatable", mission.UniqueGeneratorID);
 		Assert.Null(missions.Slots[2].Mission);
 
-		// In the first machine, a prize grabbed advances its objective.
+		// In the first machine, a prize grabbed advances the repeatable mission's objective, and a prize sold the linear one's.
 		UICamera.Tap(UnityEngine.Object.FindObjectsOfType<WidgetMachine>().First(w => w.Machine.MachineType == MachineType.Arcade).TransformPlay.gameObject);
 		Engine.run(90);
 		LootPrize prize = MonoBehaviourSingleton<PrizeManager>.Instance.GetComponentsInChildren<LootPrize>()[0];
 		float progress = mission.Objective.Progress;
 		prize.on_acquisition(AcquisitionType.ClawGrab);
 		Assert.True(mission.Objective.Progress > progress);
+		prize.sell_prize(1);
+		Assert.Equal(1f, sale.Objective.Progress);
 
 		// In PopupMissions, a skip costs its gems and completes the objective; the popup collects the reward and the slot
 		// is refilled.
@@ -248,7 +250,7 @@ public class ClawMissionJobTests : GameTest
 		Engine.run(30);
 		PopupManager.Instance.get<PopupMissions>().show();
 		Engine.run(60);
-		WidgetMission widget = PopupManager.Instance.get<PopupMissions>().GetComponentsInChildren<WidgetMission>().First(w => w.MissionSlot == missions.Slots[0]);
+		WidgetMission widget = PopupManager.Instance.get<PopupMissions>().GetComponentsInChildren<WidgetMission>().First(w => w.MissionSlot == missions.Slots[1]);
 		int gems = resources.get_amount(PlayerResourceType.CurrencyPremium);
 		int coins = resources.get_amount(PlayerResourceType.CurrencyLimited);
 		int cost = mission.Objective.SkipCost.ChangeAmount;
@@ -259,8 +261,8 @@ public class ClawMissionJobTests : GameTest
 		Assert.Equal(gems - cost, resources.get_amount(PlayerResourceType.CurrencyPremium));
 		Engine.run(300);
 		Assert.True(resources.get_amount(PlayerResourceType.CurrencyLimited) > coins);
-		Assert.NotNull(missions.Slots[0].Mission);
-		Assert.NotSame(mission, missions.Slots[0].Mission);
+		Assert.Equal("Repeatable", missions.Slots[0].Mission.UniqueGeneratorID); // the linear generator's one mission is done
+		Assert.DoesNotContain(missions.Slots, s => s.Mission == sale || s.Mission == mission);
 	}
 }
 
