@@ -58,6 +58,7 @@ public class Main : MonoBehaviourSingleton<Main> {
             s_notifications_on = value;
 
             try {
+                if (!value) LocalNotifications.cancel_all();
             }
             catch (Exception) {
             }
@@ -148,17 +149,23 @@ public class Main : MonoBehaviourSingleton<Main> {
 
     private void on_application_pause_listener(bool is_new_session_on_return) {
         this.save();
+        this.schedule_notifications();
     }
 
     private void on_application_quit_listener() {
         this.StopAllCoroutines();
         this.save();
+        this.schedule_notifications();
     }
 
     private void on_application_resume_listener(bool is_new_session_on_return) {
         if (is_new_session_on_return) {
             Main.Session++;
         }
+    }
+
+    private void on_notification_opened_listener(Hashtable custom_data) {
+        GameNotificationManager.Instance.process_notification((NotificationType)Enum.Parse(typeof(NotificationType), (string)custom_data["type"]), custom_data);
     }
 
     private void on_boost_activated_listener(Boost boost, BoostActivationType activation_type, float time_added) {
@@ -273,6 +280,17 @@ public class Main : MonoBehaviourSingleton<Main> {
 		}
 	}
 
+	// The device shows each schedulable notification at its fire time, as the manager spaces them out.
+	private void schedule_notifications() {
+		LocalNotifications.cancel_all();
+		if (!Main.NotificationsOn) return;
+		foreach (NotificationType type in Enum.GetValues(typeof(NotificationType))) {
+			GameNotificationBase notification = GameNotificationManager.Instance.get_notification(type, true);
+			if (notification != null && notification.Schedulable && notification.FireTime > DateTime.Now)
+				LocalNotifications.schedule(notification.FireTime, notification.AlertTitleText, notification.AlertBodyText, notification.AlertActionText, notification.TickerText, new Hashtable { { "type", type.ToString() } });
+		}
+	}
+
 	private IEnumerator save_coroutine() {
 		this.m_time_until_save = SAVE_INTERVAL;
 
@@ -315,6 +333,7 @@ public class Main : MonoBehaviourSingleton<Main> {
 		SessionManager.OnApplicationPauseEvent += this.on_application_pause_listener;
         SessionManager.OnApplicationQuitEvent += this.on_application_quit_listener;
 		SessionManager.OnApplicationResumeEvent += this.on_application_resume_listener;
+		LocalNotifications.on_notification_opened_event += this.on_notification_opened_listener;
 		NetworkStateManager.OnConnectedEvent += this.on_connected_listener;
 		NetworkTime.OnLoginDateSetEvent += this.on_date_set_listener;
 		GooglePlayGamesProxy.on_social_authenticated_event += this.on_gpgp_social_authenticated_listener;
