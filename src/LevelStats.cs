@@ -369,7 +369,7 @@ public class LevelStats
 					level_stats.finalize();
 					builder.AppendLine(level_stats.build_string());
 				}
-				File.WriteAllText(BASE_FILE_NAME, builder.ToString());
+				File.WriteAllText(Path.Combine(Application.persistentDataPath, BASE_FILE_NAME), builder.ToString());
 			}
 			catch (Exception)
 			{

@@ -289,6 +289,7 @@ public class UIManager : MonoBehaviourSingleton<UIManager> {
 
 		if (Debug.isDebugBuild) {
 			yield return new WaitForFixedUpdate();
+			UIManager.WidgetDebug.init();
 		}
 		yield return null;
 	}

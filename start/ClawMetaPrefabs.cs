@@ -23,6 +23,16 @@ public static class ClawMetaPrefabs
 		}
 		Resources.add("PopupLoginReward", login);
 
+		// WidgetDebug (a debug build's menu): its info label's background, the page buttons' sprites, a debug button, and
+		// the menu list that calls its handler on a choice.
+		GameObject debug = Resources.make_prefab("WidgetDebug", Resources.find_component_type("WidgetDebug"));
+		MonoBehaviour widget = (MonoBehaviour)debug.GetComponent("WidgetDebug");
+		part<UISprite>(((Component)field(widget, "m_label_info")).gameObject, "Background");
+		foreach (string button in new[] { "m_button_up", "m_button_down" }) ((GameObject)field(widget, button)).AddComponent<UISprite>();
+		part<UIButton>(debug, "ButtonDebug").onClick.Add(new EventDelegate(widget, "on_debug_click"));
+		((UIPopupList)field(widget, "m_popup_list")).onChange.Add(new EventDelegate(widget, "on_menu_item_selected"));
+		Resources.add("WidgetDebug", debug);
+
 		// The lobby (as the play scenes build it): its free-coin widget's ready and no-connection displays play their Animation.
 		GameObject lobby = Resources.Load<GameObject>("ScreenMachines");
 		object collect = field(lobby.GetComponent("ScreenMachines"), "m_widget_collect");

@@ -9,6 +9,7 @@ public static class Program
 	{
 		Scenes.register();
 		DataPortal.start(); // serves at GAME_DATA_PORTAL_URL when it is set
+		Debug.isDebugBuild = Environment.GetEnvironmentVariable("GAME_DEBUG_BUILD") == "1"; // a development build
 		string first = args.Length > 0 ? args[0] : Scenes.LOADING;
 		if (!Engine.has_scene(first)) { Console.Error.WriteLine("No scene named " + first); return 2; }
 		Engine.load_scene(first);

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Object = UnityEngine.Object;
 using UnityEngine;
 using Xunit;
 
@@ -24,5 +25,72 @@ public class ClawToolJobTests : GameTest
 		Engine.broadcast("OnApplicationPause", false);
 		LocalNotifications.open(lapsed);
 		Assert.Equal(coins + 50, Res.get_amount(PlayerResourceType.CurrencyLimited));
+	}
+}
+
+public class ClawDebugMenuJobTests : GameTest
+{
+	public override void Dispose()
+	{
+		Debug.isDebugBuild = false;
+		base.Dispose();
+	}
+
+	static WidgetDebug Widget { get { return Object.FindObjectOfType<WidgetDebug>(); } }
+
+	// A tap on the debug button, then on the menu's entry of that name.
+	static void choose(params string[] entries)
+	{
+		foreach (string entry in entries)
+		{
+			UICamera.Tap(Widget.transform.Find("ButtonDebug").gameObject);
+			UIPopupList list = Widget.GetComponentInChildren<UIPopupList>();
+			Assert.True(list.isOpen);
+			UICamera.Tap(list.DropDownList.transform.Cast<Transform>().First(t => t.GetComponent<UILabel>().text.EndsWith(entry)).gameObject);
+			Engine.run(2);
+		}
+	}
+
+	// C26: a debug build shows the debug menu, whose entries lead to the claw cheats and turn one on.
+	[Fact]
+	public void a_debug_builds_menu_turns_on_a_claw_cheat()
+	{
+		Debug.isDebugBuild = true;
+		Saves.returning_player();
+		start_claw_game();
+		Assert.NotNull(Widget);
+		choose("Claw...", "Cheats...", "Guarantee");
+		Assert.True(ClawCheats.Instance.Guarantee);
+	}
+
+	// C26: the menu's "Automate" plays the machine by itself (the engine's part: the claw meets the floor) until the
+	// menu stops it, which writes the run's LevelStats to ClawAutomation.csv in the save folder.
+	[Fact]
+	public void the_claw_automation_plays_grabs_by_itself_and_writes_its_level_stats()
+	{
+		Debug.isDebugBuild = true;
+		Saves.returning_player();
+		start_claw_game();
+		UICamera.Tap(Object.FindObjectsOfType<WidgetMachine>().First(w => w.Machine.MachineType == MachineType.Arcade).TransformPlay.gameObject);
+		Engine.run(120);
+		// What the clock brings up (e.g. the missions popup) is dismissed: by the back key first, then by the bot itself.
+		for (int i = 0; i < 5 && PopupManager.Instance.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+		choose("Claw...", "Automate...", "Dismiss UI", "Automate");
+		Assert.True(ClawAutomation.Instance.Active);
+
+		int grabs = Statistics.NumGrabAttempts;
+		for (int i = 0; i < 3000 && Statistics.NumGrabAttempts < grabs + 3; i++)
+		{
+			if (Rope.Instance.State == RopeState.Lowering) ClawManager.Current.transform.Find("HaltTrigger").SendMessage("OnTriggerEnter", MachineManager.CurrentLogic.transform.Find("Floor").GetComponent<Collider>());
+			Engine.frame();
+		}
+		Assert.True(Statistics.NumGrabAttempts >= grabs + 3);
+		choose("Automate");
+		Assert.False(ClawAutomation.Instance.Active);
+
+		string[] csv = System.IO.File.ReadAllLines(System.IO.Path.Combine(SaveDir, "ClawAutomation.csv"));
+		string[] header = csv[0].Split(',');
+		Assert.Equal("Player Level", header[0]);
+		Assert.True(int.Parse(csv[1].Split(',')[System.Array.IndexOf(header, "Grabs")]) >= 3);
 	}
 }
