@@ -23,6 +23,11 @@ public static class ClawMetaPrefabs
 		}
 		Resources.add("PopupLoginReward", login);
 
+		// PopupLevelUp: the tweens that flip and slam the level in.
+		GameObject level_up = Resources.make_prefab("PopupLevelUp", Resources.find_component_type("PopupLevelUp"));
+		foreach (string tween in new[] { "m_tween_flip", "m_tween_slam" }) Scenes.set(level_up.GetComponent("PopupLevelUp"), tween, part<TweenScale>(level_up, tween));
+		Resources.add("PopupLevelUp", level_up);
+
 		// WidgetDebug (a debug build's menu): its info label's background, the page buttons' sprites, a debug button, and
 		// the menu list that calls its handler on a choice.
 		GameObject debug = Resources.make_prefab("WidgetDebug", Resources.find_component_type("WidgetDebug"));
