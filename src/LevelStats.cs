@@ -324,6 +324,7 @@ public class LevelStats
 		{
 			if (!m_prizes.ContainsKey(loot.ObjectName))
 				m_prizes[loot.ObjectName] = 0;
+			m_prizes[loot.ObjectName]++;
 		}
 		else if (loot is LootCapsuleResource)
 		{
@@ -350,6 +351,7 @@ public class LevelStats
 
 			if (!resource_sources.ContainsKey(source))
 				resource_sources[source] = 0;
+			resource_sources[source] += delta;
 
 			if (source == PlayerResourceSource.PlayerActivatedRegen)
 				m_activated_regen_collected++;

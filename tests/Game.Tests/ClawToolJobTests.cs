@@ -63,7 +63,7 @@ public class ClawDebugMenuJobTests : GameTest
 		Assert.True(ClawCheats.Instance.Guarantee);
 	}
 
-	// C26: the menu's "Automate" plays the machine by itself (the engine's part: the claw meets the floor) until the
+	// C26: the menu's "Automate" plays the machine by itself (the engine's part: what the claw meets) until the
 	// menu stops it, which writes the run's LevelStats to ClawAutomation.csv in the save folder.
 	[Fact]
 	public void the_claw_automation_plays_grabs_by_itself_and_writes_its_level_stats()
@@ -79,9 +79,23 @@ public class ClawDebugMenuJobTests : GameTest
 		Assert.True(ClawAutomation.Instance.Active);
 
 		int grabs = Statistics.NumGrabAttempts;
+		WorldObject held = null;
 		for (int i = 0; i < 3000 && Statistics.NumGrabAttempts < grabs + 3; i++)
 		{
-			if (Rope.Instance.State == RopeState.Lowering) ClawManager.Current.transform.Find("HaltTrigger").SendMessage("OnTriggerEnter", MachineManager.CurrentLogic.transform.Find("Floor").GetComponent<Collider>());
+			ClawLogic claw = ClawManager.Current;
+			if (Rope.Instance.State == RopeState.Lowering)
+			{
+				// At the bottom the claw meets the object it was centred on, then the floor; over the bin the object falls in.
+				held = WorldObjectFactory.Instance.SpawnedObjects.OrderBy(o => Vector2.Distance(new Vector2(o.Position.x, o.Position.z), Rope.Instance.XZ)).First();
+				held.transform.position = claw.GripDetector.transform.position;
+				claw.GripDetector.SendMessage("OnTriggerEnter", held.GetComponent<Collider>());
+				claw.transform.Find("HaltTrigger").SendMessage("OnTriggerEnter", MachineManager.CurrentLogic.transform.Find("Floor").GetComponent<Collider>());
+			}
+			if (Rope.Instance.State == RopeState.WaitingAtBin && held != null)
+			{
+				MachineManager.CurrentLogic.transform.Find("AcquisitionBin").SendMessage("OnTriggerEnter", held.GetComponent<Collider>());
+				held = null;
+			}
 			Engine.frame();
 		}
 		Assert.True(Statistics.NumGrabAttempts >= grabs + 3);
@@ -89,8 +103,11 @@ public class ClawDebugMenuJobTests : GameTest
 		Assert.False(ClawAutomation.Instance.Active);
 
 		string[] csv = System.IO.File.ReadAllLines(System.IO.Path.Combine(SaveDir, "ClawAutomation.csv"));
-		string[] header = csv[0].Split(',');
+		string[] header = csv[0].Split(','), row = csv[1].Split(',');
 		Assert.Equal("Player Level", header[0]);
-		Assert.True(int.Parse(csv[1].Split(',')[System.Array.IndexOf(header, "Grabs")]) >= 3);
+		Assert.True(int.Parse(row[System.Array.IndexOf(header, "Grabs")]) >= 3);
+		// Each prize acquired and each source of XP has its column; the XP by source adds up to the XP earned.
+		Assert.Contains(header, h => h.StartsWith("ArcadeLine") && row[System.Array.IndexOf(header, h)] == "1");
+		Assert.Equal(int.Parse(row[System.Array.IndexOf(header, "Final XP")]), header.Select((h, i) => h.StartsWith("XP: ") ? int.Parse(row[i]) : 0).Sum());
 	}
 }
