@@ -11,7 +11,26 @@ public static class ClawMetaPrefabs
 		Component popup = settings.GetComponent("PopupSettings");
 		foreach (string toggle in new[] { "double_click", "notifications", "music", "sfx" })
 			Scenes.set(popup, "m_tween_" + toggle, part<TweenAlpha>(settings, toggle));
+		// Its Play Games and Facebook sign-in widgets; the Facebook one's invite sign plays an Animation.
+		foreach (string widget in new[] { "WidgetGooglePlayGames", "WidgetFacebook" })
+			Resources.make_prefab(widget, Resources.find_component_type(widget)).transform.SetParent(settings.transform, false);
+		((GameObject)field(settings.transform.Find("WidgetFacebook").GetComponent("WidgetFacebook"), "m_display_invite")).AddComponent<Animation>();
 		Resources.add("PopupSettings", settings);
+
+		// PopupStarterPack: its pack's widget is named as the shop's are, ending in the pack's row of the price table.
+		GameObject starter = Resources.make_prefab("PopupStarterPack", Resources.find_component_type("PopupStarterPack"));
+		((Component)field(starter.GetComponent("PopupStarterPack"), "m_widget_iap")).gameObject.name = "WidgetProductIAP0";
+		Resources.add("PopupStarterPack", starter);
+
+		// PopupFacebookInvite: a friend-bonus tier each, its progress slider under it.
+		GameObject invite = Resources.make_prefab("PopupFacebookInvite", Resources.find_component_type("PopupFacebookInvite"));
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject tier = Resources.make_prefab("Tier" + i, null);
+			tier.transform.SetParent(invite.transform, false);
+			part<UISlider>(tier, "Slider" + i);
+		}
+		Resources.add("PopupFacebookInvite", invite);
 
 		// PopupLoginReward: a reward icon per login slot, each with its completion mark.
 		GameObject login = Resources.make_prefab("PopupLoginReward", Resources.find_component_type("PopupLoginReward"));
@@ -23,19 +42,47 @@ public static class ClawMetaPrefabs
 		}
 		Resources.add("PopupLoginReward", login);
 
-		// PopupLevelUp: the tweens that flip and slam the level in.
+		// PopupWatchVideos: a display for each multiplier (none yet, then the first); a watched video fills the points bar,
+		// which pays the gems one video earns.
+		GameObject videos = Resources.make_prefab("PopupWatchVideos", Resources.find_component_type("PopupWatchVideos"));
+		Component watch = videos.GetComponent("PopupWatchVideos");
+		Scenes.set(watch, "m_displays_multiplier", new[] { part<UIWidget>(videos, "Multiplier0").gameObject, part<UIWidget>(videos, "Multiplier1").gameObject });
+		Scenes.set(watch, "m_base_points", 1);
+		Scenes.set(watch, "m_points_per_currency_premium", 1);
+		Scenes.set(watch, "m_speed_slider", 0.1f);
+		Scenes.set(watch, "m_time_out", 10f);
+		Resources.add("PopupWatchVideos", videos);
+
+		// PopupLevelUp: its level display flips over, then its reward slams in.
 		GameObject level_up = Resources.make_prefab("PopupLevelUp", Resources.find_component_type("PopupLevelUp"));
-		foreach (string tween in new[] { "m_tween_flip", "m_tween_slam" }) Scenes.set(level_up.GetComponent("PopupLevelUp"), tween, part<TweenScale>(level_up, tween));
+		Scenes.set(level_up.GetComponent("PopupLevelUp"), "m_tween_flip", part<TweenRotation>(level_up, "Flip"));
+		Scenes.set(level_up.GetComponent("PopupLevelUp"), "m_tween_slam", part<TweenScale>(level_up, "Slam"));
 		Resources.add("PopupLevelUp", level_up);
+
+		// PopupMissions: a widget for each mission slot, which it shifts in and out, its progress bar filling at one a second.
+		GameObject missions = Resources.make_prefab("PopupMissions", Resources.find_component_type("PopupMissions"));
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject widget = Resources.make_prefab("WidgetMission" + i, Resources.find_component_type("WidgetMission"));
+			widget.transform.SetParent(missions.transform, false);
+			Scenes.set(widget.GetComponent("WidgetMission"), "m_fill_speed", 1f);
+			Scenes.set(widget.GetComponent("WidgetMission"), "m_widget_shifting", widget.AddComponent(Resources.find_component_type("WidgetShifting")));
+		}
+		Resources.add("PopupMissions", missions);
+
+		// The ad system's settings asset: the ad SDK the build carries, which each store's ad profile names.
+		ScriptableObject ads = ScriptableObject.CreateInstance(Type.GetType("AdSystemConfig, Game"));
+		((System.Collections.IList)field(ads, "m_ad_sdks")).Add(ScriptableObject.CreateInstance(Type.GetType("MoPubAdapter, Game")));
+		Resources.add("AdSystemConfig", ads);
 
 		// WidgetDebug (a debug build's menu): its info label's background, the page buttons' sprites, a debug button, and
 		// the menu list that calls its handler on a choice.
 		GameObject debug = Resources.make_prefab("WidgetDebug", Resources.find_component_type("WidgetDebug"));
-		MonoBehaviour widget = (MonoBehaviour)debug.GetComponent("WidgetDebug");
-		part<UISprite>(((Component)field(widget, "m_label_info")).gameObject, "Background");
-		foreach (string button in new[] { "m_button_up", "m_button_down" }) ((GameObject)field(widget, button)).AddComponent<UISprite>();
-		part<UIButton>(debug, "ButtonDebug").onClick.Add(new EventDelegate(widget, "on_debug_click"));
-		((UIPopupList)field(widget, "m_popup_list")).onChange.Add(new EventDelegate(widget, "on_menu_item_selected"));
+		MonoBehaviour debug_widget = (MonoBehaviour)debug.GetComponent("WidgetDebug");
+		part<UISprite>(((Component)field(debug_widget, "m_label_info")).gameObject, "Background");
+		foreach (string button in new[] { "m_button_up", "m_button_down" }) ((GameObject)field(debug_widget, button)).AddComponent<UISprite>();
+		part<UIButton>(debug, "ButtonDebug").onClick.Add(new EventDelegate(debug_widget, "on_debug_click"));
+		((UIPopupList)field(debug_widget, "m_popup_list")).onChange.Add(new EventDelegate(debug_widget, "on_menu_item_selected"));
 		Resources.add("WidgetDebug", debug);
 
 		// The lobby (as the play scenes build it): its free-coin widget's ready and no-connection displays play their Animation.
