@@ -164,10 +164,6 @@ public class Main : MonoBehaviourSingleton<Main> {
         }
     }
 
-    private void on_notification_opened_listener(Hashtable custom_data) {
-        GameNotificationManager.Instance.process_notification((NotificationType)Enum.Parse(typeof(NotificationType), (string)custom_data["type"]), custom_data);
-    }
-
     private void on_boost_activated_listener(Boost boost, BoostActivationType activation_type, float time_added) {
         this.accelerate_save();
     }
@@ -213,6 +209,10 @@ public class Main : MonoBehaviourSingleton<Main> {
 
 	private void on_mission_complete_listener(Mission mission, bool force_skipped) {
 		this.accelerate_save();
+	}
+
+	private void on_notification_opened_listener(Hashtable custom_data) {
+		GameNotificationManager.Instance.process_notification((NotificationType)Enum.Parse(typeof(NotificationType), (string)custom_data["type"]), custom_data);
 	}
 
 	private void on_popup_show_listener(PopupBase popup) {
@@ -280,17 +280,6 @@ public class Main : MonoBehaviourSingleton<Main> {
 		}
 	}
 
-	// The device shows each schedulable notification at its fire time, as the manager spaces them out.
-	private void schedule_notifications() {
-		LocalNotifications.cancel_all();
-		if (!Main.NotificationsOn) return;
-		foreach (NotificationType type in Enum.GetValues(typeof(NotificationType))) {
-			GameNotificationBase notification = GameNotificationManager.Instance.get_notification(type, true);
-			if (notification != null && notification.Schedulable && notification.FireTime > DateTime.Now)
-				LocalNotifications.schedule(notification.FireTime, notification.AlertTitleText, notification.AlertBodyText, notification.AlertActionText, notification.TickerText, new Hashtable { { "type", type.ToString() } });
-		}
-	}
-
 	private IEnumerator save_coroutine() {
 		this.m_time_until_save = SAVE_INTERVAL;
 
@@ -300,6 +289,17 @@ public class Main : MonoBehaviourSingleton<Main> {
 			if (this.m_time_until_save <= 0f) {
 				this.save();
 			}
+		}
+	}
+
+	// The device shows each schedulable notification at its fire time, as the manager spaces them out.
+	private void schedule_notifications() {
+		LocalNotifications.cancel_all();
+		if (!Main.NotificationsOn) return;
+		foreach (NotificationType type in Enum.GetValues(typeof(NotificationType))) {
+			GameNotificationBase notification = GameNotificationManager.Instance.get_notification(type, true);
+			if (notification != null && notification.Schedulable && notification.FireTime > DateTime.Now)
+				LocalNotifications.schedule(notification.FireTime, notification.AlertTitleText, notification.AlertBodyText, notification.AlertActionText, notification.TickerText, new Hashtable { { "type", type.ToString() } });
 		}
 	}
 
