@@ -324,6 +324,7 @@ public class LevelStats
 		{
 			if (!m_prizes.ContainsKey(loot.ObjectName))
 				m_prizes[loot.ObjectName] = 0;
+			m_prizes[loot.ObjectName]++;
 		}
 		else if (loot is LootCapsuleResource)
 		{
@@ -350,6 +351,7 @@ public class LevelStats
 
 			if (!resource_sources.ContainsKey(source))
 				resource_sources[source] = 0;
+			resource_sources[source] += delta;
 
 			if (source == PlayerResourceSource.PlayerActivatedRegen)
 				m_activated_regen_collected++;
@@ -369,7 +371,7 @@ public class LevelStats
 					level_stats.finalize();
 					builder.AppendLine(level_stats.build_string());
 				}
-				File.WriteAllText(BASE_FILE_NAME, builder.ToString());
+				File.WriteAllText(Path.Combine(Application.persistentDataPath, BASE_FILE_NAME), builder.ToString());
 			}
 			catch (Exception)
 			{

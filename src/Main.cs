@@ -58,6 +58,7 @@ public class Main : MonoBehaviourSingleton<Main> {
             s_notifications_on = value;
 
             try {
+                if (!value) LocalNotifications.cancel_all();
             }
             catch (Exception) {
             }
@@ -148,11 +149,13 @@ public class Main : MonoBehaviourSingleton<Main> {
 
     private void on_application_pause_listener(bool is_new_session_on_return) {
         this.save();
+        this.schedule_notifications();
     }
 
     private void on_application_quit_listener() {
         this.StopAllCoroutines();
         this.save();
+        this.schedule_notifications();
     }
 
     private void on_application_resume_listener(bool is_new_session_on_return) {
@@ -206,6 +209,10 @@ public class Main : MonoBehaviourSingleton<Main> {
 
 	private void on_mission_complete_listener(Mission mission, bool force_skipped) {
 		this.accelerate_save();
+	}
+
+	private void on_notification_opened_listener(Hashtable custom_data) {
+		GameNotificationManager.Instance.process_notification((NotificationType)Enum.Parse(typeof(NotificationType), (string)custom_data["type"]), custom_data);
 	}
 
 	private void on_popup_show_listener(PopupBase popup) {
@@ -285,6 +292,17 @@ public class Main : MonoBehaviourSingleton<Main> {
 		}
 	}
 
+	// The device shows each schedulable notification at its fire time, as the manager spaces them out.
+	private void schedule_notifications() {
+		LocalNotifications.cancel_all();
+		if (!Main.NotificationsOn) return;
+		foreach (NotificationType type in Enum.GetValues(typeof(NotificationType))) {
+			GameNotificationBase notification = GameNotificationManager.Instance.get_notification(type, true);
+			if (notification != null && notification.Schedulable && notification.FireTime > DateTime.Now)
+				LocalNotifications.schedule(notification.FireTime, notification.AlertTitleText, notification.AlertBodyText, notification.AlertActionText, notification.TickerText, new Hashtable { { "type", type.ToString() } });
+		}
+	}
+
 	private void setup_global_managers() {
 		Main.Camera = Camera.main;
 
@@ -315,6 +333,7 @@ public class Main : MonoBehaviourSingleton<Main> {
 		SessionManager.OnApplicationPauseEvent += this.on_application_pause_listener;
         SessionManager.OnApplicationQuitEvent += this.on_application_quit_listener;
 		SessionManager.OnApplicationResumeEvent += this.on_application_resume_listener;
+		LocalNotifications.on_notification_opened_event += this.on_notification_opened_listener;
 		NetworkStateManager.OnConnectedEvent += this.on_connected_listener;
 		NetworkTime.OnLoginDateSetEvent += this.on_date_set_listener;
 		GooglePlayGamesProxy.on_social_authenticated_event += this.on_gpgp_social_authenticated_listener;

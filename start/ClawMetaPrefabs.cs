@@ -75,6 +75,16 @@ public static class ClawMetaPrefabs
 		((System.Collections.IList)field(ads, "m_ad_sdks")).Add(ScriptableObject.CreateInstance(Type.GetType("MoPubAdapter, Game")));
 		Resources.add("AdSystemConfig", ads);
 
+		// WidgetDebug (a debug build's menu): its info label's background, the page buttons' sprites, a debug button, and
+		// the menu list that calls its handler on a choice.
+		GameObject debug = Resources.make_prefab("WidgetDebug", Resources.find_component_type("WidgetDebug"));
+		MonoBehaviour debug_widget = (MonoBehaviour)debug.GetComponent("WidgetDebug");
+		part<UISprite>(((Component)field(debug_widget, "m_label_info")).gameObject, "Background");
+		foreach (string button in new[] { "m_button_up", "m_button_down" }) ((GameObject)field(debug_widget, button)).AddComponent<UISprite>();
+		part<UIButton>(debug, "ButtonDebug").onClick.Add(new EventDelegate(debug_widget, "on_debug_click"));
+		((UIPopupList)field(debug_widget, "m_popup_list")).onChange.Add(new EventDelegate(debug_widget, "on_menu_item_selected"));
+		Resources.add("WidgetDebug", debug);
+
 		// The lobby (as the play scenes build it): its free-coin widget's ready and no-connection displays play their Animation.
 		GameObject lobby = Resources.Load<GameObject>("ScreenMachines");
 		object collect = field(lobby.GetComponent("ScreenMachines"), "m_widget_collect");
