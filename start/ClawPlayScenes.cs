@@ -60,6 +60,8 @@ public static class ClawPlayScenes
 		for (int i = 0; i < 3; i++)
 			Resources.make_prefab("WidgetBoost" + i.ToString("00"), Resources.find_component_type("WidgetBoost")).transform.SetParent(go.transform, false);
 		((UIButton)SceneData.field(hud.GetType(), "m_button_grab").GetValue(hud)).onClick.Add(new EventDelegate((MonoBehaviour)hud, "on_grab_click"));
+		// The area over the machine, where a double tap grabs when the setting allows.
+		part(go, "DoubleTapArea", "UIEventTrigger").GetComponent<UIEventTrigger>().onDoubleClick.Add(new EventDelegate((MonoBehaviour)hud, "on_double_click"));
 		return go;
 	}
 

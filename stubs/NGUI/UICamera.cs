@@ -42,13 +42,23 @@ public class UICamera : MonoBehaviour
 		if (go != null && go.activeInHierarchy) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
 	}
 
-	// A tap on the object: OnPress(true), OnPress(false), then OnClick, as a touch that lifts where it began.
+	// A second tap on the same object within this time is a double click.
+	const float DOUBLE_CLICK_SECONDS = 0.3f;
+	static GameObject s_last_tap;
+	static float s_last_tap_time;
+
+	// A tap on the object: OnPress(true), OnPress(false), then OnClick, as a touch that lifts where it began; OnDoubleClick
+	// too when it quickly follows a tap on the same object.
 	public static void Tap(GameObject go)
 	{
 		hoveredObject = go;
 		Notify(go, "OnPress", true);
 		Notify(go, "OnPress", false);
 		Notify(go, "OnClick", null);
+		bool second = go == s_last_tap && Time.realtimeSinceStartup - s_last_tap_time < DOUBLE_CLICK_SECONDS;
+		s_last_tap = second ? null : go;
+		s_last_tap_time = Time.realtimeSinceStartup;
+		if (second) Notify(go, "OnDoubleClick", null);
 	}
 
 	// A drag on the object by the screen delta: OnPress(true), OnDragStart, OnDrag, OnDragEnd, OnPress(false).

@@ -10,6 +10,7 @@ public class UIEventTrigger : MonoBehaviour
 	public List<EventDelegate> onPress = new List<EventDelegate>();
 	public List<EventDelegate> onRelease = new List<EventDelegate>();
 	public List<EventDelegate> onClick = new List<EventDelegate>();
+	public List<EventDelegate> onDoubleClick = new List<EventDelegate>();
 
 	protected virtual void OnPress(bool pressed)
 	{
@@ -19,6 +20,11 @@ public class UIEventTrigger : MonoBehaviour
 	protected virtual void OnClick()
 	{
 		run(onClick);
+	}
+
+	protected virtual void OnDoubleClick()
+	{
+		run(onDoubleClick);
 	}
 
 	void run(List<EventDelegate> list)

@@ -60,4 +60,40 @@ public class ClawCapsuleJobTests : GameTest
 		Assert.Equal(1, LootCapsuleMysteryReward.NumDeclineVideo);
 		Assert.Equal(coins, Res.get_amount(PlayerResourceType.CurrencyLimited));
 	}
+
+	// Levels up to the level and closes its popup and whatever else comes up with it (some popups follow the clock);
+	// true when rate-us was asked on the way.
+	static bool level_up_to(int level)
+	{
+		bool asked = false;
+		System.Action<PopupBase> shown = popup => asked |= popup is PopupRateUs;
+		PopupBase.on_popup_show_event += shown;
+		Res.add_amount(PlayerResourceType.XP, Player.Instance.get_total_xp_requirement(level) - Res.get_amount(PlayerResourceType.XP), PlayerResourceSource.Grab);
+		PopupManager.Instance.show_pending_popups();
+		for (int i = 0; i < 6; i++)
+		{
+			Engine.run(60);
+			foreach (PopupBase popup in Object.FindObjectsOfType<PopupBase>())
+				if (!(popup is PopupRateUs)) popup.dismiss();
+		}
+		PopupBase.on_popup_show_event -= shown;
+		return asked;
+	}
+
+	// C14: after a player has run out of grabs, rate-us follows the level-up popup only at its levels; a tap on it
+	// keeps it from being asked again.
+	[Fact]
+	public void rate_us_follows_the_level_up_at_its_levels_until_tapped()
+	{
+		returning_player();
+		start_claw_game();
+		enter_arcade();
+		Res.remove_amount(PlayerResourceType.CurrencyLimited, Res.get_amount(PlayerResourceType.CurrencyLimited) - 4, PlayerResourceSource.Grab);
+		Assert.Equal(1, Statistics.TotalGrabsDepletedCount);
+		Assert.False(level_up_to(5));
+		Assert.True(level_up_to(6));
+		PopupManager.Instance.get<PopupRateUs>().on_rate_us_click();
+		Engine.run(30);
+		Assert.False(level_up_to(10));
+	}
 }

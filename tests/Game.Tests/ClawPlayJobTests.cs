@@ -126,6 +126,31 @@ public class ClawPlayJobTests : GameTest
 		Assert.Equal(RopeState.Idle, Rope.Instance.State);
 	}
 
+	// C21's double-tap grab: a double tap over the machine grabs only while the setting is on.
+	[Fact]
+	public void a_double_tap_grabs_only_when_the_setting_is_on()
+	{
+		start_past_tutorials();
+		enter_machine();
+		GameObject area = UIManager.HUDBottom.transform.Find("DoubleTapArea").gameObject;
+		UICamera.Tap(area);
+		UICamera.Tap(area);
+		Engine.run(5);
+		Assert.Equal(RopeState.Idle, Rope.Instance.State);
+
+		Main.DoubleClickGrab = true;
+		int coins = Resources.get_amount(PlayerResourceType.CurrencyLimited);
+		UICamera.Tap(area);
+		Engine.run(60); // too slow for a double tap
+		UICamera.Tap(area);
+		Engine.run(5);
+		Assert.Equal(RopeState.Idle, Rope.Instance.State);
+		UICamera.Tap(area);
+		Engine.run(5);
+		Assert.Equal(RopeState.Lowering, Rope.Instance.State);
+		Assert.Equal(coins - MachineManager.CurrentMachine.GrabAttemptCost.ChangeAmount, Resources.get_amount(PlayerResourceType.CurrencyLimited));
+	}
+
 	[Fact]
 	public void the_grab_button_pays_the_grab_and_the_claw_goes_down_closes_rises_and_opens_over_the_bin()
 	{
