@@ -6,14 +6,6 @@ public class ClawCapsuleJobTests : GameTest
 {
 	static PlayerResourceManager Res { get { return PlayerResourceManager.Instance; } }
 
-	// A returning player: every tutorial done in the save the start loads.
-	static void returning_player()
-	{
-		foreach (System.Type type in typeof(TutorialBase).Assembly.GetTypes())
-			if (type.IsSubclassOf(typeof(TutorialBase))) SaveSystem.set_bool(TutorialManager.TUTORIAL_PREFIX_SAVE_KEY + type, true);
-		SaveSystem.save_game_state("GrabToy");
-	}
-
 	static void enter_arcade()
 	{
 		UICamera.Tap(System.Linq.Enumerable.First(Object.FindObjectsOfType<WidgetMachine>(), w => w.Machine.MachineType == MachineType.Arcade).TransformPlay.gameObject);
@@ -35,7 +27,7 @@ public class ClawCapsuleJobTests : GameTest
 	[Fact]
 	public void capsules_in_the_bin_give_their_rewards_and_a_declined_mystery_reward_gives_nothing()
 	{
-		returning_player();
+		Saves.returning_player();
 		start_claw_game();
 		enter_arcade();
 		int claws = ClawInventory.Instance.Claws.Count;
@@ -85,7 +77,7 @@ public class ClawCapsuleJobTests : GameTest
 	[Fact]
 	public void rate_us_follows_the_level_up_at_its_levels_until_tapped()
 	{
-		returning_player();
+		Saves.returning_player();
 		start_claw_game();
 		enter_arcade();
 		Res.remove_amount(PlayerResourceType.CurrencyLimited, Res.get_amount(PlayerResourceType.CurrencyLimited) - 4, PlayerResourceSource.Grab);

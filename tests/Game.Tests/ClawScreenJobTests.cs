@@ -35,14 +35,6 @@ public class ClawScreenJobTests : GameTest
 		Assert.True(PopupRateUs.Pending);
 	}
 
-	// A returning player: every tutorial done in the save the start loads.
-	static void returning_player()
-	{
-		foreach (System.Type type in typeof(TutorialBase).Assembly.GetTypes())
-			if (type.IsSubclassOf(typeof(TutorialBase))) SaveSystem.set_bool(TutorialManager.TUTORIAL_PREFIX_SAVE_KEY + type, true);
-		SaveSystem.save_game_state("GrabToy");
-	}
-
 	// A tap on the lobby's play button of the machine.
 	static void enter_machine(MachineType type)
 	{
@@ -58,7 +50,7 @@ public class ClawScreenJobTests : GameTest
 	[Fact]
 	public void claws_are_gifted_upgraded_with_tickets_equipped_and_sold()
 	{
-		returning_player();
+		Saves.returning_player();
 		start_claw_game();
 		enter_machine(MachineType.Arcade);
 		ClawInventory inventory = ClawInventory.Instance;
@@ -119,7 +111,7 @@ public class ClawScreenJobTests : GameTest
 	[Fact]
 	public void prizes_sell_for_tickets_and_a_completed_prize_line_levels_up()
 	{
-		returning_player();
+		Saves.returning_player();
 		start_claw_game();
 		enter_machine(MachineType.Arcade);
 		GameObject bin = Object.FindObjectOfType<WorldObjectAcquisitionBin>().gameObject;
@@ -163,7 +155,7 @@ public class ClawScreenJobTests : GameTest
 	[Fact]
 	public void the_prize_wheel_spins_for_a_free_spin_or_gems_and_pays_its_slot()
 	{
-		returning_player();
+		Saves.returning_player();
 		start_claw_game();
 		enter_machine(MachineType.Arcade);
 		PopupManager.Instance.get<PopupLevelUp>().dismiss();
@@ -226,7 +218,7 @@ public class ClawScreenJobTests : GameTest
 	[Fact]
 	public void a_mystery_capsule_offers_its_reward_in_its_popup()
 	{
-		returning_player();
+		Saves.returning_player();
 		start_claw_game();
 		enter_machine(MachineType.Arcade);
 		PopupManager.Instance.get<PopupLevelUp>().dismiss();
