@@ -124,6 +124,7 @@ public class SnipUIManager : MonoBehaviour,IPauseCallback,IUIItemSlotCallback
             playerPropsManager.currentAmmo() < 999 &&
             GameZomSetting.GetInstance().buyAmmo(currentWeapon))
         {
+            playerPropsManager.updateWeaponAmmo();
         }
 	}
 

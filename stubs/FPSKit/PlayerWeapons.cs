@@ -1,4 +1,5 @@
-// Stand-in for the FPS kit's PlayerWeapons (the player's weapons in order; one is held at a time).
+// Stand-in for the FPS kit's PlayerWeapons (the player's weapons in order; one is held at a time). The weapon it takes in
+// hand is reported up the player's objects as OnChangeWeapon with the weapon's name, as the kit tells the game.
 using UnityEngine;
 
 public class PlayerWeapons : MonoBehaviour
@@ -12,6 +13,18 @@ public class PlayerWeapons : MonoBehaviour
 		if (childNum < 0 || childNum >= weaponOrder.Length || weaponOrder[childNum] == null)
 			return null;
 		return weaponOrder[childNum].GetComponent<WeaponBehavior>();
+	}
+
+	void Start()
+	{
+		if (current() != null)
+			take_in_hand();
+	}
+
+	private void take_in_hand()
+	{
+		weaponOrder[childNum].SetActive(true);
+		SendMessageUpwards("OnChangeWeapon", weaponOrder[childNum].name, SendMessageOptions.DontRequireReceiver);
 	}
 
 	public bool showLuckAmmo
@@ -65,7 +78,7 @@ public class PlayerWeapons : MonoBehaviour
 				if (weaponOrder[childNum] != null)
 					weaponOrder[childNum].SetActive(false);
 				childNum = next;
-				weaponOrder[childNum].SetActive(true);
+				take_in_hand();
 				return;
 			}
 		}
@@ -77,15 +90,20 @@ public class PlayerWeapons : MonoBehaviour
 			weaponOrder[childNum].SetActive(false);
 	}
 
-	// New reserve ammo has arrived: an empty clip is reloaded from it.
+	// New rounds have arrived: the weapon in hand takes its reserve again from the rounds kept for it, and an empty clip is
+	// reloaded from it.
 	public void updateWeaponAmmo()
 	{
 		WeaponBehavior wb = current();
-		if (wb != null && wb.bulletsLeft <= 0)
+		if (wb == null)
+			return;
+		if (wb.get_rounds != null)
+			wb.ammo = Mathf.Max(0, wb.get_rounds() - wb.bulletsLeft);
+		if (wb.bulletsLeft <= 0)
 			wb.reload();
 	}
 
-	// The kit keeps ammo on its weapons only; it has no store of its own to write to.
+	// Each shot is written to the rounds kept for the weapon as it is fired: nothing is left to write here.
 	public void saveWeaponAmmo()
 	{
 	}

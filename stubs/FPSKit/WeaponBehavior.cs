@@ -1,4 +1,6 @@
-// Stand-in for the FPS kit's WeaponBehavior (one weapon: clip, reserve ammo, firing and reloading).
+// Stand-in for the FPS kit's WeaponBehavior (one weapon: clip, reserve ammo, firing and reloading). Where the game keeps
+// the weapon's rounds (the clip's and the reserve's together), the host links them with get_rounds and set_rounds: a shot
+// is taken from them, and PlayerWeapons.updateWeaponAmmo takes the reserve again from them.
 using System.Collections;
 using UnityEngine;
 
@@ -22,6 +24,9 @@ public class WeaponBehavior : MonoBehaviour
 	public bool shooting = false;
 	public bool reloading = false;
 
+	[System.NonSerialized] public System.Func<int> get_rounds;
+	[System.NonSerialized] public System.Action<int> set_rounds;
+
 	private float m_last_shot_time = -1000f;
 
 	// One shot along the main camera's view; what it hits gets ApplyDamage with the weapon's damage.
@@ -31,6 +36,8 @@ public class WeaponBehavior : MonoBehaviour
 			return;
 		m_last_shot_time = Time.time;
 		bulletsLeft--;
+		if (set_rounds != null)
+			set_rounds(get_rounds() - 1);
 		Camera cam = Camera.main;
 		RaycastHit hit;
 		if (cam != null && Physics.Raycast(cam.transform.position, cam.transform.forward, out hit, range, bulletMask.value))
