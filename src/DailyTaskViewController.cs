@@ -1,5 +1,6 @@
 /*
- * The daily tasks popup: lists each task's progress and collects a completed task's reward.
+ * The daily tasks popup: lists each task's progress and collects a completed task's reward by its
+ * row's collect button.
  */
 using UnityEngine;
 
@@ -8,6 +9,7 @@ public class DailyTaskViewController : MonoBehaviour
 	// Set by the opener.
 	[System.NonSerialized] public GameEntry gameEntry;
 	public UILabel[] taskLabels;
+	public UIButton[] collectButtons;
 
 	public void updateData()
 	{
@@ -33,6 +35,12 @@ public class DailyTaskViewController : MonoBehaviour
 			updateData();
 			gameEntry.updateData();
 		}
+	}
+
+	// A row's collect button: collects that row's task.
+	public void OnCollectTapped()
+	{
+		OnCollect(System.Array.IndexOf(collectButtons, UIButton.current));
 	}
 
 	public void OnClose()

@@ -12,6 +12,11 @@ public class EquipManagerLogic : MonoBehaviour
 	private GameObject m_force_slot;
 	private string m_force_slot_name;
 
+	void Start()
+	{
+		updateData();
+	}
+
 	public void OnBuyCharacter(WeaponConfiguration.ShopItem item)
 	{
 		if (GameZomSetting.GetInstance().buyCharacter(item))

@@ -3,6 +3,7 @@
 // the story missions' scene "street" (the only scene the mission table names). The popups the lobby instantiates are
 // prefabs built here with the buttons their handlers sit behind; zombies are the Resources placeholders, given the
 // animation their assets carry. A null reference to one of the game's classes that the scene holds once is that one.
+// The lobby's other scenes are in ZombieLobbyScenes.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -19,9 +20,10 @@ public static class ZombieScenes
 		Engine.register_scene("endless_sniper", () => build(build_endless_sniper));
 		Engine.register_scene("endlessSniperScore", () => build(build_score));
 		Engine.register_scene("street", () => build(build_story));
+		ZombieLobbyScenes.register();
 	}
 
-	static void build(Action scene)
+	public static void build(Action scene)
 	{
 		scene();
 		wire();
@@ -50,9 +52,9 @@ public static class ZombieScenes
 					yield return f;
 	}
 
-	static T add<T>(string name, Transform parent) where T : Component { return obj(name, parent).AddComponent<T>(); }
+	public static T add<T>(string name, Transform parent) where T : Component { return obj(name, parent).AddComponent<T>(); }
 
-	static GameObject obj(string name, Transform parent)
+	public static GameObject obj(string name, Transform parent)
 	{
 		GameObject go = new GameObject(name);
 		if (parent != null) go.transform.SetParent(parent, false);
@@ -60,7 +62,7 @@ public static class ZombieScenes
 	}
 
 	// A button whose tap runs the handler on the target, as the scene's NGUI buttons do.
-	static GameObject button(string name, Transform parent, MonoBehaviour target, string handler)
+	public static GameObject button(string name, Transform parent, MonoBehaviour target, string handler)
 	{
 		GameObject go = obj(name, parent);
 		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, handler));
@@ -69,7 +71,7 @@ public static class ZombieScenes
 
 	// A popup's prefab: its class with a button for each handler. A prefab holds no object of a scene: its references to
 	// the game's classes are empty (the opener hands them over).
-	static GameObject popup<T>(params string[] handlers) where T : MonoBehaviour
+	public static GameObject popup<T>(params string[] handlers) where T : MonoBehaviour
 	{
 		GameObject go = Resources.make_prefab(typeof(T).Name, typeof(T));
 		T c = go.GetComponent<T>();
@@ -84,7 +86,7 @@ public static class ZombieScenes
 	}
 
 	// The camera the code finds as Camera.main (under the parent), and the NGUI root with its UI camera.
-	static Transform cameras(Transform main_parent)
+	public static Transform cameras(Transform main_parent)
 	{
 		GameObject main = obj("Main Camera", main_parent);
 		main.AddComponent<Camera>();
@@ -130,7 +132,7 @@ public static class ZombieScenes
 		entry.killAllMapButton = entry.protectMapButton = entry.bossMapButton = entry.timeLimitMapButton = map_button;
 		entry.missionInfoObject = popup<MissionInfoController>("OnStart", "OnClose");
 		entry.specialOffObject = popup<SpecialOffPopupController>("OnBuy", "OnClose");
-		entry.dailyTaskObject = popup<DailyTaskViewController>("OnClose");
+		entry.dailyTaskObject = ZombieLobbyScenes.daily_tasks();
 		entry.onlineRewardObject = popup<OnlineRewardsViewController>("OnCollect", "OnClose");
 		entry.luckOfMoneyGameObject = popup<LuckOfMoneyController>("OnCollect");
 		entry.endlessSniperMissionGameObject = popup<EndlessSniperMissionViewController>("OnSelectSniper", "OnSelectSVD", "OnStart", "OnClose");
@@ -249,15 +251,16 @@ public static class ZombieScenes
 		Transform ui = cameras(mouse.transform);
 		Camera.main.gameObject.AddComponent<CameraKick>();
 		PlayerWeapons weapons = add<PlayerWeapons>("FPS Weapons", p);
-		weapons.weaponOrder = new[] { add<WeaponBehavior>("Sniper", weapons.transform).gameObject };
+		weapons.weaponOrder = ZombieLobbyScenes.equipped_weapons(weapons.transform);
 		fps.weaponObj = weapons.gameObject;
+		props.playerWeapons = weapons;
 		StoryController story = add<StoryController>("StoryController", null);
 		SFSM_Sniper_Zombie sfsm = add<SFSM_Sniper_Zombie>("Story", null);
 		SnipUIManager snip = add<SnipUIManager>("SnipUIManager", ui);
 		ui_effects(snip, GameZomSetting.GetInstance().playerConfiguration.itemSlots.Length);
 		snip.itemMessageReciever = props.gameObject;
 		snip.flyGoldOriginal = Resources.make_prefab("FlyingGold", typeof(FlyingGoldController));
-		foreach (string h in new[] { "OnAim", "OnStartFire", "OnStopFire", "OnReload", "OnBuyAmmo", "OnSwipWeapon" }) button(h, snip.transform, snip, h);
+		foreach (string h in new[] { "OnAim", "OnStartFire", "OnStopFire", "OnReload", "OnBuyAmmo", "OnSwipWeapon", "_throwGrenade" }) button(h, snip.transform, snip, h);
 		foreach (SnipUIItemSlot slot in snip.itemSlots) slot.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(slot, "OnItemClick"));
 		add<BulletController>("BulletController", null);
 		obj("bloodParent", null);
