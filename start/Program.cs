@@ -1,5 +1,5 @@
 // The start: plays the engine's host part. It registers the scenes, loads the first one, runs the frame loop and reads
-// the device's input lines from standard input: `frames N`, `click PATH`, `key NAME`, `quit`.
+// the device's input lines from standard input: `frames N`, `click PATH`, `hold PATH SECONDS`, `key NAME`, `quit`.
 using System;
 using UnityEngine;
 
@@ -24,6 +24,7 @@ public static class Program
 				case "": break;
 				case "frames": Engine.run(int.Parse(arg)); break;
 				case "click": Device.click(arg); break;
+				case "hold": int cut = arg.LastIndexOf(' '); Device.hold(arg.Substring(0, Math.Max(cut, 0)), cut < 0 ? 0f : float.Parse(arg.Substring(cut + 1), System.Globalization.CultureInfo.InvariantCulture)); break;
 				case "key": Device.key(arg); break;
 				case "quit": Application.Quit(); break;
 				default: Console.Error.WriteLine("Unknown input: " + line); break;
@@ -34,8 +35,8 @@ public static class Program
 	}
 }
 
-// The device: a tap on the object at that path goes through the UI camera (press, release, OnClick); a key is pressed for
-// one frame.
+// The device: a tap on the object at that path goes through the UI camera (press, release, OnClick); a held press keeps it
+// pressed while the frames of that many seconds run, then releases it as a tap does; a key is pressed for one frame.
 public static class Device
 {
 	public static bool click(string path)
@@ -43,6 +44,18 @@ public static class Device
 		GameObject target = GameObject.Find(path);
 		if (target == null) { Debug.LogWarning("click: nothing at " + path); return false; }
 		UICamera.Tap(target);
+		return true;
+	}
+
+	public static bool hold(string path, float seconds)
+	{
+		GameObject target = GameObject.Find(path);
+		if (target == null) { Debug.LogWarning("hold: nothing at " + path); return false; }
+		UICamera.hoveredObject = target;
+		UICamera.Notify(target, "OnPress", true);
+		Engine.run(Mathf.RoundToInt(seconds / Engine.FRAME_STEP));
+		UICamera.Notify(target, "OnPress", false);
+		UICamera.Notify(target, "OnClick", null);
 		return true;
 	}
 
