@@ -30,7 +30,8 @@ public class ZombieJobTests : GameTest
 	public override void Dispose()
 	{
 		GameZomSetting.firstLoadTime = 0f;
-		LevelController.GetInstance().transmitObject = null;
+		// A new process starts with a new scene stack.
+		typeof(LevelController).GetField("levelController", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		PlayerPrefs.DeleteAll();
 		GameZomSetting.GetInstance().refreshGameSetting();
 		base.Dispose();
@@ -40,25 +41,72 @@ public class ZombieJobTests : GameTest
 	public void lobby_lays_out_the_missions_from_the_configuration_and_starts_the_one_tapped()
 	{
 		GameZomSetting s = fresh_setting();
-		// In the tutorial the map holds the first mission alone; its info popup starts it through the loading scene.
+		// A new player is past the tutorial (its steps are not in the source): the map holds the first story mission and
+		// the daily tasks; the mission's info popup starts it through the loading scene.
 		open("GamePanel");
-		Assert.Equal(new[] { 0 }, Object.FindObjectsOfType<MapButton>().Select(b => b.missionIndex));
-		Assert.Null(GameObject.Find(LOBBY + "DailyTask"));
-		tap(LOBBY + "MapButtons/Tutorials_Story_0");
-		Assert.Same(s.staticMissionContent.missions[0], Object.FindObjectOfType<MissionInfoController>().mission);
+		Assert.Equal(new[] { 2 }, Object.FindObjectsOfType<MapButton>().Select(b => b.missionIndex));
+		Assert.NotNull(GameObject.Find(LOBBY + "DailyTask"));
+		tap(LOBBY + "MapButtons/MapButton(Clone)");
+		Assert.Same(s.staticMissionContent.missions[2], Object.FindObjectOfType<MissionInfoController>().mission);
 		tap(LOBBY + "MissionInfo/MissionInfoController_C/OnStart");
 		Engine.run(1);
 		Assert.Equal("loading", Engine.LoadedScene);
 		Engine.run(2);
 		Assert.Equal("street", Engine.LoadedScene);
 
-		// Past the tutorial, with four missions done, the map shows the next three not done and the daily tasks.
-		s.playerConfiguration.tutorialsState = 49;
+		// With four missions done, the map shows the next three not done.
 		for (int i = 2; i < 6; i++) s.playerConfiguration.missionPrecess[i] = true;
 		open("GamePanel");
 		Assert.Equal(new[] { 6, 7, 8 }, Object.FindObjectsOfType<MapButton>().Select(b => b.missionIndex).OrderBy(i => i));
+	}
+
+	[Fact]
+	public void lobby_scenes_load_and_come_back_and_the_equip_scene_buys_and_equips_by_taps()
+	{
+		GameZomSetting s = fresh_setting();
+		PlayerConfiguration p = s.playerConfiguration;
+		open("GamePanel");
+		// The scenes whose code the source doesn't hold load blank; the back key returns to the lobby.
+		foreach ((string button, string scene) in new[] { ("Shop", "shop"), ("Weapon", "weapon"), ("Spinner", "Spinner"), ("Bank", "shop"), ("Equip", "Equip") })
+		{
+			tap(LOBBY + button);
+			Engine.run(2);
+			Assert.Equal(scene, Engine.LoadedScene);
+			if (scene == "Equip") break;
+			Device.key("Escape");
+			Assert.Equal("GamePanel", Engine.LoadedScene);
+		}
+
+		// A vest is bought with gold and put on; one that costs more cash than the player has is refused; once paid for,
+		// the new one is put on by a second tap.
+		const string EQUIP = "UI Root/Camera/EquipManagerLogic/";
+		tap(EQUIP + "heavyVest");
+		Assert.Equal(("40002", new Resource(35, 100)), (p.bulletProof.itemId, p.resource));
+		tap(EQUIP + "lightVest");
+		Assert.Equal((new Resource(35, 100), null), (p.resource, s.GetPackItem("40001")));
+		p.resource = new Resource(35, 500);
+		tap(EQUIP + "lightVest");
+		Assert.Equal("40002", p.bulletProof.itemId);
+		tap(EQUIP + "lightVest");
+		Assert.Equal(("40001", new Resource(35, 0)), (p.bulletProof.itemId, p.resource));
+		Device.key("Escape");
+		Assert.Equal("GamePanel", Engine.LoadedScene);
+	}
+
+	[Fact]
+	public void daily_task_done_is_collected_once_by_its_row()
+	{
+		GameZomSetting s = fresh_setting();
+		for (int i = 0; i < 3; i++) s.dailyTaskController.addTaskRecord(DailyTaskController.Type.COMPLETEMISSION);
+		open("GamePanel");
 		tap(LOBBY + "DailyTask");
-		Assert.NotNull(Object.FindObjectOfType<DailyTaskViewController>());
+		const string POPUP = LOBBY + "Popups/DailyTaskViewController(Clone)/";
+		Assert.Equal("COMPLETEMISSION 3/3", GameObject.Find(POPUP + "Task0/Label").GetComponent<UILabel>().text);
+		// The done task pays once; one not done pays nothing.
+		tap(POPUP + "Task0/Collect");
+		tap(POPUP + "Task0/Collect");
+		tap(POPUP + "Task1/Collect");
+		Assert.Equal(new Resource(45, 400), s.playerConfiguration.resource);
 	}
 
 	[Fact]
@@ -129,15 +177,39 @@ public class ZombieJobTests : GameTest
 	{
 		GameZomSetting s = fresh_setting();
 		PlayerConfiguration p = s.playerConfiguration;
-		// Won: the state's zombies are shot down as they come; the mission is done and the lobby comes back.
+		// The player's equipped weapons, the MP5 left and the sniper right, are the mission's, the MP5 in hand.
+		s.secondWeapon = s.weaponWithName("Sniper");
 		start_first_mission();
+		PlayerWeapons kit = Object.FindObjectOfType<PlayerPropsManager>().playerWeapons;
+		Assert.Equal(new[] { "MP5", "Sniper" }, kit.weaponOrder.Select(w => w.name));
+		WeaponBehavior mp5 = kit.weaponOrder[0].GetComponent<WeaponBehavior>();
+		// A shot takes a round from the clip and from the weapon's rounds; a reload fills the clip; ammo bought with cash
+		// reaches the gun.
+		const string UI = "UI Root/Camera/SnipUIManager/";
+		tap(UI + "OnStartFire");
+		tap(UI + "OnStopFire");
+		Assert.Equal((29, 149), (mp5.bulletsLeft, s.weaponWithName("MP5").restAmmo));
+		tap(UI + "OnReload");
+		Engine.run(70);
+		Assert.Equal((30, 119), (mp5.bulletsLeft, mp5.ammo));
+		tap(UI + "OnBuyAmmo");
+		Assert.Equal((239, 0), (mp5.ammo, p.resource.cash));
+		// The swap takes the sniper in hand, and back; the grenade button throws the equipped grenade.
+		tap(UI + "OnSwipWeapon");
+		Assert.Equal("Sniper", s.curWpName);
+		tap(UI + "OnSwipWeapon");
+		tap(UI + "_throwGrenade");
+		Assert.Equal(2, s.getPackItemNum(s.weaponConfiguration.normalGrenade.id));
+
+		// Won with the MP5: the state's zombies are shot down as they come; the mission is done, the MP5's win is counted
+		// and the lobby comes back.
 		StoryController story = Object.FindObjectOfType<StoryController>();
 		for (int i = 0; i < 10 && !story.isOver; i++)
 		{
 			foreach (FSMZombieAI z in Object.FindObjectsOfType<FSMZombieAI>()) if (z.isLive) z.SendMessage("OnBodyAttacked", 1e6f);
 			Engine.run(30);
 		}
-		Assert.Equal((true, 2, 0), (p.missionPrecess[0], p.killZombieCount, p.deaths));
+		Assert.Equal((true, 2, 0, 1), (p.missionPrecess[2], p.killZombieCount, p.deaths, s.completecntbyMpFive));
 		Engine.run(120);
 		Assert.Equal("GamePanel", Engine.LoadedScene);
 
@@ -154,7 +226,7 @@ public class ZombieJobTests : GameTest
 	static void start_first_mission()
 	{
 		if (Engine.LoadedScene != "GamePanel") open("GamePanel");
-		tap(LOBBY + "MapButtons/Tutorials_Story_0");
+		tap(LOBBY + "MapButtons/MapButton(Clone)");
 		tap(LOBBY + "MissionInfo/MissionInfoController_C/OnStart");
 		Engine.run(60);
 		Assert.Equal("street", Engine.LoadedScene);
@@ -165,9 +237,8 @@ public class ZombieJobTests : GameTest
 	{
 		GameZomSetting s = fresh_setting();
 		PlayerConfiguration p = s.playerConfiguration;
-		// Past the tutorial, long after the launch, after a lost mission and a mission won with the MP5: the lobby
-		// commends a weapon the player lacks and shows the special offer.
-		p.tutorialsState = 49;
+		// Long after the launch, after a lost mission and a mission won with the MP5: the lobby commends a weapon the
+		// player lacks and shows the special offer.
 		s.failTimes = 1;
 		s.completecntbyMpFive = 1;
 		GameZomSetting.firstLoadTime = -400f;
@@ -187,14 +258,10 @@ public class ZombieJobTests : GameTest
 		Assert.Equal(before, p.resource);
 
 		// The rate button held for four seconds gives the free gold; let go sooner, nothing.
-		GameObject rate = GameObject.Find(LOBBY + "Rate");
-		rate.SendMessage("OnPress", true);
-		Engine.run(60);
-		rate.SendMessage("OnPress", false);
+		Device.hold(LOBBY + "Rate", 2f);
 		Engine.run(90);
 		Assert.Equal(before, p.resource);
-		rate.SendMessage("OnPress", true);
-		Engine.run(125);
+		Device.hold(LOBBY + "Rate", 4.2f);
 		Assert.Equal(before + new Resource(5, 100), p.resource);
 
 		// The online reward (its lobby button is kept hidden) pays once its countdown is over, then waits; the lucky
