@@ -934,6 +934,7 @@ public class EndlessSniperController : MonoBehaviour, IPlayerState,IStoryControl
 	
 	void Update()
 	{
+		headLargenRate = Mathf.MoveTowards (headLargenRate, isHeadLarge ? 1.7f : 1.0f, Time.deltaTime*1f);
 	}
 	
 	public void updateMusicState(){

@@ -610,6 +610,10 @@ public class EndlessSniperUIManager : MonoBehaviour, IPauseCallback, IUIItemSlot
         this.isShowingSniper = true;
         this.setStoryType(SFSM_Sniper_Zombie.StoryType.KillAll, SFSM_Sniper_Zombie.StoryEnemyType.Player);
         this.isShowingSniper = false;
+        foreach (SnipUIItemSlot itemSlot in this.itemSlots)
+        {
+            itemSlot.iUIItemSlotCallback = this;
+        }
         if (GameZomSetting.GetInstance().playerConfiguration.isNotNewToScopeMode)
         {
             base.StartCoroutine(this.showEndlessSniperDelay());
@@ -679,20 +683,26 @@ public class EndlessSniperUIManager : MonoBehaviour, IPauseCallback, IUIItemSlot
         WeaponConfiguration.ShopItem shopItem = null;
         if (itemId == GameZomSetting.GetInstance().weaponConfiguration.normalGrenade.id)
         {
+            shopItem = GameZomSetting.GetInstance().weaponConfiguration.normalGrenade;
+            this.throwGrenade = this.throwNormalGrenade;
+        }
+        else if (itemId == GameZomSetting.GetInstance().weaponConfiguration.highGrenade.id)
+        {
+            shopItem = GameZomSetting.GetInstance().weaponConfiguration.highGrenade;
+            this.throwGrenade = this.throwHighGrenade;
+        }
+        else if (itemId == GameZomSetting.GetInstance().weaponConfiguration.burnGrenade.id)
+        {
+            shopItem = GameZomSetting.GetInstance().weaponConfiguration.burnGrenade;
+            this.throwGrenade = this.throwBurnGrenade;
         }
         else
         {
-            if (itemId != GameZomSetting.GetInstance().weaponConfiguration.highGrenade.id)
-            {
-                if (itemId != GameZomSetting.GetInstance().weaponConfiguration.burnGrenade.id)
-                {
-                    UnityEngine.Debug.LogError("Empty grenade");
-                }
-            }
+            UnityEngine.Debug.LogError("Empty grenade");
         }
         if (shopItem != null)
         {
-            this.grenadeBtnObject.SetActive(false);
+            this.grenadeBtnObject.SetActive(true);
         }
         else
         {
@@ -700,6 +710,13 @@ public class EndlessSniperUIManager : MonoBehaviour, IPauseCallback, IUIItemSlot
         }
         if (!this.showZombieAttractToturial)
         {
+            for (int i = 0; i < GameZomSetting.GetInstance().playerConfiguration.itemSlots.Length; i++)
+            {
+                string slotItemId = GameZomSetting.GetInstance().playerConfiguration.itemSlots[i].itemId;
+                this.itemSlots[i].gameObject.SetActive(slotItemId.Length > 0);
+                this.itemSlots[i].item = GameZomSetting.GetInstance().GetItemWithId(slotItemId);
+                this.itemSlots[i].updateData();
+            }
             this.zombieAttractHelper.SetActive(false);
         }
         else

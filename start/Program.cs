@@ -1,5 +1,5 @@
 // The start: plays the engine's host part. It registers the scenes, loads the first one, runs the frame loop and reads
-// the device's input lines from standard input: `frames N`, `click PATH`, `key NAME`, `quit`.
+// the device's input lines from standard input: `frames N`, `click PATH`, `slide PATH VALUE`, `key NAME`, `quit`.
 using System;
 using UnityEngine;
 
@@ -24,6 +24,7 @@ public static class Program
 				case "": break;
 				case "frames": Engine.run(int.Parse(arg)); break;
 				case "click": Device.click(arg); break;
+				case "slide": Device.slide(arg); break;
 				case "key": Device.key(arg); break;
 				case "quit": Application.Quit(); break;
 				default: Console.Error.WriteLine("Unknown input: " + line); break;
@@ -34,8 +35,8 @@ public static class Program
 	}
 }
 
-// The device: a tap on the object at that path goes through the UI camera (press, release, OnClick); a key is pressed for
-// one frame.
+// The device: a tap on the object at that path goes through the UI camera (press, release, OnClick); a slider is dragged
+// to a value (0 to 1); a key is pressed for one frame.
 public static class Device
 {
 	public static bool click(string path)
@@ -44,6 +45,17 @@ public static class Device
 		if (target == null) { Debug.LogWarning("click: nothing at " + path); return false; }
 		UICamera.Tap(target);
 		return true;
+	}
+
+	// "PATH VALUE": the path may hold spaces, the value is the last word.
+	public static void slide(string arg)
+	{
+		int space = arg.LastIndexOf(' ');
+		GameObject target = space > 0 ? GameObject.Find(arg.Substring(0, space)) : null;
+		float value;
+		if (target == null || target.GetComponent<UIProgressBar>() == null) Debug.LogWarning("slide: no slider at " + arg);
+		else if (!float.TryParse(arg.Substring(space + 1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value)) Debug.LogWarning("slide: no value in " + arg);
+		else target.GetComponent<UIProgressBar>().value = value;
 	}
 
 	public static void key(string name)

@@ -19,6 +19,7 @@ public static class ZombieScenes
 		Engine.register_scene("endless_sniper", () => build(build_endless_sniper));
 		Engine.register_scene("endlessSniperScore", () => build(build_score));
 		Engine.register_scene("street", () => build(build_story));
+		ZombieEndlessPrefabs.register();
 	}
 
 	static void build(Action scene)
@@ -204,13 +205,15 @@ public static class ZombieScenes
 		controller.nonScopeFV = 60f;
 		controller.fvRate = 1f;
 		controller.fadeTime = 1f;
-		// One wave state with its zombie generators, off until a wave starts them.
+		ZombieEndlessPrefabs.build(uim, controller);
+		// One wave state with its zombie generators down the street, there from the scene's start (done until a wave
+		// starts them).
 		sfsm.state = new EndlessSniperSFSM.State();
 		for (int i = 0; i < 4; i++)
 		{
 			GameObject g = obj("ZombieGenerator" + i, sfsm.transform);
 			g.AddComponent<EndlessSniperZombieGenerator>();
-			g.SetActive(false);
+			g.transform.position = new Vector3(i * 4f - 6f, 0f, 30f);
 			sfsm.state.eventList.Add(g);
 		}
 		sfsm.state.deltaTime = 3.0;

@@ -65,7 +65,16 @@ public class ZombieJobTests : GameTest
 	public void endless_run_from_the_weapon_choice_to_the_score_and_back()
 	{
 		GameZomSetting s = fresh_setting();
-		s.playerConfiguration.experience = 610;
+		PlayerConfiguration p = s.playerConfiguration;
+		WeaponConfiguration w = s.weaponConfiguration;
+		p.experience = 610;
+		// A grenade equipped; a head largen and a time freeze in the first two item slots.
+		s.equipGrenade(w.normalGrenade);
+		s.rewardItems(w.headLargen, 1);
+		s.rewardItems(w.timeFreeze, 1);
+		s.equipItem(w.headLargen, 0);
+		p.itemSlots[1].unlockState = 1;
+		s.equipItem(w.timeFreeze, 1);
 		open("GamePanel");
 		tap(LOBBY + "EndlessSniper");
 		const string POPUP = LOBBY + "MissionInfo/EndlessSniperMissionViewController(Clone)/";
@@ -73,7 +82,7 @@ public class ZombieJobTests : GameTest
 		tap(POPUP + "OnSelectSVD");
 		tap(POPUP + "OnStart");
 		Engine.run(3);
-		Assert.Equal(0, s.playerConfiguration.endlessSniperWeaponIndex);
+		Assert.Equal(0, p.endlessSniperWeaponIndex);
 		Assert.Equal("GamePanel", Engine.LoadedScene);
 		tap(POPUP + "OnSelectSniper");
 		tap(POPUP + "OnStart");
@@ -83,7 +92,7 @@ public class ZombieJobTests : GameTest
 		// The first wave sends its zombie; aimed, fired and hit, it dies.
 		Engine.run(150);
 		EndlessSniperController player = Object.FindObjectOfType<EndlessSniperController>();
-		FSMZombieAI zombie = Object.FindObjectsOfType<FSMZombieAI>().Single(z => z.isLive);
+		FSMZombieAI zombie = live().Single();
 		const string UI = "UI Root/Camera/EndlessSniperUIManager/";
 		tap(UI + "OnAim");
 		int clip = player.currentEndlessSniperWeaponBehavior.bulletsLeft;
@@ -99,29 +108,87 @@ public class ZombieJobTests : GameTest
 		tap(UI + "OnReload");
 		Engine.run(90);
 		Assert.Equal((sniper.bulletsPerClip, 34), (sniper.bulletsLeft, sniper.ammo));
-		s.playerConfiguration.resource = new Resource(0, 5);
+		p.resource = new Resource(0, 5);
 		tap(UI + "OnBuyAmmo");
 		Assert.Equal(34, sniper.ammo);
-		s.playerConfiguration.resource = new Resource(0, 500);
+		p.resource = new Resource(0, 500);
 		tap(UI + "OnBuyAmmo");
-		Assert.Equal((54, 400), (sniper.ammo, s.playerConfiguration.resource.cash));
-		// The time freeze (the item slot's handler) slows the zombies and is used up.
-		s.rewardItems(s.weaponConfiguration.timeFreeze, 1);
-		Object.FindObjectOfType<EndlessSniperUIManager>().OnUserItem(s.weaponConfiguration.timeFreeze);
-		Assert.Equal(0.4f, player.zombieMotionSpeed);
-		Assert.Equal(0, s.getPackItemNum(s.weaponConfiguration.timeFreeze.id));
+		Assert.Equal((54, 400), (sniper.ammo, p.resource.cash));
+		// The zoom slider, dragged to its end, widens the scope's view to the rifle's widest.
+		GameObject.Find(UI + "Zoom").GetComponent<UISlider>().value = 1f;
+		Engine.run(1);
+		Assert.Equal(40f, Camera.main.fieldOfView, 3);
+
+		// Waves 2 to 4 come one at a time, each once all the last one's zombies are dead.
+		FSMZombieAI[] wave = next_wave();
+		Assert.Equal(2, wave.Length);
+		// The items are used by a tap on their slots: the zombies' heads grow, the zombies slow down.
+		tap(UI + "ItemSlot0");
+		Engine.run(30);
+		tap(UI + "ItemSlot1");
+		Assert.Equal((1.7f, 0.4f), (wave[0].GetComponentInChildren<ZombieHead>().transform.localScale.y, player.zombieMotionSpeed));
+		Assert.Equal((0, 0), (s.getPackItemNum(w.headLargen.id), s.getPackItemNum(w.timeFreeze.id)));
+		clear(wave);
+		// A grenade thrown by its button bursts where it lands and finishes a wounded zombie.
+		wave = next_wave();
+		Assert.Equal(2, wave.Length);
+		wave[0].SendMessage("OnBodyAttacked", wave[0].hp - 30f);
+		tap(UI + "_throwGrenade");
+		Grenade grenade = Object.FindObjectOfType<Grenade>();
+		grenade.transform.position = wave[0].transform.position;
+		grenade.SendMessage("OnCollisionEnter", new Collision());
+		Engine.run(40);
+		Assert.False(wave[0].isLive);
+		Assert.Equal(2, s.getPackItemNum(w.normalGrenade.id));
+		clear(wave);
+		wave = next_wave();
+		Assert.Equal(3, wave.Length);
+		clear(wave);
+
+		// Wave 5, the best yet, shows its popup with the game paused; closed, the wave comes.
+		Engine.run(400);
+		Assert.Equal(0f, Time.timeScale);
+		tap(UI + "bestWaveParent/bestWave_C/OnClose");
+		Assert.Equal(3, next_wave().Length);
 
 		// Killed, the player goes to the score screen, and from there back to the lobby.
 		player.SendMessage("ApplyDamage", new Damage(1000, null));
 		Engine.run(120);
 		Assert.Equal("endlessSniperScore", Engine.LoadedScene);
-		// The run's kill and death are kept; the score pays the wave reached and keeps it as the best.
-		PlayerConfiguration p = s.playerConfiguration;
-		Assert.Equal((1, 1, 1, 405), (p.killZombieCount, p.deaths, p.maxEndlessSniperWave, p.resource.cash));
+		// The run's kills and death are kept; besides 10 cash a kill (7 since the purchase), the score pays wave 5 (55
+		// cash) and the best wave (a gold and 500 cash), and keeps it as the best.
+		Assert.Equal((8, 1, 5), (p.killZombieCount, p.deaths, p.maxEndlessSniperWave));
+		Assert.Equal(new Resource(1, 400 + 70 + 55 + 500), p.resource);
 		Engine.run(100);
 		tap("UI Root/Camera/EndlessScoreViewController/Continue");
 		Engine.run(3);
 		Assert.Equal("GamePanel", Engine.LoadedScene);
+	}
+
+	static FSMZombieAI[] live()
+	{
+		return Object.FindObjectsOfType<FSMZombieAI>().Where(z => z.isLive).ToArray();
+	}
+
+	// Kills a wave's zombies one at a time: while one lives (long past its generator's last zombie), no wave comes.
+	static void clear(FSMZombieAI[] wave)
+	{
+		for (int i = 0; i < wave.Length; i++)
+		{
+			if (wave[i].isLive) wave[i].SendMessage("OnBodyAttacked", 1e6f);
+			Engine.run(i < wave.Length - 1 ? 450 : 1);
+			Assert.Equal(wave.Skip(i + 1), live());
+		}
+	}
+
+	// Frames until the next wave's zombies come (its generators send them together), and a second more; no generator
+	// whose zombie lives reads done.
+	static FSMZombieAI[] next_wave()
+	{
+		for (int i = 0; i < 900 && live().Length == 0; i++) Engine.run(1);
+		Engine.run(30);
+		Assert.DoesNotContain(Object.FindObjectsOfType<EndlessSniperZombieGenerator>(), g => g.isDone && g.aliveZombie() > 0);
+		return live();
 	}
 
 	[Fact]
