@@ -1,5 +1,6 @@
 // The start: plays the engine's host part. It registers the scenes, loads the first one, runs the frame loop and reads
-// the device's input lines from standard input: `frames N`, `click PATH`, `hold PATH SECONDS`, `key NAME`, `quit`.
+// the device's input lines from standard input: `frames N`, `click PATH`, `hold PATH SECONDS`, `slide PATH VALUE`,
+// `key NAME`, `quit`.
 using System;
 using UnityEngine;
 
@@ -24,7 +25,14 @@ public static class Program
 				case "": break;
 				case "frames": Engine.run(int.Parse(arg)); break;
 				case "click": Device.click(arg); break;
-				case "hold": int cut = arg.LastIndexOf(' '); Device.hold(arg.Substring(0, Math.Max(cut, 0)), cut < 0 ? 0f : float.Parse(arg.Substring(cut + 1), System.Globalization.CultureInfo.InvariantCulture)); break;
+				case "hold":
+					// "PATH SECONDS": the path may hold spaces, the seconds are the last word.
+					int cut = arg.LastIndexOf(' ');
+					float seconds;
+					if (cut > 0 && float.TryParse(arg.Substring(cut + 1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) Device.hold(arg.Substring(0, cut), seconds);
+					else Debug.LogWarning("hold: no seconds in " + arg);
+					break;
+				case "slide": Device.slide(arg); break;
 				case "key": Device.key(arg); break;
 				case "quit": Application.Quit(); break;
 				default: Console.Error.WriteLine("Unknown input: " + line); break;
@@ -36,7 +44,8 @@ public static class Program
 }
 
 // The device: a tap on the object at that path goes through the UI camera (press, release, OnClick); a held press keeps it
-// pressed while the frames of that many seconds run, then releases it as a tap does; a key is pressed for one frame.
+// pressed while the frames of that many seconds run, then releases it as a tap does; a slider is dragged to a value (0 to
+// 1); a key is pressed for one frame.
 public static class Device
 {
 	public static bool click(string path)
@@ -57,6 +66,17 @@ public static class Device
 		UICamera.Notify(target, "OnPress", false);
 		UICamera.Notify(target, "OnClick", null);
 		return true;
+	}
+
+	// "PATH VALUE": the path may hold spaces, the value is the last word.
+	public static void slide(string arg)
+	{
+		int space = arg.LastIndexOf(' ');
+		GameObject target = space > 0 ? GameObject.Find(arg.Substring(0, space)) : null;
+		float value;
+		if (target == null || target.GetComponent<UIProgressBar>() == null) Debug.LogWarning("slide: no slider at " + arg);
+		else if (!float.TryParse(arg.Substring(space + 1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value)) Debug.LogWarning("slide: no value in " + arg);
+		else target.GetComponent<UIProgressBar>().value = value;
 	}
 
 	public static void key(string name)
