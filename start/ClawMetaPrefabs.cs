@@ -51,6 +51,7 @@ public static class ClawMetaPrefabs
 		Scenes.set(watch, "m_points_per_currency_premium", 1);
 		Scenes.set(watch, "m_speed_slider", 0.1f);
 		Scenes.set(watch, "m_time_out", 10f);
+		Scenes.set(watch, "m_impact_tween", part<TweenScale>(videos, "Impact"));
 		Resources.add("PopupWatchVideos", videos);
 
 		// PopupLevelUp: its level display flips over, then its reward slams in.
@@ -91,10 +92,41 @@ public static class ClawMetaPrefabs
 		foreach (string display in new[] { "m_display_ready", "m_display_no_connection" })
 			((GameObject)field(collect, display)).AddComponent<Animation>();
 
-		// The toaster's mission toasts (as the play scenes build them): the tweens they play on progress.
+		// The toaster's mission toasts (as the play scenes build them): the tweens they play on progress; each toast shifts
+		// itself in and out, and its progress bar fills at one a second.
 		foreach (Component toast in Resources.Load<GameObject>("Toaster").GetComponentsInChildren(Resources.find_component_type("ToastMission"), true))
+		{
 			foreach (string tween in new[] { "m_tween_progress", "m_tween_badge" })
 				if (field(toast, tween) == null) Scenes.set(toast, tween, part<TweenScale>(toast.gameObject, tween));
+			Scenes.set(toast, "m_widget_shifting_toast", toast.gameObject.AddComponent(Resources.find_component_type("WidgetShifting")));
+			Scenes.set(toast, "m_fill_speed", 1f);
+		}
+
+		// PopupGenericMessage and the popups built on it: a label for the message under the title.
+		Type generic = Type.GetType("PopupGenericMessage, Game");
+		foreach (Type type in generic.Assembly.GetTypes())
+			if (generic.IsAssignableFrom(type) && !type.IsAbstract)
+			{
+				GameObject message = Resources.Load<GameObject>(type.Name);
+				Scenes.set(message.GetComponent(type), "m_message_label", new[] { part<UILabel>(message, "Message") });
+			}
+
+		// PopupMysteryReward: the capsule's box flies from the bin to the reward along its path, where its particles play.
+		GameObject mystery = Resources.Load<GameObject>("PopupMysteryReward");
+		Component box = (Component)field(mystery.GetComponent("PopupMysteryReward"), "m_choreography_box");
+		Scenes.set(mystery.GetComponent("PopupMysteryReward"), "m_choreography_box", ClawPrefabs.choreography("Box", mystery.transform));
+		UnityEngine.Object.DestroyImmediate(box.gameObject);
+		Scenes.set(mystery.GetComponent("PopupMysteryReward"), "m_particle_systems_box", new[] { part<ParticleSystem>(mystery, "Particles") });
+
+		// PopupSaleCurrencyPremium: a widget for each gem pack it offers, named as the shop's are; its button buys the pack.
+		GameObject sale = Resources.Load<GameObject>("PopupSaleCurrencyPremium");
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject widget = Resources.make_prefab("WidgetProductIAP" + i, Type.GetType("WidgetProductIAP, Game"));
+			widget.transform.SetParent(sale.transform, false);
+			MonoBehaviour iap = (MonoBehaviour)widget.GetComponent("WidgetProductIAP");
+			((UIButton)field(iap, "m_button_purchase")).onClick.Add(new EventDelegate(iap, "on_purchase_click"));
+		}
 	}
 
 	static object field(object o, string name)

@@ -1,7 +1,7 @@
 // The claw game's play prefabs that hold more parts than a placeholder gives: the claw (its rigidbody, grip detector
 // sphere, close animation, halt trigger, arm colliders and attach points), the machines' logic (rope limits, bin trigger,
-// floor, spawn area), the loot's world objects, the lobby's machine widgets, the HUDs' and toaster's parts, the flyoffs'
-// paths and the tornado; and the project's layer names.
+// floor, spawn area, excitement animations), the loot's world objects, the products' icons, the lobby's machine widgets,
+// the HUDs' and toaster's parts, the flyoffs' paths and the tornado; and the project's layer names.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -31,6 +31,9 @@ public static class ClawPlayScenes
 		TextAsset managers = Resources.Load<TextAsset>("Scenes/ClawManagers");
 		foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(managers.text, "\"m_resource_id\": \"([^\"]*/WorldObject)\""))
 			Resources.add(m.Groups[1].Value, world_object());
+		// A product's icon, shown on its shop widget, is a plain placeholder.
+		foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(managers.text, "\"m_widget_id\": \"(Products/[^\"]*)\""))
+			Resources.add(m.Groups[1].Value, Resources.make_prefab(m.Groups[1].Value.Substring(m.Groups[1].Value.LastIndexOf('/') + 1), null));
 		foreach (string machine in new[] { "Arcade", "Boardwalk", "DeepSea", "LostRuins", "FantasyLand", "StarryNile" })
 			Resources.add("Machines/" + machine + "/MachineLogicExcitement", machine_logic());
 	}
@@ -60,6 +63,13 @@ public static class ClawPlayScenes
 		for (int i = 0; i < 3; i++)
 			Resources.make_prefab("WidgetBoost" + i.ToString("00"), Resources.find_component_type("WidgetBoost")).transform.SetParent(go.transform, false);
 		((UIButton)SceneData.field(hud.GetType(), "m_button_grab").GetValue(hud)).onClick.Add(new EventDelegate((MonoBehaviour)hud, "on_grab_click"));
+		// The missions indicator beside the HUD's buttons: its badge and progress tweens; a tap on it opens the missions.
+		GameObject indicator = Resources.make_prefab("WidgetMissionsIndicator", Resources.find_component_type("WidgetMissionsIndicator"));
+		indicator.transform.SetParent(go.transform, false);
+		MonoBehaviour missions = (MonoBehaviour)indicator.GetComponent("WidgetMissionsIndicator");
+		Scenes.set(missions, "m_tween_badge", part(indicator, "Badge", "TweenScale"));
+		Scenes.set(missions, "m_tween_progress", part(indicator, "Progress", "TweenScale"));
+		indicator.AddComponent<UIButton>().onClick.Add(new EventDelegate(missions, "on_click"));
 		// The area over the machine, where a double tap grabs when the setting allows.
 		part(go, "DoubleTapArea", "UIEventTrigger").GetComponent<UIEventTrigger>().onDoubleClick.Add(new EventDelegate((MonoBehaviour)hud, "on_double_click"));
 		return go;
@@ -76,6 +86,8 @@ public static class ClawPlayScenes
 			w.transform.SetParent(go.transform, false);
 			Scenes.set(w.GetComponent(widget), "m_resource_type", System.Enum.Parse(widget.Assembly.GetType("PlayerResourceType"), type));
 			Scenes.set(w.GetComponent(widget), "m_impact_tween", part(w, "Impact", "TweenScale"));
+			// Its label counts a tenth of the way to a new amount each frame.
+			Scenes.set(w.GetComponent(widget), "m_frame_delta", 0.1f);
 		}
 		// Its free-gold button calls it.
 		MonoBehaviour top = (MonoBehaviour)go.GetComponent("HUDTop");
@@ -94,6 +106,9 @@ public static class ClawPlayScenes
 			t.transform.SetParent(go.transform, false);
 			Scenes.set(t.GetComponent(toast.TrimEnd('0', '1', '2')), "m_tweens", new UITweener[] { t.AddComponent<TweenScale>() });
 		}
+		// The prize toast's line: its prize slots, completion flyoffs and glows.
+		Component prizes = go.GetComponentInChildren(Resources.find_component_type("ToastPrizeLine"), true);
+		ClawPrefabs.prize_line(((Component)SceneData.field(prizes.GetType(), "m_widget_prize_line").GetValue(prizes)).gameObject);
 		// The boost offer's button opens the offer.
 		MonoBehaviour offer = (MonoBehaviour)go.GetComponentInChildren(Resources.find_component_type("ToastBoostOffer"), true);
 		((UIButton)SceneData.field(offer.GetType(), "m_button").GetValue(offer)).onClick.Add(new EventDelegate(offer, "on_click"));
@@ -144,6 +159,16 @@ public static class ClawPlayScenes
 		GameObject bin = marker(go, "AcquisitionBin", new Vector3(-1.5f, 0f, -1.5f)).gameObject;
 		bin.AddComponent<BoxCollider>().isTrigger = true;
 		Scenes.add(bin, "WorldObjectAcquisitionBin");
+		// The excitement animations, a second each: a group for each kind, its clip on the machine's lights.
+		Animation lights = part(go, "Lights").AddComponent<Animation>();
+		foreach (string type in new[] { "ExcitementBuildUp", "CelebrationStarting", "CelebrationEnding", "Celebration" })
+		{
+			AnimationClip clip = new AnimationClip { name = type, length = 1f };
+			lights.AddClip(clip, type);
+			Component group = Scenes.add(go, "AnimClipGroupMachine");
+			Scenes.set(group, "m_excitement_type", System.Enum.Parse(group.GetType().Assembly.GetType("MachineExcitementAnimationType"), type));
+			Scenes.set(group, "m_animation_clip", clip);
+		}
 		return go;
 	}
 

@@ -1,7 +1,7 @@
 // The claw game's screen prefabs that hold more parts than a Resources placeholder gives, as their classes fetch them:
 // the claws and prize line screens (a scroll view with its UIPanel and a grid of widgets), the prize wheel (slots,
-// layouts, spin buttons, jackpot), the prize info popup's rarity row, the reward icon's machine display; and the bottom
-// HUD's prizes, wheel and claws buttons call its handlers.
+// layouts, spin buttons, jackpot) and its popup's prize line, the shop's product grids, the prize info popup's rarity row,
+// the reward icon's machine display; and the bottom HUD's prizes, wheel and claws buttons call its handlers.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -15,12 +15,7 @@ public static class ClawPrefabs
 		// Each prize line widget shows its line's prizes; the screen's button grid holds a toggle for each line.
 		GameObject lines = scroll_screen("ScreenPrizeLines", "WidgetPrizeLineLarge", 3, line =>
 		{
-			for (int i = 0; i < 4; i++)
-			{
-				GameObject prize = Resources.make_prefab("WidgetPrize" + i, Resources.find_component_type("WidgetPrize"));
-				prize.transform.SetParent(line.transform, false);
-				rarity((Component)field(prize, "WidgetPrize", "m_rarity"));
-			}
+			prizes(line);
 			// Its bonus level shows a sprite with a label for each level.
 			GameObject levels = new GameObject("Grid");
 			levels.transform.SetParent(((Component)field(line, "WidgetPrizeLineLarge", "m_widget_bonus_level")).transform, false);
@@ -43,6 +38,7 @@ public static class ClawPrefabs
 			toggle.AddComponent<UIToggle>();
 		}
 		prize_wheel();
+		shop();
 		// A reward icon shows an unlocked machine's sprite on its machine display.
 		GameObject reward = Resources.make_prefab("WidgetRewardIcon", Resources.find_component_type("WidgetRewardIcon"));
 		GameObject machine = (GameObject)field(reward, "WidgetRewardIcon", "m_display_machine");
@@ -122,16 +118,70 @@ public static class ClawPrefabs
 		slam.transform.SetParent(popup.transform, false);
 		Scenes.set(shown, "m_tween_slam", slam.AddComponent<TweenScale>());
 		Scenes.set(shown, "m_tween_flip", slam.AddComponent<TweenRotation>());
-		for (int i = 1; i <= 5; i++)
-		{
-			GameObject star = Resources.make_prefab("Rarity" + i, typeof(Choreography));
-			star.transform.SetParent(slam.transform, false);
-			Scenes.set(star.GetComponentInChildren<BezierPath>(true), "m_points", new[] { Vector3.zero, new Vector3(0f, 0.5f, 0f), Vector3.up });
-		}
+		for (int i = 1; i <= 5; i++) choreography("Rarity" + i, slam.transform);
+		prize_line(((Component)field(popup, "PopupPrizeWheel", "m_widget_prize_line")).gameObject);
 		GameObject display = new GameObject("WidgetClawDisplay");
 		display.transform.SetParent(popup.transform, false);
 		Placeholders.fill(display.AddComponent(Resources.find_component_type("WidgetClawDisplay")), 1);
 		Resources.add("PopupPrizeWheel", popup);
+	}
+
+	// The shop: its scroll view's panel holds the main grid only (its Awake hides the widgets under it, having no data yet);
+	// a grid for each list of products holds a widget for each row of the price table (3 boosts, 6 coin offers, 6 gem packs;
+	// no coin pack ships), named as WidgetProductIAP's Awake parses it: its kind ("Limited" for coins), then its row.
+	static void shop()
+	{
+		Type type = Resources.find_component_type("ScreenShop");
+		GameObject shop = Resources.make_prefab("ScreenShop", type);
+		UIScrollView view = (UIScrollView)SceneData.field(type, "m_scroll_view").GetValue(shop.GetComponent(type));
+		view.gameObject.AddComponent<UIPanel>();
+		((UIGrid)field(shop, "ScreenShop", "m_grid_main")).transform.SetParent(view.transform, false);
+		foreach (string[] g in new[] { new[] { "m_grid_standard_boosts", "WidgetProductBoost", "WidgetProductBoost", "3" },
+			new[] { "m_grid_standard_currency_limited", "WidgetProductCurrencyLimited", "WidgetProductCurrencyLimited", "6" },
+			new[] { "m_grid_iap_currency_premium", "WidgetProductIAP", "WidgetProductIAP", "6" } })
+		{
+			UIGrid grid = (UIGrid)field(shop, "ScreenShop", g[0]);
+			grid.cellWidth = 400;
+			for (int i = 0; i < int.Parse(g[3]); i++)
+			{
+				GameObject w = Resources.make_prefab(g[2] + i, Resources.find_component_type(g[1]));
+				w.transform.SetParent(grid.transform, false);
+				// Its purchase button buys the product.
+				((UIButton)field(w, g[1], "m_button_purchase")).onClick.Add(new EventDelegate((MonoBehaviour)w.GetComponent(g[1]), "on_purchase_click"));
+			}
+		}
+		Resources.add("ScreenShop", shop);
+	}
+
+	// A slot for each of a line's four prizes.
+	static void prizes(GameObject line)
+	{
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject prize = Resources.make_prefab("WidgetPrize" + i, Resources.find_component_type("WidgetPrize"));
+			prize.transform.SetParent(line.transform, false);
+			rarity((Component)field(prize, "WidgetPrize", "m_rarity"));
+		}
+	}
+
+	// A prize line as the toaster and the wheel's popup show it: its prize slots, an inactive flyoff template per slot under
+	// its completion choreography (reset destroys the active copies), its glow tweens and the maxed sprite's tween.
+	public static void prize_line(GameObject line)
+	{
+		prizes(line);
+		Transform templates = ((GameObject)field(line, "WidgetPrizeLine", "m_complete_choreography")).transform;
+		for (int i = 0; i < 4; i++) choreography("Flyoff" + i, templates).SetActive(false);
+		tweens(line.GetComponent(Resources.find_component_type("WidgetPrizeLine")));
+		((Component)field(line, "WidgetPrizeLine", "m_max_level")).gameObject.AddComponent<TweenScale>();
+	}
+
+	// A choreography under the parent, its bezier path holding three points from the origin up to the destination.
+	public static GameObject choreography(string name, Transform parent)
+	{
+		GameObject go = Resources.make_prefab(name, typeof(Choreography));
+		go.transform.SetParent(parent, false);
+		Scenes.set(go.GetComponentInChildren<BezierPath>(true), "m_points", new[] { Vector3.zero, new Vector3(0f, 0.5f, 0f), Vector3.up });
+		return go;
 	}
 
 	static void rarity(Component rarity)

@@ -65,6 +65,11 @@ public static class ClawScenes
 
 		// The managers and their tables.
 		SceneData.build("Scenes/ClawManagers", null);
+		// The rope's targeter: a trigger on the Targeter layer, which the world objects it meets take as targeting them.
+		GameObject targeter = Scenes.obj("Targeter", GameObject.Find("Rope").transform);
+		targeter.layer = LayerMask.NameToLayer("Targeter");
+		targeter.AddComponent<CapsuleCollider>().isTrigger = true;
+		Scenes.set(targeter.transform.parent.GetComponent("Rope"), "m_targeter", targeter);
 
 		// UIManager last: its Start shows the lobby, after the other managers' Starts have subscribed (the project's script
 		// execution order).

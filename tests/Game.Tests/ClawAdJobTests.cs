@@ -37,10 +37,15 @@ public class ClawAdJobTests : GameTest
 		Assert.Equal(coins + 100, amount(PlayerResourceType.CurrencyLimited));
 		Assert.Equal(gems + 30, amount(PlayerResourceType.CurrencyPremium));
 
-		// The video plays through the ad system to the provider its profile names.
+		// The video plays through the ad system to the provider its profile names; the popup's points bar fills without error.
+		System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
+		Application.LogCallback log = (message, trace, type) => { if (type == LogType.Exception) errors.Add(message); };
+		Application.logMessageReceived += log;
 		watch_video();
 		Engine.run(300);
+		Application.logMessageReceived -= log;
 		Assert.Equal(gems + 30 + ABVariables.VIDEO_CURRENCY_PREMIUM_REWARD_AMOUNT.Value, amount(PlayerResourceType.CurrencyPremium));
+		Assert.Empty(errors);
 	}
 
 	[Fact]

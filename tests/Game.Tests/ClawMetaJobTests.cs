@@ -70,12 +70,13 @@ public class ClawShopJobTests : GameTest
 		base.Dispose();
 	}
 
-	static T widget<T>(string name, ProductBase product) where T : WidgetProductBase
+	// The shop's widget of the product, on the display that lists it.
+	static T widget<T>(ShopDisplay display, ProductBase product) where T : WidgetProductBase
 	{
-		T w = null;
-		Engine.build(() => w = new GameObject(name).AddComponent<T>());
-		w.populate(product);
-		return w;
+		ScreenShop shop = MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenShop>();
+		shop.show(display);
+		Engine.run(30);
+		return shop.GetComponentsInChildren<T>().First(w => w.Data == product);
 	}
 
 	[Fact]
@@ -86,25 +87,37 @@ public class ClawShopJobTests : GameTest
 		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
 		ProductManager products = MonoBehaviourSingleton<ProductManager>.Instance;
 
-		// A boost for gems: the purchase is confirmed, the gems go and the boost runs.
-		ProductStandardBoost boost = products.get_product(BoostType.FastRope, PlayerResourceType.CurrencyPremium);
+		// In the shop's boosts, a boost for gems: the purchase is confirmed, the gems go and the boost runs; another without
+		// the gems is refused.
 		int gems = resources.get_amount(PlayerResourceType.CurrencyPremium);
-		widget<WidgetProductBoost>("WidgetProductBoost", boost).on_purchase_click();
+		foreach (BoostType type in new[] { BoostType.FastRope, BoostType.MagnetClaw })
+		{
+			ProductStandardBoost boost = products.get_product(type, PlayerResourceType.CurrencyPremium);
+			UICamera.Tap(widget<WidgetProductBoost>(ShopDisplay.Boosts, boost).TransformPurchase.gameObject);
+			Engine.run(30);
+			Assert.True(popups.is_active<PopupConfirmation>());
+			popups.get<PopupConfirmation>().on_confirm_click();
+			Engine.run(30);
+			Assert.Equal(type == BoostType.FastRope, MonoBehaviourSingleton<BoostManager>.Instance.get_boost(type).IsActive);
+			Assert.Equal(type == BoostType.FastRope ? gems - boost.Price.ChangeAmount : 0, resources.get_amount(PlayerResourceType.CurrencyPremium));
+			popups.dismiss_all();
+			resources.remove_amount(PlayerResourceType.CurrencyPremium, resources.get_amount(PlayerResourceType.CurrencyPremium), PlayerResourceSource.Grab);
+		}
+		// The back key leaves the shop.
+		Input.press_key(KeyCode.Escape);
 		Engine.run(30);
-		Assert.True(popups.is_active<PopupConfirmation>());
-		popups.get<PopupConfirmation>().on_confirm_click();
-		Engine.run(30);
-		Assert.Equal(gems - boost.Price.ChangeAmount, resources.get_amount(PlayerResourceType.CurrencyPremium));
-		Assert.True(MonoBehaviourSingleton<BoostManager>.Instance.get_boost(BoostType.FastRope).IsActive);
+		Assert.False(MonoBehaviourSingleton<ScreenManager>.Instance.is_active<ScreenShop>());
 
 		// A gem pack for money: the billing stand-in cancels it; nothing is granted and the player is told.
 		ProductIAPCurrencyPremium pack = products.get_product(ProductIAPCurrencyPremium.Variant.One);
 		gems = resources.get_amount(PlayerResourceType.CurrencyPremium);
-		WidgetProductIAP iap = widget<WidgetProductIAP>("WidgetProductIAP0", pack);
+		WidgetProductIAP iap = widget<WidgetProductIAP>(ShopDisplay.CurrencyPremium, pack);
+		Assert.Single(iap.GetComponentsInChildren<WidgetProductIAP>(true)); // its icon is a plain placeholder
 		iap.on_purchase_click();
 		Engine.run(30);
 		Assert.Equal(gems, resources.get_amount(PlayerResourceType.CurrencyPremium));
 		Assert.True(popups.is_active<PopupGenericMessage>());
+		Assert.NotEqual("", popups.get<PopupGenericMessage>().transform.Find("Message").GetComponent<UILabel>().text);
 
 		// Only a test's store takes payment: then the pack's gems come through IAPHelper's success path.
 		GoogleIAB.Store = sku => new GooglePurchase { productId = sku, orderId = "test-order", purchaseToken = "test-token" };
@@ -237,6 +250,8 @@ public class ClawMissionJobTests : GameTest
 		// In the first machine, a prize grabbed advances the repeatable mission's objective, and a prize sold the linear one's.
 		UICamera.Tap(UnityEngine.Object.FindObjectsOfType<WidgetMachine>().First(w => w.Machine.MachineType == MachineType.Arcade).TransformPlay.gameObject);
 		Engine.run(90);
+		// There, a toast shifts in for each mission.
+		Assert.Equal(2, UIManager.Toaster.GetComponentsInChildren<ToastMission>().Count(t => t.MissionSlot.Mission != null));
 		LootPrize prize = MonoBehaviourSingleton<PrizeManager>.Instance.GetComponentsInChildren<LootPrize>()[0];
 		float progress = mission.Objective.Progress;
 		prize.on_acquisition(AcquisitionType.ClawGrab);
@@ -244,12 +259,13 @@ public class ClawMissionJobTests : GameTest
 		prize.sell_prize(1);
 		Assert.Equal(1f, sale.Objective.Progress);
 
-		// In PopupMissions, a skip costs its gems and completes the objective; the popup collects the reward and the slot
-		// is refilled.
+		// In PopupMissions, opened from the HUD's missions indicator, a skip costs its gems and completes the objective; the
+		// popup collects the reward and the slot is refilled.
 		PopupManager.Instance.get<PopupLevelUp>().dismiss();
 		Engine.run(30);
-		PopupManager.Instance.get<PopupMissions>().show();
+		UICamera.Tap(UIManager.HUDBottom.GetComponentInChildren<WidgetMissionsIndicator>().gameObject);
 		Engine.run(60);
+		Assert.True(PopupManager.Instance.is_active<PopupMissions>());
 		WidgetMission widget = PopupManager.Instance.get<PopupMissions>().GetComponentsInChildren<WidgetMission>().First(w => w.MissionSlot == missions.Slots[1]);
 		int gems = resources.get_amount(PlayerResourceType.CurrencyPremium);
 		int coins = resources.get_amount(PlayerResourceType.CurrencyLimited);
@@ -367,5 +383,9 @@ public class ClawSaleJobTests : GameTest
 		Assert.True(pack.IsOnSale);
 		Assert.Equal("CurrencyPremiumSaleOne", pack.Offer.Name);
 		Assert.Contains("PopupSaleCurrencyPremium", shown);
+		// Its widgets offer the packs on sale, the first (no pack bought yet) first.
+		WidgetProductIAP[] widgets = popups.get<PopupSaleCurrencyPremium>().GetComponentsInChildren<WidgetProductIAP>(true);
+		Assert.Same(pack, widgets[0].Product);
+		Assert.All(widgets, w => Assert.True(w.Product.IsOnSale));
 	}
 }

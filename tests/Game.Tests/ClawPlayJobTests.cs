@@ -121,9 +121,18 @@ public class ClawPlayJobTests : GameTest
 		for (int i = 0; i < 300; i++) { Input.add_touch(new Touch { phase = TouchPhase.Moved, position = new Vector2(100, 100) }); Engine.run(1); }
 		Assert.Equal(MachineManager.CurrentLogic.RopeLimitNearLowerLeftPosition.x, Rope.Instance.transform.position.x);
 		Assert.Equal(MachineManager.CurrentLogic.RopeLimitNearLowerLeftPosition.z, Rope.Instance.transform.position.z);
-		Input.add_touch(new Touch { phase = TouchPhase.Ended, position = new Vector2(100, 100) });
+		// That corner is over the bin, where the claw can't grab; dragged back out, it can, the finger still down.
+		Assert.True(Rope.Instance.IsAboveBin);
+		for (int i = 0; i < 300 && Rope.Instance.IsAboveBin; i++) { Input.add_touch(new Touch { phase = TouchPhase.Moved, position = new Vector2(300, 300) }); Engine.run(1); }
+		Engine.run(1);
+		Assert.True(UIManager.HUDBottom.IsButtonGrabAvailable);
+		Input.add_touch(new Touch { phase = TouchPhase.Ended, position = new Vector2(300, 300) });
 		Engine.run(1);
 		Assert.Equal(RopeState.Idle, Rope.Instance.State);
+		// The rope's targeter meeting a prize targets it.
+		WorldObject prize = WorldObjectFactory.Instance.SpawnedObjects[0];
+		prize.SendMessage("OnTriggerEnter", Rope.Instance.GetComponentInChildren<CapsuleCollider>());
+		Assert.True(prize.IsTargeted);
 	}
 
 	// C21's double-tap grab: a double tap over the machine grabs only while the setting is on.
@@ -189,17 +198,29 @@ public class ClawPlayJobTests : GameTest
 		enter_machine();
 		WorldObject prize = WorldObjectFactory.Instance.SpawnedObjects[0];
 		LootPrize loot = (LootPrize)prize.LootReference;
-		int coins = Resources.get_amount(PlayerResourceType.CurrencyLimited), count = loot.PrizeCount, spawned = WorldObjectFactory.Instance.SpawnedObjects.Count;
+		// 5 XP short of level 2.
+		PopupLevelUp.Pending = false;
+		Resources.add_amount(PlayerResourceType.XP, Player.Instance.get_total_xp_requirement(2) - 5, PlayerResourceSource.Grab);
+		int coins = Resources.get_amount(PlayerResourceType.CurrencyLimited), xp = Resources.get_amount(PlayerResourceType.XP), count = loot.PrizeCount, spawned = WorldObjectFactory.Instance.SpawnedObjects.Count;
 		grab(prize);
 		run_until(() => Rope.Instance.State == RopeState.WaitingAtBin);
 		drop_in_bin(prize);
 
-		// The prize's bin rewards: 10 XP and the 5 coins back; one more of the prize; a wave of 3 to 6 new objects.
+		// The prize's bin rewards: 10 XP (level 2, with its coins) and the 5 coins back; one more of the prize; a wave of 3 to 6
+		// new objects.
 		Assert.Equal(count + 1, loot.PrizeCount);
-		Assert.Equal(10, Resources.get_amount(PlayerResourceType.XP));
-		Assert.Equal(coins, Resources.get_amount(PlayerResourceType.CurrencyLimited));
+		Assert.Equal(xp + 10, Resources.get_amount(PlayerResourceType.XP));
+		Assert.Equal(coins + ((RewardResource)LevelRewardManager.Instance.get_reward(2)).Amount, Resources.get_amount(PlayerResourceType.CurrencyLimited));
 		Assert.DoesNotContain(prize, WorldObjectFactory.Instance.SpawnedObjects);
 		Assert.InRange(WorldObjectFactory.Instance.SpawnedObjects.Count, spawned - 1 + 3, spawned - 1 + 6);
+
+		// The prize flies to its line on the toast, its XP on to the HUD; then the level it reached shows its popup, and once
+		// that is closed the HUD's label counts up to the XP and the toast leaves.
+		run_until(() => PopupManager.Instance.is_active<PopupLevelUp>());
+		PopupManager.Instance.get<PopupLevelUp>().dismiss();
+		UILabel label = UIManager.HUDTop.get_widget(PlayerResourceType.XP).transform.Find("m_label").GetComponent<UILabel>();
+		run_until(() => label.text == (xp + 10).ToString("N0"));
+		run_until(() => !UIManager.Toaster.GetComponentInChildren<ToastPrizeLine>(true).gameObject.activeSelf);
 	}
 
 	// An empty grab: down, close (the grip), up and open again.

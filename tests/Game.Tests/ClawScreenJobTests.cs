@@ -148,6 +148,21 @@ public class ClawScreenJobTests : GameTest
 		Assert.Equal(1, line.Level);
 		Assert.All(prizes, p => Assert.Equal(0, p.PrizeCount));
 		Assert.True(BonusManager.Instance.get_prize_line_bonus_float_value(line.BonusType) > bonus);
+
+		// In the machine, the toast plays the completion while the HUD waits; then the world and the HUD carry on and the claw
+		// grabs again.
+		ToastPrizeLine toast = UIManager.Toaster.GetComponentInChildren<ToastPrizeLine>(true);
+		Assert.True(toast.IsCompleteChoreographyActive);
+		Assert.True(UIManager.HUDBottom.InputDisabled);
+		for (int i = 0; i < 900 && toast.gameObject.activeSelf; i++) Engine.frame();
+		Assert.False(toast.gameObject.activeSelf);
+		PopupManager.Instance.dismiss_all();
+		Engine.run(30);
+		Assert.False(Main.IsWorldPaused);
+		int coins = Res.get_amount(PlayerResourceType.CurrencyLimited);
+		tap(UIManager.HUDBottom.TransformGrab);
+		Assert.Equal(coins - MachineManager.CurrentMachine.GrabAttemptCost.ChangeAmount, Res.get_amount(PlayerResourceType.CurrencyLimited));
+		Assert.NotEqual(RopeState.Idle, Rope.Instance.State);
 	}
 
 	// C11: the HUD's wheel button shows the prize wheel; a spin takes the free spin, else the gems it costs, and pays the
@@ -192,7 +207,16 @@ public class ClawScreenJobTests : GameTest
 			wheel.on_spin_click();
 			Engine.run(300);
 			Assert.True(PopupManager.Instance.is_active<PopupPrizeWheel>());
-			PopupManager.Instance.get<PopupPrizeWheel>().on_spin_click();
+			if (slot == PrizeWheelSlotType.PrizeOne)
+			{
+				// The prize flies to its line; then the popup can be closed.
+				PopupManager.Instance.get<PopupPrizeWheel>().on_okay_click();
+				Engine.run(120);
+				Input.press_key(KeyCode.Escape);
+				Engine.run(30);
+				Assert.False(PopupManager.Instance.is_active<PopupPrizeWheel>());
+			}
+			else PopupManager.Instance.get<PopupPrizeWheel>().on_spin_click();
 			Engine.run(30);
 		}
 		Assert.Equal(count + 1, prize.PrizeCount);
@@ -233,8 +257,9 @@ public class ClawScreenJobTests : GameTest
 
 		// The popup shows at the manager's next pending check; asking for the reward grants it.
 		Assert.True(PopupMysteryReward.show_if_pending());
-		Engine.run(30);
+		Engine.run(90);
 		Assert.True(PopupManager.Instance.is_active<PopupMysteryReward>());
+		Assert.False(PopupManager.Instance.get<PopupMysteryReward>().InputDisabled); // the box has flown to its reward
 		PopupManager.Instance.get<PopupMysteryReward>().on_request_click();
 		Engine.run(30);
 		Assert.Equal(coins + reward.Amount, Res.get_amount(PlayerResourceType.CurrencyLimited));
