@@ -171,9 +171,8 @@ public class BoostManager : MonoBehaviourSingletonVersioned<BoostManager>
                                 offer = available_offers.get_random_object();
                             else
                             {
-                                List<BoostOffer> offers = new List<BoostOffer>();
-                                inactive_boosts.ForEach(x => offers.Add(available_offers.Find(y => x.BoostType == y.BoostType)));
-                                offer = offers.get_random_object();
+                                List<BoostOffer> offers = available_offers.FindAll(y => inactive_boosts.Exists(x => x.BoostType == y.BoostType));
+                                offer = offers.get_random_object() ?? available_offers.get_random_object();
                             }
                             if (on_boost_offer_available_event != null)
                                 on_boost_offer_available_event(offer);

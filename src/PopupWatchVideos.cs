@@ -195,6 +195,7 @@ public class PopupWatchVideos : PopupBase
 		int bonus_points = (m_current_multiplier - 1) * m_base_points;
 		if (bonus_points <= 0)
 		{
+			enable_input(this);
 			yield break;
 		}
 		m_slider_bonus.value = m_slider_points.value;

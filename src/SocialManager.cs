@@ -196,7 +196,7 @@ public class SocialManager : MonoBehaviourSingleton<SocialManager>
     {
         get
         {
-			return string.Empty;
+			return AppPageURL;
         }
     }
 

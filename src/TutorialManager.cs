@@ -47,6 +47,8 @@ public class TutorialManager : MonoBehaviourSingleton<TutorialManager>
     private void Awake()
     {
         MonoBehaviourSingleton<TutorialManager>.Instance = this;
+        // Before Main.Start registers the tutorials: the lockdown is in place when the tutorials' HUD listeners run.
+        HUDBottom.on_hud_bottom_show_event += on_hud_bottom_show_listener;
     }
 
     public void debug_toggle_all_tutorials(bool value, bool core)
@@ -286,7 +288,6 @@ public class TutorialManager : MonoBehaviourSingleton<TutorialManager>
         Main.IsSavingEnabled = has_completed_tutorial<TutorialToastPrizeLine01>();
 
         HUDBottom.on_button_claws_clicked_event += on_hud_bottom_claws_clicked_listener;
-        HUDBottom.on_hud_bottom_show_event += on_hud_bottom_show_listener;
         TutorialBase.on_tutorial_show_event += on_tutorial_show_listener;
         TutorialBase.on_tutorial_dismiss_event += on_tutorial_dismiss_listener;
     }

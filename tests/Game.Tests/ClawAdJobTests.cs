@@ -19,6 +19,11 @@ public class ClawAdJobTests : GameTest
 		Engine.run(120);
 		PopupManager.Instance.dismiss_all();
 		Engine.run(30);
+		watch_another_video();
+	}
+
+	static void watch_another_video()
+	{
 		UIManager.HUDBottom.on_free_currency_premium_click();
 		Engine.run(30);
 		Assert.True(PopupManager.Instance.is_active<PopupWatchVideos>());
@@ -41,6 +46,14 @@ public class ClawAdJobTests : GameTest
 		watch_video();
 		Engine.run(300);
 		Assert.Equal(gems + 30 + ABVariables.VIDEO_CURRENCY_PREMIUM_REWARD_AMOUNT.Value, amount(PlayerResourceType.CurrencyPremium));
+
+		// The popup, back with its progress, closes by the back key; a second video pays again.
+		Input.press_key(KeyCode.Escape);
+		Engine.run(30);
+		Assert.False(PopupManager.Instance.is_active<PopupWatchVideos>());
+		watch_another_video();
+		Engine.run(300);
+		Assert.Equal(gems + 30 + 2 * ABVariables.VIDEO_CURRENCY_PREMIUM_REWARD_AMOUNT.Value, amount(PlayerResourceType.CurrencyPremium));
 	}
 
 	[Fact]

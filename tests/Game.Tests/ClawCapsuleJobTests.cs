@@ -84,8 +84,10 @@ public class ClawCapsuleJobTests : GameTest
 		Assert.Equal(1, Statistics.TotalGrabsDepletedCount);
 		Assert.False(level_up_to(5));
 		Assert.True(level_up_to(6));
+		int opened = Application.OpenedUrls.Count;
 		PopupManager.Instance.get<PopupRateUs>().on_rate_us_click();
 		Engine.run(30);
+		Assert.Equal(new[] { SocialManager.Instance.AppPageURL }, System.Linq.Enumerable.Skip(Application.OpenedUrls, opened)); // its store page
 		Assert.False(level_up_to(10));
 	}
 }

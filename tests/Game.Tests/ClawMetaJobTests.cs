@@ -225,7 +225,9 @@ public class ClawMissionJobTests : GameTest
 		Assert.True(missions.SystemLocked);
 		Assert.All(missions.Slots, s => Assert.Null(s.Mission));
 
-		// Reaching the unlock level fills the open slots: the linear generator's mission first, then a repeatable one.
+		// Reaching the unlock level fills the open slots: the linear generator's mission first, then a repeatable one (its
+		// objective is drawn at random: this draw gives the any-prize one).
+		UnityEngine.Random.InitState(2);
 		while (MonoBehaviourSingleton<Player>.Instance.Level < missions.SystemUnlockLevel)
 			resources.add_amount(PlayerResourceType.XP, 100, PlayerResourceSource.Grab);
 		Engine.run(10);
@@ -261,8 +263,13 @@ public class ClawMissionJobTests : GameTest
 		Assert.Equal(gems - cost, resources.get_amount(PlayerResourceType.CurrencyPremium));
 		Engine.run(300);
 		Assert.True(resources.get_amount(PlayerResourceType.CurrencyLimited) > coins);
-		Assert.Equal("Repeatable", missions.Slots[0].Mission.UniqueGeneratorID); // the linear generator's one mission is done
+		// The linear generator's one mission is done: both slots get repeatable missions, each with its own objective, and
+		// the third slot's level fills it too.
+		Assert.All(missions.Slots.Take(2), s => Assert.Equal("Repeatable", s.Mission.UniqueGeneratorID));
+		Assert.NotEqual(missions.Slots[0].Mission.Objective.UniqueObjectiveGeneratorID, missions.Slots[1].Mission.Objective.UniqueObjectiveGeneratorID);
 		Assert.DoesNotContain(missions.Slots, s => s.Mission == sale || s.Mission == mission);
+		resources.add_amount(PlayerResourceType.XP, MonoBehaviourSingleton<Player>.Instance.get_total_xp_requirement(8) - resources.get_amount(PlayerResourceType.XP), PlayerResourceSource.Grab);
+		Assert.NotNull(missions.Slots[2].Mission);
 	}
 }
 
@@ -293,6 +300,9 @@ public class ClawTutorialJobTests : GameTest
 		Engine.run(150);
 		Assert.True(tutorials.has_completed_tutorial<TutorialScreenMachine00>());
 		Assert.False(MonoBehaviourSingleton<ScreenManager>.Instance.is_active<ScreenMachines>());
+
+		// In the machine the grab tutorial shows, alone: the free-spin one waits while the chain holds the HUD.
+		Assert.Equal(new[] { typeof(TutorialHUDBottomGrab00) }, UnityEngine.Object.FindObjectsOfType<TutorialBase>().Select(t => t.GetType()));
 	}
 }
 

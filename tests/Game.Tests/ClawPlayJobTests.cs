@@ -27,10 +27,10 @@ public class ClawPlayJobTests : GameTest
 		start_claw_game();
 	}
 
-	// A tap on the lobby's first machine (Arcade) play button.
-	static void enter_machine()
+	// A tap on the lobby's play button of the machine (the first, Arcade, unless named).
+	static void enter_machine(MachineType type = MachineType.Arcade)
 	{
-		UICamera.Tap(UnityEngine.Object.FindObjectsOfType<WidgetMachine>().First(w => w.Machine.MachineType == MachineType.Arcade).TransformPlay.gameObject);
+		UICamera.Tap(UnityEngine.Object.FindObjectsOfType<WidgetMachine>().First(w => w.Machine.MachineType == type).TransformPlay.gameObject);
 		Engine.run(90);
 		for (int i = 0; i < 300 && Rope.Instance.State != RopeState.Idle; i++) Engine.frame();
 	}
@@ -102,6 +102,15 @@ public class ClawPlayJobTests : GameTest
 		Assert.NotNull(JoystickManager.Current);
 		Assert.Equal(RopeState.Idle, Rope.Instance.State);
 		Assert.Equal(new[] { "ArcadeLineA01", "ArcadeLineA02", "ArcadeLineB01" }, WorldObjectFactory.Instance.SpawnedObjects.Select(o => o.LootReference.UniqueID).ToArray());
+
+		// At its level, back in the lobby (the back key closes what the level-ups brought up first), a second machine's
+		// first visit starts with its own prizes.
+		Resources.add_amount(PlayerResourceType.XP, Player.Instance.get_total_xp_requirement(18), PlayerResourceSource.Login);
+		for (int i = 0; i < 10 && !ScreenManager.Instance.is_active<ScreenMachines>(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+		Assert.True(ScreenManager.Instance.is_active<ScreenMachines>());
+		enter_machine(MachineType.Boardwalk);
+		Assert.Equal(MachineType.Boardwalk, MachineManager.CurrentMachineType);
+		Assert.Equal(new[] { "BoardwalkLineA01", "BoardwalkLineA02", "BoardwalkLineB01" }, WorldObjectFactory.Instance.SpawnedObjects.Select(o => o.LootReference.UniqueID).ToArray());
 	}
 
 	[Fact]
@@ -228,6 +237,13 @@ public class ClawPlayJobTests : GameTest
 		Assert.True(Resources.get_amount(PlayerResourceType.CurrencyLimited) - (coins - 10) + Resources.get_amount(PlayerResourceType.CurrencyPrimary) - gems + Resources.get_amount(PlayerResourceType.XP) - xp > 0);
 		Assert.True(BoostManager.Instance.get_boost(BoostType.FastRope).IsActive);
 		Assert.Equal(1, Statistics.get_num_activated(ClawBonusType.PlayerResourceRandom));
+
+		// A Random-bonus claw: its first proc is another bonus's effect; past it, each grip rolls every bonus's proc chance.
+		ClawInventory.Current.add_attribute(ClawBonusType.Random).PointLimit = 3;
+		grab_nothing();
+		Assert.Equal(1, Statistics.get_num_activated(ClawBonusType.Random));
+		grab_nothing();
+		Assert.Equal(3, procs.Count);
 	}
 
 	[Fact]
@@ -263,15 +279,16 @@ public class ClawPlayJobTests : GameTest
 	public void a_boost_offer_toast_opens_the_offer_whose_accept_buys_the_boost_which_counts_down()
 	{
 		start_past_tutorials();
-		Resources.add_amount(PlayerResourceType.XP, 150, PlayerResourceSource.Login);
+		Resources.add_amount(PlayerResourceType.XP, Player.Instance.get_total_xp_requirement(3), PlayerResourceSource.Login);
 		Engine.run(30);
 		PopupManager.Instance.dismiss_all();
 		enter_machine();
 		BoostOffer offered = null;
 		BoostManager.on_boost_offer_available_event += o => offered = o;
-		// The first offer comes two minutes into play; at level 2 only the fast rope is offered.
+		// The first offer comes two minutes into play, for one of the boosts the level allows: at level 3 the resource
+		// multiplier or the fast rope (the magnet claw's offer waits for level 5).
 		run_until(() => offered != null, 30 * 200);
-		Assert.Equal(BoostType.FastRope, offered.BoostType);
+		Assert.Contains(offered.BoostType, new[] { BoostType.ResourceMultiplier, BoostType.FastRope });
 		ToastBoostOffer toast = UIManager.Toaster.GetComponentInChildren<ToastBoostOffer>();
 		Assert.True(toast.gameObject.activeInHierarchy);
 		Engine.run(60);
@@ -283,19 +300,20 @@ public class ClawPlayJobTests : GameTest
 		int gems = Resources.get_amount(PlayerResourceType.CurrencyPremium);
 		popup.on_confirm_click();
 		Engine.run(10);
-		Boost rope = BoostManager.Instance.get_boost(BoostType.FastRope);
-		Assert.Equal(gems - 5, Resources.get_amount(PlayerResourceType.CurrencyPremium));
-		Assert.True(rope.IsActive);
-		Assert.Equal(1.5f, rope.Value);
+		Boost boost = BoostManager.Instance.get_boost(offered.BoostType);
+		Assert.Equal(gems - offered.Product.Price.ChangeAmount, Resources.get_amount(PlayerResourceType.CurrencyPremium));
+		Assert.True(boost.IsActive);
+		Assert.True(boost.Value > 1f);
 
 		// It counts down while playing; when it is about to run out, its offer comes again.
-		float left = rope.TimeRemaining;
+		float left = boost.TimeRemaining;
 		Engine.run(30);
-		Assert.InRange(rope.TimeRemaining, left - 1.1f, left - 0.9f);
+		Assert.InRange(boost.TimeRemaining, left - 1.1f, left - 0.9f);
+		BoostOffer first = offered;
 		offered = null;
 		run_until(() => offered != null, (int)(left * 30));
-		Assert.Equal(BoostType.FastRope, offered.BoostType);
-		Assert.InRange(rope.TimeRemaining, 0.1f, 10f);
+		Assert.Same(first, offered);
+		Assert.InRange(boost.TimeRemaining, 0.1f, 10f);
 
 		// Declined: the offer expires, the toast goes, nothing is paid, and the boost runs out.
 		Engine.run(60);
@@ -309,8 +327,38 @@ public class ClawPlayJobTests : GameTest
 		Assert.Same(offered, expired);
 		Assert.False(toast.gameObject.activeInHierarchy);
 		Assert.Equal(gems, Resources.get_amount(PlayerResourceType.CurrencyPremium));
-		run_until(() => !rope.IsActive, 30 * 12);
-		Assert.Equal(1f, rope.Value);
+		run_until(() => !boost.IsActive, 30 * 12);
+		Assert.Equal(1f, boost.Value);
+
+		// With the boosts the level allows running (the magnet claw not yet), the next offer is for one of them.
+		BoostManager.Instance.try_activate_boost(BoostType.ResourceMultiplier, BoostActivationType.Shop, 600f);
+		BoostManager.Instance.try_activate_boost(BoostType.FastRope, BoostActivationType.Shop, 600f);
+		offered = null;
+		run_until(() => offered != null, 30 * 130);
+		Assert.Contains(offered.BoostType, new[] { BoostType.ResourceMultiplier, BoostType.FastRope });
+	}
+
+	[Fact]
+	public void the_magnet_claw_boost_pulls_the_nearest_objects_along_with_the_claw()
+	{
+		start_past_tutorials();
+		enter_machine();
+		// The claw's magnet bonus procs on this grip: the boost pulls the nearest objects toward the claw as it rises.
+		ClawInventory.Current.add_attribute(ClawBonusType.BoostMagnetClaw).PointLimit = 3;
+		grab(null);
+		run_until(() => Rope.Instance.State == RopeState.Raising);
+		Assert.True(BoostManager.Instance.get_boost(BoostType.MagnetClaw).IsActive);
+		List<WorldObject> pulled = ClawManager.Current.EffectMagnet.PulledObjects;
+		Assert.NotEmpty(pulled);
+		Assert.All(pulled, o => Assert.Equal(AcquisitionType.BoostMagnetClaw, o.AcquisitionType));
+		run_until(() => ClawManager.Current.State == ClawState.Idle && Rope.Instance.State == RopeState.Idle);
+
+		// With every boost running (the most at once), a grip's boost bonus adds its time to one of them.
+		ClawInventory.Current.add_attribute(ClawBonusType.BoostFastRope).PointLimit = 3;
+		foreach (Boost boost in BoostManager.Instance.Boosts) boost.activate(BoostActivationType.Shop, 60f);
+		grab_nothing();
+		Assert.Equal(1, Statistics.get_num_activated(ClawBonusType.BoostFastRope));
+		Assert.All(BoostManager.Instance.Boosts, b => Assert.True(b.IsActive));
 	}
 
 	[Fact]
