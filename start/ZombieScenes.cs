@@ -178,6 +178,24 @@ public static class ZombieScenes
 		SnipUIItemSlot[] items = new SnipUIItemSlot[slots];
 		for (int i = 0; i < slots; i++) items[i] = add<SnipUIItemSlot>("ItemSlot" + i, go.transform);
 		manager.GetType().GetField("itemSlots").SetValue(manager, items);
+		// The pause popup the back key opens under the manager: its music, sound and left-hand aim switches, continue and exit.
+		GameObject pause = popup<SnipUIPauseManager>("OnClose", "OnExit");
+		SnipUIPauseManager p = pause.GetComponent<SnipUIPauseManager>();
+		SnipUISwitcher[] switches = new SnipUISwitcher[3];
+		string[] handlers = { "OnUpdateMusicState", "OnUpdateSoundState", "OnUpdateLeftHandAimState" };
+		for (int i = 0; i < 3; i++)
+		{
+			switches[i] = add<SnipUISwitcher>(handlers[i], pause.transform);
+			switches[i].block = obj("Block", switches[i].transform).transform;
+			switches[i].switcherBg = switches[i].gameObject.AddComponent<UISwitcherBg>();
+			switches[i].eventListener = pause;
+			switches[i].eventFuncName = handlers[i];
+		}
+		p.musicSwitcher = switches[0];
+		p.soundSwitcher = switches[1];
+		p.leftAimSwitcher = switches[2];
+		manager.GetType().GetField("pauseUI").SetValue(manager, pause.transform);
+		manager.GetType().GetField("pauseUIParent").SetValue(manager, go.transform);
 	}
 
 	static void build_endless_sniper()

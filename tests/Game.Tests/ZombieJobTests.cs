@@ -198,6 +198,14 @@ public class ZombieJobTests : GameTest
 		Assert.Equal(0f, Time.timeScale);
 		tap(UI + "bestWaveParent/bestWave_C/OnClose");
 		Assert.Equal(3, next_wave().Length);
+		// The back key pauses under the pause popup; its music switch turns the music off, and continue resumes.
+		Device.key("Escape");
+		Engine.run(1);
+		Assert.Equal(0f, Time.timeScale);
+		tap(UI + "PauseUI_C/OnUpdateMusicState");
+		Assert.False(p.isMusicOn);
+		tap(UI + "PauseUI_C/OnClose");
+		Assert.Equal(1f, Time.timeScale);
 
 		// Killed, the player goes to the score screen, and from there back to the lobby.
 		player.SendMessage("ApplyDamage", new Damage(1000, null));
