@@ -19,7 +19,7 @@ public static class LoadHelper{
 		{ ObjectiveType.MachineUnlock, (string s) => new ObjectiveMachineUnlock(s) },
 		{ ObjectiveType.MachineComplete, (string s) => new ObjectiveMachineComplete(s) },
 		{ ObjectiveType.PrizeLineBonusLevel, (string s) => new ObjectivePrizeLineBonusLevel(s) },
-		{ ObjectiveType.AnyPrizeLineBonusLevel, (string s) => new ObjectivePrizeLineBonusLevel(s) },
+		{ ObjectiveType.AnyPrizeLineBonusLevel, (string s) => new ObjectiveAnyPrizeLineBonusLevel(s) },
 		{ ObjectiveType.PrizeWheelSpins, (string s) => new ObjectivePrizeWheelSpin(s) },
 		{ ObjectiveType.SellAnyPrize, (string s) => new ObjectiveSellAnyPrize(s) },
 		{ ObjectiveType.LootTag, (string s) => new ObjectiveLootTag(s) },

@@ -128,6 +128,17 @@ public class MetaTests : GameTest
 	}
 
 	[Fact]
+	public void a_saved_mission_loads_back_with_its_objectives_class()
+	{
+		new Mission(new ObjectiveAnyPrizeLineBonusLevel("AnyPrizeLineBonusLevel", new PlayerResourceChangeData(PlayerResourceType.CurrencyPremium, 5), 1),
+			new RewardResource("gems", PlayerResourceSource.Mission, new PlayerResourceChangeData(PlayerResourceType.CurrencyPremium, 5)),
+			"Repeatable", new MissionAssistance(new MissionAssistanceData())).save("Slot0::");
+		Mission loaded = new Mission("Slot0::");
+		Assert.IsType<ObjectiveAnyPrizeLineBonusLevel>(loaded.Objective);
+		Assert.Equal("AnyPrizeLineBonusLevel", loaded.Objective.UniqueObjectiveGeneratorID);
+	}
+
+	[Fact]
 	public void repeatable_generator_rests_a_chosen_objective_generator_for_its_cooldown()
 	{
 		RepeatableMissionGenerator generator = null;
