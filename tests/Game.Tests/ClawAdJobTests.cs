@@ -19,10 +19,9 @@ public class ClawAdJobTests : GameTest
 		Engine.run(120);
 		PopupManager.Instance.dismiss_all();
 		Engine.run(30);
-		UIManager.HUDBottom.on_free_currency_premium_click();
-		Engine.run(30);
+		tap(UIManager.HUDBottom, "m_button_currency_premium");
 		Assert.True(PopupManager.Instance.is_active<PopupWatchVideos>());
-		PopupManager.Instance.get<PopupWatchVideos>().on_watch_click();
+		tap(PopupManager.Instance.get<PopupWatchVideos>(), "m_display_button", 0);
 	}
 
 	[Fact]

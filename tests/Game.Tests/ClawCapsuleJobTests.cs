@@ -47,8 +47,7 @@ public class ClawCapsuleJobTests : GameTest
 		PopupMysteryReward.show_if_pending();
 		Engine.run(30);
 		Assert.True(PopupManager.Instance.is_active<PopupMysteryReward>());
-		PopupManager.Instance.get<PopupMysteryReward>().on_decline_click();
-		Engine.run(30);
+		tap(PopupManager.Instance.get<PopupMysteryReward>(), "ButtonDecline");
 		Assert.Equal(1, LootCapsuleMysteryReward.NumDeclineVideo);
 		Assert.Equal(coins, Res.get_amount(PlayerResourceType.CurrencyLimited));
 	}
@@ -84,8 +83,7 @@ public class ClawCapsuleJobTests : GameTest
 		Assert.Equal(1, Statistics.TotalGrabsDepletedCount);
 		Assert.False(level_up_to(5));
 		Assert.True(level_up_to(6));
-		PopupManager.Instance.get<PopupRateUs>().on_rate_us_click();
-		Engine.run(30);
+		tap(PopupManager.Instance.get<PopupRateUs>(), "ButtonRate");
 		Assert.False(level_up_to(10));
 	}
 }

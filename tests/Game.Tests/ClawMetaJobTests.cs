@@ -122,7 +122,7 @@ public class ClawSettingsJobTests : GameTest
 	static void key(KeyCode code) { Input.press_key(code); Engine.run(30); }
 
 	[Fact]
-	public void C21_settings_toggles_are_saved_and_the_back_key_opens_the_quit_popup_which_saves()
+	public void C21_settings_toggles_are_saved_its_links_open_and_the_back_key_opens_the_quit_popup_which_saves()
 	{
 		Saves.returning_player();
 		start_claw_game();
@@ -133,16 +133,16 @@ public class ClawSettingsJobTests : GameTest
 		for (int i = 0; i < 5 && popups.is_any_active(); i++) key(KeyCode.Escape);
 		Assert.False(popups.is_any_active());
 
+		// The lobby's settings button opens the settings; each toggle is tapped, and the privacy link opens its page.
+		tap(MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMachines>(), "ButtonSettings");
 		PopupSettings settings = popups.get<PopupSettings>();
-		settings.show();
-		Engine.run(30);
-		settings.on_music_click();
-		settings.on_sfx_click();
-		settings.on_notifications_click();
-		settings.on_double_click_grab_click();
+		Assert.True(popups.is_active<PopupSettings>());
+		foreach (string toggle in new[] { "music", "sfx", "notifications", "double_click" }) tap(settings, toggle, 0);
 		Assert.True(sound.MuteMusic && sound.MuteSFX && !Main.NotificationsOn && Main.DoubleClickGrab);
+		tap(settings, "ButtonPrivacy", 0);
+		Assert.Equal("https://www.dalratec.example/privacy", Application.OpenedUrls[Application.OpenedUrls.Count - 1]);
 
-		// The back key closes the settings, then from the lobby opens PopupQuit, which saves.
+		// The back key closes the settings, then from the lobby opens PopupQuit, which saves; its cancel closes it.
 		key(KeyCode.Escape);
 		Assert.False(popups.is_active<PopupSettings>());
 		key(KeyCode.Escape);
@@ -152,8 +152,11 @@ public class ClawSettingsJobTests : GameTest
 		Assert.True(SaveSystem.get_bool("SoundManager::MuteSFX"));
 		Assert.False(SaveSystem.get_bool("Main::Notifications", true));
 		Assert.True(SaveSystem.get_bool("Main::DoubleTapGrab"));
+		tap(popups.get<PopupQuit>(), "ButtonCancel");
+		Assert.False(popups.is_active<PopupQuit>());
 
-		popups.get<PopupQuit>().quit();
+		key(KeyCode.Escape);
+		tap(popups.get<PopupQuit>(), "ButtonQuit", 0);
 		Assert.True(Engine.QuitRequested);
 	}
 }
@@ -200,15 +203,14 @@ public class ClawFreeCoinsJobTests : GameTest
 		// No timer runs yet: the bonus is ready.
 		Assert.True(coins.CanCollect && coins.CollectAmount > 0);
 		int before = resources.get_amount(PlayerResourceType.CurrencyLimited);
-		widget.collect();
-		Engine.run(30);
+		tap(widget, "m_display_ready");
 		Assert.Equal(before + coins.CollectAmount, resources.get_amount(PlayerResourceType.CurrencyLimited));
 
-		// Now its timer runs: a second collect is refused.
+		// Now its timer runs: the collect button is gone and a second collect is refused.
 		Assert.True(coins.TimeRemaining.TotalSeconds > 0);
 		before = resources.get_amount(PlayerResourceType.CurrencyLimited);
-		widget.collect();
-		Engine.run(30);
+		tap(widget, "m_display_ready");
+		Assert.False(coins.collect());
 		Assert.Equal(before, resources.get_amount(PlayerResourceType.CurrencyLimited));
 	}
 }
@@ -255,8 +257,14 @@ public class ClawMissionJobTests : GameTest
 		int coins = resources.get_amount(PlayerResourceType.CurrencyLimited);
 		int cost = mission.Objective.SkipCost.ChangeAmount;
 		Assert.True(cost > 0);
-		widget.on_skip_click();
-		Engine.run(10);
+		// Without the gems, the skip is refused.
+		resources.remove_amount(PlayerResourceType.CurrencyPremium, gems, PlayerResourceSource.MissionSkip);
+		tap(widget, "m_display_skip", 10);
+		Assert.True(mission.Objective.Progress < 1f);
+		resources.add_amount(PlayerResourceType.CurrencyPremium, gems, PlayerResourceSource.Tutorial);
+		PopupManager.Instance.get<PopupMissions>().show();
+		Engine.run(30);
+		tap(widget, "m_display_skip", 10);
 		Assert.Equal(1f, mission.Objective.Progress);
 		Assert.Equal(gems - cost, resources.get_amount(PlayerResourceType.CurrencyPremium));
 		Engine.run(300);
@@ -280,17 +288,14 @@ public class ClawTutorialJobTests : GameTest
 
 		// The first login reward shows first; once it is closed, the free-coin tutorial points at the widget.
 		Assert.True(popups.is_active<PopupLoginReward>());
-		popups.get<PopupLoginReward>().dismiss();
-		Engine.run(30);
+		tap(popups.get<PopupLoginReward>(), "ButtonDismiss");
 		Assert.True(tutorials.is_active<TutorialScreenMachine01>());
 
 		// Collecting the coins closes it, and the play tutorial follows; its play button starts the first machine.
-		MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMachines>().WidgetCollect.collect();
-		Engine.run(150);
+		tap(UnityEngine.Object.FindObjectOfType<TutorialScreenMachine01>(), "m_display_ready", 150);
 		Assert.True(tutorials.has_completed_tutorial<TutorialScreenMachine01>());
 		Assert.True(tutorials.is_active<TutorialScreenMachine00>());
-		UnityEngine.Object.FindObjectOfType<TutorialScreenMachine00>().on_play_click();
-		Engine.run(150);
+		tap(UnityEngine.Object.FindObjectOfType<TutorialScreenMachine00>(), "m_interaction", 150);
 		Assert.True(tutorials.has_completed_tutorial<TutorialScreenMachine00>());
 		Assert.False(MonoBehaviourSingleton<ScreenManager>.Instance.is_active<ScreenMachines>());
 	}
@@ -315,10 +320,9 @@ public class ClawSoundJobTests : GameTest
 		Assert.Equal(MusicState.Playing, sound.MusicState);
 
 		// Muting from the settings is kept in the save.
-		popups.get<PopupSettings>().show();
-		Engine.run(30);
-		popups.get<PopupSettings>().on_music_click();
-		popups.get<PopupSettings>().on_sfx_click();
+		tap(UIManager.HUDTop, "ButtonSettings");
+		tap(popups.get<PopupSettings>(), "music", 0);
+		tap(popups.get<PopupSettings>(), "sfx", 0);
 		Assert.True(sound.MuteMusic && sound.MuteSFX);
 		sound.save();
 		sound.MuteMusic = false;

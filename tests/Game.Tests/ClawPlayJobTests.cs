@@ -281,8 +281,7 @@ public class ClawPlayJobTests : GameTest
 		PopupBoostOffer popup = PopupManager.Instance.get<PopupBoostOffer>();
 		Assert.True(popup.IsShowing);
 		int gems = Resources.get_amount(PlayerResourceType.CurrencyPremium);
-		popup.on_confirm_click();
-		Engine.run(10);
+		tap(popup, "ButtonConfirm", 10);
 		Boost rope = BoostManager.Instance.get_boost(BoostType.FastRope);
 		Assert.Equal(gems - 5, Resources.get_amount(PlayerResourceType.CurrencyPremium));
 		Assert.True(rope.IsActive);
@@ -304,8 +303,7 @@ public class ClawPlayJobTests : GameTest
 		UICamera.Tap(toast.transform.Find("m_button").gameObject);
 		Engine.run(10);
 		gems = Resources.get_amount(PlayerResourceType.CurrencyPremium);
-		popup.on_decline_click();
-		Engine.run(60);
+		tap(popup, "ButtonDecline", 60);
 		Assert.Same(offered, expired);
 		Assert.False(toast.gameObject.activeInHierarchy);
 		Assert.Equal(gems, Resources.get_amount(PlayerResourceType.CurrencyPremium));

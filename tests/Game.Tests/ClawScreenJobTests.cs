@@ -25,13 +25,15 @@ public class ClawScreenJobTests : GameTest
 		Assert.True(CapsuleManager.Instance.is_unlocked(CapsuleType.Boost));
 		Assert.True(MachineManager.Instance.get_machine(MachineType.Boardwalk).Unlocked);
 
-		// A new player's lobby tutorial comes first; the popup then shows the level and its reward.
+		// A new player's lobby tutorial comes first; the popup then shows the level, a tap on it its reward, which is closed.
 		Assert.False(PopupLevelUp.show_if_pending());
-		PopupManager.Instance.get<PopupLevelUp>().show();
+		PopupLevelUp popup = PopupManager.Instance.get<PopupLevelUp>();
+		popup.show();
 		Engine.run(30);
 		Assert.True(PopupManager.Instance.is_active<PopupLevelUp>());
-		PopupManager.Instance.get<PopupLevelUp>().dismiss();
-		Engine.run(30);
+		tap(popup, "m_display_level", 60);
+		tap(popup, "m_button_dismiss");
+		Assert.False(PopupManager.Instance.is_active<PopupLevelUp>());
 		Assert.True(PopupRateUs.Pending);
 	}
 
@@ -55,7 +57,7 @@ public class ClawScreenJobTests : GameTest
 		enter_machine(MachineType.Arcade);
 		ClawInventory inventory = ClawInventory.Instance;
 		ClawSaveData starter = ClawInventory.Current;
-		Object.FindObjectOfType<GiftController>().GiftBtnOnClick();
+		UICamera.Tap(GameObject.Find("GiftController/GiftButton"));
 		ClawSaveData gift = ClawInventory.Current;
 		Assert.NotSame(starter, gift);
 		Assert.Equal(2, inventory.Claws.Count);
@@ -65,7 +67,7 @@ public class ClawScreenJobTests : GameTest
 		ScreenClaws screen = ScreenManager.Instance.get<ScreenClaws>();
 		Assert.True(ScreenManager.Instance.is_active<ScreenClaws>());
 		Assert.Same(gift, screen.SelectedClawData);
-		screen.GetComponentsInChildren<WidgetClawAttribute>()[0].on_info_click();
+		UICamera.Tap(screen.GetComponentsInChildren<WidgetClawAttribute>()[0].gameObject);
 		Assert.True(PopupManager.Instance.is_active<PopupClawAttribute>());
 		PopupManager.Instance.get<PopupClawAttribute>().dismiss();
 		int level = gift.Level;
@@ -81,8 +83,7 @@ public class ClawScreenJobTests : GameTest
 		Assert.Equal(level + 1, gift.Level);
 		Assert.Equal(0, Res.get_amount(PlayerResourceType.CurrencyPrimary));
 
-		screen.on_left_press();
-		screen.on_left_release();
+		tap(screen, "ButtonLeft");
 		Assert.Same(starter, screen.SelectedClawData);
 		screen.dismiss();
 		Engine.run(150);
@@ -92,16 +93,14 @@ public class ClawScreenJobTests : GameTest
 		// The level notice left pending at the start shows once the screen goes; the player closes it.
 		PopupManager.Instance.get<PopupLevelUp>().dismiss();
 		tap(UIManager.HUDBottom.TransformClaws);
-		screen.on_right_press();
-		screen.on_right_release();
+		tap(screen, "ButtonRight");
 		Assert.Same(gift, screen.SelectedClawData);
 		int value = ClawHelper.Instance.get_sell_value(gift).ChangeAmount;
 		// The confirmation is a timed popup: it is answered within its second.
 		UICamera.Tap(screen.transform.Find("m_display_sell/Button").gameObject);
 		Engine.run(5);
 		Assert.True(PopupManager.Instance.is_active<PopupClawSell>());
-		PopupManager.Instance.get<PopupClawSell>().on_confirm_click();
-		Engine.run(60);
+		tap(PopupManager.Instance.get<PopupClawSell>(), "ButtonConfirm", 60);
 		Assert.Same(starter, Assert.Single(inventory.Claws));
 		Assert.Equal(value, Res.get_amount(PlayerResourceType.CurrencyPrimary));
 	}
@@ -126,10 +125,10 @@ public class ClawScreenJobTests : GameTest
 		ScreenPrizeLines screen = ScreenManager.Instance.get<ScreenPrizeLines>();
 		Assert.True(ScreenManager.Instance.is_active<ScreenPrizeLines>());
 		Assert.Equal(MachineType.Arcade, screen.MachineType);
-		System.Linq.Enumerable.First(screen.GetComponentsInChildren<WidgetPrize>(), w => w.Prize == first).on_slot_click();
+		UICamera.Tap(System.Linq.Enumerable.First(screen.GetComponentsInChildren<WidgetPrize>(), w => w.Prize == first).gameObject);
 		Engine.run(5);
 		Assert.True(PopupManager.Instance.is_active<PopupPrizeInfo>());
-		PopupManager.Instance.get<PopupPrizeInfo>().on_exchange_click();
+		tap(PopupManager.Instance.get<PopupPrizeInfo>(), "m_button_exchange", 0);
 		Assert.Equal(0, first.PrizeCount);
 		Assert.Equal(first.SellValue.ChangeAmount, Res.get_amount(PlayerResourceType.CurrencyPrimary));
 		PopupManager.Instance.get<PopupPrizeInfo>().dismiss();
@@ -179,8 +178,11 @@ public class ClawScreenJobTests : GameTest
 		UICamera.Tap(wheel.GetComponentInChildren<WidgetPrizeWheelInfo>().TransformButtonSpin.gameObject);
 		Engine.run(300);
 		Assert.Equal(gems - logic.CostPerSpin + jackpot, Res.get_amount(PlayerResourceType.CurrencyPremium));
-		Assert.True(wheel.GetComponentInChildren<WidgetJackpot>().gameObject.activeSelf);
 		Assert.Equal(ABVariables.PRIZE_WHEEL_JACKPOT_BASE.Value, logic.JackpotValue);
+		// A tap anywhere on the jackpot clears it away.
+		WidgetJackpot shown = wheel.GetComponentInChildren<WidgetJackpot>();
+		tap(shown, "m_trigger_dismiss", 60);
+		Assert.False(shown.gameObject.activeSelf);
 
 		// A prize slot grants the prize its widget names, shown in the wheel's popup; a claw slot's capsule grants a claw.
 		LootPrize prize = PrizeManager.Instance.get_prize("ArcadeLineA01");
@@ -235,8 +237,7 @@ public class ClawScreenJobTests : GameTest
 		Assert.True(PopupMysteryReward.show_if_pending());
 		Engine.run(30);
 		Assert.True(PopupManager.Instance.is_active<PopupMysteryReward>());
-		PopupManager.Instance.get<PopupMysteryReward>().on_request_click();
-		Engine.run(30);
+		tap(PopupManager.Instance.get<PopupMysteryReward>(), "ButtonRequest");
 		Assert.Equal(coins + reward.Amount, Res.get_amount(PlayerResourceType.CurrencyLimited));
 	}
 }

@@ -58,8 +58,7 @@ public class ClawGiftWithPurchaseJobTests : GameTest
 		// Paid (only a test's store takes payment): the gems, the gift's coins and boosts come, and the pack ends.
 		GoogleIAB.Store = sku => new GooglePurchase { productId = sku, orderId = "test-order", purchaseToken = "test-token" };
 		int gems = resources.get_amount(PlayerResourceType.CurrencyPremium);
-		popup.GetComponentInChildren<WidgetProductIAP>().on_purchase_click();
-		Engine.run(30);
+		tap(popup.GetComponentInChildren<WidgetProductIAP>(), "m_button_purchase");
 		Assert.Equal(gems + pack.Amount, resources.get_amount(PlayerResourceType.CurrencyPremium));
 		Assert.Equal(gift.NumCurrencyLimited, resources.get_amount(PlayerResourceType.CurrencyLimited));
 		Assert.True(gift.NumBoosts > 0 && gift.NumCurrencyLimited > 0);
@@ -93,8 +92,7 @@ public class ClawSocialJobTests : GameTest
 		start_claw_game();
 		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
 		for (int i = 0; i < 5 && popups.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
-		popups.get<PopupSettings>().show();
-		Engine.run(30);
+		tap(MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMachines>(), "ButtonSettings");
 		return popups.get<PopupSettings>();
 	}
 
@@ -124,8 +122,7 @@ public class ClawSocialJobTests : GameTest
 		Assert.Equal("Sign out", label.text);
 
 		// Signed out, a level reached is not reported.
-		widget.on_click();
-		Engine.run(5);
+		tap(widget, widget.name, 5);
 		Assert.False(Social.localUser.authenticated);
 		Assert.Equal("Sign in", label.text);
 		int before = steps("ACHIEVEMENT_ID_PLAYER_LEVEL_50");
@@ -133,8 +130,7 @@ public class ClawSocialJobTests : GameTest
 		Assert.Equal(before, steps("ACHIEVEMENT_ID_PLAYER_LEVEL_50"));
 
 		// Signed in again, the next level counts a step towards the level achievement.
-		widget.on_click();
-		Engine.run(5);
+		tap(widget, widget.name, 5);
 		Assert.True(Social.localUser.authenticated);
 		Assert.Equal("Sign out", label.text);
 		level_up();
@@ -153,8 +149,7 @@ public class ClawSocialJobTests : GameTest
 
 		// The first login gives the reward; once its coins have flown, the popups close and the invite popup shows.
 		int coins = resources.get_amount(PlayerResourceType.CurrencyLimited);
-		widget.on_login_click();
-		Engine.run(60);
+		tap(widget, "m_display_login_reward", 60);
 		Assert.True(GCFacebookManager.Instance.IsLoggedIn);
 		Assert.Equal(coins + social.FacebookLoginReward.ChangeAmount, resources.get_amount(PlayerResourceType.CurrencyLimited));
 		Assert.True(popups.is_active<PopupFacebookInvite>());
@@ -162,21 +157,17 @@ public class ClawSocialJobTests : GameTest
 		// Two friends invited use two of today's invites.
 		Facebook.Unity.FB.Friends.AddRange(new[] { "friend-1", "friend-2" });
 		int invites = social.InvitesRemaining;
-		popups.get<PopupFacebookInvite>().on_invite_click();
-		Engine.run(5);
+		tap(popups.get<PopupFacebookInvite>(), "m_button_invite", 5);
 		Assert.Equal(invites - 2, social.InvitesRemaining);
 		popups.get<PopupFacebookInvite>().dismiss();
 		Engine.run(30);
 
 		// Logged out and in again: no second reward.
-		popups.get<PopupSettings>().show();
-		Engine.run(30);
-		widget.on_logout_click();
-		Engine.run(5);
+		tap(MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMachines>(), "ButtonSettings");
+		tap(widget, "m_display_logout", 5);
 		Assert.False(GCFacebookManager.Instance.IsLoggedIn);
 		coins = resources.get_amount(PlayerResourceType.CurrencyLimited);
-		widget.on_login_click();
-		Engine.run(60);
+		tap(widget, "m_display_login", 60);
 		Assert.True(GCFacebookManager.Instance.IsLoggedIn);
 		Assert.Equal(coins, resources.get_amount(PlayerResourceType.CurrencyLimited));
 		for (int i = 0; i < 5 && popups.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
@@ -186,8 +177,7 @@ public class ClawSocialJobTests : GameTest
 		SocialManager.on_post_to_feed_event += t => posts.Add(t);
 		popups.get<PopupFacebookShare>().show(new PopupFacebookShare.Options { claw_data = MonoBehaviourSingleton<ClawInventory>.Instance.Claws[0] });
 		Engine.run(30);
-		popups.get<PopupFacebookShare>().on_confirm_click();
-		Engine.run(30);
+		tap(popups.get<PopupFacebookShare>(), "ButtonConfirm");
 		Assert.Equal(new[] { FeedPostType.ClawMax }, posts);
 		Assert.False(Main.IsWorldPaused);
 	}

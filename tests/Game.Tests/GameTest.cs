@@ -54,6 +54,15 @@ public abstract class GameTest : IDisposable
 		start_game(Scenes.LOADING, () => Main.Instance != null && Main.Instance.gameObject.activeInHierarchy && Time.frameCount > 60);
 	}
 
+	// A tap on the button of that name (or path) under the UI object, as the start's `click` sends it; then frames to answer.
+	protected static void tap(Component ui, string button, int frames = 30)
+	{
+		Transform found = ui.transform.Find(button) ?? System.Linq.Enumerable.FirstOrDefault(ui.GetComponentsInChildren<Transform>(true), t => t.name == button);
+		Assert.True(found != null, "no " + button + " in " + ui.name);
+		UICamera.Tap(found.gameObject);
+		Engine.run(frames);
+	}
+
 	// Many managers and tutorials subscribe to static events and never unsubscribe: the game's events start empty, as in a
 	// new run, and the stand-ins' events lose the handlers of the objects a test made.
 	protected static void drop_listeners()
