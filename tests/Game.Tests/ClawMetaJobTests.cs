@@ -262,8 +262,6 @@ public class ClawMissionJobTests : GameTest
 		tap(widget, "m_display_skip", 10);
 		Assert.True(mission.Objective.Progress < 1f);
 		resources.add_amount(PlayerResourceType.CurrencyPremium, gems, PlayerResourceSource.Tutorial);
-		PopupManager.Instance.get<PopupMissions>().show();
-		Engine.run(30);
 		tap(widget, "m_display_skip", 10);
 		Assert.Equal(1f, mission.Objective.Progress);
 		Assert.Equal(gems - cost, resources.get_amount(PlayerResourceType.CurrencyPremium));
