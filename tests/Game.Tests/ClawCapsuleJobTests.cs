@@ -45,7 +45,7 @@ public class ClawCapsuleJobTests : GameTest
 		coins = Res.get_amount(PlayerResourceType.CurrencyLimited);
 		into_bin("ArcadeCapsuleMysteryReward");
 		PopupMysteryReward.show_if_pending();
-		Engine.run(30);
+		Engine.run(90);
 		Assert.True(PopupManager.Instance.is_active<PopupMysteryReward>());
 		tap(PopupManager.Instance.get<PopupMysteryReward>(), "ButtonDecline");
 		Assert.Equal(1, LootCapsuleMysteryReward.NumDeclineVideo);

@@ -70,18 +70,19 @@ public class ClawShopJobTests : GameTest
 		base.Dispose();
 	}
 
-	// The shop's widget of the product, on the display that lists it.
-	static T widget<T>(ShopDisplay display, ProductBase product) where T : WidgetProductBase
+	// The shop's widget of the product, on the tab that lists it; the top HUD's add-gems button opens the shop.
+	static T widget<T>(string tab, ProductBase product) where T : WidgetProductBase
 	{
 		ScreenShop shop = MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenShop>();
-		shop.show(display);
-		Engine.run(30);
+		if (!shop.IsShowing) tap(UIManager.HUDTop, "WidgetPlayerResourceCurrencyPremium/ButtonAdd");
+		tap(shop, tab);
 		return shop.GetComponentsInChildren<T>().First(w => w.Data == product);
 	}
 
 	[Fact]
 	public void C18_boosts_are_bought_with_gems_and_a_real_money_pack_is_granted_only_when_paid()
 	{
+		Saves.returning_player();
 		start_claw_game();
 		PlayerResourceManager resources = MonoBehaviourSingleton<PlayerResourceManager>.Instance;
 		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
@@ -89,15 +90,15 @@ public class ClawShopJobTests : GameTest
 
 		// In the shop's boosts, a boost for gems: the purchase is confirmed, the gems go and the boost runs; another without
 		// the gems is refused.
+		for (int i = 0; i < 5 && popups.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
 		int gems = resources.get_amount(PlayerResourceType.CurrencyPremium);
 		foreach (BoostType type in new[] { BoostType.FastRope, BoostType.MagnetClaw })
 		{
 			ProductStandardBoost boost = products.get_product(type, PlayerResourceType.CurrencyPremium);
-			UICamera.Tap(widget<WidgetProductBoost>(ShopDisplay.Boosts, boost).TransformPurchase.gameObject);
-			Engine.run(30);
+			// The confirmation is a timed popup: it is answered within its second.
+			tap(widget<WidgetProductBoost>("ButtonBoosts", boost), "m_button_purchase", 5);
 			Assert.True(popups.is_active<PopupConfirmation>());
-			popups.get<PopupConfirmation>().on_confirm_click();
-			Engine.run(30);
+			tap(popups.get<PopupConfirmation>(), "ButtonConfirm");
 			Assert.Equal(type == BoostType.FastRope, MonoBehaviourSingleton<BoostManager>.Instance.get_boost(type).IsActive);
 			Assert.Equal(type == BoostType.FastRope ? gems - boost.Price.ChangeAmount : 0, resources.get_amount(PlayerResourceType.CurrencyPremium));
 			popups.dismiss_all();
@@ -111,10 +112,9 @@ public class ClawShopJobTests : GameTest
 		// A gem pack for money: the billing stand-in cancels it; nothing is granted and the player is told.
 		ProductIAPCurrencyPremium pack = products.get_product(ProductIAPCurrencyPremium.Variant.One);
 		gems = resources.get_amount(PlayerResourceType.CurrencyPremium);
-		WidgetProductIAP iap = widget<WidgetProductIAP>(ShopDisplay.CurrencyPremium, pack);
+		WidgetProductIAP iap = widget<WidgetProductIAP>("ButtonCurrencyPremium", pack);
 		Assert.Single(iap.GetComponentsInChildren<WidgetProductIAP>(true)); // its icon is a plain placeholder
-		iap.on_purchase_click();
-		Engine.run(30);
+		tap(iap, "m_button_purchase");
 		Assert.Equal(gems, resources.get_amount(PlayerResourceType.CurrencyPremium));
 		Assert.True(popups.is_active<PopupGenericMessage>());
 		Assert.NotEqual("", popups.get<PopupGenericMessage>().transform.Find("Message").GetComponent<UILabel>().text);
@@ -123,8 +123,7 @@ public class ClawShopJobTests : GameTest
 		GoogleIAB.Store = sku => new GooglePurchase { productId = sku, orderId = "test-order", purchaseToken = "test-token" };
 		popups.get<PopupGenericMessage>().dismiss();
 		Engine.run(30);
-		iap.on_purchase_click();
-		Engine.run(30);
+		tap(iap, "m_button_purchase");
 		Assert.Equal(gems + pack.Amount, resources.get_amount(PlayerResourceType.CurrencyPremium));
 		Assert.True(pack.Amount > 0);
 	}

@@ -206,20 +206,18 @@ public class ClawScreenJobTests : GameTest
 		{
 			Res.add_amount(PlayerResourceType.CurrencyPremium, logic.CostPerSpin, PlayerResourceSource.Tutorial);
 			logic.ForcedSlotType = slot;
-			wheel.on_spin_click();
+			UICamera.Tap(wheel.GetComponentInChildren<WidgetPrizeWheelInfo>().TransformButtonSpin.gameObject);
 			Engine.run(300);
+			PopupPrizeWheel popup = PopupManager.Instance.get<PopupPrizeWheel>();
 			Assert.True(PopupManager.Instance.is_active<PopupPrizeWheel>());
 			if (slot == PrizeWheelSlotType.PrizeOne)
 			{
 				// The prize flies to its line; then the popup can be closed.
-				PopupManager.Instance.get<PopupPrizeWheel>().on_okay_click();
-				Engine.run(120);
-				Input.press_key(KeyCode.Escape);
-				Engine.run(30);
+				tap(popup, "m_button_okay", 120);
+				tap(popup, "m_button_dismiss");
 				Assert.False(PopupManager.Instance.is_active<PopupPrizeWheel>());
 			}
-			else PopupManager.Instance.get<PopupPrizeWheel>().on_spin_click();
-			Engine.run(30);
+			else tap(popup, "m_button_spin");
 		}
 		Assert.Equal(count + 1, prize.PrizeCount);
 		Assert.Equal(claws + 1, ClawInventory.Instance.Claws.Count);
