@@ -1,5 +1,6 @@
 // The start: plays the engine's host part. It registers the scenes, loads the first one, runs the frame loop and reads
-// the device's input lines from standard input: `frames N`, `click PATH`, `slide PATH VALUE`, `key NAME`, `quit`.
+// the device's input lines from standard input: `frames N`, `click PATH`, `hold PATH SECONDS`, `slide PATH VALUE`,
+// `key NAME`, `quit`.
 using System;
 using UnityEngine;
 
@@ -24,6 +25,13 @@ public static class Program
 				case "": break;
 				case "frames": Engine.run(int.Parse(arg)); break;
 				case "click": Device.click(arg); break;
+				case "hold":
+					// "PATH SECONDS": the path may hold spaces, the seconds are the last word.
+					int cut = arg.LastIndexOf(' ');
+					float seconds;
+					if (cut > 0 && float.TryParse(arg.Substring(cut + 1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) Device.hold(arg.Substring(0, cut), seconds);
+					else Debug.LogWarning("hold: no seconds in " + arg);
+					break;
 				case "slide": Device.slide(arg); break;
 				case "key": Device.key(arg); break;
 				case "quit": Application.Quit(); break;
@@ -35,8 +43,9 @@ public static class Program
 	}
 }
 
-// The device: a tap on the object at that path goes through the UI camera (press, release, OnClick); a slider is dragged
-// to a value (0 to 1); a key is pressed for one frame.
+// The device: a tap on the object at that path goes through the UI camera (press, release, OnClick); a held press keeps it
+// pressed while the frames of that many seconds run, then releases it as a tap does; a slider is dragged to a value (0 to
+// 1); a key is pressed for one frame.
 public static class Device
 {
 	public static bool click(string path)
@@ -44,6 +53,18 @@ public static class Device
 		GameObject target = GameObject.Find(path);
 		if (target == null) { Debug.LogWarning("click: nothing at " + path); return false; }
 		UICamera.Tap(target);
+		return true;
+	}
+
+	public static bool hold(string path, float seconds)
+	{
+		GameObject target = GameObject.Find(path);
+		if (target == null) { Debug.LogWarning("hold: nothing at " + path); return false; }
+		UICamera.hoveredObject = target;
+		UICamera.Notify(target, "OnPress", true);
+		Engine.run(Mathf.RoundToInt(seconds / Engine.FRAME_STEP));
+		UICamera.Notify(target, "OnPress", false);
+		UICamera.Notify(target, "OnClick", null);
 		return true;
 	}
 

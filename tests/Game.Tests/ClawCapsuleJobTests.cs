@@ -83,7 +83,9 @@ public class ClawCapsuleJobTests : GameTest
 		Assert.Equal(1, Statistics.TotalGrabsDepletedCount);
 		Assert.False(level_up_to(5));
 		Assert.True(level_up_to(6));
+		int opened = Application.OpenedUrls.Count;
 		tap(PopupManager.Instance.get<PopupRateUs>(), "ButtonRate");
+		Assert.Equal(new[] { SocialManager.Instance.AppPageURL }, System.Linq.Enumerable.Skip(Application.OpenedUrls, opened)); // its store page
 		Assert.False(level_up_to(10));
 	}
 }
