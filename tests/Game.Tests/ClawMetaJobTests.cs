@@ -296,8 +296,36 @@ public class ClawMissionJobTests : GameTest
 
 public class ClawTutorialJobTests : GameTest
 {
+	static bool run_until(Func<bool> done, int frames = 900)
+	{
+		for (int i = 0; i < frames && !done(); i++) Engine.frame();
+		return done();
+	}
+
+	static T shown<T>() where T : TutorialBase
+	{
+		Assert.True(run_until(() => MonoBehaviourSingleton<TutorialManager>.Instance.is_active<T>()), typeof(T).Name + " did not show");
+		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+
+	// A grab tutorial's tap, once the claw has centred over a prize, grabs it: the engine's trigger messages as the claw
+	// meets it and the floor, then as the prize, carried over the bin, falls into it.
+	static void grab<T>() where T : TutorialBase
+	{
+		T tutorial = shown<T>();
+		Assert.True(run_until(() => Rope.Instance.State == RopeState.Idle));
+		WorldObject prize = MonoBehaviourSingleton<TutorialManager>.Instance.CurrentFocusObject ?? WorldObjectFactory.Instance.SpawnedObjects.First(o => o.LootReference is LootPrize);
+		tap(tutorial, "m_interaction", 2);
+		ClawLogic claw = ClawManager.Current;
+		prize.transform.position = claw.GripDetector.transform.position;
+		claw.GripDetector.SendMessage("OnTriggerEnter", prize.GetComponent<Collider>());
+		claw.transform.Find("HaltTrigger").SendMessage("OnTriggerEnter", MachineManager.CurrentLogic.transform.Find("Floor").GetComponent<Collider>());
+		Assert.True(run_until(() => Rope.Instance.State == RopeState.WaitingAtBin));
+		MachineManager.CurrentLogic.transform.Find("AcquisitionBin").SendMessage("OnTriggerEnter", prize.GetComponent<Collider>());
+	}
+
 	[Fact]
-	public void C24_the_first_tutorial_chain_runs_from_a_fresh_start()
+	public void C24_a_new_players_first_tutorial_chain_is_played_through_by_taps_touches_and_triggers_up_to_saving()
 	{
 		PopupLevelUp.Pending = false; // a static flag an earlier run in this process may have left set
 		start_claw_game();
@@ -309,18 +337,35 @@ public class ClawTutorialJobTests : GameTest
 		// The first login reward shows first; once it is closed, the free-coin tutorial points at the widget.
 		Assert.True(popups.is_active<PopupLoginReward>());
 		tap(popups.get<PopupLoginReward>(), "ButtonDismiss");
-		Assert.True(tutorials.is_active<TutorialScreenMachine01>());
 
 		// Collecting the coins closes it, and the play tutorial follows; its play button starts the first machine.
-		tap(UnityEngine.Object.FindObjectOfType<TutorialScreenMachine01>(), "m_display_ready", 150);
-		Assert.True(tutorials.has_completed_tutorial<TutorialScreenMachine01>());
-		Assert.True(tutorials.is_active<TutorialScreenMachine00>());
-		tap(UnityEngine.Object.FindObjectOfType<TutorialScreenMachine00>(), "m_interaction", 150);
-		Assert.True(tutorials.has_completed_tutorial<TutorialScreenMachine00>());
+		tap(shown<TutorialScreenMachine01>(), "m_display_ready", 150);
+		tap(shown<TutorialScreenMachine00>(), "m_interaction", 150);
 		Assert.False(MonoBehaviourSingleton<ScreenManager>.Instance.is_active<ScreenMachines>());
 
 		// In the machine the grab tutorial shows, alone: the free-spin one waits while the chain holds the HUD.
 		Assert.Equal(new[] { typeof(TutorialHUDBottomGrab00) }, UnityEngine.Object.FindObjectsOfType<TutorialBase>().Select(t => t.GetType()));
+		// Its tap grabs its prize, and the prize line's toast tells of it.
+		grab<TutorialHUDBottomGrab00>();
+		tap(shown<TutorialToastPrizeLine00>(), "m_interaction");
+
+		// The joystick tutorials: a tap, then a touch that moves the claw until its targeter meets the prize it points at.
+		tap(shown<TutorialJoystick00>(), "m_interaction");
+		shown<TutorialJoystick01>();
+		Input.add_touch(new Touch { phase = TouchPhase.Began, position = new Vector2(200, 200) });
+		Engine.run(1);
+		Input.add_touch(new Touch { phase = TouchPhase.Moved, position = new Vector2(250, 250) });
+		Engine.run(10);
+		tutorials.CurrentFocusObject.SendMessage("OnTriggerEnter", Rope.Instance.transform.Find("Targeter").GetComponent<Collider>());
+		Input.add_touch(new Touch { phase = TouchPhase.Ended, position = new Vector2(250, 250) });
+		Engine.run(30);
+
+		// The second grab and its toast end the chain: the game is saved from then on.
+		grab<TutorialHUDBottomGrab01>();
+		tap(shown<TutorialToastPrizeLine01>(), "m_interaction");
+		Assert.True(Main.IsSavingEnabled);
+		Application.Quit();
+		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(SaveDir, "GrabToy.sav")));
 	}
 }
 
