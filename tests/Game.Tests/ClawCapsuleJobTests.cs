@@ -45,10 +45,9 @@ public class ClawCapsuleJobTests : GameTest
 		coins = Res.get_amount(PlayerResourceType.CurrencyLimited);
 		into_bin("ArcadeCapsuleMysteryReward");
 		PopupMysteryReward.show_if_pending();
-		Engine.run(30);
+		Engine.run(90);
 		Assert.True(PopupManager.Instance.is_active<PopupMysteryReward>());
-		PopupManager.Instance.get<PopupMysteryReward>().on_decline_click();
-		Engine.run(30);
+		tap(PopupManager.Instance.get<PopupMysteryReward>(), "ButtonDecline");
 		Assert.Equal(1, LootCapsuleMysteryReward.NumDeclineVideo);
 		Assert.Equal(coins, Res.get_amount(PlayerResourceType.CurrencyLimited));
 	}
@@ -85,8 +84,7 @@ public class ClawCapsuleJobTests : GameTest
 		Assert.False(level_up_to(5));
 		Assert.True(level_up_to(6));
 		int opened = Application.OpenedUrls.Count;
-		PopupManager.Instance.get<PopupRateUs>().on_rate_us_click();
-		Engine.run(30);
+		tap(PopupManager.Instance.get<PopupRateUs>(), "ButtonRate");
 		Assert.Equal(new[] { SocialManager.Instance.AppPageURL }, System.Linq.Enumerable.Skip(Application.OpenedUrls, opened)); // its store page
 		Assert.False(level_up_to(10));
 	}

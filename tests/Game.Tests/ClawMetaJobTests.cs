@@ -70,18 +70,19 @@ public class ClawShopJobTests : GameTest
 		base.Dispose();
 	}
 
-	// The shop's widget of the product, on the display that lists it.
-	static T widget<T>(ShopDisplay display, ProductBase product) where T : WidgetProductBase
+	// The shop's widget of the product, on the tab that lists it; the top HUD's add-gems button opens the shop.
+	static T widget<T>(string tab, ProductBase product) where T : WidgetProductBase
 	{
 		ScreenShop shop = MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenShop>();
-		shop.show(display);
-		Engine.run(30);
+		if (!shop.IsShowing) tap(UIManager.HUDTop, "WidgetPlayerResourceCurrencyPremium/ButtonAdd");
+		tap(shop, tab);
 		return shop.GetComponentsInChildren<T>().First(w => w.Data == product);
 	}
 
 	[Fact]
 	public void C18_boosts_are_bought_with_gems_and_a_real_money_pack_is_granted_only_when_paid()
 	{
+		Saves.returning_player();
 		start_claw_game();
 		PlayerResourceManager resources = MonoBehaviourSingleton<PlayerResourceManager>.Instance;
 		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
@@ -89,15 +90,15 @@ public class ClawShopJobTests : GameTest
 
 		// In the shop's boosts, a boost for gems: the purchase is confirmed, the gems go and the boost runs; another without
 		// the gems is refused.
+		for (int i = 0; i < 5 && popups.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
 		int gems = resources.get_amount(PlayerResourceType.CurrencyPremium);
 		foreach (BoostType type in new[] { BoostType.FastRope, BoostType.MagnetClaw })
 		{
 			ProductStandardBoost boost = products.get_product(type, PlayerResourceType.CurrencyPremium);
-			UICamera.Tap(widget<WidgetProductBoost>(ShopDisplay.Boosts, boost).TransformPurchase.gameObject);
-			Engine.run(30);
+			// The confirmation is a timed popup: it is answered within its second.
+			tap(widget<WidgetProductBoost>("ButtonBoosts", boost), "m_button_purchase", 5);
 			Assert.True(popups.is_active<PopupConfirmation>());
-			popups.get<PopupConfirmation>().on_confirm_click();
-			Engine.run(30);
+			tap(popups.get<PopupConfirmation>(), "ButtonConfirm");
 			Assert.Equal(type == BoostType.FastRope, MonoBehaviourSingleton<BoostManager>.Instance.get_boost(type).IsActive);
 			Assert.Equal(type == BoostType.FastRope ? gems - boost.Price.ChangeAmount : 0, resources.get_amount(PlayerResourceType.CurrencyPremium));
 			popups.dismiss_all();
@@ -111,10 +112,9 @@ public class ClawShopJobTests : GameTest
 		// A gem pack for money: the billing stand-in cancels it; nothing is granted and the player is told.
 		ProductIAPCurrencyPremium pack = products.get_product(ProductIAPCurrencyPremium.Variant.One);
 		gems = resources.get_amount(PlayerResourceType.CurrencyPremium);
-		WidgetProductIAP iap = widget<WidgetProductIAP>(ShopDisplay.CurrencyPremium, pack);
+		WidgetProductIAP iap = widget<WidgetProductIAP>("ButtonCurrencyPremium", pack);
 		Assert.Single(iap.GetComponentsInChildren<WidgetProductIAP>(true)); // its icon is a plain placeholder
-		iap.on_purchase_click();
-		Engine.run(30);
+		tap(iap, "m_button_purchase");
 		Assert.Equal(gems, resources.get_amount(PlayerResourceType.CurrencyPremium));
 		Assert.True(popups.is_active<PopupGenericMessage>());
 		Assert.NotEqual("", popups.get<PopupGenericMessage>().transform.Find("Message").GetComponent<UILabel>().text);
@@ -123,8 +123,7 @@ public class ClawShopJobTests : GameTest
 		GoogleIAB.Store = sku => new GooglePurchase { productId = sku, orderId = "test-order", purchaseToken = "test-token" };
 		popups.get<PopupGenericMessage>().dismiss();
 		Engine.run(30);
-		iap.on_purchase_click();
-		Engine.run(30);
+		tap(iap, "m_button_purchase");
 		Assert.Equal(gems + pack.Amount, resources.get_amount(PlayerResourceType.CurrencyPremium));
 		Assert.True(pack.Amount > 0);
 	}
@@ -135,7 +134,7 @@ public class ClawSettingsJobTests : GameTest
 	static void key(KeyCode code) { Input.press_key(code); Engine.run(30); }
 
 	[Fact]
-	public void C21_settings_toggles_are_saved_and_the_back_key_opens_the_quit_popup_which_saves()
+	public void C21_settings_toggles_are_saved_its_links_open_and_the_back_key_opens_the_quit_popup_which_saves()
 	{
 		Saves.returning_player();
 		start_claw_game();
@@ -146,16 +145,16 @@ public class ClawSettingsJobTests : GameTest
 		for (int i = 0; i < 5 && popups.is_any_active(); i++) key(KeyCode.Escape);
 		Assert.False(popups.is_any_active());
 
+		// The lobby's settings button opens the settings; each toggle is tapped, and the privacy link opens its page.
+		tap(MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMachines>(), "ButtonSettings");
 		PopupSettings settings = popups.get<PopupSettings>();
-		settings.show();
-		Engine.run(30);
-		settings.on_music_click();
-		settings.on_sfx_click();
-		settings.on_notifications_click();
-		settings.on_double_click_grab_click();
+		Assert.True(popups.is_active<PopupSettings>());
+		foreach (string toggle in new[] { "music", "sfx", "notifications", "double_click" }) tap(settings, toggle, 0);
 		Assert.True(sound.MuteMusic && sound.MuteSFX && !Main.NotificationsOn && Main.DoubleClickGrab);
+		tap(settings, "ButtonPrivacy", 0);
+		Assert.Equal("https://www.dalratec.example/privacy", Application.OpenedUrls[Application.OpenedUrls.Count - 1]);
 
-		// The back key closes the settings, then from the lobby opens PopupQuit, which saves.
+		// The back key closes the settings, then from the lobby opens PopupQuit, which saves; its cancel closes it.
 		key(KeyCode.Escape);
 		Assert.False(popups.is_active<PopupSettings>());
 		key(KeyCode.Escape);
@@ -165,8 +164,11 @@ public class ClawSettingsJobTests : GameTest
 		Assert.True(SaveSystem.get_bool("SoundManager::MuteSFX"));
 		Assert.False(SaveSystem.get_bool("Main::Notifications", true));
 		Assert.True(SaveSystem.get_bool("Main::DoubleTapGrab"));
+		tap(popups.get<PopupQuit>(), "ButtonCancel");
+		Assert.False(popups.is_active<PopupQuit>());
 
-		popups.get<PopupQuit>().quit();
+		key(KeyCode.Escape);
+		tap(popups.get<PopupQuit>(), "ButtonQuit", 0);
 		Assert.True(Engine.QuitRequested);
 	}
 }
@@ -213,15 +215,14 @@ public class ClawFreeCoinsJobTests : GameTest
 		// No timer runs yet: the bonus is ready.
 		Assert.True(coins.CanCollect && coins.CollectAmount > 0);
 		int before = resources.get_amount(PlayerResourceType.CurrencyLimited);
-		widget.collect();
-		Engine.run(30);
+		tap(widget, "m_display_ready");
 		Assert.Equal(before + coins.CollectAmount, resources.get_amount(PlayerResourceType.CurrencyLimited));
 
-		// Now its timer runs: a second collect is refused.
+		// Now its timer runs: the collect button is gone and a second collect is refused.
 		Assert.True(coins.TimeRemaining.TotalSeconds > 0);
 		before = resources.get_amount(PlayerResourceType.CurrencyLimited);
-		widget.collect();
-		Engine.run(30);
+		tap(widget, "m_display_ready");
+		Assert.False(coins.collect());
 		Assert.Equal(before, resources.get_amount(PlayerResourceType.CurrencyLimited));
 	}
 }
@@ -273,8 +274,12 @@ public class ClawMissionJobTests : GameTest
 		int coins = resources.get_amount(PlayerResourceType.CurrencyLimited);
 		int cost = mission.Objective.SkipCost.ChangeAmount;
 		Assert.True(cost > 0);
-		widget.on_skip_click();
-		Engine.run(10);
+		// Without the gems, the skip is refused.
+		resources.remove_amount(PlayerResourceType.CurrencyPremium, gems, PlayerResourceSource.MissionSkip);
+		tap(widget, "m_display_skip", 10);
+		Assert.True(mission.Objective.Progress < 1f);
+		resources.add_amount(PlayerResourceType.CurrencyPremium, gems, PlayerResourceSource.Tutorial);
+		tap(widget, "m_display_skip", 10);
 		Assert.Equal(1f, mission.Objective.Progress);
 		Assert.Equal(gems - cost, resources.get_amount(PlayerResourceType.CurrencyPremium));
 		Engine.run(300);
@@ -291,8 +296,36 @@ public class ClawMissionJobTests : GameTest
 
 public class ClawTutorialJobTests : GameTest
 {
+	static bool run_until(Func<bool> done, int frames = 900)
+	{
+		for (int i = 0; i < frames && !done(); i++) Engine.frame();
+		return done();
+	}
+
+	static T shown<T>() where T : TutorialBase
+	{
+		Assert.True(run_until(() => MonoBehaviourSingleton<TutorialManager>.Instance.is_active<T>()), typeof(T).Name + " did not show");
+		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+
+	// A grab tutorial's tap, once the claw has centred over a prize, grabs it: the engine's trigger messages as the claw
+	// meets it and the floor, then as the prize, carried over the bin, falls into it.
+	static void grab<T>() where T : TutorialBase
+	{
+		T tutorial = shown<T>();
+		Assert.True(run_until(() => Rope.Instance.State == RopeState.Idle));
+		WorldObject prize = MonoBehaviourSingleton<TutorialManager>.Instance.CurrentFocusObject ?? WorldObjectFactory.Instance.SpawnedObjects.First(o => o.LootReference is LootPrize);
+		tap(tutorial, "m_interaction", 2);
+		ClawLogic claw = ClawManager.Current;
+		prize.transform.position = claw.GripDetector.transform.position;
+		claw.GripDetector.SendMessage("OnTriggerEnter", prize.GetComponent<Collider>());
+		claw.transform.Find("HaltTrigger").SendMessage("OnTriggerEnter", MachineManager.CurrentLogic.transform.Find("Floor").GetComponent<Collider>());
+		Assert.True(run_until(() => Rope.Instance.State == RopeState.WaitingAtBin));
+		MachineManager.CurrentLogic.transform.Find("AcquisitionBin").SendMessage("OnTriggerEnter", prize.GetComponent<Collider>());
+	}
+
 	[Fact]
-	public void C24_the_first_tutorial_chain_runs_from_a_fresh_start()
+	public void C24_a_new_players_first_tutorial_chain_is_played_through_by_taps_touches_and_triggers_up_to_saving()
 	{
 		PopupLevelUp.Pending = false; // a static flag an earlier run in this process may have left set
 		start_claw_game();
@@ -303,22 +336,36 @@ public class ClawTutorialJobTests : GameTest
 
 		// The first login reward shows first; once it is closed, the free-coin tutorial points at the widget.
 		Assert.True(popups.is_active<PopupLoginReward>());
-		popups.get<PopupLoginReward>().dismiss();
-		Engine.run(30);
-		Assert.True(tutorials.is_active<TutorialScreenMachine01>());
+		tap(popups.get<PopupLoginReward>(), "ButtonDismiss");
 
 		// Collecting the coins closes it, and the play tutorial follows; its play button starts the first machine.
-		MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMachines>().WidgetCollect.collect();
-		Engine.run(150);
-		Assert.True(tutorials.has_completed_tutorial<TutorialScreenMachine01>());
-		Assert.True(tutorials.is_active<TutorialScreenMachine00>());
-		UnityEngine.Object.FindObjectOfType<TutorialScreenMachine00>().on_play_click();
-		Engine.run(150);
-		Assert.True(tutorials.has_completed_tutorial<TutorialScreenMachine00>());
+		tap(shown<TutorialScreenMachine01>(), "m_display_ready", 150);
+		tap(shown<TutorialScreenMachine00>(), "m_interaction", 150);
 		Assert.False(MonoBehaviourSingleton<ScreenManager>.Instance.is_active<ScreenMachines>());
 
 		// In the machine the grab tutorial shows, alone: the free-spin one waits while the chain holds the HUD.
 		Assert.Equal(new[] { typeof(TutorialHUDBottomGrab00) }, UnityEngine.Object.FindObjectsOfType<TutorialBase>().Select(t => t.GetType()));
+		// Its tap grabs its prize, and the prize line's toast tells of it.
+		grab<TutorialHUDBottomGrab00>();
+		tap(shown<TutorialToastPrizeLine00>(), "m_interaction");
+
+		// The joystick tutorials: a tap, then a touch that moves the claw until its targeter meets the prize it points at.
+		tap(shown<TutorialJoystick00>(), "m_interaction");
+		shown<TutorialJoystick01>();
+		Input.add_touch(new Touch { phase = TouchPhase.Began, position = new Vector2(200, 200) });
+		Engine.run(1);
+		Input.add_touch(new Touch { phase = TouchPhase.Moved, position = new Vector2(250, 250) });
+		Engine.run(10);
+		tutorials.CurrentFocusObject.SendMessage("OnTriggerEnter", Rope.Instance.transform.Find("Targeter").GetComponent<Collider>());
+		Input.add_touch(new Touch { phase = TouchPhase.Ended, position = new Vector2(250, 250) });
+		Engine.run(30);
+
+		// The second grab and its toast end the chain: the game is saved from then on.
+		grab<TutorialHUDBottomGrab01>();
+		tap(shown<TutorialToastPrizeLine01>(), "m_interaction");
+		Assert.True(Main.IsSavingEnabled);
+		Application.Quit();
+		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(SaveDir, "GrabToy.sav")));
 	}
 }
 
@@ -341,10 +388,9 @@ public class ClawSoundJobTests : GameTest
 		Assert.Equal(MusicState.Playing, sound.MusicState);
 
 		// Muting from the settings is kept in the save.
-		popups.get<PopupSettings>().show();
-		Engine.run(30);
-		popups.get<PopupSettings>().on_music_click();
-		popups.get<PopupSettings>().on_sfx_click();
+		tap(UIManager.HUDTop, "ButtonSettings");
+		tap(popups.get<PopupSettings>(), "music", 0);
+		tap(popups.get<PopupSettings>(), "sfx", 0);
 		Assert.True(sound.MuteMusic && sound.MuteSFX);
 		sound.save();
 		sound.MuteMusic = false;
