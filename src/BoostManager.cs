@@ -162,7 +162,7 @@ public class BoostManager : MonoBehaviourSingletonVersioned<BoostManager>
                             available_offers.ForEach(x => x.reset());
 
                             BoostOffer offer = null;
-                            if (expiring_boost != null)
+                            if (expiring_boost != null && available_offers.Exists(x => x.BoostType == expiring_boost.BoostType))
                             {
                                 offer = available_offers.Find(x => x.BoostType == expiring_boost.BoostType);
                                 offer.Duration = get_boost(offer.BoostType).TimeRemaining;

@@ -349,9 +349,11 @@ public class ClawPlayJobTests : GameTest
 		run_until(() => !boost.IsActive, 30 * 12);
 		Assert.Equal(1f, boost.Value);
 
-		// With the boosts the level allows running (the magnet claw not yet), the next offer is for one of them.
+		// With the boosts the level allows running, and a magnet claw from a capsule running out (its offer waits for level
+		// 5), the next offer is for one of the boosts the level allows.
 		BoostManager.Instance.try_activate_boost(BoostType.ResourceMultiplier, BoostActivationType.Shop, 600f);
 		BoostManager.Instance.try_activate_boost(BoostType.FastRope, BoostActivationType.Shop, 600f);
+		BoostManager.Instance.try_activate_boost(BoostType.MagnetClaw, BoostActivationType.Capsule, 15f);
 		offered = null;
 		run_until(() => offered != null, 30 * 130);
 		Assert.Contains(offered.BoostType, new[] { BoostType.ResourceMultiplier, BoostType.FastRope });
