@@ -90,7 +90,7 @@ public class ClawShopJobTests : GameTest
 
 		// In the shop's boosts, a boost for gems: the purchase is confirmed, the gems go and the boost runs; another without
 		// the gems is refused.
-		for (int i = 0; i < 5 && popups.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+		press_back_while(() => popups.is_any_active());
 		int gems = resources.get_amount(PlayerResourceType.CurrencyPremium);
 		foreach (BoostType type in new[] { BoostType.FastRope, BoostType.MagnetClaw })
 		{
@@ -207,7 +207,7 @@ public class ClawFreeCoinsJobTests : GameTest
 	{
 		Saves.returning_player();
 		start_claw_game();
-		for (int i = 0; i < 5 && MonoBehaviourSingleton<PopupManager>.Instance.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+		press_back_while(() => MonoBehaviourSingleton<PopupManager>.Instance.is_any_active());
 		PlayerResourceManager resources = MonoBehaviourSingleton<PlayerResourceManager>.Instance;
 		PlayerResourceCurrencyLimited coins = PlayerResourceCurrencyLimited.Instance;
 		WidgetCollect widget = MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMachines>().WidgetCollect;
@@ -379,7 +379,7 @@ public class ClawSoundJobTests : GameTest
 		SoundManager sound = MonoBehaviourSingleton<SoundManager>.Instance;
 		ScreenManager screens = MonoBehaviourSingleton<ScreenManager>.Instance;
 		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
-		for (int i = 0; i < 5 && popups.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+		press_back_while(() => popups.is_any_active());
 
 		// The lobby pauses the music; leaving it plays the machine music.
 		Assert.NotEqual(MusicState.Playing, sound.MusicState);
@@ -432,7 +432,7 @@ public class ClawSaleJobTests : GameTest
 		PopupBase.on_popup_show_event += p => shown.Add(p.GetType().Name);
 		start_claw_game();
 		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
-		for (int i = 0; i < 5 && popups.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+		press_back_while(() => popups.is_any_active());
 
 		Assert.True(IAPHelper.IsSaleActive);
 		ProductIAPCurrencyPremium pack = MonoBehaviourSingleton<ProductManager>.Instance.get_product(ProductIAPCurrencyPremium.Variant.One);

@@ -106,7 +106,7 @@ public class ClawPlayJobTests : GameTest
 		// At its level, back in the lobby (the back key closes what the level-ups brought up first), a second machine's
 		// first visit starts with its own prizes.
 		Resources.add_amount(PlayerResourceType.XP, Player.Instance.get_total_xp_requirement(18), PlayerResourceSource.Login);
-		for (int i = 0; i < 10 && !ScreenManager.Instance.is_active<ScreenMachines>(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+		press_back_while(() => !ScreenManager.Instance.is_active<ScreenMachines>(), 10);
 		Assert.True(ScreenManager.Instance.is_active<ScreenMachines>());
 		enter_machine(MachineType.Boardwalk);
 		Assert.Equal(MachineType.Boardwalk, MachineManager.CurrentMachineType);

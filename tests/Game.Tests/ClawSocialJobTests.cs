@@ -17,7 +17,7 @@ public class ClawStarterPackJobTests : GameTest
 		PopupBase.on_popup_show_event += p => shown.Add(p.GetType().Name);
 		start_claw_game();
 		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
-		for (int i = 0; i < 5 && popups.is_any_active() && !popups.is_active<PopupStarterPack>(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+		press_back_while(() => popups.is_any_active() && !popups.is_active<PopupStarterPack>());
 
 		Assert.Contains("PopupStarterPack", shown);
 		Assert.True(StarterPack.Instance.is_active());
@@ -43,7 +43,7 @@ public class ClawGiftWithPurchaseJobTests : GameTest
 		start_claw_game();
 		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
 		PlayerResourceManager resources = MonoBehaviourSingleton<PlayerResourceManager>.Instance;
-		for (int i = 0; i < 5 && popups.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+		press_back_while(() => popups.is_any_active());
 		Assert.False(popups.is_any_active());
 
 		// Spending the last coin brings the starter pack back, with its gift on show.
@@ -91,7 +91,7 @@ public class ClawSocialJobTests : GameTest
 		Saves.returning_player();
 		start_claw_game();
 		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
-		for (int i = 0; i < 5 && popups.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+		press_back_while(() => popups.is_any_active());
 		tap(MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMachines>(), "ButtonSettings");
 		return popups.get<PopupSettings>();
 	}
@@ -170,7 +170,7 @@ public class ClawSocialJobTests : GameTest
 		tap(widget, "m_display_login", 60);
 		Assert.True(GCFacebookManager.Instance.IsLoggedIn);
 		Assert.Equal(coins, resources.get_amount(PlayerResourceType.CurrencyLimited));
-		for (int i = 0; i < 5 && popups.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+		press_back_while(() => popups.is_any_active());
 
 		// A maxed claw shared: the post goes out and the world, paused for it, runs again.
 		List<FeedPostType> posts = new List<FeedPostType>();

@@ -74,7 +74,7 @@ public class ClawDebugMenuJobTests : GameTest
 		UICamera.Tap(Object.FindObjectsOfType<WidgetMachine>().First(w => w.Machine.MachineType == MachineType.Arcade).TransformPlay.gameObject);
 		Engine.run(120);
 		// What the clock brings up (e.g. the missions popup) is dismissed: by the back key first, then by the bot itself.
-		for (int i = 0; i < 5 && PopupManager.Instance.is_any_active(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+		press_back_while(() => PopupManager.Instance.is_any_active());
 		choose("Claw...", "Automate...", "Dismiss UI", "Automate");
 		Assert.True(ClawAutomation.Instance.Active);
 

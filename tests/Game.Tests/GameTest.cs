@@ -63,6 +63,12 @@ public abstract class GameTest : IDisposable
 		Engine.run(frames);
 	}
 
+	// The back key, pressed (a second apart) while the condition holds, at most that many times: closes what start-up shows.
+	protected static void press_back_while(Func<bool> condition, int times = 5)
+	{
+		for (int i = 0; i < times && condition(); i++) { Input.press_key(KeyCode.Escape); Engine.run(30); }
+	}
+
 	// Many managers and tutorials subscribe to static events and never unsubscribe: the game's events start empty, as in a
 	// new run, and the stand-ins' events lose the handlers of the objects a test made.
 	protected static void drop_listeners()
