@@ -89,10 +89,11 @@ public static class ClawButtons
 		foreach (MonoBehaviour display in claws.GetComponentsInChildren(type("WidgetClawDisplay"), true).Concat(prize_wheel.GetComponentsInChildren(type("WidgetClawDisplay"), true)))
 			fields(display, "m_input_collider", "on_claw_model_click");
 
-		// The shop's tabs (its product widgets' purchase buttons are wired where they are built), and the starter pack's
-		// purchase button.
+		// The shop's tabs; the purchase button of each product widget in the shop, the sale and the starter pack.
 		children(ui("ScreenShop"), "ButtonBoosts", "on_boosts_click", "ButtonCurrencyLimited", "on_currency_limited_click", "ButtonCurrencyPremium", "on_currency_premium_click", "ButtonStarterPack", "on_starter_pack_click");
-		fields((MonoBehaviour)field(ui("PopupStarterPack"), "m_widget_iap"), "m_button_purchase", "on_purchase_click");
+		foreach (string prefab in new[] { "ScreenShop", "PopupSaleCurrencyPremium", "PopupStarterPack" })
+			foreach (MonoBehaviour product in ui(prefab).GetComponentsInChildren(type("WidgetProductBase"), true))
+				fields(product, "m_button_purchase", "on_purchase_click");
 
 		// A tap on a toast opens what it tells of (the boost offer's button is its own).
 		foreach (MonoBehaviour toast in ui("Toaster").GetComponentsInChildren(type("ToastBase"), true))

@@ -118,15 +118,10 @@ public static class ClawMetaPrefabs
 		UnityEngine.Object.DestroyImmediate(box.gameObject);
 		Scenes.set(mystery.GetComponent("PopupMysteryReward"), "m_particle_systems_box", new[] { part<ParticleSystem>(mystery, "Particles") });
 
-		// PopupSaleCurrencyPremium: a widget for each gem pack it offers, named as the shop's are; its button buys the pack.
+		// PopupSaleCurrencyPremium: a widget for each gem pack it offers, named as the shop's are.
 		GameObject sale = Resources.Load<GameObject>("PopupSaleCurrencyPremium");
 		for (int i = 0; i < 3; i++)
-		{
-			GameObject widget = Resources.make_prefab("WidgetProductIAP" + i, Type.GetType("WidgetProductIAP, Game"));
-			widget.transform.SetParent(sale.transform, false);
-			MonoBehaviour iap = (MonoBehaviour)widget.GetComponent("WidgetProductIAP");
-			((UIButton)field(iap, "m_button_purchase")).onClick.Add(new EventDelegate(iap, "on_purchase_click"));
-		}
+			Resources.make_prefab("WidgetProductIAP" + i, Type.GetType("WidgetProductIAP, Game")).transform.SetParent(sale.transform, false);
 	}
 
 	static object field(object o, string name)

@@ -136,19 +136,14 @@ public static class ClawPrefabs
 		UIScrollView view = (UIScrollView)SceneData.field(type, "m_scroll_view").GetValue(shop.GetComponent(type));
 		view.gameObject.AddComponent<UIPanel>();
 		((UIGrid)field(shop, "ScreenShop", "m_grid_main")).transform.SetParent(view.transform, false);
-		foreach (string[] g in new[] { new[] { "m_grid_standard_boosts", "WidgetProductBoost", "WidgetProductBoost", "3" },
-			new[] { "m_grid_standard_currency_limited", "WidgetProductCurrencyLimited", "WidgetProductCurrencyLimited", "6" },
-			new[] { "m_grid_iap_currency_premium", "WidgetProductIAP", "WidgetProductIAP", "6" } })
+		foreach (string[] g in new[] { new[] { "m_grid_standard_boosts", "WidgetProductBoost", "3" },
+			new[] { "m_grid_standard_currency_limited", "WidgetProductCurrencyLimited", "6" },
+			new[] { "m_grid_iap_currency_premium", "WidgetProductIAP", "6" } })
 		{
 			UIGrid grid = (UIGrid)field(shop, "ScreenShop", g[0]);
 			grid.cellWidth = 400;
-			for (int i = 0; i < int.Parse(g[3]); i++)
-			{
-				GameObject w = Resources.make_prefab(g[2] + i, Resources.find_component_type(g[1]));
-				w.transform.SetParent(grid.transform, false);
-				// Its purchase button buys the product.
-				((UIButton)field(w, g[1], "m_button_purchase")).onClick.Add(new EventDelegate((MonoBehaviour)w.GetComponent(g[1]), "on_purchase_click"));
-			}
+			for (int i = 0; i < int.Parse(g[2]); i++)
+				Resources.make_prefab(g[1] + i, Resources.find_component_type(g[1])).transform.SetParent(grid.transform, false);
 		}
 		Resources.add("ScreenShop", shop);
 	}
