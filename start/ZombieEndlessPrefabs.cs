@@ -1,6 +1,6 @@
 // The zombie mode's parts that a Resources placeholder lacks: the grenades both modes throw (Prefabs/grenades_1..3, and
 // the flame a burn leaves), the zombies tagged "Zombie" as the blasts find them, with a head and a body; and the endless
-// scene's grenade button, zoom slider, item slot buttons, best-wave popup and the scope's field of view.
+// scene's grenade button, zoom slider, best-wave popup and the scope's field of view.
 using UnityEngine;
 
 public static class ZombieEndlessPrefabs
@@ -41,19 +41,17 @@ public static class ZombieEndlessPrefabs
 
 	public static void build(EndlessSniperUIManager uim, EndlessSniperController controller)
 	{
-		// The grenade button (shown with a grenade equipped), the scope's zoom slider (at 0, where the scope starts) and
-		// a button on each item slot.
-		uim.grenadeBtnObject = button(uim.transform, "_throwGrenade", uim, "_throwGrenade");
+		// The grenade button (shown with a grenade equipped) and the scope's zoom slider (at 0, where the scope starts).
+		uim.grenadeBtnObject = ZombieScenes.button("_throwGrenade", uim.transform, uim, "_throwGrenade");
 		UISlider zoom = new GameObject("Zoom").AddComponent<UISlider>();
 		zoom.transform.SetParent(uim.transform, false);
 		zoom.value = 0f;
 		zoom.onChange.Add(new EventDelegate(() => uim.OnUpdateFV(UIProgressBar.current.value)));
-		foreach (SnipUIItemSlot slot in uim.itemSlots) slot.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(slot, "OnItemClick"));
 		// The best-wave popup: its reward grid and its close button.
 		GameObject best = Resources.make_prefab("bestWave", typeof(EndlessSniperBestWaveViewController));
 		EndlessSniperBestWaveViewController view = best.GetComponent<EndlessSniperBestWaveViewController>();
 		view.itemParent.gameObject.AddComponent<UIGridMid>();
-		button(best.transform, "OnClose", view, "OnClose");
+		ZombieScenes.button("OnClose", best.transform, view, "OnClose");
 		uim.bestWave = best;
 		// The rifles' scope zooms between these fields of view; a high grenade's blast shakes the camera (the kit's kick).
 		foreach (EndlessSniperWeaponBehavior weapon in controller.endlessSniperWeaponBehaviors)
@@ -62,13 +60,5 @@ public static class ZombieEndlessPrefabs
 			weapon.maxFV = 40f;
 		}
 		Camera.main.gameObject.AddComponent<CameraKick>();
-	}
-
-	static GameObject button(Transform parent, string name, MonoBehaviour target, string handler)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent, false);
-		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, handler));
-		return go;
 	}
 }

@@ -176,7 +176,12 @@ public static class ZombieScenes
 		go.AddComponent<LeftRightUIController>();
 		go.AddComponent<FlyingGoldController>();
 		SnipUIItemSlot[] items = new SnipUIItemSlot[slots];
-		for (int i = 0; i < slots; i++) items[i] = add<SnipUIItemSlot>("ItemSlot" + i, go.transform);
+		// A tap on an item slot uses its item.
+		for (int i = 0; i < slots; i++)
+		{
+			items[i] = add<SnipUIItemSlot>("ItemSlot" + i, go.transform);
+			items[i].gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(items[i], "OnItemClick"));
+		}
 		manager.GetType().GetField("itemSlots").SetValue(manager, items);
 		// The pause popup the back key opens under the manager: its music, sound and left-hand aim switches, continue and exit.
 		GameObject pause = popup<SnipUIPauseManager>("OnClose", "OnExit");
@@ -282,7 +287,6 @@ public static class ZombieScenes
 		snip.itemMessageReciever = props.gameObject;
 		snip.flyGoldOriginal = Resources.make_prefab("FlyingGold", typeof(FlyingGoldController));
 		foreach (string h in new[] { "OnAim", "OnStartFire", "OnStopFire", "OnReload", "OnBuyAmmo", "OnSwipWeapon", "_throwGrenade" }) button(h, snip.transform, snip, h);
-		foreach (SnipUIItemSlot slot in snip.itemSlots) slot.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(slot, "OnItemClick"));
 		add<BulletController>("BulletController", null);
 		obj("bloodParent", null);
 		fps.levelLoadFadeObj = Resources.make_prefab("LevelLoadFade", typeof(LevelLoadFade));
