@@ -1,6 +1,7 @@
 // The zombie mode's parts that a Resources placeholder lacks: the grenades both modes throw (Prefabs/grenades_1..3, and
-// the flame a burn leaves), the zombies tagged "Zombie" as the blasts find them, with a head and a body; and the endless
-// scene's grenade button, zoom slider, best-wave popup and the scope's field of view.
+// the flame a burn leaves), the zombies tagged "Zombie" as the blasts find them, the tagged object the one that walks (the
+// AI's zombieObject) and holds a head and a body; and the endless scene's grenade button, zoom slider, best-wave popup and
+// the scope's field of view.
 using UnityEngine;
 
 public static class ZombieEndlessPrefabs
@@ -18,6 +19,9 @@ public static class ZombieEndlessPrefabs
 			GameObject zombie = Resources.Load<GameObject>("Zombies/" + name);
 			if (zombie.GetComponentInChildren<ZombieHead>(true) != null) continue;
 			zombie.tag = "Zombie";
+			FSMZombieAI ai = zombie.GetComponent<FSMZombieAI>();
+			Object.DestroyImmediate(ai.zombieObject);
+			ai.zombieObject = zombie;
 			part<ZombieHead>(zombie, "Head", 1.7f).zombieAI = zombie;
 			part<ZombieBody>(zombie, "Body", 1f).zombieAI = zombie;
 		}

@@ -177,13 +177,18 @@ public class ZombieJobTests : GameTest
 		Assert.Equal((1.7f, 0.4f), (wave[0].GetComponentInChildren<ZombieHead>().transform.localScale.y, player.zombieMotionSpeed));
 		Assert.Equal((0, 0), (s.getPackItemNum(w.headLargen.id), s.getPackItemNum(w.timeFreeze.id)));
 		clear(wave);
-		// A grenade thrown by its button bursts where it lands and finishes a wounded zombie.
+		// A grenade thrown by its button bursts where it lands, at a wounded zombie that has walked from its spawn point,
+		// and finishes it.
 		wave = next_wave();
 		Assert.Equal(2, wave.Length);
+		Vector3 spawn = wave[0].zombieObject.transform.position;
+		Engine.run(240);
+		Vector3 walked = wave[0].zombieObject.transform.position;
+		Assert.True(Vector3.Distance(spawn, walked) > 5f);
 		wave[0].SendMessage("OnBodyAttacked", wave[0].hp - 30f);
 		tap(UI + "_throwGrenade");
 		Grenade grenade = Object.FindObjectOfType<Grenade>();
-		grenade.transform.position = wave[0].transform.position;
+		grenade.transform.position = walked;
 		grenade.SendMessage("OnCollisionEnter", new Collision());
 		Engine.run(40);
 		Assert.False(wave[0].isLive);
