@@ -35,6 +35,7 @@ public class LevelRewardManager : MonoBehaviourSingleton<LevelRewardManager>
 		}
 
 		int loop_offset = INITIAL_OFFSET;
+		int last_unlock_level = 1;
 
 		foreach (RewardLevelUnlock reward in m_unlock_rewards)
 		{
@@ -49,7 +50,12 @@ public class LevelRewardManager : MonoBehaviourSingleton<LevelRewardManager>
 					break;
 				}
 
-				loop_offset--;
+				// Each level taken by unlocks skips one looping reward, however many unlocks it holds.
+				if (reward.UnlockLevel != last_unlock_level)
+				{
+					loop_offset--;
+				}
+				last_unlock_level = reward.UnlockLevel;
 			}
 		}
 

@@ -315,10 +315,11 @@ public class ScreenShop : ScreenScrollView
 
 	protected override void setup_display()
 	{
-		m_widgets_standard_boost = m_grid_standard_boosts.get_sorted_component_list<WidgetProductBoost>();
-		m_widgets_standard_currency_limited = m_grid_standard_currency_limited.get_sorted_component_list<WidgetProductCurrencyLimited>();
-		m_widgets_iap_currency_limited = m_grid_iap_currency_limited.get_sorted_component_list<WidgetProductIAP>();
-		m_widgets_iap_currency_premium = m_grid_iap_currency_premium.get_sorted_component_list<WidgetProductIAP>();
+		// The sub-displays' grids are hidden until their tab shows them.
+		m_widgets_standard_boost = m_grid_standard_boosts.get_sorted_component_list<WidgetProductBoost>(true);
+		m_widgets_standard_currency_limited = m_grid_standard_currency_limited.get_sorted_component_list<WidgetProductCurrencyLimited>(true);
+		m_widgets_iap_currency_limited = m_grid_iap_currency_limited.get_sorted_component_list<WidgetProductIAP>(true);
+		m_widgets_iap_currency_premium = m_grid_iap_currency_premium.get_sorted_component_list<WidgetProductIAP>(true);
 	}
 
 	protected override void setup_listeners()

@@ -54,10 +54,12 @@ public static class ClawMetaPrefabs
 		Scenes.set(watch, "m_impact_tween", part<TweenScale>(videos, "Impact"));
 		Resources.add("PopupWatchVideos", videos);
 
-		// PopupLevelUp: its level display flips over, then its reward slams in.
+		// PopupLevelUp: its level display flips over, then its reward slams in; an unlocked claw flies along its path.
 		GameObject level_up = Resources.make_prefab("PopupLevelUp", Resources.find_component_type("PopupLevelUp"));
 		Scenes.set(level_up.GetComponent("PopupLevelUp"), "m_tween_flip", part<TweenRotation>(level_up, "Flip"));
 		Scenes.set(level_up.GetComponent("PopupLevelUp"), "m_tween_slam", part<TweenScale>(level_up, "Slam"));
+		UnityEngine.Object.DestroyImmediate(((Component)field(level_up.GetComponent("PopupLevelUp"), "m_choreography_claw")).gameObject);
+		Scenes.set(level_up.GetComponent("PopupLevelUp"), "m_choreography_claw", ClawPrefabs.choreography("Claw", level_up.transform));
 		Resources.add("PopupLevelUp", level_up);
 
 		// PopupMissions: a widget for each mission slot, which it shifts in and out, its progress bar filling at one a second.
@@ -122,6 +124,20 @@ public static class ClawMetaPrefabs
 		GameObject sale = Resources.Load<GameObject>("PopupSaleCurrencyPremium");
 		for (int i = 0; i < 3; i++)
 			Resources.make_prefab("WidgetProductIAP" + i, Type.GetType("WidgetProductIAP, Game")).transform.SetParent(sale.transform, false);
+
+		// The tutorials' own values: the capsule each capsule-unlock tutorial spawns (the coin capsule, a boost's, the
+		// first machine's claw capsule), the prize slot the wheel tutorial's spin lands on (its popup follows), and the
+		// prize-line tutorial's bonus level row.
+		Scenes.set(tutorial("TutorialCapsuleUnlock00"), "m_resource_type", PlayerResourceType.CurrencyLimited);
+		Scenes.set(tutorial("TutorialCapsuleUnlock01"), "m_boost", BoostType.ResourceMultiplier);
+		Scenes.set(tutorial("TutorialCapsuleUnlock02"), "m_capsule_id", "ArcadeCapsuleClaw");
+		Scenes.set(tutorial("TutorialScreenPrizeWheel00"), "m_forced_slot_type", PrizeWheelSlotType.PrizeOne);
+		ClawPrefabs.bonus_levels((Component)field(tutorial("TutorialScreenPrizeLines00"), "m_widget_bonus_level"));
+	}
+
+	static Component tutorial(string name)
+	{
+		return Resources.Load<GameObject>(name).GetComponent(name);
 	}
 
 	static object field(object o, string name)

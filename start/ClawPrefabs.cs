@@ -16,19 +16,7 @@ public static class ClawPrefabs
 		GameObject lines = scroll_screen("ScreenPrizeLines", "WidgetPrizeLineLarge", 3, line =>
 		{
 			prizes(line);
-			// Its bonus level shows a sprite with a label for each level.
-			GameObject levels = new GameObject("Grid");
-			levels.transform.SetParent(((Component)field(line, "WidgetPrizeLineLarge", "m_widget_bonus_level")).transform, false);
-			levels.AddComponent<UIGrid>();
-			for (int i = 0; i < 6; i++)
-			{
-				GameObject level = new GameObject("Level" + i);
-				level.transform.SetParent(levels.transform, false);
-				level.AddComponent<UISprite>();
-				GameObject label = new GameObject("Label");
-				label.transform.SetParent(level.transform, false);
-				label.AddComponent<UILabel>();
-			}
+			bonus_levels((Component)field(line, "WidgetPrizeLineLarge", "m_widget_bonus_level"));
 		});
 		Transform grid = ((Component)field(lines, "ScreenPrizeLines", "m_button_grid")).transform;
 		for (int i = 0; i < 3; i++)
@@ -53,6 +41,8 @@ public static class ClawPrefabs
 		MonoBehaviour bottom = (MonoBehaviour)hud.GetComponent(Resources.find_component_type("HUDBottom"));
 		foreach (string[] b in new[] { new[] { "m_button_prizes", "on_prizes_click" }, new[] { "m_button_wheel", "on_prize_wheel_click" }, new[] { "m_button_claws", "on_claws_click" }, new[] { "m_button_currency_premium", "on_free_currency_premium_click" } })
 			((UIButton)field(hud, "HUDBottom", b[0])).onClick.Add(new EventDelegate(bottom, b[1]));
+		// Its low-coins alert on the shop button is hidden until the coins run low (the shop then opens on its coins).
+		((GameObject)field(hud, "HUDBottom", "m_display_shop_currency_low")).SetActive(false);
 	}
 
 	// The prize wheel: eight slots on the wheel, and for each machine a layout of coin slots, one of its prizes (the
@@ -136,14 +126,18 @@ public static class ClawPrefabs
 		UIScrollView view = (UIScrollView)SceneData.field(type, "m_scroll_view").GetValue(shop.GetComponent(type));
 		view.gameObject.AddComponent<UIPanel>();
 		((UIGrid)field(shop, "ScreenShop", "m_grid_main")).transform.SetParent(view.transform, false);
-		foreach (string[] g in new[] { new[] { "m_grid_standard_boosts", "WidgetProductBoost", "3" },
-			new[] { "m_grid_standard_currency_limited", "WidgetProductCurrencyLimited", "6" },
-			new[] { "m_grid_iap_currency_premium", "WidgetProductIAP", "6" } })
+		// The sub-displays' grids are hidden until their tab shows them; the coin packs' widgets are named as WidgetProductIAP
+		// parses them (a coin pack's name holds "Limited", and ends in its row of the price table).
+		foreach (string[] g in new[] { new[] { "m_grid_standard_boosts", "WidgetProductBoost", "3", "" },
+			new[] { "m_grid_standard_currency_limited", "WidgetProductCurrencyLimited", "6", "" },
+			new[] { "m_grid_iap_currency_limited", "WidgetProductIAP", "6", "CurrencyLimited" },
+			new[] { "m_grid_iap_currency_premium", "WidgetProductIAP", "6", "" } })
 		{
 			UIGrid grid = (UIGrid)field(shop, "ScreenShop", g[0]);
 			grid.cellWidth = 400;
+			grid.gameObject.SetActive(false);
 			for (int i = 0; i < int.Parse(g[2]); i++)
-				Resources.make_prefab(g[1] + i, Resources.find_component_type(g[1])).transform.SetParent(grid.transform, false);
+				Resources.make_prefab(g[1] + g[3] + i, Resources.find_component_type(g[1])).transform.SetParent(grid.transform, false);
 		}
 		Resources.add("ScreenShop", shop);
 	}
@@ -156,6 +150,23 @@ public static class ClawPrefabs
 			GameObject prize = Resources.make_prefab("WidgetPrize" + i, Resources.find_component_type("WidgetPrize"));
 			prize.transform.SetParent(line.transform, false);
 			rarity((Component)field(prize, "WidgetPrize", "m_rarity"));
+		}
+	}
+
+	// A bonus level widget's grid: a sprite with a label for each level.
+	public static void bonus_levels(Component widget)
+	{
+		GameObject levels = new GameObject("Grid");
+		levels.transform.SetParent(widget.transform, false);
+		levels.AddComponent<UIGrid>();
+		for (int i = 0; i < 6; i++)
+		{
+			GameObject level = new GameObject("Level" + i);
+			level.transform.SetParent(levels.transform, false);
+			level.AddComponent<UISprite>();
+			GameObject label = new GameObject("Label");
+			label.transform.SetParent(level.transform, false);
+			label.AddComponent<UILabel>();
 		}
 	}
 

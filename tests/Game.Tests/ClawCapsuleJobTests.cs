@@ -52,6 +52,29 @@ public class ClawCapsuleJobTests : GameTest
 		Assert.Equal(coins, Res.get_amount(PlayerResourceType.CurrencyLimited));
 	}
 
+	// C14 and C24: level 10 unlocks the claws; its level-up popup's reward page flies the claw to its button and closes by
+	// its button, and the claw capsule tutorial then spawns the first machine's claw capsule and focuses on it.
+	[Fact]
+	public void level_10_shows_its_claw_reward_and_its_tutorial_spawns_the_claw_capsule()
+	{
+		Saves.returning_player();
+		SaveSystem.set_bool(TutorialManager.TUTORIAL_PREFIX_SAVE_KEY + typeof(TutorialCapsuleUnlock02), false);
+		SaveSystem.save_game_state("GrabToy");
+		start_claw_game();
+		enter_arcade();
+		Res.add_amount(PlayerResourceType.XP, Player.Instance.get_total_xp_requirement(10) - Res.get_amount(PlayerResourceType.XP), PlayerResourceSource.Grab);
+		PopupManager.Instance.show_pending_popups();
+		Engine.run(60);
+		PopupLevelUp popup = PopupManager.Instance.get<PopupLevelUp>();
+		Assert.True(PopupManager.Instance.is_active<PopupLevelUp>());
+		tap(popup, "m_display_level", 120);
+		tap(popup, "m_button_dismiss");
+		Assert.False(PopupManager.Instance.is_active<PopupLevelUp>());
+		Engine.run(30);
+		Assert.True(TutorialManager.Instance.is_active<TutorialCapsuleUnlock02>());
+		Assert.Contains(WorldObjectFactory.Instance.SpawnedObjects, o => o.LootReference.UniqueID == "ArcadeCapsuleClaw");
+	}
+
 	// Levels up to the level and closes its popup and whatever else comes up with it (some popups follow the clock);
 	// true when rate-us was asked on the way.
 	static bool level_up_to(int level)

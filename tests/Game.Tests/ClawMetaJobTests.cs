@@ -79,6 +79,28 @@ public class ClawShopJobTests : GameTest
 		return shop.GetComponentsInChildren<T>().First(w => w.Data == product);
 	}
 
+	// The shop opens on its main view, which shows none of the tabs' products; the coins tab lists the coin packs, and one
+	// bought goes to the billing stand-in, which leaves it unpaid.
+	[Fact]
+	public void C18_the_shop_opens_on_its_main_view_and_its_coins_tab_lists_the_coin_packs_left_unpaid()
+	{
+		Saves.returning_player();
+		start_claw_game();
+		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;
+		press_back_while(() => popups.is_any_active());
+		tap(UIManager.HUDBottom, "m_button_shop");
+		ScreenShop shop = MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenShop>();
+		Assert.True(shop.IsShowing);
+		Assert.Empty(shop.GetComponentsInChildren<WidgetProductBase>());
+		tap(shop, "ButtonCurrencyLimited");
+		WidgetProductIAP[] packs = shop.GetComponentsInChildren<WidgetProductIAP>();
+		Assert.Equal(6, packs.Select(w => w.Data).OfType<ProductIAPCurrencyLimited>().Count());
+		int coins = PlayerResourceManager.Instance.get_amount(PlayerResourceType.CurrencyLimited);
+		tap(packs[0], "m_button_purchase");
+		Assert.Equal(coins, PlayerResourceManager.Instance.get_amount(PlayerResourceType.CurrencyLimited));
+		Assert.True(popups.is_active<PopupGenericMessage>());
+	}
+
 	[Fact]
 	public void C18_boosts_are_bought_with_gems_and_a_real_money_pack_is_granted_only_when_paid()
 	{
@@ -241,7 +263,7 @@ public class ClawMissionJobTests : GameTest
 
 		// Reaching the unlock level fills the open slots: the linear generator's mission first, then a repeatable one (its
 		// objective is drawn at random: this draw gives the any-prize one).
-		UnityEngine.Random.InitState(2);
+		UnityEngine.Random.InitState(3);
 		while (MonoBehaviourSingleton<Player>.Instance.Level < missions.SystemUnlockLevel)
 			resources.add_amount(PlayerResourceType.XP, 100, PlayerResourceSource.Grab);
 		Engine.run(10);

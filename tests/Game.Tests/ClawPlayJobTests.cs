@@ -215,11 +215,11 @@ public class ClawPlayJobTests : GameTest
 		run_until(() => Rope.Instance.State == RopeState.WaitingAtBin);
 		drop_in_bin(prize);
 
-		// The prize's bin rewards: 10 XP (level 2, with its coins) and the 5 coins back; one more of the prize; a wave of 3 to 6
-		// new objects.
+		// The prize's bin rewards: 10 XP (level 2, which unlocks the coin capsules) and the 5 coins back; one more of the prize;
+		// a wave of 3 to 6 new objects.
 		Assert.Equal(count + 1, loot.PrizeCount);
 		Assert.Equal(xp + 10, Resources.get_amount(PlayerResourceType.XP));
-		Assert.Equal(coins + ((RewardResource)LevelRewardManager.Instance.get_reward(2)).Amount, Resources.get_amount(PlayerResourceType.CurrencyLimited));
+		Assert.Equal(coins, Resources.get_amount(PlayerResourceType.CurrencyLimited));
 		Assert.DoesNotContain(prize, WorldObjectFactory.Instance.SpawnedObjects);
 		Assert.InRange(WorldObjectFactory.Instance.SpawnedObjects.Count, spawned - 1 + 3, spawned - 1 + 6);
 

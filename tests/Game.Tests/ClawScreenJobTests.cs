@@ -12,11 +12,13 @@ public class ClawScreenJobTests : GameTest
 	public void xp_raises_the_level_and_each_level_gives_its_reward()
 	{
 		start_claw_game();
-		int coins = Res.get_amount(PlayerResourceType.CurrencyLimited);
 		Res.add_amount(PlayerResourceType.XP, 100, PlayerResourceSource.Grab);
 		Assert.Equal(2, Player.Instance.Level);
-		Assert.True(Res.get_amount(PlayerResourceType.CurrencyLimited) > coins);
+		Assert.True(CapsuleManager.Instance.is_unlocked(CapsuleType.Resource));
 		Assert.True(PopupLevelUp.Pending);
+		int coins = Res.get_amount(PlayerResourceType.CurrencyLimited);
+		Res.add_amount(PlayerResourceType.XP, Player.Instance.get_total_xp_requirement(4) - Res.get_amount(PlayerResourceType.XP), PlayerResourceSource.Grab);
+		Assert.True(Res.get_amount(PlayerResourceType.CurrencyLimited) > coins);
 		Assert.False(CapsuleManager.Instance.is_unlocked(CapsuleType.Boost));
 		Assert.False(MachineManager.Instance.get_machine(MachineType.Boardwalk).Unlocked);
 
