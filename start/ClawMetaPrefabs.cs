@@ -58,8 +58,7 @@ public static class ClawMetaPrefabs
 		GameObject level_up = Resources.make_prefab("PopupLevelUp", Resources.find_component_type("PopupLevelUp"));
 		Scenes.set(level_up.GetComponent("PopupLevelUp"), "m_tween_flip", part<TweenRotation>(level_up, "Flip"));
 		Scenes.set(level_up.GetComponent("PopupLevelUp"), "m_tween_slam", part<TweenScale>(level_up, "Slam"));
-		UnityEngine.Object.DestroyImmediate(((Component)field(level_up.GetComponent("PopupLevelUp"), "m_choreography_claw")).gameObject);
-		Scenes.set(level_up.GetComponent("PopupLevelUp"), "m_choreography_claw", ClawPrefabs.choreography("Claw", level_up.transform));
+		choreography(level_up.GetComponent("PopupLevelUp"), "m_choreography_claw", "Claw");
 		Resources.add("PopupLevelUp", level_up);
 
 		// PopupMissions: a widget for each mission slot, which it shifts in and out, its progress bar filling at one a second.
@@ -115,9 +114,7 @@ public static class ClawMetaPrefabs
 
 		// PopupMysteryReward: the capsule's box flies from the bin to the reward along its path, where its particles play.
 		GameObject mystery = Resources.Load<GameObject>("PopupMysteryReward");
-		Component box = (Component)field(mystery.GetComponent("PopupMysteryReward"), "m_choreography_box");
-		Scenes.set(mystery.GetComponent("PopupMysteryReward"), "m_choreography_box", ClawPrefabs.choreography("Box", mystery.transform));
-		UnityEngine.Object.DestroyImmediate(box.gameObject);
+		choreography(mystery.GetComponent("PopupMysteryReward"), "m_choreography_box", "Box");
 		Scenes.set(mystery.GetComponent("PopupMysteryReward"), "m_particle_systems_box", new[] { part<ParticleSystem>(mystery, "Particles") });
 
 		// PopupSaleCurrencyPremium: a widget for each gem pack it offers, named as the shop's are.
@@ -133,6 +130,14 @@ public static class ClawMetaPrefabs
 		Scenes.set(tutorial("TutorialCapsuleUnlock02"), "m_capsule_id", "ArcadeCapsuleClaw");
 		Scenes.set(tutorial("TutorialScreenPrizeWheel00"), "m_forced_slot_type", PrizeWheelSlotType.PrizeOne);
 		ClawPrefabs.bonus_levels((Component)field(tutorial("TutorialScreenPrizeLines00"), "m_widget_bonus_level"));
+	}
+
+	// The popup's choreography field gets a choreography with its path, in place of the blank one a placeholder gave it.
+	static void choreography(Component popup, string field_name, string name)
+	{
+		Component blank = (Component)field(popup, field_name);
+		Scenes.set(popup, field_name, ClawPrefabs.choreography(name, popup.transform));
+		UnityEngine.Object.DestroyImmediate(blank.gameObject);
 	}
 
 	static Component tutorial(string name)
