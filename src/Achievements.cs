@@ -6,7 +6,7 @@ public class Achievements
 {
     private static readonly KeyValuePair<string, int> ACHIEVEMENT_BOOST_TIME_600                = new KeyValuePair<string, int>("ACHIEVEMENT_ID_BOOST_TIME_600", 600);
     private static readonly KeyValuePair<string, int> ACHIEVEMENT_CLAW_BONUS_ACTIVATE_2000      = new KeyValuePair<string, int>("ACHIEVEMENT_ID_CLAW_BONUS_ACTIVATE_2000", 2000);
-    private static readonly KeyValuePair<string, int> ACHIEVEMENT_CLAW_BONUS_ACTIVATE_UNIQUE_8  = new KeyValuePair<string, int>("ACHIEVEMENT_ID_CLAW_BONUS_ACTIVATE_UNIQUE_8", 10);
+    private static readonly KeyValuePair<string, int> ACHIEVEMENT_CLAW_BONUS_ACTIVATE_UNIQUE_8  = new KeyValuePair<string, int>("ACHIEVEMENT_ID_CLAW_BONUS_ACTIVATE_UNIQUE_8", 8);
     private static readonly KeyValuePair<string, int> ACHIEVEMENT_CLAW_BONUS_ACTIVE_3           = new KeyValuePair<string, int>("ACHIEVEMENT_ID_CLAW_BONUS_ACTIVE_3", 3);
     private static readonly KeyValuePair<string, int> ACHIEVEMENT_CLAW_LEVEL_75                 = new KeyValuePair<string, int>("ACHIEVEMENT_ID_CLAW_LEVEL_75", 75);
     private static readonly KeyValuePair<string, int> ACHIEVEMENT_CLAW_UPGRADE_400              = new KeyValuePair<string, int>("ACHIEVEMENT_ID_CLAW_UPGRADE_400", 400);
