@@ -46,9 +46,10 @@ public class AnimClipGroup : MonoBehaviour
 			foreach (Animation animation in Animations)
 			{
 				AnimationState anim_state = animation[Name];
-				if (anim_state.length > max)
+				float duration = anim_state.speed != 0 ? anim_state.length / Mathf.Abs(anim_state.speed) : anim_state.length;
+				if (duration > max)
 				{
-					max = anim_state.length * Mathf.Abs(anim_state.speed);
+					max = duration;
 				}
 			}
 
@@ -182,9 +183,9 @@ public class AnimClipGroup : MonoBehaviour
 		string name = clip == null ? Name : clip.name;
 		foreach (Animation anim in GetComponentsInChildren<Animation>(true))
 		{
-			AnimationState state = anim[Name];
+			AnimationState state = anim[name];
 
-			if (state != null && anim[Name].name == name)
+			if (state != null && state.name == name)
 				add(anim);
 		}
 	}
