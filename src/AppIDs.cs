@@ -465,7 +465,12 @@ public class AppIDs : ScriptableObject
 	/// <returns>a list of strings</returns>
 	static public List<string> get_string_id_list(ValidAppIDs id)
 	{
-		return Instance.get_app_id_by_enum(id).StringListID;
+		AppID app_id = Instance.get_app_id_by_enum(id);
+		
+		if (app_id != null)
+			return app_id.StringListID;
+		else
+			return null;
 	}	
 	
 	static public bool has_string_id(string id_name)
