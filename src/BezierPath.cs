@@ -282,6 +282,11 @@ public class BezierPath : MonoBehaviour
 		
 		if(Playing)
 		{
+			if(m_options.start == null && (m_options.jitter_start != MathHelper.VECTOR3_ZERO || m_jitter_start != MathHelper.VECTOR3_ZERO))
+			{
+				m_points[0] = m_transforms[0].transform.localPosition;
+			}
+
 			if(m_options.jitter_start != MathHelper.VECTOR3_ZERO)
 			{
 				MathHelper.jitter(ref m_points[0], m_options.jitter_start);
