@@ -8,7 +8,7 @@ public class BonusController : MonoBehaviour
 
 	private void Start ()
 	{
-		this.nextBonusTime = BonusController.BonusTime;
+		this.nextBonusTime = Time.time + BonusController.BonusTime;
 	}
 
 	private void Update ()
