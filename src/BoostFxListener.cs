@@ -35,7 +35,10 @@ public class BoostFxListener : MonoBehaviour
     private void on_boost_activated_listener(Boost boost, BoostActivationType activation_type, float time_added)
     {
         if (boost.BoostType == m_type)
+        {
+            ClawLogic.on_claw_state_change_event -= on_claw_state_change_listener;
             toggle_fx(true);
+        }
     }
 
     private void on_boost_deactivated_listener(Boost boost)
@@ -45,6 +48,7 @@ public class BoostFxListener : MonoBehaviour
             if(m_delay_deactive_till_claw_open && (ClawManager.Current.State == ClawState.WaitingForReturn
                  || ClawManager.Current.State == ClawState.WaitingForRaise))
             { 
+                ClawLogic.on_claw_state_change_event -= on_claw_state_change_listener;
                 ClawLogic.on_claw_state_change_event += on_claw_state_change_listener;
             }
             else
