@@ -166,7 +166,7 @@ public class Choreography : MonoBehaviour
         }
         else
         {
-            on_finished();
+            on_land_finished();
         }
     }
     private void on_destroy_listener(Choreography choreography)
