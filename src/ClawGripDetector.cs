@@ -42,6 +42,10 @@ public class ClawGripDetector : MonoBehaviour {
         WorldObjectFactory.on_world_object_collected_event += on_world_object_collected_listener;
     }
 
+    private void OnDestroy() {
+        WorldObjectFactory.on_world_object_collected_event -= on_world_object_collected_listener;
+    }
+
     public List<WorldObject> get_close_objects() {
         return GameHelperPC2.get_close_objects(m_collider, Collisions, Radius);
     }
