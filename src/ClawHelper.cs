@@ -88,7 +88,7 @@ public class ClawHelper : MonoBehaviourSingleton<ClawHelper> {
 
     public void apply_materials(MeshRenderer[] meshes, ClawResourceDefinition claw_definition, ClawSaveData save_data) {
         foreach (MeshRenderer mesh in meshes) {
-            Material[] new_materials = new Material[mesh.sharedMaterials.Length];
+            Material[] new_materials = mesh.sharedMaterials;
             for (int i = 0; i < mesh.sharedMaterials.Length; ++i) {
                 if (mesh.sharedMaterials[i].name.Contains(MATERIAL_PRIMARY) && GameHelper.is_index_valid<Material>(claw_definition.MaterialsPrimary, save_data.MaterialIndexPrimary)) {
                     new_materials[i] = claw_definition.MaterialsPrimary[save_data.MaterialIndexPrimary];
