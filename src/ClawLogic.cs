@@ -201,12 +201,14 @@ public class ClawLogic : MonoBehaviour
         {
             x.enabled = false;
         });
-        float object_to_close_distance = 0f;
+        float object_to_close_distance = float.MaxValue;
         Collider closest_arm_collider = null;
         foreach (Collider arm_collider in m_arm_colliders)
         {
-            if (Vector3.Distance(arm_collider.transform.position, Main.Camera.transform.position) > object_to_close_distance)
+            float arm_distance = Vector3.Distance(arm_collider.transform.position, Main.Camera.transform.position);
+            if (arm_distance < object_to_close_distance)
             {
+                object_to_close_distance = arm_distance;
                 closest_arm_collider = arm_collider;
             }
         }
@@ -326,6 +328,7 @@ public class ClawLogic : MonoBehaviour
     public void open()
     {
         StopAllCoroutines();
+        m_object_lost_coroutine_active = false;
         m_grip_target_object = null;
         m_guarantee_next_grip = false;
         reset_claw_for_drop();
