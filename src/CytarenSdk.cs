@@ -237,8 +237,8 @@ public class CytarenSdk : MonoBehaviour {
     {
         AdRequest.Builder builder = new AdRequest.Builder();
         AdRequest request = builder.Build();
-        // Loads through the separate bannerAd client, not the bannerView built by CreateBannerAd.
-        bannerAd.LoadAd(request);
+        // Loads a fresh request into the bannerView built by CreateBannerAd.
+        bannerView.LoadAd(request);
     }
 
 
