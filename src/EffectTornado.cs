@@ -84,7 +84,7 @@ public class EffectTornado : MonoBehaviour
             if (m_move_time_normalized >= 1f || m_move_duration <= 0f)
             {
                 Transform target_waypoint = GameHelper.get_random_entry(m_waypoints);
-                while (m_target_waypoint == target_waypoint)
+                while (m_waypoints.Count > 1 && m_target_waypoint == target_waypoint)
                 {
                     target_waypoint = GameHelper.get_random_entry(m_waypoints);
                 }
