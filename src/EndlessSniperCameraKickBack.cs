@@ -16,7 +16,7 @@ public class EndlessSniperCameraKickBack : MonoBehaviour {
 		
 		transform.localRotation = Quaternion.Slerp (transform.localRotation, Quaternion.identity, Time.smoothDeltaTime * returnSpeed);		
         transform.localPosition = Vector3.Slerp(transform.localPosition, Vector3.zero, Time.smoothDeltaTime * returnPositionSpeed);
-		Camera.main.fieldOfView = Mathf.Lerp (Camera.main.fieldOfView, fov, Time.smoothDeltaTime * returnPositionSpeed);
+		Camera.main.fieldOfView = Mathf.Lerp (Camera.main.fieldOfView, fov, Time.smoothDeltaTime * returnFovSpeed);
 	
 
 
