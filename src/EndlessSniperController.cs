@@ -828,7 +828,7 @@ public class EndlessSniperController : MonoBehaviour, IPlayerState,IStoryControl
 				
 				
 				GameObject grenadeInstance = ( GameObject )Instantiate(Resources.Load( "Prefabs/grenades_2" ) , transform.position+transform.rotation*new Vector3(1,1,0), UnityEngine.Random.rotation ) ;
-				grenadeInstance.GetComponent<HighGrenade>().damage = setting.weaponConfiguration.normalGrenade.damage;
+				grenadeInstance.GetComponent<HighGrenade>().damage = setting.weaponConfiguration.highGrenade.damage;
 				grenadeInstance.SetActive(true);
 
 				GameObject gameObject2=GameObject.Find("FPS Weapons");
