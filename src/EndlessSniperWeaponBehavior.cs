@@ -235,6 +235,7 @@ public class EndlessSniperWeaponBehavior : MonoBehaviour
             bulletsPerClip = userWeapon.ammo;
             ammo = userWeapon.restAmmo - bulletsLeft;
             if(ammo < 0)    ammo = 0;
+            if(hasGoldenClip)   ammo = 999;
             if(bulletsLeft<=0)  reload();
             bulletsToReload = bulletsPerClip;
         }
@@ -409,7 +410,7 @@ public class EndlessSniperWeaponBehavior : MonoBehaviour
             //deplete ammo and raycast
             shooting = true;
             bulletsLeft -= 1;
-            userWeapon.restAmmo -= 1;
+            if(userWeapon != null)  userWeapon.restAmmo -= 1;
             endlessSniperController.OnUpdateAmmo(bulletsLeft, ammo, false, hasGoldenClip);
 
 
@@ -452,6 +453,7 @@ public class EndlessSniperWeaponBehavior : MonoBehaviour
             {
                 HitObject(hit, direction);
             Debug.Log("HitObject:"+time);
+                break;
             }
             else
             {
@@ -471,6 +473,8 @@ public class EndlessSniperWeaponBehavior : MonoBehaviour
     private void OnEnable()
     {
         firstGetIntoFireMode = true;
+        shooting = false;
+        reloading = false;
         endlessSniperController.OnUpdateAmmo(bulletsLeft, ammo, false, hasGoldenClip);
     }
 
