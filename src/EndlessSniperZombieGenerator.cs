@@ -62,8 +62,8 @@ public class EndlessSniperZombieGenerator : SZEvent {
                 transform.position.y + Random.Range(0 ,randomPositionRange.y), 
                 transform.position.z + Random.Range(0 ,randomPositionRange.z)); 
 
-            GameObject zombieObject = zombieObjects[i];
-            Debug.Log("zombieList:"+zombieList[i]);
+            GameObject zombieObject = zombieObjects[i % zombieObjects.Length];
+            Debug.Log("zombieList:"+zombieList[i % zombieList.Length]);
             Transform zombieTransform = (Instantiate(zombieObject.transform, position, rotation)) as Transform;
             Debug.Log("Zombie:"+zombieObject.name);
             zombieTransform.gameObject.name = zombieObject.name;
