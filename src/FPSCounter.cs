@@ -31,9 +31,9 @@ public class FPSCounter : MonoBehaviour
             m_frames = 0;
 
             m_current_avg_fps += (m_fps - m_current_avg_fps) / (++m_count);
-            if (m_count >= MIN_SAMPLE_COUNT_FOR_LOWEST && m_current_avg_fps < m_lowest_fps)
+            if (m_count >= MIN_SAMPLE_COUNT_FOR_LOWEST && m_fps < m_lowest_fps)
             {
-                m_lowest_fps = m_current_avg_fps;
+                m_lowest_fps = m_fps;
             }
         }
     }
