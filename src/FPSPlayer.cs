@@ -442,6 +442,11 @@ public class FPSPlayer : MonoBehaviour
             }
         }
 
+        if (!Input.GetKey(use))
+        {
+            pickUpBtnState = true;
+        }
+
         if ((!irons.reloading && !wb.lastReload && !playerWeapons.switching) && ((!walker.canRun && walker.sprintStopTime + 0.4f < Time.time)))
         {
 
