@@ -321,6 +321,7 @@ public class FPSRigidBodyWalker : MonoBehaviour {
 			if(Input.GetKey(player.jump) && !player.zoomed && jumpBtn && !crouched && landStartTime + antiBunnyHopFactor < Time.time && !rayTooSteep && !jumping){
 				jumping = true;
 				jumpTimer = Time.time;
+				this.GetComponent<Rigidbody>().velocity = new Vector3(velocity.x, jumpSpeed, velocity.z);
 			}
 			
 			if(!Input.GetKey(player.jump) && landStartTime + antiBunnyHopFactor < Time.time){
@@ -392,7 +393,6 @@ public class FPSRigidBodyWalker : MonoBehaviour {
 			}	
 		}
 		
-		grounded = true;
 		// Only a hit within 2.6 units on clipMask updates rayTooSteep; with no hit it keeps its
 		// last value.
 		if(Physics.Raycast(myTransform.position, -this.transform.up, out hit, 2.6f, clipMask.value)){
@@ -433,6 +433,7 @@ public class FPSRigidBodyWalker : MonoBehaviour {
 				}else{
 					velocityChange.y = 0;
 				}
+				this.GetComponent<Rigidbody>().AddForce(velocityChange, ForceMode.VelocityChange);
 			}
 		}else{
 			// Dead or restarting players are stopped outright.
@@ -447,6 +448,8 @@ public class FPSRigidBodyWalker : MonoBehaviour {
 		}else{
 			this.GetComponent<Rigidbody>().useGravity = false;
 		}
+		
+		grounded = false;
 	}
 	
 	void OnCollisionEnter(Collision col) {
@@ -456,6 +459,7 @@ public class FPSRigidBodyWalker : MonoBehaviour {
 	}
 	
 	void OnCollisionStay(Collision col) {
+		TrackCollision(col);
 	}
 
 	/// <summary>
@@ -501,6 +505,7 @@ public class FPSRigidBodyWalker : MonoBehaviour {
 		
 		foreach(ContactPoint point in col.contacts){
 			if(point.point.y < checkHeight){
+				grounded = true;
 				if(!parentState && col.gameObject.tag == "PhysicsObject"){
 					if(Vector3.Angle(point.normal, Vector3.up) < 70){
 						myTransform.parent = col.transform; 
