@@ -109,16 +109,6 @@ public class FSMBossAI : FSMZombieAI
             }
         }
 
-        if (hp > 0 && lastCheckedHp > 0 && hp < maxHp * 0.6f && lastCheckedHp > maxHp * 0.6f)
-        {
-            stateMachine.changeToNextState(states["roar"]);
-
-            if (dieAudio != null && GameZomSetting.GetInstance().playerConfiguration.isSoundOn)
-            {
-                AudioSource.PlayClipAtPoint(dieAudio, transform.position, 1);
-            }
-        }
-
         // Runs after every damage event, so the next call compares against this hp.
         lastCheckedHp = hp;
     }
