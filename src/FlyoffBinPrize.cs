@@ -47,4 +47,11 @@ public class FlyoffBinPrize : FlyoffBase
 
     ScreenBase.on_screen_show_event += on_screen_show_listener;
   }
+
+  protected override void remove_listeners()
+  {
+    base.remove_listeners();
+
+    ScreenBase.on_screen_show_event -= on_screen_show_listener;
+  }
 }
