@@ -239,7 +239,7 @@ public bool Initialized { get; private set; }
             if(removed_packet_container != null &&
                server_call_result.Status == GCMetricsServerCall.StatusCode.FailRetry)
             {
-                add_to_json_packet_queue(removed_packet_container.Value);
+                m_json_packet_queue.AddLast(removed_packet_container.Value);
             }
         }
     }
