@@ -419,12 +419,12 @@ public class GameEntry : MonoBehaviour
 					{
 						missionIndex[i] = UnityEngine.Random.Range(MAX_DIS , 145);
 						
-						enable = false;
+						enable = true;
 						for( int k = 0 ; k < showMissionNum ; k ++ )
 						{
-							if( missionIndex[k] == missionIndex[i] )
+							if( k != i && missionIndex[k] == missionIndex[i] )
 							{
-								enable = true;
+								enable = false;
 							}
 						}
 					}
