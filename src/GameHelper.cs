@@ -496,6 +496,10 @@ public static class GameHelper {
 
                 yield return new WaitForEndOfFrame();
             }
+
+            if (target != null) {
+                target.localPosition = end_position;
+            }
         }
     }
 
@@ -606,6 +610,7 @@ public static class GameHelper {
                 strip_down_to_visual_only(child.gameObject);
             }
 
+            int kept_count = 0;
             foreach (Component comp in obj.GetComponents<Component>()) {
                 if (!(comp is Transform) &&
                     !(comp is MeshRenderer) &&
@@ -615,11 +620,13 @@ public static class GameHelper {
                     !(comp is Animation) &&
                     !(comp is ParticleSystem)) {
                     Object.Destroy(comp);
+                } else {
+                    ++kept_count;
                 }
             }
 
             // If it only has a transform and no child objects, remove it entirely
-            if (obj.GetComponents<MonoBehaviour>().Length == 1 && obj.transform.childCount == 0) {
+            if (kept_count == 1 && obj.transform.childCount == 0) {
                 Object.Destroy(obj);
             }
         }
