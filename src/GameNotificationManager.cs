@@ -183,10 +183,10 @@ public class GameNotificationManager : MonoBehaviourSingleton<GameNotificationMa
                             if (!dictionary_notifications_per_day.ContainsKey(key_next_day))
                             {
                                 dictionary_notifications_per_day[key_next_day] = new List<GameNotificationBase>();
-                                // The days list was taken before this key existed, so another pass
-                                // is needed to check the new day against the cap.
-                                rebalanced = true; //we added a next day so force a rebalance
                             }
+                            // The receiving day may be new or already checked in this pass, so
+                            // another pass is needed to check it against the cap.
+                            rebalanced = true; //we moved into a next day so force a rebalance
 
                             // Moved notifications land at the blackout end hour of the following
                             // day, the earliest time there that is outside the blackout.
