@@ -7,7 +7,7 @@ public class GameScenKeyEvent : MonoBehaviour {
 		
 		void Update () 
 		{
-		        if (Input.GetKey (KeyCode.Escape))
+		        if (Input.GetKeyDown (KeyCode.Escape))
 		        {
 		            LevelController.GetInstance ().backLastLevel ();
 		        }

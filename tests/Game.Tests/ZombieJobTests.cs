@@ -91,6 +91,18 @@ public class ZombieJobTests : GameTest
 		Assert.Equal(("40001", new Resource(35, 0)), (p.bulletProof.itemId, p.resource));
 		Device.key("Escape");
 		Assert.Equal("GamePanel", Engine.LoadedScene);
+
+		// A held back key goes back once: the lobby is not loaded again while it is held.
+		tap(LOBBY + "Shop");
+		Engine.run(2);
+		Input.hold_key(KeyCode.Escape, true);
+		Engine.run(2);
+		GameEntry lobby = Object.FindObjectOfType<GameEntry>();
+		Engine.run(10);
+		Input.hold_key(KeyCode.Escape, false);
+		Engine.run(2);
+		Assert.Equal("GamePanel", Engine.LoadedScene);
+		Assert.Same(lobby, Object.FindObjectOfType<GameEntry>());
 	}
 
 	[Fact]
