@@ -414,14 +414,14 @@ public class GameZomSetting  {
 	{
 		if( item.resource.gold > 0 )
 		{
-			if( playerConfiguration.resource.gold < item.resource.gold )
+			if( playerConfiguration.resource.gold < item.resource.gold * num )
 			{
 				return false;
 			}
 		}
 		else if( item.resource.cash > 0 )
 		{
-			if( playerConfiguration.resource.cash < item.resource.cash )
+			if( playerConfiguration.resource.cash < item.resource.cash * num )
 			{
 				return false;
 			}
