@@ -36,6 +36,8 @@ public class GiftController : MonoBehaviour
         // The order matters: the claw is added to the inventory before it is set as current, and
         // the button is hidden last so it grants once per showing.
         ClawSaveData newClaw = GenerateGiftClaw();
+        if (newClaw == null)
+            return;
         MonoBehaviourSingleton<ClawInventory>.Instance.add(newClaw, AcquisitionType.PrizeWheel);
         MonoBehaviourSingleton<ClawInventory>.Instance.set_current_claw(newClaw);
         NGUITools.SetActive(giftButton, false);
