@@ -72,6 +72,12 @@ public class Joystick : MonoBehaviour
 		InputHandler.on_input_event += on_input_listener;
 	}
 
+	private void OnDestroy()
+	{
+		on_joystick_disabled_event -= center_joystick;
+		InputHandler.on_input_event -= on_input_listener;
+	}
+
 	public void center_joystick()
 	{
 		m_move_direction = MathHelper.VECTOR2_ZERO;
