@@ -17,7 +17,7 @@ public class LinearMissionGeneratorArcadeMonkey03 : LinearMissionGenerator
         base.on_load();
 
         // First see if we already spawned.
-        if (NumMissionsCompleted != 0)
+        if (NumMissionsCompleted != 0 || Spawned)
         {
             Spawned = true;
         }
