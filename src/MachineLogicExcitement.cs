@@ -112,7 +112,7 @@ public class MachineLogicExcitement : MachineLogic
 				}
 
 				PrizeLine dropped_prize_line = MonoBehaviourSingleton<PrizeLineManager>.Instance.get_prize_line(dropped_prize.MachineType, dropped_prize.PrizeLineType);
-				if (dropped_prize_line != null && dropped_prize_line.IsMaxed)
+				if (dropped_prize_line == null || dropped_prize_line.IsMaxed)
 				{
 					return false;
 				}
