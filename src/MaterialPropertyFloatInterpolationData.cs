@@ -45,6 +45,9 @@ public class MaterialPropertyFloatInterpolationData {
 				
 				yield return new WaitForEndOfFrame();
 			}
+			if (target != null) {
+				target.SetFloat(this.PropertyName, Mathf.Lerp(this.StartValue, this.EndValue, this.Curve.Evaluate(1f)));
+			}
 		}
 	}
 }
