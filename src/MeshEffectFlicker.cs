@@ -15,9 +15,9 @@ public class MeshEffectFlicker : MonoBehaviour {
 	private IEnumerator flicker_coroutine() {
 		while (true) {
 			// new colors
-			float r = Mathf.Max(0f, (float)(m_base_color.r + m_delta_r * Random.Range(-1, 1)));
-            float g = Mathf.Max(0f, (float)(m_base_color.g + m_delta_g * Random.Range(-1, 1)));
-            float b = Mathf.Max(0f, (float)(m_base_color.b + m_delta_b * Random.Range(-1, 1)));
+			float r = Mathf.Max(0f, (float)(m_base_color.r + m_delta_r * Random.Range(-1f, 1f)));
+            float g = Mathf.Max(0f, (float)(m_base_color.g + m_delta_g * Random.Range(-1f, 1f)));
+            float b = Mathf.Max(0f, (float)(m_base_color.b + m_delta_b * Random.Range(-1f, 1f)));
 			// how fast to change
 			float dt = Random.Range(m_dt_min, m_dt_max);
 
