@@ -34,7 +34,9 @@ public class ObjectiveMachineUnlock : ObjectiveBase
 			}
 
 			int total_xp_required = MonoBehaviourSingleton<Player>.Instance.get_total_xp_requirement(unlock_level);
-			return (MonoBehaviourSingleton<PlayerResourceManager>.Instance.get_amount(PlayerResourceType.XP) - MonoBehaviourSingleton<Player>.Instance.get_total_xp_requirement(previous_unlock_level)) / (total_xp_required > 0 ? total_xp_required : 1.0f);
+			int previous_xp_required = MonoBehaviourSingleton<Player>.Instance.get_total_xp_requirement(previous_unlock_level);
+			int xp_span = total_xp_required - previous_xp_required;
+			return (MonoBehaviourSingleton<PlayerResourceManager>.Instance.get_amount(PlayerResourceType.XP) - previous_xp_required) / (xp_span > 0 ? xp_span : 1.0f);
 		}
 	}
 
@@ -44,6 +46,7 @@ public class ObjectiveMachineUnlock : ObjectiveBase
 		if (Progress < 1.0f)
 		{
 			Player.on_level_increased_event += on_level_increased_listener;
+			PlayerResource.on_resource_changed_event += on_resource_changed_listener;
 		}
 	}
 
