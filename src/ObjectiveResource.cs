@@ -32,14 +32,14 @@ public class ObjectiveResource : ObjectiveAcquisitionBase, ILootObjective
 		int resource_amount = 0;
 		foreach (RewardResourceBin reward_bin in loot_base.BinRewards)
 		{
-			if (reward_bin.ResourceType == PlayerResourceType.XP)
+			if (reward_bin.ResourceType == ResourceType)
 			{
 				resource_amount += reward_bin.Amount;
 			}
 		}
 
 		LootCapsuleResource loot_capsule = loot_base as LootCapsuleResource;
-		if (loot_capsule != null && loot_capsule.RewardGenerator.Type == PlayerResourceType.XP)
+		if (loot_capsule != null && loot_capsule.RewardGenerator.Type == ResourceType)
 		{
 			resource_amount += Mathf.CeilToInt((float)loot_capsule.RewardGenerator.MinAmount);
 		}
