@@ -15,6 +15,8 @@ public class OnClickRepeater : MonoBehaviour
 	[SerializeField]
 	private string m_message = ON_CLICK;
 
+	private bool m_sending;
+
 	public float ClickRate
 	{
 		get
@@ -61,7 +63,15 @@ public class OnClickRepeater : MonoBehaviour
 		{
 			if (m_message == ON_PRESS)
 			{
-				SendMessage(ON_PRESS, (object)true);
+				m_sending = true;
+				try
+				{
+					SendMessage(ON_PRESS, (object)true);
+				}
+				finally
+				{
+					m_sending = false;
+				}
 			}
 			else
 			{
@@ -73,6 +83,10 @@ public class OnClickRepeater : MonoBehaviour
 
 	private void OnPress(bool is_pressed)
 	{
+		if (m_sending)
+		{
+			return;
+		}
 		StopAllCoroutines();
 		if (is_pressed && gameObject.activeInHierarchy)
 		{
