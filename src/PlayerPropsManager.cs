@@ -403,7 +403,7 @@ public class PlayerPropsManager : MonoBehaviour,IPlayerState,IZombieEnvironment 
 			packItem.num--;
 			setting.save ();
 			GameObject grenade = (GameObject)Instantiate (Resources.Load ("Prefabs/grenades_2"), player.transform.position + player.transform.rotation * new Vector3 (1.0f, 1.0f, 0.0f), UnityEngine.Random.rotation);
-			grenade.GetComponent<HighGrenade>().damage=setting.weaponConfiguration.normalGrenade.damage;
+			grenade.GetComponent<HighGrenade>().damage=setting.weaponConfiguration.highGrenade.damage;
 			grenade.SetActive (true);
 			GameObject sniper = GameObject.Find ("FPS Weapons");
 			if (sniper == null) {
