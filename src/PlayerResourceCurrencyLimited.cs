@@ -55,7 +55,7 @@ public sealed class PlayerResourceCurrencyLimited : PlayerResource
 		get
 		{
 			// note: the game design for regen says that this is a reduction over the base time, not straight out replacement, so we actually subtract from 1 (as the game design says we get a "reduction of X%")
-			double dMaturityTimeModifier = MathHelperPC2.clamp(1.0 - MonoBehaviourSingleton<BonusManager>.Instance.get_prize_line_bonus_float_value(PrizeLineBonusType.RegenTotalTime), 0.0, MATURITY_TIME_MODIFIER_MAX);
+			double dMaturityTimeModifier = 1.0 - MathHelperPC2.clamp(MonoBehaviourSingleton<BonusManager>.Instance.get_prize_line_bonus_float_value(PrizeLineBonusType.RegenTotalTime), 0.0, MATURITY_TIME_MODIFIER_MAX);
 			return System.TimeSpan.FromMinutes(m_maturity_time_minutes * dMaturityTimeModifier);
 		}
 	}

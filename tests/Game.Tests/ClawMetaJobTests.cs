@@ -240,8 +240,9 @@ public class ClawFreeCoinsJobTests : GameTest
 		tap(widget, "m_display_ready");
 		Assert.Equal(before + coins.CollectAmount, resources.get_amount(PlayerResourceType.CurrencyLimited));
 
-		// Now its timer runs: the collect button is gone and a second collect is refused.
-		Assert.True(coins.TimeRemaining.TotalSeconds > 0);
+		// Now its timer runs its full hour, with no prize-line bonus to shorten it: the collect button is gone and a second
+		// collect is refused.
+		Assert.InRange(coins.TimeRemaining.TotalMinutes, 59.9, 60.0);
 		before = resources.get_amount(PlayerResourceType.CurrencyLimited);
 		tap(widget, "m_display_ready");
 		Assert.False(coins.collect());
