@@ -11,6 +11,10 @@ public class PopupClawSell : PopupConfirmation {
 
 	private void on_resource_changed_listener(PlayerResourceType resource_type, int amount, int delta, PlayerResourceSource source)
 	{
+		if (this == null) {
+			PlayerResource.on_resource_changed_event -= on_resource_changed_listener;
+			return;
+		}
 		if (gameObject.activeSelf && resource_type == PlayerResourceType.CurrencyPrimary && source == PlayerResourceSource.SellClaw) {
 			disable_input(this);
 			StopAllCoroutines();
