@@ -74,7 +74,7 @@ public class PopupFacebookShare : PopupConfirmation
         }
         else if (m_options.machine_complete != null)
         {
-			NGUITools.SetActive(m_display_machine_complete.gameObject, false);
+			NGUITools.SetActive(m_display_machine_complete.gameObject, true);
 			m_display_machine_complete.change_sprite("MachineArcade");
 
             description = string.Format("{0} Completed!", m_options.machine_complete.DisplayName);
