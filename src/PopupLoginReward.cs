@@ -85,7 +85,7 @@ public class PopupLoginReward : PopupBase
 		}
 		NGUITools.SetActive(m_display_today, m_complete_index >= 0 && m_complete_index < m_widgets_reward.Length - 1);
 		NGUITools.SetActive(m_display_tomorrow, m_complete_index < m_widgets_reward.Length - 1);
-		m_display_today.position = new Vector3(m_widgets_reward[m_complete_index].transform.position.x, m_display_today.position.y, 0f);
+		if (m_complete_index >= 0) m_display_today.position = new Vector3(m_widgets_reward[m_complete_index].transform.position.x, m_display_today.position.y, 0f);
 		if (m_complete_index == m_widgets_reward.Length - 1)
 		{
 			MonoBehaviourSingleton<SoundManager>.Instance.play_sound(SoundType.JackpotWin, 0f);
@@ -99,7 +99,9 @@ public class PopupLoginReward : PopupBase
 		{
 			m_display_tomorrow.position = new Vector3(m_widgets_reward[m_complete_index + 1].transform.position.x, m_display_today.position.y, 0f);
 		}
-		if(LocalizationText.Instance.CurLanguage == LocalizationText.GameLanguage.Language_EN)
+		if (m_complete_index < 0)
+			m_mesage.text = string.Empty;
+		else if(LocalizationText.Instance.CurLanguage == LocalizationText.GameLanguage.Language_EN)
 			m_mesage.text = string.Format("{0}\nShare your achievement with your friends!", StringDefinitions.build_you_won(MonoBehaviourSingleton<LoginRewardManager>.Instance.LoginRewardSlots[m_complete_index].Reward));
 		else
 			m_mesage.text = string.Format("{0}\n和好朋友分享你的成就吧！", StringDefinitions.build_you_won(MonoBehaviourSingleton<LoginRewardManager>.Instance.LoginRewardSlots[m_complete_index].Reward));
@@ -108,7 +110,7 @@ public class PopupLoginReward : PopupBase
 	{
 		if (LocalizationText.Instance.CurLanguage == LocalizationText.GameLanguage.Language_EN)
 		{
-			description = string.Format("I collected {0} for playing today!", StringDefinitions.build_description((RewardBase)MonoBehaviourSingleton<LoginRewardManager>.Instance.LoginRewardSlots[m_complete_index].Reward));
+			if (m_complete_index >= 0) description = string.Format("I collected {0} for playing today!", StringDefinitions.build_description((RewardBase)MonoBehaviourSingleton<LoginRewardManager>.Instance.LoginRewardSlots[m_complete_index].Reward));
 			base.post_to_feed("LevelUp128x128.png", "Loyalty Bonus", description, FeedPostType.LoginReward);
 		}
 		else
