@@ -113,6 +113,11 @@ public class PopupMysteryReward : PopupBase
     /// </summary>
     public void on_request_click()
     {
+        if (on_mystery_reward_requested_event != null)
+        {
+            on_mystery_reward_requested_event(Reward);
+        }
+
         dismiss();
 		PlayerResource.on_resource_changed_event += on_player_resource_changed_listener;
         Reward.activate();
