@@ -197,7 +197,7 @@ public class PopupPlayerResourceInfo : PopupConfirmation
 		
 		bool is_free_resource = (m_resource_type == PlayerResourceType.CurrencyLimited || m_resource_type == PlayerResourceType.CurrencyPremium);
 		
-		NGUITools.SetActive(m_display_single_button, is_free_resource);
+		NGUITools.SetActive(m_display_single_button, !is_free_resource);
 		NGUITools.SetActive(m_display_two_buttons, is_free_resource);
 		NGUITools.SetActive(m_display_currency_limited, m_resource_type == PlayerResourceType.CurrencyLimited);
 		NGUITools.SetActive(m_display_currency_primary, m_resource_type == PlayerResourceType.CurrencyPrimary);
