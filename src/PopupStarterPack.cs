@@ -61,6 +61,7 @@ public class PopupStarterPack : PopupBase
 	protected override void on_show_start()
 	{
 		base.on_show_start();
+		m_flyoff_boost_delay = 0.0f;
 		NGUITools.SetActive(m_speech_bubble, IAPHelper.PluginInitialized);
 		m_widget_iap.populate(Array.Find(MonoBehaviourSingleton<ProductManager>.Instance.ProductsIAPCurrencyPremiumPack, x => x.ProductVariant == ProductIAPCurrencyPremium.Variant.PackOne));
 
