@@ -30,6 +30,11 @@ public class PowerAcquisitionRandom : PowerBase
 			{
 				yield return new WaitForEndOfFrame();
 			}
+			if (world_object == null)
+			{
+				m_targets.Remove(world_object);
+				yield break;
+			}
 			Transform world_object_transform = world_object.transform;
 			Vector3 start_position = world_object_transform.localPosition;
 			Vector3 end_position = start_position + m_ascention_delta;
