@@ -62,7 +62,7 @@ public class PowerExplosion : PowerBase
 		Vector3 explosion_direction = Vector3.RotateTowards(Vector3.up, direction, curve_value * 2f * 3.141593f, 1.570796f);
 		Vector3 vertical_helper = Vector3.up * Mathf.Pow(magnitude, m_vertical_helper_falloff) * m_vertical_helper_force;
 		Vector3 horizontal_helper = to_bin * Mathf.Pow(magnitude, m_horizontal_helper_falloff) * m_horizontal_helper_force;
-		horizontal_helper *= (Vector2.Dot(new Vector2(explosion_direction.x, explosion_direction.y), new Vector2(to_bin.x, to_bin.y)) + 1f) * 0.5f;
+		horizontal_helper *= (Vector2.Dot(new Vector2(explosion_direction.x, explosion_direction.z), new Vector2(to_bin.x, to_bin.z)) + 1f) * 0.5f;
 		Vector3 force = explosion_direction * m_explosion_power * (1f - curve_value);
 		force += vertical_helper + horizontal_helper;
 		if (boost_forces)
