@@ -65,9 +65,10 @@ public class PrizeWheelLogic :
 					break;
 				}
 			}
-			if (found_list_index >= 0 && Random.value < 0.5f)
+			if (found_list_index >= 0)
 			{
-				prize_wheel_slots[found_list_index] = slot;
+				if (Random.value < 0.5f)
+					prize_wheel_slots[found_list_index] = slot;
 			}
 			else
 			{
