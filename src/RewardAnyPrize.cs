@@ -31,15 +31,22 @@ public class RewardAnyPrize : RewardBase
         return save_key + "AcquisitionType";
     }
 
+    private string get_min_rarity_save_key(string save_key)
+    {
+        return save_key + "MinRarity";
+    }
+
     protected override void load(string save_key)
     {
         base.load(save_key);
         this.AcquisitionType = SaveSystem.get_enum<AcquisitionType>(this.get_acquisition_type_save_key(save_key), AcquisitionType.ClawGrab);
+        this.MinRarity = SaveSystem.get_enum<LootPrizeRarity>(this.get_min_rarity_save_key(save_key), this.MinRarity);
     }
     public override void save(string save_key)
     {
         base.save(save_key);
         SaveSystem.set_enum<AcquisitionType>(this.get_acquisition_type_save_key(save_key), this.AcquisitionType);
+        SaveSystem.set_enum<LootPrizeRarity>(this.get_min_rarity_save_key(save_key), this.MinRarity);
     }
 
     public AcquisitionType AcquisitionType
