@@ -40,7 +40,7 @@ public abstract class RewardGeneratorBase : IUtilityObject
 
     public void slide_utility(bool down)
     {
-        this.m_utility *= this.m_utility_sliding_factor * (down ? -1f : 1f);
+        this.m_utility += this.m_utility_sliding_factor * (down ? -1f : 1f);
     }
 
     public string UniqueID
