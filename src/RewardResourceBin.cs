@@ -15,7 +15,7 @@ public class RewardResourceBin : RewardResource
 
     public RewardResourceBin(string reward_generator_id, PlayerResourceChangeData data) : base(RewardType.ResourceBin, reward_generator_id, PlayerResourceSource.Bin, data)
     {
-        this.m_sealed_amount = new int?(0);
+        this.m_sealed_amount = null;
 	}
 
     public override void activate()
