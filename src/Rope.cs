@@ -820,9 +820,9 @@ public class Rope : MonoBehaviourSingleton<Rope>
             m_wiggle_direction *= amount;
         }
 
-        m_transform.Translate(m_wiggle_direction.x * Time.fixedDeltaTime, 0, m_wiggle_direction.y * Time.fixedDeltaTime);
+        m_transform.Translate(m_wiggle_direction.x * Time.deltaTime, 0, m_wiggle_direction.y * Time.deltaTime);
 
-        m_wiggle_t += Time.fixedDeltaTime;
+        m_wiggle_t += Time.deltaTime;
     }
     #endregion
 
