@@ -44,6 +44,10 @@ public class SBNetController
 
     public static SBNetController getInstance()
     { 
+        if (mSBNetController == null)
+        {
+            mSBNetController = new SBNetController();
+        }
         return mSBNetController;
     }
 
