@@ -83,7 +83,7 @@ public static class SaveStateExporter {
 			return false;
 		}
 
-		return (!EncryptionEnabled || CryptoUtilities.gc_rc4_byte_decrypt(data, EncryptionKey));
+		return CryptoUtilities.gc_rc4_byte_decrypt(data, EncryptionKey);
 	}
 
 	public static void delete_save_files(string save_file_name) {
@@ -249,10 +249,14 @@ public static class SaveStateExporter {
 	}
 
 	public static bool load_game_state_from_data(byte[] data, Dictionary<string, int> int_dictionary, Dictionary<string, float> float_dictionary, Dictionary<string, string> string_dictionary) {
-		if (!decrypt_data_in_place(data)) {
+		if (EncryptionEnabled && !decrypt_data_in_place(data)) {
 			return false;
 		}
-		parse_data(data, int_dictionary, float_dictionary, string_dictionary);
+		try {
+			parse_data(data, int_dictionary, float_dictionary, string_dictionary);
+		} catch (Exception) {
+			return false;
+		}
 		return true;
 	}
 
@@ -271,7 +275,11 @@ public static class SaveStateExporter {
 		}
 
 		// Grab the data we need.
-		parse_data(data, int_dictionary, float_dictionary, string_dictionary);
+		try {
+			parse_data(data, int_dictionary, float_dictionary, string_dictionary);
+		} catch (Exception) {
+			return false;
+		}
 
 		return true;
 	}
@@ -291,6 +299,7 @@ public static class SaveStateExporter {
 				deserialize_string_dictionary(string_dictionary, data, ref byteIndex);
 			}
 		} catch (Exception) {
+			throw;
 		}
 	}
 

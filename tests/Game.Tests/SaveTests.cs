@@ -28,6 +28,12 @@ public class SaveTests : GameTest
 		File.WriteAllBytes(Path.Combine(SaveDir, "Broken.sav"), new byte[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14 });
 		Assert.False(SaveStateExporter.load_game_state_from_file("Broken", ints, null, null));
 		Assert.Empty(ints);
+
+		// A whole header, then a count of five entries with none after it.
+		byte[] cut = new byte[16];
+		System.Buffer.BlockCopy(new[] { 12, 1, 0, 5 }, 0, cut, 0, 16);
+		File.WriteAllBytes(Path.Combine(SaveDir, "Cut.sav"), cut);
+		Assert.False(SaveStateExporter.load_game_state_from_file("Cut", ints, null, null));
 	}
 
 	[Fact]
