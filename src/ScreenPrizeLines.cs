@@ -41,7 +41,7 @@ public class ScreenPrizeLines : ScreenScrollView
             
 				for (int i = 0; i < m_prize_line_toggles.Count; ++i)
 				{
-					m_prize_line_toggles[i].value = m_data[i] as PrizeLine == widget.PrizeLine;
+					m_prize_line_toggles[i].value = i < m_data.Length && m_data[i] as PrizeLine == widget.PrizeLine;
 				}
 			}
 		}
@@ -71,7 +71,7 @@ public class ScreenPrizeLines : ScreenScrollView
         if (m_closest_widget != null)
         {
             for (int i = 0; i < m_prize_line_toggles.Count; ++i)
-                m_prize_line_toggles[i].value = m_data[i] == m_closest_widget.Data;
+                m_prize_line_toggles[i].value = i < m_data.Length && m_data[i] == m_closest_widget.Data;
         }
     }
 
