@@ -306,7 +306,7 @@ public class ScreenPrizeWheel : ScreenBase
                     clear_glow();
                 }
 
-                if (m_time_scrubbing_started != 1.0f)
+                if (m_time_scrubbing_started != -1.0f)
                 {
                     if (data.Phase == TouchPhase.Ended)
                     {
@@ -533,7 +533,7 @@ public class ScreenPrizeWheel : ScreenBase
     {
         m_wheel_transform.rotation = Quaternion.identity;
 
-        float rotations = UnityEngine.Random.Range(m_min_rotations, m_max_rotations);
+        float rotations = UnityEngine.Random.Range(m_min_rotations, m_max_rotations + 1);
         float degrees   = rotations * 360.0f + (Direction > 0 ? m_winning_slot.Index : m_slots.Length - m_winning_slot.Index) * m_degrees_per_slot;
 
         float remaining = degrees;
