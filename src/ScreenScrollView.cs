@@ -266,6 +266,7 @@ public abstract class ScreenScrollView : ScreenBase
     private void spring_to_limits()
     {
         float local_position_x  = m_scroll_view_transform.localPosition.x;
+        m_spring_active         = false;
         if (m_scroll_view.dragEffect == UIScrollView.DragEffect.Momentum && !m_scroll_view.isDragging && m_snap_target == null)
         {
             float delta = 0.0f;
