@@ -312,7 +312,8 @@ public class SmoothMouseLook : MonoBehaviour
             isMovoing = false;
         }
 
-        Debug.DrawLine(this.transform.position, lookAtTarget.transform.position);
+        if (lookAtTarget != null)
+            Debug.DrawLine(this.transform.position, lookAtTarget.transform.position);
     }
 
 	public float mobileTouchFixRate = 0.1f;
