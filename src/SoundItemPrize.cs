@@ -18,6 +18,11 @@ public class SoundItemPrize : SoundItemResource
         MachineManager.on_machine_changed_event += new Action<MachineType, MachineType>(this.on_machine_changed_listener);
     }
 
+    private void OnDestroy()
+    {
+        MachineManager.on_machine_changed_event -= new Action<MachineType, MachineType>(this.on_machine_changed_listener);
+    }
+
     public void debug_set(int resource_id, string unique_id)
     {
         // resource_id is not used; an empty unique id keeps the current one.
