@@ -44,6 +44,7 @@ public class SoundManager : MonoBehaviourSingleton<SoundManager>
     private bool m_mute_music;
     private int m_music_transition_coroutine_id;
     private MusicState m_music_state;
+    private float m_music_volume = 1.0f;
 
     private bool m_mute_sfx;
 
@@ -176,7 +177,7 @@ public class SoundManager : MonoBehaviourSingleton<SoundManager>
 
         foreach (var key_value_pair in sources)
         {
-            if (key_value_pair.Value == null || key_value_pair.Key.clip == null || key_value_pair.Key.isPlaying == false)
+            if (key_value_pair.Value == null || key_value_pair.Key.clip == null || (key_value_pair.Key.isPlaying == false && m_audio_source_pause_times.ContainsKey(key_value_pair.Key) == false))
             {
                 audio_source = key_value_pair.Key;
                 break;
@@ -199,6 +200,7 @@ public class SoundManager : MonoBehaviourSingleton<SoundManager>
         }
 
         audio_source.Stop();
+        m_audio_source_pause_times.Remove(audio_source);
         audio_source.mute = MuteSFX;
         audio_source.playOnAwake = false;
 
@@ -240,7 +242,7 @@ public class SoundManager : MonoBehaviourSingleton<SoundManager>
                     break;
 
                 default:
-                    StartCoroutine(transition_music_coroutine(MusicState.Lifting, MusicState.Playing, 1.0f, m_music_lifting_duration, m_music_lifting_curve));
+                    StartCoroutine(transition_music_coroutine(MusicState.Lifting, MusicState.Playing, m_music_volume, m_music_lifting_duration, m_music_lifting_curve));
                     break;
             }
         }
@@ -383,6 +385,7 @@ public class SoundManager : MonoBehaviourSingleton<SoundManager>
         if (clip != null)
         {
             m_music_source.clip = clip;
+            m_music_volume = sound_item.Volume;
 
             if (fade_in == true && m_music_state == MusicState.Stopped || m_music_state == MusicState.Paused)
             {
@@ -562,6 +565,11 @@ public class SoundManager : MonoBehaviourSingleton<SoundManager>
                         m_music_state = state_end;
                     }
                 }
+            }
+
+            if (coroutine_id != m_music_transition_coroutine_id)
+            {
+                yield break;
             }
 
             m_music_source.volume = volume_end;

@@ -309,7 +309,7 @@ public class UiTests : GameTest
 		m_sound.lift_music();
 		Engine.run(20);
 		Assert.Equal(MusicState.Playing, m_sound.MusicState);
-		Assert.Equal(1f, music.volume);
+		Assert.Equal(0.8f, music.volume);
 
 		// A lift while ducking wins; a delayed duck waits for its delay.
 		m_sound.duck_music();
@@ -317,7 +317,7 @@ public class UiTests : GameTest
 		m_sound.lift_music();
 		Engine.run(20);
 		Assert.Equal(MusicState.Playing, m_sound.MusicState);
-		Assert.Equal(1f, music.volume);
+		Assert.Equal(0.8f, music.volume);
 		m_sound.duck_music(1f);
 		Engine.run(15);
 		Assert.Equal(MusicState.Playing, m_sound.MusicState);
@@ -332,6 +332,16 @@ public class UiTests : GameTest
 		m_sound.duck_music();
 		Engine.run(20);
 		Assert.Equal(MusicState.Paused, m_sound.MusicState);
+
+		// Music played again while it fades out plays on at its volume.
+		Scenes.set(m_sound, "m_music_fade_out_duration", 0.5f);
+		m_sound.play_music(SoundType.MusicNewnessSticker);
+		Engine.run(1);
+		m_sound.stop_music(true);
+		Engine.run(3);
+		m_sound.play_music(SoundType.MusicNewnessSticker);
+		Engine.run(30);
+		Assert.Equal((MusicState.Playing, 0.8f), (m_sound.MusicState, music.volume));
 		Assert.Empty(m_errors);
 	}
 }
