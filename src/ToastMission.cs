@@ -73,9 +73,10 @@ public class ToastMission : ToastBase
 	private void on_flyoff_prize_finished_listener( WidgetPrizeLine widget )
 	{
 		if( widget.ActiveSlot.Prize == m_progress_loot )
+		{
+			WidgetPrizeLine.on_flyoff_prize_finished_event -= on_flyoff_prize_finished_listener;
 			show_progress();
-		
-		WidgetPrizeLine.on_flyoff_prize_finished_event -= on_flyoff_prize_finished_listener;
+		}
 	}
 	
 	private void on_new_mission_started_listener( Mission mission )
