@@ -29,6 +29,13 @@ public class ToastPrizeLine : ToastBase
 	public override void dismiss()
 	{
 		base.dismiss();
+		if( m_complete_prize_line != null && m_complete_prize_line == m_prize_line )
+		{
+			m_complete_prize_line = null;
+			UIManager.HUDBottom.enable_input( this );
+			UIManager.HUDTop.enable_input( this );
+			UIManager.Toaster.enable_input( this );
+		}
 		remove_widget_listeners();
 		m_widget_prize_line.reset();
 		UIManager.Toaster.faded_background_off();
