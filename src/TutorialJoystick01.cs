@@ -34,6 +34,16 @@ public class TutorialJoystick01 : TutorialBase
         MonoBehaviourSingleton<TutorialManager>.Instance.focus_on_world_object(wo);
         
         WorldObject.on_world_object_targeted_event += on_world_object_targeted_listener;
+        TutorialBase.on_tutorial_dismiss_event += on_self_dismiss_listener;
+    }
+
+    private void on_self_dismiss_listener(TutorialBase tutorial)
+    {
+        if (tutorial == this)
+        {
+            TutorialBase.on_tutorial_dismiss_event -= on_self_dismiss_listener;
+            WorldObject.on_world_object_targeted_event -= on_world_object_targeted_listener;
+        }
     }
 
     private static void on_tutorial_dismiss_listener(TutorialBase tutorial)
@@ -47,6 +57,12 @@ public class TutorialJoystick01 : TutorialBase
 
     private void on_world_object_targeted_listener(WorldObject target)
     {
+        if (this == null)
+        {
+            WorldObject.on_world_object_targeted_event -= on_world_object_targeted_listener;
+            TutorialBase.on_tutorial_dismiss_event -= on_self_dismiss_listener;
+            return;
+        }
         if (target == MonoBehaviourSingleton<TutorialManager>.Instance.CurrentFocusObject)
         {
             WorldObject.on_world_object_targeted_event -= on_world_object_targeted_listener;
