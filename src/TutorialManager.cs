@@ -28,6 +28,7 @@ public class TutorialManager : MonoBehaviourSingleton<TutorialManager>
 
     private WorldObject m_current_focus_object;
     private TutorialArrow m_arrow;
+    private Coroutine m_focus_coroutine;
 
     public WorldObject CurrentFocusObject { get { return m_current_focus_object; } }
 
@@ -101,6 +102,14 @@ public class TutorialManager : MonoBehaviourSingleton<TutorialManager>
     {
         if (m_arrow_prefab != null && target != null)
         {
+            if (m_focus_coroutine != null)
+            {
+                StopCoroutine(m_focus_coroutine);
+            }
+            if (m_current_focus_object != null)
+            {
+                m_current_focus_object.MeshLayer = LayerDefinitions.WorldObject;
+            }
             m_current_focus_object = target;
 			target.add_material(m_focus_material);
 			target.MeshLayer = LayerDefinitions.Tutorial;
@@ -112,7 +121,7 @@ public class TutorialManager : MonoBehaviourSingleton<TutorialManager>
             }
 
             MonoBehaviourSingleton<LightForWorld>.Instance.Intensity = m_intensity_for_world_light;
-            StartCoroutine(focus_coroutine(duration));
+            m_focus_coroutine = StartCoroutine(focus_coroutine(duration));
         }
     }
 
