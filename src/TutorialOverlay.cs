@@ -80,6 +80,10 @@ public class TutorialOverlay : MonoBehaviour
         show();
         m_targets.Clear();
         m_targets.AddRange(targets);
+        foreach (UISprite cutout in m_cutouts)
+        {
+            NGUITools.SetActive(cutout, false);
+        }
 
         bool swipable = false;
         for (int iter = 0; iter < m_targets.Count; ++iter)
@@ -110,6 +114,7 @@ public class TutorialOverlay : MonoBehaviour
 
         if (swipable)
         {
+            InputHandler.on_input_event -= on_input_listener;
             InputHandler.on_input_event += on_input_listener;
         }
     }
