@@ -58,13 +58,13 @@ public static class UIHelper
 
         foreach (UITweener tween in tweens)
         {
-            if (tween != null && (tween.delay + tween.duration) > (last_tween.delay + last_tween.duration))
+            if (tween != null && (last_tween == null || (tween.delay + tween.duration) > (last_tween.delay + last_tween.duration)))
             {
                 last_tween = tween;
             }
         }
 
-        return last_tween.delay + last_tween.duration;
+        return last_tween != null ? last_tween.delay + last_tween.duration : 0f;
     }
 
     public static IEnumerator incrememnt_text(UILabel label, float current, float target, System.Action callback, float frame_delta = 0.1f)
@@ -214,7 +214,7 @@ public static class UIHelper
                     tween.PlayReverse();
                 }
 
-                if ((tween.delay + tween.duration) > (last_tween_to_end.delay + last_tween_to_end.duration))
+                if (last_tween_to_end == null || (tween.delay + tween.duration) > (last_tween_to_end.delay + last_tween_to_end.duration))
                 {
                     last_tween_to_end = tween;
                 }
