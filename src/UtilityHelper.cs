@@ -30,7 +30,7 @@ public static class UtilityHelper
 
       for (int ii = 0; ii < objects.Count; ++ii)
       {
-        if (objects[ii].Utility != 0)
+        if (objects[ii].Utility > 0)
         {
           sum_of_preferences += Mathf.Max(utility_offset - objects[ii].Utility, 0);
         }
