@@ -43,6 +43,12 @@ public class WidgetBoost : MonoBehaviour
 		FlyoffBase.on_dismiss_event += on_flyoff_dismiss_listener;
 		LootBase.on_loot_acquired_event += on_loot_acquired_listener;
 	}
+
+	private void OnDestroy()
+	{
+		FlyoffBase.on_dismiss_event -= on_flyoff_dismiss_listener;
+		LootBase.on_loot_acquired_event -= on_loot_acquired_listener;
+	}
 	#endregion
 
 	#region Private Methods
@@ -108,7 +114,7 @@ public class WidgetBoost : MonoBehaviour
 			loot_event_data.acquisition_type != AcquisitionType.PrizeWheel)
 		{
 			// find the RewardResourceBin
-			List<RewardResourceBin> bins = loot_event_data.rewards.Select(x => x as RewardResourceBin).ToList();
+			List<RewardResourceBin> bins = loot_event_data.rewards.Select(x => x as RewardResourceBin).Where(x => x != null).ToList();
 			RewardResourceBin currency_resource = null;
 			RewardResourceBin xp_resource = null;
 
