@@ -71,6 +71,12 @@ public class WidgetClawDisplay : MonoBehaviour
 		}
 	}
 
+	private void OnDisable()
+	{
+		m_animation_coroutine_active = false;
+		m_friction_coroutine_active = false;
+	}
+
 	private IEnumerator friction_coroutine()
 	{
 		if (!m_friction_coroutine_active)
