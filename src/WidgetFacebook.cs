@@ -27,6 +27,17 @@ public class WidgetFacebook : MonoBehaviour
         GCFacebookManager.on_logout_complete_event += on_facebook_logout_complete_listener;
     }
 
+    void OnDestroy()
+    {
+        NetworkStateManager.OnConnectedEvent -= on_network_connected_listener;
+        PlayerResource.on_resource_changed_event -= on_resource_changed_listener;
+        SaveSystem.on_load_game_state_finished_event -= on_load_game_state_finished_listener;
+        GCFacebookManager.on_initialize_complete_event -= on_initialize_complete_listener;
+        GCFacebookManager.on_login_complete_event -= on_facebook_login_complete_listener;
+        GCFacebookManager.on_login_failed_event -= on_facebook_login_failed_listener;
+        GCFacebookManager.on_logout_complete_event -= on_facebook_logout_complete_listener;
+    }
+
     void on_dismiss_all_complete() // Guaranteed to only call once.
     {
         PopupFacebookInvite.Pending = true;
