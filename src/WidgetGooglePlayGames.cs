@@ -59,6 +59,13 @@ public class WidgetGooglePlayGames : MonoBehaviour
         refresh();
     }
 
+    void OnDestroy()
+    {
+        GooglePlayGamesProxy.on_social_authenticated_event -= on_social_authenticated_listener;
+        GooglePlayGamesProxy.on_sign_out_event -= on_sign_out_listener;
+        NetworkStateManager.OnConnectedEvent -= on_network_connected_listener;
+    }
+
     /// <summary>
     /// Refresh this instance.
     /// </summary>
