@@ -202,7 +202,7 @@ public class WidgetMachine : WidgetScrollable
         // Restructure star spacing to take less space if we're hiding stars.
         for(int i = 0; i < m_stars.Length; i++)
         {
-            float x = m_star_default_positions[i].x * m_stars.Length / (star_count - 1);
+            float x = star_count > 1 ? m_star_default_positions[i].x * m_stars.Length / (star_count - 1) : m_star_default_positions[i].x;
             m_stars[i].transform.localPosition = new Vector3(x, m_star_default_positions[i].y, 0.0f);
             m_stars[i].Level = i < star_count ? m_previous_machine.UnlockLevel + 1 + i : 0;
         }
