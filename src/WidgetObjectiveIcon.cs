@@ -139,7 +139,8 @@ public class WidgetObjectiveIcon : MonoBehaviour
 						}
 					}
 
-					change_sprite(parent, most_advanced_unlocked_machine.MachineType);
+					if(most_advanced_unlocked_machine != null)
+						change_sprite(parent, most_advanced_unlocked_machine.MachineType);
 				}
 			}
 		}
@@ -166,7 +167,7 @@ public class WidgetObjectiveIcon : MonoBehaviour
 	}
 	private void											change_sprite						(GameObject parent, string icon_name, UIAtlas atlas)
 	{
-		foreach(var icon in GetComponentsInChildren<WidgetIcon2D>(true))
+		foreach(var icon in parent.GetComponentsInChildren<WidgetIcon2D>(true))
 			icon.change_sprite(icon_name, atlas);
 	}
 }
