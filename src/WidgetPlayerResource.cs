@@ -47,6 +47,12 @@ public class WidgetPlayerResource : MonoBehaviour
 		SaveSystem.on_load_game_state_finished_event += on_load_game_state_finished_listener;
 	}
 
+	private void OnDestroy()
+	{
+		PlayerResource.on_resource_changed_event -= on_resource_changed_listener;
+		SaveSystem.on_load_game_state_finished_event -= on_load_game_state_finished_listener;
+	}
+
 	private IEnumerator change_display_coroutine(int new_value)
 	{
 		m_display_value_target = new_value;
