@@ -23,6 +23,11 @@ public class WidgetPrize : MonoBehaviour
 		LootPrize.on_prizes_sold_event += on_prizes_sold_listener;
 	}
 
+	private void OnDestroy()
+	{
+		LootPrize.on_prizes_sold_event -= on_prizes_sold_listener;
+	}
+
 	private IEnumerator countdown_coroutine(float delay)
 	{
 		yield return new WaitForSeconds(delay);
@@ -56,8 +61,10 @@ public class WidgetPrize : MonoBehaviour
     {
         if (prize == Prize)
 		{
-            set_count_label(Prize.PrizeCount, Prize.CurrentBonusLevelThreshold);
-			m_icon.Sprite.enabled = Prize.PrizeLineLevel > 0 || Prize.PrizeCount > 0;
+            if (m_count_label != null)
+                set_count_label(Prize.PrizeCount, Prize.CurrentBonusLevelThreshold);
+			if (m_icon != null)
+				m_icon.Sprite.enabled = Prize.PrizeLineLevel > 0 || Prize.PrizeCount > 0;
 		}
     }
 
