@@ -31,6 +31,12 @@ public class WidgetPrizeLineLarge : WidgetScrollable
         set_title_position();
     }
 
+	private void OnDestroy()
+	{
+		if (m_initialized)
+			UICamera.onScreenResize -= on_screen_size_changed;
+	}
+
 	public override void populate(object data)
 	{
 		PrizeLine = data as PrizeLine;
