@@ -100,6 +100,11 @@ public class WidgetRewardIcon : MonoBehaviour
 		{
 			return m_display_boost;
 		}
+
+		if (m_loot != null && GameHelperPC2.get_loot(m_loot.LootID) is LootCapsuleClaw)
+		{
+			return m_display_capsule_claw;
+		}
 		
 		return null;
 	}
@@ -158,6 +163,8 @@ public class WidgetRewardIcon : MonoBehaviour
 			{
 				m_value = new UILabel[] {options.label};
 			}
+
+			UIHelper.set_alpha(m_value, options.alpha_label);
 			
 			if (m_resource != null && !options.verbose)
 			{
