@@ -180,7 +180,7 @@ public class WorldObject : MonoBehaviour
         m_collider = GetComponent<Collider>();
         m_rigidbody = GetComponent<Rigidbody>();
         m_mesh = GetComponentInChildren<MeshRenderer>();
-        m_default_materials = new Material[] { m_mesh.sharedMaterial };
+        m_default_materials = m_mesh.sharedMaterials;
 
         // Configure rigidbody
         m_rigidbody.centerOfMass = m_center_of_mass_override;
