@@ -341,7 +341,7 @@ public class WorldObjectFactory : MonoBehaviourSingleton<WorldObjectFactory>
             m_spawn_queue_processing = true;
             while(m_spawn_queue_count > 0)
             {
-                if(Main.IsWorldPaused)
+                while(Main.IsWorldPaused)
                 {
                     yield return new WaitForEndOfFrame();
                 }
@@ -554,7 +554,7 @@ public class WorldObjectFactory : MonoBehaviourSingleton<WorldObjectFactory>
     public void spawn_wave()
     {
         if(Statistics.NumLootAquired >= m_spawning_unlock_acquire_count &&
-           get_population_value(SpawnedObjects) + get_population_value(m_spawn_queue) < m_population_spawn_threshold)
+           get_population_value(SpawnedObjects) < m_population_spawn_threshold)
         {
             var num_spawn_wave = UnityEngine.Random.Range(m_spawn_wave_min, m_spawn_wave_max + 1);
             for(var i = 0; i < num_spawn_wave; i++)

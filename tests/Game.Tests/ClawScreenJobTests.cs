@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -155,6 +156,10 @@ public class ClawScreenJobTests : GameTest
 		ToastPrizeLine toast = UIManager.Toaster.GetComponentInChildren<ToastPrizeLine>(true);
 		Assert.True(toast.IsCompleteChoreographyActive);
 		Assert.True(UIManager.HUDBottom.InputDisabled);
+		// No queued prize turns up in the machine while the world is paused.
+		Assert.True(Main.IsWorldPaused);
+		int shown = WorldObjectFactory.Instance.SpawnedObjects.Count(o => o.gameObject.activeSelf);
+		for (int i = 0; i < 300 && Main.IsWorldPaused; i++) { Assert.Equal(shown, WorldObjectFactory.Instance.SpawnedObjects.Count(o => o.gameObject.activeSelf)); Engine.frame(); }
 		for (int i = 0; i < 900 && toast.gameObject.activeSelf; i++) Engine.frame();
 		Assert.False(toast.gameObject.activeSelf);
 		PopupManager.Instance.dismiss_all();
