@@ -142,10 +142,10 @@ public class ZombieFreeWalkState : FSMBaseState
 
         public override void DoExecute()
         {
-            // The destination is re-issued every frame, and whenever the agent reports no path the
-            // substate returns to idle.
+            // The destination is re-issued every frame, and whenever the agent reports no path and
+            // none is pending the substate returns to idle.
             parentState.zombieAI.agent.SetDestination(destination);
-            if (!parentState.zombieAI.agent.hasPath)
+            if (!parentState.zombieAI.agent.pathPending && !parentState.zombieAI.agent.hasPath)
             {
                 stateMachine.changeToNextState(parentState.states["idle"]);
             }

@@ -50,6 +50,8 @@ namespace UnityEngine.AI
 		public float stoppingDistance = 0f;
 		public Vector3 destination { get; private set; }
 		public bool hasPath { get; private set; }
+		// Paths are found at once here, so none is ever pending.
+		public bool pathPending { get { return false; } }
 
 		public bool SetDestination(Vector3 target)
 		{
