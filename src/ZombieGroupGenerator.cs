@@ -166,12 +166,14 @@ public class ZombieGroupGenerator : SZEvent {
             {
                 StartCoroutine(changeFreeState(minDisZombie, 1f));
             }
-            // A second scan repeats the nearest search and schedules its pick 0.1 s after the
-            // first.
+            // A second scan finds the next nearest free member and schedules its pick 0.1 s after
+            // the first.
+            FSMZombieAI firstPick = minDisZombie;
+            minDisZombie = null;
             minDis = 100;
             foreach (FSMZombieAI zombieTemp in zombies)
             {
-                if (zombieTemp.isFree && Vector3.Distance(zombieTemp.transform.position, zombie.transform.position) < minDis)
+                if (zombieTemp != firstPick && zombieTemp.isFree && Vector3.Distance(zombieTemp.transform.position, zombie.transform.position) < minDis)
                 {
                     minDisZombie = zombieTemp;
                     minDis = Vector3.Distance(zombieTemp.transform.position, zombie.transform.position);
