@@ -89,7 +89,7 @@ public class ZombieWalkState : FSMBaseState
                 float rate = 1 - distance / originalDistance;
                 target = Vector3.Slerp(originalTarget, newModifiedTarget, rate);
                 zombieAI.agent.SetDestination(target);
-                if (!zombieAI.agent.hasPath)
+                if (!zombieAI.agent.pathPending && !zombieAI.agent.hasPath)
                 {
                     UnityEngine.Debug.LogError("Zombie have no path:" + zombieAI.gameObject.name);
                 }
@@ -103,9 +103,9 @@ public class ZombieWalkState : FSMBaseState
                     environmentFactors = zombieAI.iZombieEnvironment.zombieMotionSpeed;
                 }
                 float distance = Vector3.Distance(target, zombieAI.transform.position) - zombieAI.attackRange;
-                // Below 10 units speed scales by distance/10 + 0.5, e.g. 4 units gives 0.9 and 0
-                // gives 0.5; from 10 on it is full speed.
-                zombieAI.agent.speed = originalSpeed * environmentFactors * (distance < 10 ? distance / 10f + 0.5f : 1f);
+                // Below 5 units speed scales by distance/10 + 0.5, e.g. 4 units gives 0.9 and 0
+                // gives 0.5; from 5 on it is full speed.
+                zombieAI.agent.speed = originalSpeed * environmentFactors * (distance < 5 ? distance / 10f + 0.5f : 1f);
             }
         }
 
