@@ -157,6 +157,11 @@ public static class GameHelperPC2
 					yield return new WaitForEndOfFrame();
 				}
 
+				if (target != null) {
+
+					target.localPosition = end_position;
+				}
+
 				yield return null;
 			}
 		}
