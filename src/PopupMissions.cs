@@ -92,6 +92,11 @@ public class PopupMissions : PopupBase
     /// </summary>
     void on_mission_rewards_consumed_listener(Mission mission)
     {
+        if (this == null)
+        {
+            Mission.on_mission_rewards_consumed_event -= on_mission_rewards_consumed_listener;
+            return;
+        }
         if (gameObject.activeSelf)
         {
             m_pending_dismiss = (PopupLevelUp.Pending && mission.Objective.IsSkipping);
@@ -104,6 +109,11 @@ public class PopupMissions : PopupBase
     /// </summary>
     void on_objective_progress_change_listener(ObjectiveBase objective)
     {
+        if (this == null)
+        {
+            ObjectiveBase.on_objective_progress_change_event -= on_objective_progress_change_listener;
+            return;
+        }
         if (gameObject.activeSelf)
         {
             StartCoroutine(repopulate_coroutine());

@@ -54,6 +54,10 @@ public class PopupStarterPack : PopupBase
 
 	void on_resource_changed_listener(PlayerResourceType resource_type, int amount, int delta, PlayerResourceSource source)
 	{
+		if (this == null) {
+			PlayerResource.on_resource_changed_event -= on_resource_changed_listener;
+			return;
+		}
 		if (gameObject.activeSelf && resource_type == PlayerResourceType.CurrencyLimited && source == PlayerResourceSource.IAP)
 			MonoBehaviourSingleton<FlyoffManager>.Instance.show_popup_resource_flyoffs(this, resource_type, delta, 0.0f, m_flyoff_origin_currency_limited);
 	}
