@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using UnitTest;
 
 public class ClawManager : MonoBehaviourSingleton<ClawManager>
 {
