@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// C19 ads, from the start as the program joins them: the ad SDKs' stand-ins show and finish what they are asked to.
+// The claw game's ads, from the start as the program joins them: the ad SDKs' stand-ins show and finish what they are asked to.
 public class ClawAdJobTests : GameTest
 {
 	public override void Dispose()
@@ -30,7 +30,7 @@ public class ClawAdJobTests : GameTest
 	}
 
 	[Fact]
-	public void C19_the_free_gold_video_and_a_watched_video_grant_their_rewards()
+	public void the_free_gold_video_and_a_watched_video_grant_their_rewards()
 	{
 		Saves.returning_player();
 		start_claw_game();
@@ -61,7 +61,7 @@ public class ClawAdJobTests : GameTest
 	}
 
 	[Fact]
-	public void C19_without_a_connection_no_video_is_ready_and_the_player_is_told()
+	public void without_a_connection_no_video_is_ready_and_the_player_is_told()
 	{
 		Application.internetReachability = NetworkReachability.NotReachable;
 		Saves.returning_player();
@@ -77,7 +77,7 @@ public class ClawAdJobTests : GameTest
 	}
 
 	[Fact]
-	public void C19_an_interstitial_goes_through_the_profile_and_its_limiter_holds_back_the_next()
+	public void an_interstitial_goes_through_the_profile_and_its_limiter_holds_back_the_next()
 	{
 		Saves.returning_player();
 		start_claw_game();

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The claw game's capsule and rate-us jobs (C13, C14), from the start as the program joins them.
+// The claw game's capsule and rate-us jobs, from the start as the program joins them.
 public class ClawCapsuleJobTests : GameTest
 {
 	static PlayerResourceManager Res { get { return PlayerResourceManager.Instance; } }
@@ -22,7 +22,7 @@ public class ClawCapsuleJobTests : GameTest
 		Engine.run(150);
 	}
 
-	// C13: a claw capsule adds a claw, a boost capsule starts its boost, a resource capsule pays its coins;
+	// A claw capsule adds a claw, a boost capsule starts its boost, a resource capsule pays its coins;
 	// declining a mystery capsule's popup grants nothing and counts the decline.
 	[Fact]
 	public void capsules_in_the_bin_give_their_rewards_and_a_declined_mystery_reward_gives_nothing()
@@ -52,7 +52,7 @@ public class ClawCapsuleJobTests : GameTest
 		Assert.Equal(coins, Res.get_amount(PlayerResourceType.CurrencyLimited));
 	}
 
-	// C14 and C24: level 10 unlocks the claws; its level-up popup's reward page flies the claw to its button and closes by
+	// Level 10 unlocks the claws; its level-up popup's reward page flies the claw to its button and closes by
 	// its button, and the claw capsule tutorial then spawns the first machine's claw capsule and focuses on it.
 	[Fact]
 	public void level_10_shows_its_claw_reward_and_its_tutorial_spawns_the_claw_capsule()
@@ -94,7 +94,7 @@ public class ClawCapsuleJobTests : GameTest
 		return asked;
 	}
 
-	// C14: after a player has run out of grabs, rate-us follows the level-up popup only at its levels; a tap on it
+	// After a player has run out of grabs, rate-us follows the level-up popup only at its levels; a tap on it
 	// keeps it from being asked again.
 	[Fact]
 	public void rate_us_follows_the_level_up_at_its_levels_until_tapped()

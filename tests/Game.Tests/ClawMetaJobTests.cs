@@ -7,7 +7,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// The claw game's meta jobs (C15 to C26), from the start as the program joins them.
+// The claw game's meta jobs, from the start as the program joins them.
 static class Saves
 {
 	// A returning player's save: past the tutorials (a new player's game is not saved until the first chain is done).
@@ -36,7 +36,7 @@ public class ClawMetaJobTests : GameTest
 	}
 
 	[Fact]
-	public void C23_game_events_reach_the_data_portal_signed_and_its_signed_answer_is_accepted()
+	public void game_events_reach_the_data_portal_signed_and_its_signed_answer_is_accepted()
 	{
 		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 		free.Start();
@@ -82,7 +82,7 @@ public class ClawShopJobTests : GameTest
 	// The shop opens on its main view, which shows none of the tabs' products; the coins tab lists the coin packs, and one
 	// bought goes to the billing stand-in, which leaves it unpaid.
 	[Fact]
-	public void C18_the_shop_opens_on_its_main_view_and_its_coins_tab_lists_the_coin_packs_left_unpaid()
+	public void the_shop_opens_on_its_main_view_and_its_coins_tab_lists_the_coin_packs_left_unpaid()
 	{
 		Saves.returning_player();
 		start_claw_game();
@@ -102,7 +102,7 @@ public class ClawShopJobTests : GameTest
 	}
 
 	[Fact]
-	public void C18_boosts_are_bought_with_gems_and_a_real_money_pack_is_granted_only_when_paid()
+	public void boosts_are_bought_with_gems_and_a_real_money_pack_is_granted_only_when_paid()
 	{
 		Saves.returning_player();
 		start_claw_game();
@@ -156,7 +156,7 @@ public class ClawSettingsJobTests : GameTest
 	static void key(KeyCode code) { Input.press_key(code); Engine.run(30); }
 
 	[Fact]
-	public void C21_settings_toggles_are_saved_its_links_open_and_the_back_key_opens_the_quit_popup_which_saves()
+	public void settings_toggles_are_saved_its_links_open_and_the_back_key_opens_the_quit_popup_which_saves()
 	{
 		Saves.returning_player();
 		start_claw_game();
@@ -198,7 +198,7 @@ public class ClawSettingsJobTests : GameTest
 public class ClawLoginJobTests : GameTest
 {
 	[Fact]
-	public void C16_a_new_date_gives_the_next_login_reward_once()
+	public void a_new_date_gives_the_next_login_reward_once()
 	{
 		// Yesterday the player checked in and took the first reward.
 		DateTime today = GameHelperPC2.convert_to_check_in_date(DateTime.UtcNow);
@@ -225,7 +225,7 @@ public class ClawLoginJobTests : GameTest
 public class ClawFreeCoinsJobTests : GameTest
 {
 	[Fact]
-	public void C17_free_coins_are_collected_when_the_timer_allows_and_refused_before()
+	public void free_coins_are_collected_when_the_timer_allows_and_refused_before()
 	{
 		Saves.returning_player();
 		start_claw_game();
@@ -253,7 +253,7 @@ public class ClawFreeCoinsJobTests : GameTest
 public class ClawMissionJobTests : GameTest
 {
 	[Fact]
-	public void C15_mission_slots_fill_at_their_level_a_grab_or_a_sale_advances_an_objective_a_skip_costs_gems_and_the_popup_collects()
+	public void mission_slots_fill_at_their_level_a_grab_or_a_sale_advances_an_objective_a_skip_costs_gems_and_the_popup_collects()
 	{
 		Saves.returning_player();
 		start_claw_game();
@@ -348,7 +348,7 @@ public class ClawTutorialJobTests : GameTest
 	}
 
 	[Fact]
-	public void C24_a_new_players_first_tutorial_chain_is_played_through_by_taps_touches_and_triggers_up_to_saving()
+	public void a_new_players_first_tutorial_chain_is_played_through_by_taps_touches_and_triggers_up_to_saving()
 	{
 		PopupLevelUp.Pending = false; // a static flag an earlier run in this process may have left set
 		start_claw_game();
@@ -395,7 +395,7 @@ public class ClawTutorialJobTests : GameTest
 public class ClawSoundJobTests : GameTest
 {
 	[Fact]
-	public void C25_music_follows_the_screens_and_the_mute_settings_are_kept()
+	public void music_follows_the_screens_and_the_mute_settings_are_kept()
 	{
 		Saves.returning_player();
 		start_claw_game();
@@ -426,7 +426,7 @@ public class ClawSoundJobTests : GameTest
 public class ClawDebugJobTests : GameTest
 {
 	[Fact]
-	public void C26_the_debug_data_wipe_deletes_the_save_and_the_prefs_and_quits()
+	public void the_debug_data_wipe_deletes_the_save_and_the_prefs_and_quits()
 	{
 		Saves.returning_player();
 		start_claw_game();
@@ -446,7 +446,7 @@ public class ClawDebugJobTests : GameTest
 public class ClawSaleJobTests : GameTest
 {
 	[Fact]
-	public void C18_the_gem_sale_starts_when_its_conditions_hold_and_its_popup_shows()
+	public void the_gem_sale_starts_when_its_conditions_hold_and_its_popup_shows()
 	{
 		// A returning player who has made the grabs the sale waits for.
 		SaveSystem.set_int("SaleCurrencyPremium::SaleActivationGrabCount", 0);

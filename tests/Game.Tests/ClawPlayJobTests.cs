@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The claw game's play jobs (C2 to C9), from the start as the program joins them. Physics is the engine's part: where the
+// The claw game's play jobs, from the start as the program joins them. Physics is the engine's part: where the
 // claw meets the floor, a prize or the bin, the test sends the trigger message the engine would.
 public class ClawPlayJobTests : GameTest
 {
@@ -144,7 +144,7 @@ public class ClawPlayJobTests : GameTest
 		Assert.True(prize.IsTargeted);
 	}
 
-	// C21's double-tap grab: a double tap over the machine grabs only while the setting is on.
+	// The double-tap grab: a double tap over the machine grabs only while the setting is on.
 	[Fact]
 	public void a_double_tap_grabs_only_when_the_setting_is_on()
 	{

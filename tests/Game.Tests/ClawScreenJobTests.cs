@@ -2,12 +2,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The claw game's prize, claw and level jobs (C10 to C14), from the start as the program joins them.
+// The claw game's prize, claw and level jobs, from the start as the program joins them.
 public class ClawScreenJobTests : GameTest
 {
 	static PlayerResourceManager Res { get { return PlayerResourceManager.Instance; } }
 
-	// C14 and C13's unlock by level: XP raises the level, each level gives its reward (coins, a capsule type, a machine),
+	// XP raises the level, each level gives its reward (coins, a capsule type, a machine),
 	// the level-up popup waits while a new player's lobby tutorial shows, and rate-us is asked after it.
 	[Fact]
 	public void xp_raises_the_level_and_each_level_gives_its_reward()
@@ -50,7 +50,7 @@ public class ClawScreenJobTests : GameTest
 
 	static void tap(Transform button) { UICamera.Tap(button.gameObject); Engine.run(30); }
 
-	// C12: a gift claw; the claws screen from the HUD and an attribute's info; an upgrade without enough tickets is refused, one with them raises
+	// A gift claw; the claws screen from the HUD and an attribute's info; an upgrade without enough tickets is refused, one with them raises
 	// the level; leaving the screen equips the selected claw; selling a claw through its popup pays tickets.
 	[Fact]
 	public void claws_are_gifted_upgraded_with_tickets_equipped_and_sold()
@@ -108,7 +108,7 @@ public class ClawScreenJobTests : GameTest
 		Assert.Equal(value, Res.get_amount(PlayerResourceType.CurrencyPrimary));
 	}
 
-	// C10: the HUD's prizes button shows the machine's prize lines; a prize's info popup exchanges one prize for tickets;
+	// The HUD's prizes button shows the machine's prize lines; a prize's info popup exchanges one prize for tickets;
 	// prizes sent into the bin fill a line, and a completed line levels up and raises its bonus.
 	[Fact]
 	public void prizes_sell_for_tickets_and_a_completed_prize_line_levels_up()
@@ -171,7 +171,7 @@ public class ClawScreenJobTests : GameTest
 		Assert.NotEqual(RopeState.Idle, Rope.Instance.State);
 	}
 
-	// C11: the HUD's wheel button shows the prize wheel; a spin takes the free spin, else the gems it costs, and pays the
+	// The HUD's wheel button shows the prize wheel; a spin takes the free spin, else the gems it costs, and pays the
 	// slot it lands on; the gem slot is the jackpot, a prize or claw slot shows its popup; a long enough swipe spins too.
 	[Fact]
 	public void the_prize_wheel_spins_for_a_free_spin_or_gems_and_pays_its_slot()
@@ -245,7 +245,7 @@ public class ClawScreenJobTests : GameTest
 		Assert.True(Res.get_amount(PlayerResourceType.CurrencyLimited) > coins);
 	}
 
-	// C13: a mystery capsule sent into the bin grants nothing at once; its popup offers the reward, which a request grants.
+	// A mystery capsule sent into the bin grants nothing at once; its popup offers the reward, which a request grants.
 	[Fact]
 	public void a_mystery_capsule_offers_its_reward_in_its_popup()
 	{

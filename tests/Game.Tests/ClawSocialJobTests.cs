@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The claw game's offer and social jobs (C18 starter pack and gift with purchase, C20), from the start as the program joins them.
+// The claw game's offer and social jobs (the starter pack and the gift with purchase, Facebook and Play Games), from the start as the program joins them.
 public class ClawStarterPackJobTests : GameTest
 {
 	[Fact]
-	public void C18_the_starter_pack_starts_at_login_once_boost_capsules_unlock_and_its_popup_shows()
+	public void the_starter_pack_starts_at_login_once_boost_capsules_unlock_and_its_popup_shows()
 	{
 		// A returning player at the level that unlocks boost capsules, who has bought nothing.
 		SaveSystem.set_int("Player::Level", 5);
@@ -35,7 +35,7 @@ public class ClawGiftWithPurchaseJobTests : GameTest
 	}
 
 	[Fact]
-	public void C18_the_starter_pack_comes_back_when_the_coins_run_out_and_a_paid_pack_grants_its_gift()
+	public void the_starter_pack_comes_back_when_the_coins_run_out_and_a_paid_pack_grants_its_gift()
 	{
 		SaveSystem.set_int("Player::Level", 5);
 		SaveSystem.set_float("Player::LevelProgress", 0f);
@@ -113,7 +113,7 @@ public class ClawSocialJobTests : GameTest
 	}
 
 	[Fact]
-	public void C20_play_games_signs_out_and_in_from_the_settings_and_achievements_are_reported_while_signed_in()
+	public void play_games_signs_out_and_in_from_the_settings_and_achievements_are_reported_while_signed_in()
 	{
 		PopupSettings settings = open_settings();
 		WidgetGooglePlayGames widget = settings.GetComponentInChildren<WidgetGooglePlayGames>();
@@ -138,7 +138,7 @@ public class ClawSocialJobTests : GameTest
 	}
 
 	[Fact]
-	public void C20_facebook_login_rewards_once_and_invites_and_shares_go_through_the_facebook_account()
+	public void facebook_login_rewards_once_and_invites_and_shares_go_through_the_facebook_account()
 	{
 		PopupSettings settings = open_settings();
 		PopupManager popups = MonoBehaviourSingleton<PopupManager>.Instance;

@@ -4,12 +4,12 @@ using Object = UnityEngine.Object;
 using UnityEngine;
 using Xunit;
 
-// The claw game's notification and debug-tool jobs (C22, C26), from the start as the program joins them.
+// The claw game's notification and debug-tool jobs, from the start as the program joins them.
 public class ClawToolJobTests : GameTest
 {
 	static PlayerResourceManager Res { get { return PlayerResourceManager.Instance; } }
 
-	// C22: going to the background hands the device the notifications, out of the night; opening the game from the
+	// Going to the background hands the device the notifications, out of the night; opening the game from the
 	// lapsed-player one grants its reward.
 	[Fact]
 	public void going_to_the_background_schedules_notifications_and_opening_one_grants_its_reward()
@@ -51,7 +51,7 @@ public class ClawDebugMenuJobTests : GameTest
 		}
 	}
 
-	// C26: a debug build shows the debug menu, whose entries lead to the claw cheats and turn one on.
+	// A debug build shows the debug menu, whose entries lead to the claw cheats and turn one on.
 	[Fact]
 	public void a_debug_builds_menu_turns_on_a_claw_cheat()
 	{
@@ -63,7 +63,7 @@ public class ClawDebugMenuJobTests : GameTest
 		Assert.True(ClawCheats.Instance.Guarantee);
 	}
 
-	// C26: the menu's "Automate" plays the machine by itself (the engine's part: what the claw meets) until the
+	// The menu's "Automate" plays the machine by itself (the engine's part: what the claw meets) until the
 	// menu stops it, which writes the run's LevelStats to ClawAutomation.csv in the save folder.
 	[Fact]
 	public void the_claw_automation_plays_grabs_by_itself_and_writes_its_level_stats()
