@@ -4,7 +4,6 @@ public class PlayerResourceXP : PlayerResource
 {
 	public override void change_amount(int delta, PlayerResourceSource source)
 	{
-		// AB APPAUD-2635
 		// only apply the multiplier when the user is gaining xp. by simply applying the multiplier the user is simply gaining more than they should when they've already gained to a new tier
 		// if they're losing xp we should allow that to go through unmodified
 		if (delta > 0) {
