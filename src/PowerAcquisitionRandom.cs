@@ -66,7 +66,7 @@ public class PowerAcquisitionRandom : PowerBase
 				MonoBehaviourSingleton<WorldObjectFactory>.Instance.acquire(world_object);
 				MonoBehaviourSingleton<SoundManager>.Instance.play_sound(sound, 0f);
 			}
-			yield return new WaitForSeconds(3f);
+			yield return new WaitForSeconds(PARTICLE_SYSTEM_DEACTIVATE_DELAY);
 			start_fx.gameObject.SetActive(false);
 			if (end_fx != null)
 			{

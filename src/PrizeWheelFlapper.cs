@@ -115,7 +115,7 @@ public class PrizeWheelFlapper : MonoBehaviour
     this.m_force *= 1f - this.m_dampening;
     if ((double) Mathf.Abs(this.m_force) >= (double) this.m_min_force)
       return;
-    if ((double) this.m_transform.localRotation.eulerAngles.z < 4.0 || (double) this.m_transform.localRotation.eulerAngles.z > 356.0)
+    if ((double) this.m_transform.localRotation.eulerAngles.z < STOPPING_THRESHOLD || (double) this.m_transform.localRotation.eulerAngles.z > 360.0 - STOPPING_THRESHOLD)
     {
       this.m_force = 0.0f;
       this.m_transform.localRotation = MathHelper.QUATERNION_IDENTITY;

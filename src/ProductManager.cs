@@ -18,11 +18,11 @@ public class ProductManager : MonoBehaviourSingleton<ProductManager>
 	{
 		get
 		{
-			return SaveSystem.get_int("ProductManager::NumSalesIgnored", 0);
+			return SaveSystem.get_int(NUM_SALES_IGNORED_SAVE_KEY, 0);
 		}
 		private set
 		{
-			SaveSystem.set_int("ProductManager::NumSalesIgnored", value);
+			SaveSystem.set_int(NUM_SALES_IGNORED_SAVE_KEY, value);
 		}
 	}
 
@@ -30,11 +30,11 @@ public class ProductManager : MonoBehaviourSingleton<ProductManager>
 	{
 		get
 		{
-			return SaveSystem.get_bool("ProductManager::UtilizedLastSale", false);
+			return SaveSystem.get_bool(UTILIZED_LAST_SALE_SAVE_KEY, false);
 		}
 		private set
 		{
-			SaveSystem.set_bool("ProductManager::UtilizedLastSale", value);
+			SaveSystem.set_bool(UTILIZED_LAST_SALE_SAVE_KEY, value);
 		}
 	}
 
@@ -66,7 +66,7 @@ public class ProductManager : MonoBehaviourSingleton<ProductManager>
 	{
 		get
 		{
-			return Array.FindAll(m_products_iap_currency_premium, (ProductIAPCurrencyPremium x) => (int)x.ProductVariant >= 101);
+			return Array.FindAll(m_products_iap_currency_premium, (ProductIAPCurrencyPremium x) => x.ProductVariant >= ProductIAPCurrencyPremium.Variant.PackOne);
 		}
 	}
 
@@ -74,7 +74,7 @@ public class ProductManager : MonoBehaviourSingleton<ProductManager>
 	{
 		get
 		{
-			return Array.FindAll(m_products_iap_currency_premium, (ProductIAPCurrencyPremium x) => (int)x.ProductVariant < 101);
+			return Array.FindAll(m_products_iap_currency_premium, (ProductIAPCurrencyPremium x) => x.ProductVariant < ProductIAPCurrencyPremium.Variant.PackOne);
 		}
 	}
 
