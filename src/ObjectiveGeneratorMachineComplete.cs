@@ -45,7 +45,7 @@ public class ObjectiveGeneratorMachineComplete : ObjectiveGeneratorBase, IDiffic
 		int num2 = 0;
 		foreach (PrizeLine current2 in MonoBehaviourSingleton<PrizeLineManager>.Instance.get_prize_lines(machine.MachineType)) {
 			num += current2.Level;
-			num2 += 6;
+			num2 += PrizeLine.MAX_LEVEL;
 		}
 		return new ObjectiveMachineComplete(this.m_unique_id, this.m_base_skip_cost, machine.MachineType, num, num2);
 	}
@@ -58,7 +58,7 @@ public class ObjectiveGeneratorMachineComplete : ObjectiveGeneratorBase, IDiffic
 				int num2 = 0;
 				foreach (PrizeLine current2 in MonoBehaviourSingleton<PrizeLineManager>.Instance.get_prize_lines(current.MachineType)) {
 					num += current2.Level;
-					num2 += 6;
+					num2 += PrizeLine.MAX_LEVEL;
 				}
 				if (num2 != 0 && num != num2 && (float)num / (float)num2 >= this.m_target_machine_completion_percentage) {
 					list.Add(current);

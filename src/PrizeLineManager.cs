@@ -91,7 +91,7 @@ public class PrizeLineManager : MonoBehaviourSingletonVersioned<PrizeLineManager
         if (current.MachineType == machine_type)
         {
           completed += current.Level;
-          total_tiers += 6;
+          total_tiers += PrizeLine.MAX_LEVEL;
         }
       }
     }

@@ -226,12 +226,12 @@ public abstract class UIBase : MonoBehaviour
 
             while (m_seconds > 0f)
             {
-                m_seconds -= 0.5f;
+                m_seconds -= UIManager.TIMER_POLL_RATE;
                 m_label_timer.text = StringDefinitions.build_timer(m_seconds);
-                yield return new WaitForSeconds(0.5f);
+                yield return new WaitForSeconds(UIManager.TIMER_POLL_RATE);
             }
 
-            yield return new WaitForSeconds(0.5f);
+            yield return new WaitForSeconds(UIManager.TIMER_POLL_RATE);
             on_timer_complete();
         }
     }

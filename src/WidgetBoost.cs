@@ -65,7 +65,7 @@ public class WidgetBoost : MonoBehaviour
 				m_tween_timer.PlayForward();
 			}
 
-			yield return new WaitForSeconds(0.5f);    // update the timer twice per second
+			yield return new WaitForSeconds(UIManager.TIMER_POLL_RATE);    // update the timer twice per second
 		}
 
 		m_timer.text = StringDefinitions.build_timer(0.0f);

@@ -128,7 +128,7 @@ public class WidgetCollect : MonoBehaviour {
             if(String.IsNullOrEmpty(time_left))
                 time_left = "Connecting...";
             this.m_label_timer.text = time_left;
-            yield return new WaitForSeconds(0.5f);
+            yield return new WaitForSeconds(UIManager.TIMER_POLL_RATE);
         }
         while(PlayerResourceCurrencyLimited.Instance.TimeRemaining.TotalSeconds > 0.0)
             yield return new WaitForFixedUpdate();

@@ -232,7 +232,7 @@ public partial class WidgetDebug : MonoBehaviour
 				object[] param = new object[]
 				{
 					prize_line.Level,
-					6,
+					PrizeLine.MAX_LEVEL,
 					prize_line.DisplayName,
 					prize_line.BonusType.ToString()
 				};
