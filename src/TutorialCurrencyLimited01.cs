@@ -14,7 +14,7 @@ public class TutorialCurrencyLimited01 : TutorialBase
    
    private static void on_claw_state_change_listener(ClawState state)
    {
-      if(state == default(ClawState))
+      if(state == ClawState.Idle)
       {
          TutorialCurrencyLimited01.unsubscribe_and_show();
       }
@@ -47,7 +47,7 @@ public class TutorialCurrencyLimited01 : TutorialBase
    
    private static void on_rope_state_change_listener(RopeState state)
    {
-      if(state == default(RopeState))
+      if(state == RopeState.Idle)
       {
          TutorialCurrencyLimited01.unsubscribe_and_show();
       }

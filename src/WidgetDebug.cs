@@ -1568,7 +1568,7 @@ public partial class WidgetDebug : MonoBehaviour
 			foreach (Transform t in m_popup_list.DropDownList.transform)
 			{
 				OnClickRepeater repeater = t.gameObject.AddComponent<OnClickRepeater>();
-				repeater.Message = "OnPress";
+				repeater.Message = OnClickRepeater.ON_PRESS;
 				repeater.ClickRate = m_repeater_click_rate;
 				repeater.Delay = m_repeater_delay;
 			}
