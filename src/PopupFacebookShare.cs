@@ -37,14 +37,14 @@ public class PopupFacebookShare : PopupConfirmation
 	{
 		if (m_options.claw_data != null)
 		{
-			picture_name = "MaxClaw128x128.png";
+			picture_name = SocialManager.PICTURE_NAME_CLAW_MAXED;
 			post_name = "Claw Upgraded";
 			description = string.Format ("I fully upgraded my {0} to Level {1}!", m_options.claw_data.DisplayName, m_options.claw_data.LevelLimit);
 			type = FeedPostType.ClawMax;
 		}
 		else if (m_options.machine_complete != null)
 		{
-			picture_name = string.Format("Complete{0}Machine128x128.png", m_options.machine_complete.MachineType.ToString());
+			picture_name = string.Format(SocialManager.PICTURE_NAME_MACHINE_COMPLETE, m_options.machine_complete.MachineType.ToString());
             post_name = string.Format("{0} Completed", m_options.machine_complete.DisplayName);
             description = string.Format("I finally completed all of my {0} collections!", m_options.machine_complete.DisplayName);
 			type = FeedPostType.MachineComplete;

@@ -141,14 +141,14 @@ public class PopupLevelUp : PopupBase
         RewardLevelUnlockMachine machineUnlock = MonoBehaviourSingleton<LevelRewardManager>.Instance.get_reward(MonoBehaviourSingleton<Player>.Instance.Level) as RewardLevelUnlockMachine;
         if (machineUnlock != null)
         {
-            picture_name = string.Format("Unlock{0}Machine128x128.png", machineUnlock.Machine.MachineType.ToString());
+            picture_name = string.Format(SocialManager.PICTURE_NAME_MACHINE_UNLOCKED, machineUnlock.Machine.MachineType.ToString());
             post_name = string.Format("{0} Unlocked", machineUnlock.Machine.DisplayName);
             description = string.Format("I just unlocked the {0} machine!", machineUnlock.Machine.DisplayName);
             type = FeedPostType.MachineUnlock;
         }
         else
         {
-            picture_name = "LevelUp128x128.png";
+            picture_name = SocialManager.PICTURE_NAME_LEVEL_UP;
             post_name = "Level Up";
             description = string.Format("I reached Level {0}!", MonoBehaviourSingleton<Player>.Instance.Level);
             type = FeedPostType.MachineUnlock;

@@ -111,11 +111,11 @@ public class PopupLoginReward : PopupBase
 		if (LocalizationText.Instance.CurLanguage == LocalizationText.GameLanguage.Language_EN)
 		{
 			if (m_complete_index >= 0) description = string.Format("I collected {0} for playing today!", StringDefinitions.build_description((RewardBase)MonoBehaviourSingleton<LoginRewardManager>.Instance.LoginRewardSlots[m_complete_index].Reward));
-			base.post_to_feed("LevelUp128x128.png", "Loyalty Bonus", description, FeedPostType.LoginReward);
+			base.post_to_feed(SocialManager.PICTURE_NAME_LOGIN_REWARD, "Loyalty Bonus", description, FeedPostType.LoginReward);
 		}
 		else
 		{
-			base.post_to_feed("LevelUp128x128.png", "登录奖励", "在线时间越长，金币奖励越多哦！", FeedPostType.LoginReward);
+			base.post_to_feed(SocialManager.PICTURE_NAME_LOGIN_REWARD, "登录奖励", "在线时间越长，金币奖励越多哦！", FeedPostType.LoginReward);
 		}
 	}
 	private IEnumerator repopulate_coroutine()

@@ -423,7 +423,7 @@ public class ScreenPrizeWheel : ScreenBase
 
     protected override void post_to_feed(string picture_name, string post_name, string description, FeedPostType type)
     {
-        base.post_to_feed("Jackpot128x128.png", "Jackpot!", "I hit the Jackpot on the Prize Wheel!", FeedPostType.Jackpot);
+        base.post_to_feed(SocialManager.PICTURE_NAME_JACKPOT, "Jackpot!", "I hit the Jackpot on the Prize Wheel!", FeedPostType.Jackpot);
     }
 
     /// <summary>
