@@ -50,12 +50,12 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 	#region editor debug callbacks
 	private void editor_on_popup_confirmation_confirm_listener(string title, string message)
 	{
-		if (title == "Offer Wall" && message == "Did you complete\nan offer?")
+		if (title == StringDefinitions.DEBUG_TITLE_OFFER_WALL && message == StringDefinitions.DEBUG_DESCRIPTION_OFFER_WALL)
 		{
 			RewardGrantedInfo info = new RewardGrantedInfo( "Beldarex", 1, "offer_wall" );
 			on_incentivized_reward_granted_listener( ref info );
 		}
-		else if (title == "Video Ad" && message == "Did you watch\nthe video ad?")
+		else if (title == StringDefinitions.DEBUG_TITLE_VIDEO_AD && message == StringDefinitions.DEBUG_DESCRIPTION_VIDEO_AD)
 		{
 			RewardGrantedInfo info = new RewardGrantedInfo( "RandomVideoProvider", 1, "default_video" );
 			on_incentivized_reward_granted_listener( ref info );
@@ -63,12 +63,12 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 	}
 	private void editor_on_popup_confirmation_decline_listener(string title, string message)
 	{
-		if (title == "Offer Wall" && message == "Did you complete\nan offer?")
+		if (title == StringDefinitions.DEBUG_TITLE_OFFER_WALL && message == StringDefinitions.DEBUG_DESCRIPTION_OFFER_WALL)
 		{
 			RewardFailedInfo info = new RewardFailedInfo( "Beldarex", "debug user decline" );
 			on_incentivized_reward_failed_listener( ref info );
 		}
-		else if (title == "Video Ad" && message == "Did you watch\nthe video ad?")
+		else if (title == StringDefinitions.DEBUG_TITLE_VIDEO_AD && message == StringDefinitions.DEBUG_DESCRIPTION_VIDEO_AD)
 		{
 			RewardFailedInfo info = new RewardFailedInfo( "RandomVideoProvider", "debug user decline" );
 			on_incentivized_reward_failed_listener( ref info );
@@ -324,14 +324,14 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 	private void show_beldarex()
 	{
 		if (Application.isEditor)
-			GameHelper.wait_to_call(this, () => { get<PopupConfirmation>().show("Offer Wall", "Did you complete\nan offer?"); }, 0.5f, false);
+			GameHelper.wait_to_call(this, () => { get<PopupConfirmation>().show(StringDefinitions.DEBUG_TITLE_OFFER_WALL, StringDefinitions.DEBUG_DESCRIPTION_OFFER_WALL); }, 0.5f, false);
 		else
 			AdSystem.show_incentivized("offer_wall");
 	}
 	private void show_video_provider()
 	{
 		if (Application.isEditor)
-			GameHelper.wait_to_call(this, () => { get<PopupConfirmation>().show("Video Ad", "Did you watch\nthe video ad?"); }, 0.5f, false);
+			GameHelper.wait_to_call(this, () => { get<PopupConfirmation>().show(StringDefinitions.DEBUG_TITLE_VIDEO_AD, StringDefinitions.DEBUG_DESCRIPTION_VIDEO_AD); }, 0.5f, false);
 		else
 			AdSystem.show_incentivized("default_video");
 	}

@@ -224,7 +224,7 @@ public class ToastMission : ToastBase
 		
 		string text = StringDefinitions.build_progress( MissionSlot.Mission.Objective,
 		                                               objective != null ? Mathf.FloorToInt( m_sprite_progress.value * objective.RequiredAcquisition ) : 0 );
-		if( text == "Incomplete" )
+		if( text == StringDefinitions.DESCRIPTION_INCOMPLETE )
 			text = StringDefinitions.build_description( MissionSlot.Mission.Objective );
 		
 		m_label_progress.text = text;

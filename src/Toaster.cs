@@ -126,7 +126,7 @@ public class Toaster : UIBase
    
    private void on_network_connected_listener(bool is_connected)
    {
-      this.m_toast_message.show(is_connected ? "Connected to Internet" : "Lost Internet Connection", -1f, null);
+      this.m_toast_message.show(is_connected ? StringDefinitions.DEBUG_DESCRIPTION_NETWORK_CONNECTED : StringDefinitions.DEBUG_DESCRIPTION_NETWORK_LOST, -1f, null);
    }
    
    private void on_screen_dismiss_listener(ScreenBase screen)

@@ -38,7 +38,7 @@ public class WidgetCollect : MonoBehaviour {
         NGUITools.SetActive(this.m_display_ready, false);
         NGUITools.SetActive(this.m_display_timer, true);
         NGUITools.SetActive(this.m_display_no_connection, false);
-        this.m_label_timer.text = "Connecting...";
+        this.m_label_timer.text = StringDefinitions.LABEL_CONNECTING;
         while (GooglePlayGamesProxy.Instance.IsTransactionPending || GooglePlayGamesProxy.Instance.IsLoadingFile)
             yield return new UnityEngine.WaitForSeconds(0.5f);
         this.refresh();
@@ -126,7 +126,7 @@ public class WidgetCollect : MonoBehaviour {
         while((PlayerResourceCurrencyLimited.Instance.TimeRemaining.TotalSeconds > 0.0)) {
             string time_left = StringDefinitions.build_timer(PlayerResourceCurrencyLimited.Instance.TimeRemaining);
             if(String.IsNullOrEmpty(time_left))
-                time_left = "Connecting...";
+                time_left = StringDefinitions.LABEL_CONNECTING;
             this.m_label_timer.text = time_left;
             yield return new WaitForSeconds(UIManager.TIMER_POLL_RATE);
         }

@@ -29,12 +29,12 @@ public class WidgetGooglePlayGames : MonoBehaviour
         }
         else if(GooglePlayGamesProxy.Instance.IsAuthenticated)
         {
-            m_label.text = "Sign in";
+            m_label.text = StringDefinitions.LABEL_GOOGLE_LOGIN;
             GooglePlayGamesProxy.Instance.sign_out();
         }
         else
         {
-            m_label.text = "Connecting...";
+            m_label.text = StringDefinitions.LABEL_CONNECTING;
             GooglePlayGamesProxy.Instance.sign_in();
         }
     }
@@ -71,6 +71,6 @@ public class WidgetGooglePlayGames : MonoBehaviour
     /// </summary>
     void refresh()
     {
-        m_label.text = GooglePlayGamesProxy.Instance.IsAuthenticated ? "Sign out" : "Sign in";
+        m_label.text = GooglePlayGamesProxy.Instance.IsAuthenticated ? StringDefinitions.LABEL_GOOGLE_LOGOUT : StringDefinitions.LABEL_GOOGLE_LOGIN;
     }
 }
