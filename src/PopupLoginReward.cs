@@ -110,7 +110,7 @@ public class PopupLoginReward : PopupBase
 	{
 		if (LocalizationText.Instance.CurLanguage == LocalizationText.GameLanguage.Language_EN)
 		{
-			if (m_complete_index >= 0) description = string.Format("I collected {0} for playing today!", StringDefinitions.build_description((RewardBase)MonoBehaviourSingleton<LoginRewardManager>.Instance.LoginRewardSlots[m_complete_index].Reward));
+			if (m_complete_index >= 0) description = string.Format("I collected {0} for playing today!", StringDefinitions.build_description(MonoBehaviourSingleton<LoginRewardManager>.Instance.LoginRewardSlots[m_complete_index].Reward));
 			base.post_to_feed(SocialManager.PICTURE_NAME_LOGIN_REWARD, "Loyalty Bonus", description, FeedPostType.LoginReward);
 		}
 		else

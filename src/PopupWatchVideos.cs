@@ -185,7 +185,7 @@ public class PopupWatchVideos : PopupBase
 		yield return new WaitForSeconds(flyoff_duration);
 		m_particle_system_slider.Play();
 		float target = m_slider_points.value + (float)m_base_points / (float)m_points_per_currency_premium;
-		float remainder = Mathf.Max(0f, (float)(target - 1f));
+		float remainder = Mathf.Max(0f, target - 1f);
 		yield return StartCoroutine(update_slider_coroutine(m_slider_points, target));
 		if (!(target < 1f))
 		{
@@ -202,7 +202,7 @@ public class PopupWatchVideos : PopupBase
 		StartCoroutine(flyoff_points_coroutine(bonus_points, true));
 		yield return new WaitForSeconds(flyoff_duration);
 		target = m_slider_points.value + (float)bonus_points / (float)m_points_per_currency_premium;
-		remainder = Mathf.Max(0f, (float)(target - 1f));
+		remainder = Mathf.Max(0f, target - 1f);
 		yield return StartCoroutine(update_slider_coroutine(m_slider_bonus, target));
 		if (!(target < 1f))
 		{

@@ -314,12 +314,12 @@ public class Rope : MonoBehaviourSingleton<Rope>
     {
         Vector2 lowering_point = new Vector2(m_halt_position.x, m_halt_position.z);
         float distancey = m_original_y_value - m_halt_position.y;
-        float distancexz = Vector2.Distance((Vector2)MachineManager.CurrentLogic.AcquisitionBinCenterXZ, lowering_point);
+        float distancexz = Vector2.Distance(MachineManager.CurrentLogic.AcquisitionBinCenterXZ, lowering_point);
 
         if (distancey + distancexz == 0) return 1;
 
         float percentagey = Mathf.Abs(m_halt_position.y - m_transform.position.y);
-        float percentagexz = Mathf.Abs(Vector2.Distance((Vector2)lowering_point, XZ));
+        float percentagexz = Mathf.Abs(Vector2.Distance(lowering_point, XZ));
         float percentage = (percentagey + percentagexz) / (distancey + distancexz);
         return Mathf.Clamp(percentage, 0, 1f);
     }
@@ -677,7 +677,7 @@ public class Rope : MonoBehaviourSingleton<Rope>
     private void update_resolving_movement()
     {
         Vector2 old_pos = XZ;
-        Vector2 direction = (Vector2)MachineManager.CurrentLogic.AcquisitionBinCenterXZ - XZ;
+        Vector2 direction = MachineManager.CurrentLogic.AcquisitionBinCenterXZ - XZ;
         move_horizontally(direction.normalized);
 
         m_remaining_resolve_distance -= Vector2.Distance(old_pos, XZ);

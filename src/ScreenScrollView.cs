@@ -180,7 +180,7 @@ public abstract class ScreenScrollView : ScreenBase
             m_widget_transforms[i] = m_widgets[i].transform;
         }
         
-        m_limit_right   = (m_num_data - m_panel.width / (float)m_widget_grid.cellWidth) * -(float)m_widget_grid.cellWidth;
+        m_limit_right   = (m_num_data - m_panel.width / m_widget_grid.cellWidth) * -m_widget_grid.cellWidth;
         m_last_position = m_scroll_view_transform.localPosition;
     }
 

@@ -590,7 +590,7 @@ public static class StringDefinitions
 
 	public static string build_xp_progress(float current_xp, bool abbreviate)
 	{
-		int result_level = (int)Player.Instance.get_level_from_total_xp(Mathf.FloorToInt(current_xp)) + 1;
+		int result_level = Player.Instance.get_level_from_total_xp(Mathf.FloorToInt(current_xp)) + 1;
 		float level_xp_required = Player.Instance.get_total_xp_requirement(result_level);
 		if(abbreviate && current_xp > 10000)
 		{

@@ -85,7 +85,7 @@ public class WidgetClawDisplay : MonoBehaviour
 
 			while (m_friction_coroutine_active && m_rotation_speed > 0.0f)
 			{
-				float delta = Mathf.Clamp((float)(m_rotation_speed * Time.deltaTime), 0.0f, 180.0f);
+				float delta = Mathf.Clamp(m_rotation_speed * Time.deltaTime, 0.0f, 180.0f);
 
 				m_transform_claw_model.Rotate(0.0f, delta * m_rotation_direction, 0.0f);
 				m_rotation_speed -= Time.deltaTime * m_rotation_friction;
@@ -118,7 +118,7 @@ public class WidgetClawDisplay : MonoBehaviour
 			if (data.Phase == TouchPhase.Ended && m_time_scrubbing_started > 0.0f)
 			{
 				// End of input - rotation speed is determined by the velocity of the most recent movement
-				m_rotation_speed = Mathf.Abs((float)(data.StationaryDelta.x * m_rotation_factor / (Time.time - m_time_scrubbing_started)));
+				m_rotation_speed = Mathf.Abs(data.StationaryDelta.x * m_rotation_factor / (Time.time - m_time_scrubbing_started));
 				m_rotation_speed = Mathf.Min(m_rotation_speed, m_rotation_limit);
 
 				// apply friction to the rotation until it reaches zero
