@@ -60,7 +60,7 @@ public class PrizeLineManager : MonoBehaviourSingletonVersioned<PrizeLineManager
           return current;
       }
     }
-    return (PrizeLine) null;
+    return null;
   }
 
   public PrizeLine get_prize_line(MachineType machine_type, PrizeLineType prize_line_type)
@@ -76,7 +76,7 @@ public class PrizeLineManager : MonoBehaviourSingletonVersioned<PrizeLineManager
           return current;
       }
     }
-    return (PrizeLine) null;
+    return null;
   }
 
   public void get_prize_line_status(MachineType machine_type, out int completed, out int total_tiers)

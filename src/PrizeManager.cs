@@ -33,7 +33,7 @@ public class PrizeManager : MonoBehaviourSingleton<PrizeManager>
       if (this.m_current_prizes[index].UniqueID == unique_id)
         return this.m_current_prizes[index];
     }
-    return (LootPrize) null;
+    return null;
   }
 
   public List<LootPrize> get_current_prizes()
@@ -109,7 +109,7 @@ public class PrizeManager : MonoBehaviourSingleton<PrizeManager>
     }
     if (lootPrizeList.Count > 0)
       return lootPrizeList[Random.Range(0, lootPrizeList.Count)];
-    return (LootPrize) null;
+    return null;
   }
 
   private bool is_current(MachineType machine_type)

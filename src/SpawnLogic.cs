@@ -152,7 +152,7 @@ public class SpawnLogic : MonoBehaviour
     if (typeof(T) == typeof(LootCapsule))
       return get_random_capsule();
 
-    return (LootBase)MonoBehaviourSingleton<CapsuleManager>.Instance.get_random_capsule<T>();
+    return MonoBehaviourSingleton<CapsuleManager>.Instance.get_random_capsule<T>();
   }
 
   void reset_capsule_mystery_reward_tracker()

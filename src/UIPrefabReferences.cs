@@ -199,13 +199,13 @@ public class UIPrefabReferences : MonoBehaviourSingleton<UIPrefabReferences>
     ResourceID prefab_resource;
     if (!s_prefab_mappings.TryGetValue(typeof(T), out prefab_resource))
     {
-      return (T)null;
+      return null;
     }
 
     GameObject prefab = ResourceManager.load_prefab(prefab_resource);
     if (prefab == null)
     {
-      return (T)null;
+      return null;
     }
 
     if (singleton)
@@ -217,7 +217,7 @@ public class UIPrefabReferences : MonoBehaviourSingleton<UIPrefabReferences>
       GameObject instantiated_object = GameObject.Instantiate(prefab.gameObject) as GameObject;
       if (instantiated_object == null)
       {
-        return (T)null;
+        return null;
       }
 
       return instantiated_object.GetComponent<T>();

@@ -14,7 +14,7 @@ public class WidgetRarity : MonoBehaviour
 			m_grid = GetComponentInChildren<UIGrid>();
 		}
 
-		m_sprites = SortingHelper.get_sorted_component_list<UISprite>((MonoBehaviour)m_grid);
+		m_sprites = SortingHelper.get_sorted_component_list<UISprite>(m_grid);
 
 		for (int i=0; i < m_sprites.Length; ++i)
 		{
