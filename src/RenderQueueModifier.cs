@@ -41,8 +41,7 @@ public class RenderQueueModifier : MonoBehaviour
 			}
 			if (m_last_queue != num)
 			{
-				Renderer[] renderers = m_renderers;
-				foreach (Renderer renderer in renderers)
+				foreach (Renderer renderer in m_renderers)
 				{
 					renderer.sharedMaterial.renderQueue = num;
 				}
