@@ -280,7 +280,7 @@ public class Rope : MonoBehaviourSingleton<Rope>
     }
 
     //called by the item magnet state, the collider might be partially clipping the claw and grabbing the wrong target
-    public void center_on_closet_object<T>() where T : LootBase
+    public void center_on_closest_object<T>() where T : LootBase
     {
         List<WorldObject> list = MonoBehaviourSingleton<WorldObjectFactory>.Instance.SpawnedObjects.FindAll(x => x.LootReference.GetType() == typeof(T));
         center_on_object(calculate_closest(list));

@@ -173,14 +173,14 @@ public class SocialManager : MonoBehaviourSingleton<SocialManager>
         get { return m_highest_app_user_friend_count; }
         private set
         {
-            // difference holds the old value and the count only grows: going from 4 to 7 raises
+            // previous_count holds the old value and the count only grows: going from 4 to 7 raises
             // the event with 3, while a later 5 leaves it at 7 and raises nothing.
-            int difference = m_highest_app_user_friend_count;
+            int previous_count = m_highest_app_user_friend_count;
             m_highest_app_user_friend_count = Mathf.Max(m_highest_app_user_friend_count, value);
-            if (difference != m_highest_app_user_friend_count)
+            if (previous_count != m_highest_app_user_friend_count)
             {
 				if(on_highest_app_user_friend_count_changed_event!=null)
-                on_highest_app_user_friend_count_changed_event(m_highest_app_user_friend_count - difference);
+                on_highest_app_user_friend_count_changed_event(m_highest_app_user_friend_count - previous_count);
             }
         }
     }

@@ -35,9 +35,9 @@ public class SoundItemPrize : SoundItemResource
     private void on_machine_changed_listener(MachineType previous, MachineType current)
     {
         // The field is cleared before unloading, so the next AudioClip read loads the clip again.
-        UnityEngine.AudioClip m_audio_clip = this.m_audio_clip;
+        UnityEngine.AudioClip unloaded_clip = this.m_audio_clip;
         this.m_audio_clip = null;
-        Resources.UnloadAsset(m_audio_clip);
+        Resources.UnloadAsset(unloaded_clip);
     }
 
     // Properties

@@ -43,7 +43,7 @@ public class TutorialCapsuleUnlock00 : TutorialBase
       TutorialCapsuleUnlock00.unsubscribe_and_show();
    }
    
-   private static void on_screen_dismiss_listener(ScreenBase popup)
+   private static void on_screen_dismiss_listener(ScreenBase screen)
    {
       TutorialCapsuleUnlock00.unsubscribe_and_show();
    }

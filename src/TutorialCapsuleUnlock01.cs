@@ -37,7 +37,7 @@ public class TutorialCapsuleUnlock01 : TutorialCapsuleUnlock00
       TutorialCapsuleUnlock01.unsubscribe_and_show();
    }
    
-   private static void on_screen_dismiss_listener(ScreenBase popup)
+   private static void on_screen_dismiss_listener(ScreenBase screen)
    {
       TutorialCapsuleUnlock01.unsubscribe_and_show();
    }

@@ -29,7 +29,7 @@ public class TutorialCapsuleUnlock02 : TutorialCapsuleUnlock00
       TutorialCapsuleUnlock02.unsubscribe_and_show();
    }
    
-   private static void on_screen_dismiss_listener(ScreenBase popup)
+   private static void on_screen_dismiss_listener(ScreenBase screen)
    {
       TutorialCapsuleUnlock02.unsubscribe_and_show();
    }

@@ -31,7 +31,7 @@ public class TutorialHUDBottomGrab00 : TutorialBase
       Rope.on_rope_center_on_object_event += new Action(this.on_rope_center_on_object_listener);
       if(MonoBehaviourSingleton<TutorialManager>.Instance.CurrentFocusObject == null)
       {
-         GameHelper.wait_to_call(this, new Action(() => MonoBehaviourSingleton<Rope>.Instance.center_on_closet_object<LootPrize>()), 0f, false);
+         GameHelper.wait_to_call(this, new Action(() => MonoBehaviourSingleton<Rope>.Instance.center_on_closest_object<LootPrize>()), 0f, false);
       }
       else
       {
