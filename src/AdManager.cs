@@ -230,7 +230,7 @@ public class AdManager : MonoBehaviourSingleton<AdManager>
 		// Don't treat prize wheel combines the same as regular prize line dismantles
 		if (acquisition_type != AcquisitionType.PrizeWheel)
         {
-            List<PrizeLine> prize_lines = MonoBehaviourSingleton<PrizeLineManager>.Instance.CurrentPrizeLines.FindAll(x => x.Level != 6);
+            List<PrizeLine> prize_lines = MonoBehaviourSingleton<PrizeLineManager>.Instance.CurrentPrizeLines.FindAll(x => x.Level != PrizeLine.MAX_LEVEL);
             if(prize_lines.Count != 0)
 			    request_interstitial(InterstitialPlacement.PrizeLineComplete);
         }

@@ -225,7 +225,7 @@ public class ClawLogic : MonoBehaviour
             m_grip_target_object = world_object;
         }
         m_guarantee_next_grip = true;
-        GripDetector.Radius = GripDetector.OriginalRadius * 2f;
+        GripDetector.Radius = GripDetector.OriginalRadius * GUARANTEE_FACTOR;
     }
     private IEnumerator object_lost_coroutine()
     {

@@ -9,7 +9,7 @@ public abstract class ClawNameGeneratorBase : MonoBehaviour, IWeightedObject
     [SerializeField]
     private int m_minimum_claw_level_limit;
     [SerializeField]
-    private int m_maximum_claw_level_limit = 2147483647;
+    private int m_maximum_claw_level_limit = int.MaxValue;
     public int MaximumClawLevelLimit
     {
         get { return m_maximum_claw_level_limit; }

@@ -10,7 +10,7 @@ public class EffectMagnet : MonoBehaviour {
     private Vector2 m_start_position = MathHelper.VECTOR2_ZERO;
     private Transform m_transform;
     private void apply_magnet_effect(WorldObject world_object) {
-        world_object.rigidbody.drag = 0.01f;
+        world_object.rigidbody.drag = MAGNET_DRAG;
         world_object.AcquisitionType = AcquisitionType.BoostMagnetClaw;
     }
     private void Awake() {
@@ -45,7 +45,7 @@ public class EffectMagnet : MonoBehaviour {
         }
     }
     private void remove_magnet_effect(WorldObject world_object) {
-        world_object.rigidbody.drag = 2.5f;
+        world_object.rigidbody.drag = WorldObject.DEFAULT_DRAG;
         world_object.AcquisitionType = AcquisitionType.BoostMagnetClaw;
     }
     public void start_effect() {

@@ -732,7 +732,7 @@ public class GameMetrics : MonoBehaviourSingleton<GameMetrics>
 		ProductIAPCurrencyPremium productIAPCurrencyPremium = product as ProductIAPCurrencyPremium;
 		if (productIAPCurrencyPremium != null)
 		{
-			if ((int)productIAPCurrencyPremium.ProductVariant >= 101)
+			if (productIAPCurrencyPremium.ProductVariant >= ProductIAPCurrencyPremium.Variant.PackOne)
 			{
 				values["Gems"] = (MonoBehaviourSingleton<PlayerResourceManager>.Instance.get_amount(PlayerResourceType.CurrencyPremium) - productIAPCurrencyPremium.Amount).ToString();
 				track_event(new MetricEventData("PurchaseStarterPack", "Shop", values));
