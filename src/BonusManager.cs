@@ -62,10 +62,10 @@ public class BonusManager : MonoBehaviourSingleton<BonusManager>
 	public float get_boost_duration_modifier(BoostType boost_type)
 	{
 		float duration_mod = 1.0f;
-		var boosttype = new PrizeLineBonusType();
-		if (BoostToBonusTable.TryGetValue(boost_type,out boosttype))
+		var bonus_type = new PrizeLineBonusType();
+		if (BoostToBonusTable.TryGetValue(boost_type,out bonus_type))
 		{
-			duration_mod = get_prize_line_bonus_float_value(boosttype);
+			duration_mod = get_prize_line_bonus_float_value(bonus_type);
 		}
 		return duration_mod;
 	}

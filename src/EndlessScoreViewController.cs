@@ -10,7 +10,7 @@ public class EndlessScoreViewController : MonoBehaviour {
     private Vector3 missionTimeGameObjectPosition;
     private int originalLevel;
     private Resource zombieKillAddResource;
-    private MissionReward m;
+    private MissionReward missionReward;
     private int level;
     private Vector3 killsGameObjectPosition;
     private Vector3 headshotsGameObjectPosition;
@@ -137,17 +137,17 @@ public class EndlessScoreViewController : MonoBehaviour {
 	void Start () {
 
         Time.timeScale = 1;
-        m = LevelController.GetInstance().transmitObject as MissionReward;
-        if (m == null)
+        missionReward = LevelController.GetInstance().transmitObject as MissionReward;
+        if (missionReward == null)
         {
-            m = new MissionReward();
-            m.time = testMissionTime;
-            m.kills = testKills;
-            m.headshots = testHeadshots;
-            m.exp = testExp;
-            m.isSuccess = true;
-            m.lostHP = 0;
-            m.endlessResource = new Resource(999, 999);
+            missionReward = new MissionReward();
+            missionReward.time = testMissionTime;
+            missionReward.kills = testKills;
+            missionReward.headshots = testHeadshots;
+            missionReward.exp = testExp;
+            missionReward.isSuccess = true;
+            missionReward.lostHP = 0;
+            missionReward.endlessResource = new Resource(999, 999);
 
         }
         startInit();
@@ -171,15 +171,15 @@ public class EndlessScoreViewController : MonoBehaviour {
     void startInit()
     {
         MissionReward.Rank rank;
-        if (m.wave <= 5)
+        if (missionReward.wave <= 5)
         {
             rank = MissionReward.Rank.C;
         }
-        else if (m.wave <= 20)
+        else if (missionReward.wave <= 20)
         {
             rank = MissionReward.Rank.B;
         }
-        else if (m.wave <= 40)
+        else if (missionReward.wave <= 40)
         {
             rank = MissionReward.Rank.A;
         }
@@ -190,15 +190,15 @@ public class EndlessScoreViewController : MonoBehaviour {
 
 
 
-        Resource missionResouce = m.endlessResource;
-        if (m.wave > GameZomSetting.GetInstance().playerConfiguration.maxEndlessSniperWave)
+        Resource missionResouce = missionReward.endlessResource;
+        if (missionReward.wave > GameZomSetting.GetInstance().playerConfiguration.maxEndlessSniperWave)
         {
-            GameZomSetting.GetInstance().playerConfiguration.maxEndlessSniperWave = m.wave;
+            GameZomSetting.GetInstance().playerConfiguration.maxEndlessSniperWave = missionReward.wave;
         }
 
-        ThirdPartUtil.CountlyEvent("ENDLESSSNIPER", "WAVE", m.wave.ToString());
-        zombieKillAddResource = m.resource;
-        headshotAddResource = new Resource(0, m.headshotCash);
+        ThirdPartUtil.CountlyEvent("ENDLESSSNIPER", "WAVE", missionReward.wave.ToString());
+        zombieKillAddResource = missionReward.resource;
+        headshotAddResource = new Resource(0, missionReward.headshotCash);
         totalResource = missionResouce + zombieKillAddResource + headshotAddResource;
         GameZomSetting.GetInstance().playerConfiguration.resource += missionResouce;
 
@@ -216,7 +216,7 @@ public class EndlessScoreViewController : MonoBehaviour {
 
         originalXPRate = GameZomSetting.GetInstance().playerConfiguration.GetLevelRate();
         originalLevel = GameZomSetting.GetInstance().playerConfiguration.GetLevel();
-        GameZomSetting.GetInstance().playerConfiguration.experience += m.exp;
+        GameZomSetting.GetInstance().playerConfiguration.experience += missionReward.exp;
         XPRate = GameZomSetting.GetInstance().playerConfiguration.GetLevelRate();
 
         level = GameZomSetting.GetInstance().playerConfiguration.GetLevel();

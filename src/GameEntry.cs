@@ -758,7 +758,7 @@ public class GameEntry : MonoBehaviour
 		go.transform.localScale = new Vector3(1,1,1);
 		go.transform.localPosition = new Vector3(0,0,0);
 		go.GetComponent<MissionInfoController>().mission = mission;
-		go.GetComponent<MissionInfoController>().curCurGameEntry = this;
+		go.GetComponent<MissionInfoController>().curGameEntry = this;
 		go.GetComponent<MissionInfoController>().UpdateUI();	
 
 	}

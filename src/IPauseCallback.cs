@@ -3,8 +3,8 @@ using UnityEngine;
 public interface IPauseCallback {
     void OnContinue();
     void OnExit();
-    void OnUpdateMusicState(bool flag);
-    void OnUpdateSoundState(bool flag);
-    void OnUpdateSensitivity(float v);
-    void OnUpdateLeftHandAimState(bool flag);
+    void OnUpdateMusicState(bool isOn);
+    void OnUpdateSoundState(bool isOn);
+    void OnUpdateSensitivity(float val);
+    void OnUpdateLeftHandAimState(bool isOn);
 }

@@ -9,7 +9,7 @@ public class MissionInfoController : MonoBehaviour
 {
 	// Set by the opener.
 	[System.NonSerialized] public StaticMissionContent.Mission mission;
-	[System.NonSerialized] public GameEntry curCurGameEntry;
+	[System.NonSerialized] public GameEntry curGameEntry;
 	public UILabel missionTypeLabel;
 
 	public void UpdateUI()
@@ -25,7 +25,7 @@ public class MissionInfoController : MonoBehaviour
 		int index = Array.IndexOf(GameZomSetting.GetInstance().staticMissionContent.missions, mission);
 		if (index >= 0)
 		{
-			curCurGameEntry.OnStartStory(index);
+			curGameEntry.OnStartStory(index);
 		}
 	}
 
