@@ -23,13 +23,11 @@ public class ClawManager : MonoBehaviourSingleton<ClawManager>
     }
     public ClawResourceDefinition getEndDefinition()
     {
-        ClawResourceDefinition end = m_claw_resource_definitions[m_claw_resource_definitions.Count - MathHelper.INT_ONE];
-        return end;
+        return m_claw_resource_definitions[m_claw_resource_definitions.Count - MathHelper.INT_ONE];
     }
     public ClawResourceDefinition get_random_resource_definition()
     {
-        ClawResourceDefinition claw_resource_definition = UtilityHelper.get_random_object<ClawResourceDefinition>(m_claw_resource_definitions);
-        return claw_resource_definition;
+        return UtilityHelper.get_random_object<ClawResourceDefinition>(m_claw_resource_definitions);
     }
     public ClawResourceDefinition get_resource_definition(string claw_definition_id)
     {

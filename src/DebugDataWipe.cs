@@ -8,9 +8,8 @@ public class DebugDataWipe : MonoBehaviour {
     }
     private IEnumerator data_wipe_coroutine() {
         GameObject[] all_objects = Object.FindObjectsOfType(typeof(GameObject)) as GameObject[];
-        GameObject[] array = all_objects;
-        foreach (GameObject obj in array) {
-            if ((Object)obj != (Object)base.gameObject) {
+        foreach (GameObject obj in all_objects) {
+            if (obj != base.gameObject) {
                 obj.SetActive(false);
             }
         }

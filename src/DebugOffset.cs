@@ -5,8 +5,7 @@ public class DebugOffset : MonoBehaviour {
     private Vector3 m_offset = MathHelper.VECTOR3_ZERO;
     private void Awake() {
         if (Debug.isDebugBuild) {
-            Transform a = base.transform;
-            a.localPosition += m_offset;
+            base.transform.localPosition += m_offset;
         }
     }
 }

@@ -529,8 +529,7 @@ public static class GameHelper {
         // Null entries are skipped instead of throwing.
         for(int i = 0; i < source.Count; ++i) {
             if(source[i] != null) {
-                T t = source[i];
-                t.enabled = value;
+                source[i].enabled = value;
             }
         }
     }

@@ -184,29 +184,29 @@ public class LevelStats
 	{
 		string[] items = new string[s_header.Count(x => x == ',') + 1];
 
-		items[(int)get_column_index(Column.PlayerLevel)]		= m_level.ToString();
-		items[(int)get_column_index(Column.XPEnd)]				= m_xp_final.ToString();
-		items[(int)get_column_index(Column.Grabs)]				= m_grab_attempts.ToString();
-		items[(int)get_column_index(Column.NumActivatedRegen)]   = m_activated_regen_collected.ToString();
-		items[(int)get_column_index(Column.TotalTime)]			= Mathf.CeilToInt(m_time_end - m_time_start).ToString();
-		items[(int)get_column_index(Column.MissionsCompleted)]	= m_missions_completed.ToString();
-		items[(int)get_column_index(Column.CapsulesResource)]	= m_capsule_resource.ToString();
-		items[(int)get_column_index(Column.CapsulesBoost)]      = m_capsule_boost.ToString();
-		items[(int)get_column_index(Column.Failures)]			= m_failures.ToString();
-		items[(int)get_column_index(Column.CurrencyLimitedStart)]	= m_currency_limited_start.ToString();
-		items[(int)get_column_index(Column.CurrencyPrimaryStart)]	= m_currency_primary_start.ToString();
-		items[(int)get_column_index(Column.CurrencyPremiumStart)]	= m_currency_premium_start.ToString();
+		items[get_column_index(Column.PlayerLevel)]		= m_level.ToString();
+		items[get_column_index(Column.XPEnd)]				= m_xp_final.ToString();
+		items[get_column_index(Column.Grabs)]				= m_grab_attempts.ToString();
+		items[get_column_index(Column.NumActivatedRegen)]   = m_activated_regen_collected.ToString();
+		items[get_column_index(Column.TotalTime)]			= Mathf.CeilToInt(m_time_end - m_time_start).ToString();
+		items[get_column_index(Column.MissionsCompleted)]	= m_missions_completed.ToString();
+		items[get_column_index(Column.CapsulesResource)]	= m_capsule_resource.ToString();
+		items[get_column_index(Column.CapsulesBoost)]      = m_capsule_boost.ToString();
+		items[get_column_index(Column.Failures)]			= m_failures.ToString();
+		items[get_column_index(Column.CurrencyLimitedStart)]	= m_currency_limited_start.ToString();
+		items[get_column_index(Column.CurrencyPrimaryStart)]	= m_currency_primary_start.ToString();
+		items[get_column_index(Column.CurrencyPremiumStart)]	= m_currency_premium_start.ToString();
 
 		foreach (KeyValuePair<string, int> kv in m_prize_lines)
 		{
-			int index = (int)get_column_index_prize_line(kv.Key);
+			int index = get_column_index_prize_line(kv.Key);
 			if (GameHelper.is_index_valid(items, index))
 				items[index] = kv.Value.ToString();
 		}
 
 		foreach (KeyValuePair<string, int> kv in m_prizes)
 		{
-			int index = (int)get_column_index_prize(kv.Key);
+			int index = get_column_index_prize(kv.Key);
 			if (GameHelper.is_index_valid(items, index))
 				items[index] = kv.Value.ToString();
 		}
@@ -215,7 +215,7 @@ public class LevelStats
 		{
 			foreach (KeyValuePair<PlayerResourceSource, int> kv_source in kv.Value)
 			{
-				int index = (int)get_column_index(kv.Key, kv_source.Key);
+				int index = get_column_index(kv.Key, kv_source.Key);
 				if (GameHelper.is_index_valid(items, index))
 					items[index] = kv_source.Value.ToString();
 			}
@@ -283,17 +283,17 @@ public class LevelStats
 			return -1;
 		}
 		string source_string = string.Format("{0}: {1}", StringDefinitions.build_plurality(resource_type, 2), source.ToString());
-		return (int)get_column_index(resource_column) + s_columns_resource_sources[resource_type].IndexOf(source_string);
+		return get_column_index(resource_column) + s_columns_resource_sources[resource_type].IndexOf(source_string);
 	}
 
 	private static int get_column_index_prize(string key)
 	{
-		return (int)get_column_index(Column.Prizes) + s_columns_prize_names.IndexOf(key);
+		return get_column_index(Column.Prizes) + s_columns_prize_names.IndexOf(key);
 	}
 
 	private static int get_column_index_prize_line(string key)
 	{
-		return (int)get_column_index(Column.PrizeLines) + s_columns_prize_lines.IndexOf(key);
+		return get_column_index(Column.PrizeLines) + s_columns_prize_lines.IndexOf(key);
 	}
 
 	public static void init()

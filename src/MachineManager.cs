@@ -75,8 +75,7 @@ public class MachineManager : MonoBehaviourSingleton<MachineManager>
 		Machines = new List<Machine>(GetComponentsInChildren<Machine>());
 		foreach (Machine machine in Machines)
 		{
-			MachineType type = machine.MachineType;
-			switch(type)
+			switch(machine.MachineType)
 			{
 			case MachineType.Boardwalk:
 				machine.UnlockLevel = ABVariables.MACHINE_BOARDWALK_UNLOCK_LEVEL.Value;
