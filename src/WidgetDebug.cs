@@ -232,7 +232,7 @@ public partial class WidgetDebug : MonoBehaviour
 				object[] param = new object[]
 				{
 					prize_line.Level,
-					6,
+					PrizeLine.MAX_LEVEL,
 					prize_line.DisplayName,
 					prize_line.BonusType.ToString()
 				};
@@ -1568,7 +1568,7 @@ public partial class WidgetDebug : MonoBehaviour
 			foreach (Transform t in m_popup_list.DropDownList.transform)
 			{
 				OnClickRepeater repeater = t.gameObject.AddComponent<OnClickRepeater>();
-				repeater.Message = "OnPress";
+				repeater.Message = OnClickRepeater.ON_PRESS;
 				repeater.ClickRate = m_repeater_click_rate;
 				repeater.Delay = m_repeater_delay;
 			}
