@@ -193,27 +193,25 @@ public class PopupWatchVideos : PopupBase
 			yield return StartCoroutine(update_slider_coroutine(m_slider_points, remainder));
 		}
 		int bonus_points = (m_current_multiplier - 1) * m_base_points;
-		if (bonus_points <= 0)
+		if (bonus_points > 0)
 		{
-			enable_input(this);
-			yield break;
+			m_slider_bonus.value = m_slider_points.value;
+			StartCoroutine(flyoff_points_coroutine(bonus_points, true));
+			yield return new WaitForSeconds(flyoff_duration);
+			target = m_slider_points.value + (float)bonus_points / (float)m_points_per_currency_premium;
+			remainder = Mathf.Max(0f, target - 1f);
+			yield return StartCoroutine(update_slider_coroutine(m_slider_bonus, target));
+			if (!(target < 1f))
+			{
+				yield return StartCoroutine(reward_coroutine());
+				yield return StartCoroutine(update_slider_coroutine(m_slider_bonus, remainder));
+				yield return StartCoroutine(update_slider_coroutine(m_slider_points, m_slider_bonus.value));
+			}
 		}
-		m_slider_bonus.value = m_slider_points.value;
-		StartCoroutine(flyoff_points_coroutine(bonus_points, true));
-		yield return new WaitForSeconds(flyoff_duration);
-		target = m_slider_points.value + (float)bonus_points / (float)m_points_per_currency_premium;
-		remainder = Mathf.Max(0f, target - 1f);
-		yield return StartCoroutine(update_slider_coroutine(m_slider_bonus, target));
-		if (!(target < 1f))
-		{
-			yield return StartCoroutine(reward_coroutine());
-			yield return StartCoroutine(update_slider_coroutine(m_slider_bonus, remainder));
-			yield return StartCoroutine(update_slider_coroutine(m_slider_points, m_slider_bonus.value));
-			m_current_multiplier = Mathf.Min(m_current_multiplier + 1, m_displays_multiplier.Length - 1);
-			m_particle_system_slider.Stop();
-			enable_input(this);
-			refresh();
-		}
+		m_current_multiplier = Mathf.Min(m_current_multiplier + 1, m_displays_multiplier.Length - 1);
+		m_particle_system_slider.Stop();
+		enable_input(this);
+		refresh();
 	}
 
 	private IEnumerator update_slider_coroutine(UISlider slider, float target)

@@ -41,7 +41,7 @@ public class ClawAdJobTests : GameTest
 		Assert.Equal(coins + 100, amount(PlayerResourceType.CurrencyLimited));
 		Assert.Equal(gems + 30, amount(PlayerResourceType.CurrencyPremium));
 
-		// The video plays through the ad system to the provider its profile names; the popup's points bar fills without error.
+		// The video plays through the ad system to the provider its profile names; the popup's points bar fills without error, and its sparkles stop.
 		System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
 		Application.LogCallback log = (message, trace, type) => { if (type == LogType.Exception) errors.Add(message); };
 		Application.logMessageReceived += log;
@@ -50,6 +50,7 @@ public class ClawAdJobTests : GameTest
 		Application.logMessageReceived -= log;
 		Assert.Equal(gems + 30 + ABVariables.VIDEO_CURRENCY_PREMIUM_REWARD_AMOUNT.Value, amount(PlayerResourceType.CurrencyPremium));
 		Assert.Empty(errors);
+		Assert.False(((ParticleSystem)typeof(PopupWatchVideos).GetField("m_particle_system_slider", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(PopupManager.Instance.get<PopupWatchVideos>())).isPlaying);
 
 		// The popup, back with its progress, closes by the back key; a second video pays again.
 		Input.press_key(KeyCode.Escape);
