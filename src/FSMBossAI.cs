@@ -1,9 +1,10 @@
 /*
  * A boss zombie that extends FSMZombieAI with two attack modes: a melee hit sent to the target
  * through ApplyDamage, or a thrown copy of throwObject pushed toward the target by a force. It
- * starts in melee mode with meleeAttackRange. Each damage handler applies the damage, moves to die
- * on death, then calls checkBossState. That method compares hp with the value saved on the
- * previous call, so a phase change fires only on the hit that crosses 90% or 60% of maxHp.
+ * starts in throw mode with rangeAttackRange and turns to melee at 90% of maxHp. Each damage
+ * handler applies the damage, moves to die on death, then calls checkBossState. That method
+ * compares hp with the value saved on the previous call, so a phase change fires only on the hit
+ * that crosses 90% or 60% of maxHp.
  * Footsteps shake the camera according to distance.
  */
 using System;
@@ -164,12 +165,13 @@ public class FSMBossAI : FSMZombieAI
     {
         base.initZombieProps();
 
-        // maxHp and lastCheckedHp start from hp, and attacks start in melee mode.
+        // maxHp and lastCheckedHp start from hp, and attacks start in throw mode, as the "throw"
+        // attack state does.
         maxHp = hp;
         lastCheckedHp = hp;
 
-        attackRange = meleeAttackRange;
-        isMeleeAttack = true;
+        attackRange = rangeAttackRange;
+        isMeleeAttack = false;
 
         cameraObject = Camera.main.gameObject;
     }
