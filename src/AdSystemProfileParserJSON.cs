@@ -59,6 +59,7 @@ public class AdSystemProfileParserJSON
 			switch (entry_name)
 			{
 			case "GlobalLimiter.Interstitial": final_profile.m_limiter_interstitial = parse_limiters((ArrayList)profile_entry[entry_name]); break;
+			case "GlobalLimiter.Incentivized": final_profile.m_limiter_incentivized = parse_limiters((ArrayList)profile_entry[entry_name]); break;
 			case "GlobalLimiter.OfferWall": final_profile.m_limiter_offerwall = parse_limiters((ArrayList)profile_entry[entry_name]); break;
 			case "GlobalLimiter.Banner": final_profile.m_limiter_banner = parse_limiters((ArrayList)profile_entry[entry_name]); break;
 			case "Mediation": parse_mediation(final_profile,(Hashtable)profile_entry[entry_name]); break;

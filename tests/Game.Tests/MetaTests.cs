@@ -298,6 +298,7 @@ public class MetaTests : GameTest
 	{
 		AdSystemProfile profile = AdSystemProfileParserJSON.parse(@"{""Default"":[
 			{""GlobalLimiter.Interstitial"":[{""Timeout"":{""Seconds"":0.5}}]},
+			{""GlobalLimiter.Incentivized"":[{""MaxPerPeriod"":{""Times"":1,""Seconds"":60}}]},
 			{""Mediation"":{""ServiceType"":""Interstitial"",""PlacementAlias"":""Level"",""Limiter"":[{""MaxPerPeriod"":{""Times"":1,""Seconds"":1}}]}},
 			{""Mediation"":{""ServiceType"":""Interstitial"",""PlacementAlias"":""Quit"",""Limiter"":[{""IgnoreGlobal"":{}}]}},
 			{""Mediation"":{""ServiceType"":""Incentivized"",""PlacementAlias"":""Video"",""Limiter"":[{""HasInternet"":{}}]}}]}");
@@ -308,7 +309,10 @@ public class MetaTests : GameTest
 		Assert.Null(profile.get_mediation("Video", AdMediation.ServiceType.Incentivized)); // no connection known yet
 
 		Engine.run(20);
-		Assert.NotNull(profile.get_mediation("Video", AdMediation.ServiceType.Incentivized));
+		AdMediation video = profile.get_mediation("Video", AdMediation.ServiceType.Incentivized);
+		Assert.NotNull(video);
+		video.m_limiter.shown(profile.m_limiter_incentivized);
+		Assert.Null(profile.get_mediation("Video", AdMediation.ServiceType.Incentivized)); // the global one-a-minute limit
 		AdMediation shown = level();
 		Assert.NotNull(shown);
 		shown.m_limiter.shown(profile.m_limiter_interstitial);
