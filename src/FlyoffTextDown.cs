@@ -28,6 +28,6 @@ public class FlyoffTextDown : FlyoffTextUp
             m_bezier.Points = m_path_default;
         }
         
-        base.play(options);
+        play_on_chosen_path(options);
     }
 }

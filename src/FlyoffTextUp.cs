@@ -47,4 +47,10 @@ public class FlyoffTextUp : FlyoffBase
 
         base.play(options);
     }
+
+    // Plays along the path the subclass has already chosen.
+    protected void play_on_chosen_path(Choreography.Options options)
+    {
+        base.play(options);
+    }
 }
