@@ -1,7 +1,8 @@
 /*
  * Trigger that fires when the agent's position projects into the main camera's screen rectangle,
  * in front of the camera, and a ray along the camera's forward direction hits nothing within 1000
- * units. The camera is cached in Init and fetched again lazily if it was missing.
+ * units, or hits this object or one of its parents. The camera is cached in Init and fetched
+ * again lazily if it was missing.
  */
 using UnityEngine;
 
@@ -39,20 +40,21 @@ public class InPlayerViewTrigger : BaseTrigger
                 // check the ray doesn't hit any walls etc
                 if (!Physics.Raycast(blockRay, out hitInfo, 1000.0f))
                 {
-                    // Walks from this transform up through its parents and returns false if any of
-                    // them is the hit transform.
-                    Transform t1 = this.transform;
-                    Transform t2 = hitInfo.transform;
-
-                    // Check if what we hit raycast with is this object or one of its parent (if it has any).
-                    for (; t1 != null; t1 = t1.parent)
-                    {
-                        if (t1 == t2)
-                        {
-                            return false;
-                        }
-                    }
                     return true;
+                }
+
+                // Walks from this transform up through its parents and returns true if any of
+                // them is the hit transform.
+                Transform t1 = this.transform;
+                Transform t2 = hitInfo.transform;
+
+                // Check if what we hit raycast with is this object or one of its parent (if it has any).
+                for (; t1 != null; t1 = t1.parent)
+                {
+                    if (t1 == t2)
+                    {
+                        return true;
+                    }
                 }
             }
         }
