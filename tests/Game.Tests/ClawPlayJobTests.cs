@@ -278,7 +278,8 @@ public class ClawPlayJobTests : GameTest
 		PowerBase.on_power_activated_event += (p, how) => { if (how == PowerActivationType.ClawBonus) powers.Add(p.PowerType); };
 		List<AcquisitionType> acquired = new List<AcquisitionType>();
 		LootBase.on_loot_acquired_event += d => acquired.Add(d.acquisition_type);
-		int spawned = WorldObjectFactory.Instance.SpawnedObjects.Count;
+		int spawned = 0;
+		WorldObjectFactory.on_object_spawned_event += o => spawned += o.SpawnSource == SpawnSource.ClawBonus ? 1 : 0;
 		bool tornado = false;
 
 		for (int i = 0; i < 5; i++)
@@ -293,7 +294,7 @@ public class ClawPlayJobTests : GameTest
 		Engine.run(120);
 		Assert.Contains(AcquisitionType.PowerRandomAcquisition, acquired);
 		Assert.True(tornado);
-		Assert.True(WorldObjectFactory.Instance.SpawnedObjects.Count > spawned);
+		Assert.True(spawned > 0);
 	}
 
 	[Fact]
